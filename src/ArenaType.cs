@@ -1,0 +1,5 @@
+public enum ArenaType
+{
+    A1V1,
+    A3V3,
+}

@@ -1,0 +1,13 @@
+public enum ArmorPartType
+{
+	WEAPON,
+	HEAD,
+	SHOULDER,
+	CLOTHES,
+	GLOVE,
+	PANTS,
+	SHOES,
+	RING,
+	NACKLACE,       //项链
+	ACCESSORY,     //装饰
+}

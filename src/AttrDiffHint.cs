@@ -1,0 +1,6 @@
+public enum AttrDiffHint
+{
+    None,
+    Up,
+    Down
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+using GameCore;
+
+public class BanshuControl : View {
+}

@@ -1,0 +1,8 @@
+using CoreLogic;
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class BornMosnterInfo{
+    public R3HeroInfo info;
+    public ObscuredFloat tick;
+}

@@ -1,0 +1,9 @@
+public enum BufferOutType
+{
+	NONE,
+	TIME,
+	ATTACK_NUM,
+	USE_SKILL,
+    PHY_ATTACK,
+	MAGIC_ATTACK
+}

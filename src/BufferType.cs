@@ -1,0 +1,7 @@
+public enum BufferType
+{
+	DOT,
+	HUDUN,
+	EFFECT,
+	SPE
+}

@@ -1,0 +1,6 @@
+public enum BufferTypeDef
+{
+    NONE,
+    BUFFER,
+    DEBUFFER
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+
+public class ChangeHater : ParameterizedAction
+{
+    public override TaskStatus OnUpdate()
+    {
+        AiMember.Value.Hater = new NewBornHater(AiMember.Value.Owner);
+        return TaskStatus.Success;
+    }
+}

@@ -1,0 +1,10 @@
+public enum CharInfoType
+{
+    Character,
+	Talent,
+	Skill,
+	Gem,
+	TopLv,
+	Attribute,
+	Rune
+}

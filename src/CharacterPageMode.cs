@@ -1,0 +1,5 @@
+public enum CharacterPageMode
+{
+    CharacterInfo,
+    Inventory
+}

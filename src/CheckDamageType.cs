@@ -1,0 +1,6 @@
+public enum CheckDamageType
+{
+    Physic = 1,
+    Magic,
+    All,
+}

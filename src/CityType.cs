@@ -1,0 +1,5 @@
+public enum CityType
+{
+    City,
+    Town
+}

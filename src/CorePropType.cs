@@ -1,0 +1,9 @@
+public enum CorePropType
+{ 
+    BLOCK,
+    CHEST,
+    TOWER,
+    ZCRES,
+    ZCRES_HOME,
+    STATIC_BLOCK,
+}

@@ -1,0 +1,18 @@
+public enum CoreSkillEvent
+{
+    ALLAWY,
+    HIT_ENEMY,
+	BE_HIT,
+	KILL_ENEMY,
+	USE_SKILL,
+	SKILL_CRIT_TO_SELF,
+	SKILL_HIT_TO_SELF,
+    BE_MISS,
+    HP_DIYU,
+    BE_ZHI_MING,
+    AREA_NO_ENEMY,
+    COST_RES,
+    BE_EFFECT,
+    SKILL_CRIT_TO_OTHER,
+    SKILL_HIT_TO_OTHER,
+}

@@ -1,0 +1,11 @@
+using GameCore.NetworkLibrary.NetworkHandler;
+using GameCore;
+
+public class DRJMScene : MonoSingle<DRJMScene>
+{
+    public new void Release()
+    {
+        base.gameObject.SetActive(false);
+        base.Destroy();
+    }
+}

@@ -1,0 +1,6 @@
+public enum DefenceType
+{
+    CLOTH = 1,
+    LEATHER,
+    PLATE
+}

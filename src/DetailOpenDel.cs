@@ -1,0 +1,1 @@
+public delegate void DetailOpenDel(bool _open);

@@ -1,0 +1,6 @@
+public enum DotAdType
+{
+    NULL,
+    XUE_MO,
+    LINK
+}

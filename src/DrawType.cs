@@ -1,0 +1,5 @@
+public enum DrawType
+{
+    One,
+    Ten
+}

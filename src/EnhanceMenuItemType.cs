@@ -1,0 +1,8 @@
+public enum EnhanceMenuItemType
+{
+    LevelUp,
+    PowerUp,
+    Inhert,
+    RandAttr,
+    Evolve
+}

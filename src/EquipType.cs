@@ -1,0 +1,6 @@
+public enum EquipType
+{
+    WEAPON,
+    ARMOR,
+    ACCESSORY
+}

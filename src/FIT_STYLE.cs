@@ -1,0 +1,7 @@
+public enum FIT_STYLE
+{
+    BASEONWIDTH,
+    BASEONHEIGHT,
+    FILL,
+    BOTH
+}

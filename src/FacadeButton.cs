@@ -1,0 +1,6 @@
+public enum FacadeButton
+{
+    SwitchID = 0,
+    FAQ = 1,
+    Conversation
+}

@@ -1,0 +1,5 @@
+public enum FashionTabType
+{
+    Weapon,
+    Cloth
+}

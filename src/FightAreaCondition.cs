@@ -1,0 +1,18 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject;
+using DG.Tweening;
+using Common.ResMgr;
+using GameCore;
+
+
+public class FightAreaCondition : ParameterizedConditional
+{
+
+    public override TaskStatus OnUpdate()
+    {
+        if (AiMember.Value.Owner.IsInFightArea()) return TaskStatus.Success;
+        return TaskStatus.Failure;
+    }
+}

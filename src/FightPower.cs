@@ -1,0 +1,6 @@
+public enum FightPower
+{ 
+    ANGER = 1,
+    POWER,
+    MAGIC
+}

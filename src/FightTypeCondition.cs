@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject;
+using DG.Tweening;
+using Common.ResMgr;
+
+
+public class FightTypeCondition : ParameterizedConditional
+{
+    public FightType Type = FightType.UNDER;
+
+    public override TaskStatus OnUpdate()
+    {
+        bool success = Single<FightState>.Instance.currentFightType == Type;
+        return success ? TaskStatus.Success : TaskStatus.Failure;
+    }
+}

@@ -1,0 +1,1 @@
+public delegate void FileSelecterDel(System.Collections.Generic.List<string> _list);

@@ -1,0 +1,9 @@
+public enum FlyInitPosMode
+{
+    SELF_PINAYI,
+    SELF_RANDOM,
+    POINT_PIANYI,
+    POINT_RANDOM,
+    TARGET_PIANYI,
+    TARGET_RANDOM
+}

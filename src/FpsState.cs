@@ -1,0 +1,6 @@
+public enum FpsState
+{
+    GOOD,
+    LOW,
+    POOR
+}

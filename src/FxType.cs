@@ -1,0 +1,6 @@
+public enum FxType
+{
+    ONCE = 0,
+    BUFFER = 1,
+    BULLET = 2
+}

@@ -1,0 +1,5 @@
+public enum GamePlayeMode
+{
+	NORMAL = 0,
+	RES
+}

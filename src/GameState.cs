@@ -1,0 +1,6 @@
+public enum GameState
+{
+	NORMAL = 0,
+	READY_OVER,
+	GAME_OVER
+}

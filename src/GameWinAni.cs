@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameWinAni : MonoBehaviour 
+{
+    public GameObject[] WinAniList;
+}

@@ -1,0 +1,5 @@
+public enum GemMenuItemType
+{
+    Combine = 1,
+    Embed
+}

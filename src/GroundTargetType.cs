@@ -1,0 +1,8 @@
+public enum GroundTargetType
+{
+    SELF,
+    TEAMMATE,
+    ENEMY,
+    TEAMMATE_OCC,
+    ENEMY_OCC
+}

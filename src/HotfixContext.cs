@@ -1,0 +1,7 @@
+public enum HotfixContext
+{
+    None = 0,
+    Replace,
+    Before,
+    After
+}

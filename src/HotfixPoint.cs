@@ -1,0 +1,9 @@
+public enum HotfixPoint
+{
+    None,
+    NetworkCallback,
+    ShowPageCallback,
+    ShowControlCallback,
+    ButtonMessage,
+    RefreshView
+}

@@ -1,0 +1,6 @@
+public enum HurtValueType
+{
+    PHY = 1,
+    MAGIC,
+    TRUE
+}

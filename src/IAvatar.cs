@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IAvatar
+{
+    public void UseMat(Material mat)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public interface IPooledMonoBehaviour
+{
+    void OnCreate();
+    void OnGet();
+    void OnRecycle();
+}

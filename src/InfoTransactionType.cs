@@ -1,0 +1,7 @@
+public enum InfoTransactionType
+{
+    Add,
+    Sub,
+    Set,
+    Del
+}

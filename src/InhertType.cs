@@ -1,0 +1,5 @@
+public enum InhertType
+{
+    LevelUp = 1,
+    PowerUp
+}

@@ -1,0 +1,9 @@
+//数据类型：人物等级
+/* 人物等级表
+ * */
+
+public class JDNLevel
+{
+    public int id;
+    public int exp;
+}

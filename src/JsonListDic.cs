@@ -1,0 +1,7 @@
+/// <summary>
+/// Generic class with no members yet, holding no data or behavior.
+/// </summary>
+public class JsonListDic<T>
+{
+    
+}

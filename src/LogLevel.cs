@@ -1,0 +1,6 @@
+public enum LogLevel
+{ 
+	Debug=0,
+	Info,
+	Error
+}

@@ -1,0 +1,8 @@
+public enum MSG_TYPE
+{
+	TEXT,
+	MEDIA,
+	ARGS,
+	SYS,
+	INVIT,
+}

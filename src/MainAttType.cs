@@ -1,0 +1,6 @@
+public enum MainAttType
+{
+    STRENGTH = 0,
+	AGILITY,
+	INTELLECT
+}

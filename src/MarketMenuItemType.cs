@@ -1,0 +1,7 @@
+public enum MarketMenuItemType
+{
+    Charge = 0,
+    VIPGIFT ,
+    Gift ,
+    Month ,
+}

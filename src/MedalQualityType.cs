@@ -1,0 +1,8 @@
+public enum MedalQualityType
+{
+    Tong,
+    Yin,
+    Jin,
+    BaiJin,
+    ZuanShi,
+}

@@ -1,0 +1,6 @@
+public enum MessageErrorShowType
+{
+    FLOW_VIEW = 1,
+    DIALGE,
+    CHAT
+}

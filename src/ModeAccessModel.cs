@@ -1,0 +1,29 @@
+using GameCore;
+using UnityEngine;
+using MyCard;
+using AccountWizard.DataStructure.Exceptions;
+using AccountWizard.DataStructure;
+using NetworkFrame;
+using GameCore.Resource;
+using System.Security.Cryptography;
+using CodeStage.AntiCheat.ObscuredTypes;
+using CodeStage.AntiCheat.Utils;
+
+public class ModeAccessModel
+{
+    public bool isAdventureEvent { get { return id > 12; } }
+	public object ReleatedInfo;
+	public string IconSpriteName;
+	public string Name;
+    public string Infomation = string.Empty;
+	public string RelatedPageName = "a";
+	public bool IsLocked;
+    public string LevelLimit;
+    public string StageLimit;
+    public bool tagListener = false;
+    public int id;
+    public int order;
+    public string groupName;
+    public string NotificationMgr = string.Empty;
+    public EventDelegate OnClickCallback;
+}

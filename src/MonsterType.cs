@@ -1,0 +1,7 @@
+public enum MonsterType
+{
+    NORMAL = 1,
+    AD_LEVEL,
+    TRAP,
+    DESTROY
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+
+public class MoveToMapPosByTimeAction : ParameterizedAction
+{
+    // param.
+    public float Time;
+    public float X;
+    public float Y;
+
+    public override TaskStatus OnUpdate()
+    {
+        if (Parameters.Count > 1)
+        {
+            Time = Parameters[1] * 0.001f;
+        }
+
+        if (Parameters.Count > 2)
+        {
+            X = Parameters[2] * 0.01f;
+        }
+
+        if (Parameters.Count > 3)
+        {
+            Y = Parameters[3] * 0.01f;
+        }
+
+        if (AiMember.Value.Owner.CanMove() && AiMember.Value.Owner.CanMove())
+        {
+            if (GameCore.Single<GameCore.FightState>.Instance.NeedSocket())
+            {
+                if (AIHelper.SendMasterMsg(AiMember.Value.Owner))
+                {
+                    Vector3 _target = new Vector3(X, 0, Y);
+                    bool hasCollision = AiMember.Value.Owner.GetRawInfo().m_type != SpriteType.BOSS;
+
+                    _target = NavHelper.GetSingle().Check(AiMember.Value.Owner, AiMember.Value.Owner.GetPos(), _target, true, true, hasCollision);
+
+                    Vector3 dir = _target - AiMember.Value.Owner.GetPos();
+                    dir.y = 0;
+                    dir.Normalize();
+
+                    Vector3 deltaDis = _target - AiMember.Value.Owner.GetPos();
+                    float dis = deltaDis.magnitude;
+                    float moveSpeed = dis / Time;
+
+                    DmAiMove move = new DmAiMove(AiMember.Value.Owner.GetID(), _target, dir, moveSpeed);
+                    OnlineMgr.GetSingle().SendSyncInfo(move.GetMsg(), move);
+
+                    AiMember.Value.ActionList.Add(MoveToPos(new Vector3(X, 0, Y), 0.1F));
+                }
+            }
+            else
+            {
+                AiMember.Value.ActionList.Add(MoveToPos(new Vector3(X, 0, Y), 0.1F));
+            }
+
+            AiMember.Value.Hater.Reset();
+            AiMember.Value.checkCollision = false;
+            base.OnUpdate();
+            return TaskStatus.Success;
+        }
+
+        return TaskStatus.Failure;
+    }
+
+    private IAction MoveToPos(Vector3 dest, float stopDst)
+    {
+        AiMember.Value.Mode = CoreAiNormal.Mode.MOVE;
+        dest = NavHelper.GetSingle().Check(AiMember.Value.Owner, AiMember.Value.Owner.GetPos(), dest, true, true, true);
+
+        Vector3 deltaDis = dest - AiMember.Value.Owner.GetPos();
+        float dis = deltaDis.magnitude;
+        float moveSpeed = dis / Time;
+        AiMember.Value.Owner.SetStaticSpeedValue(moveSpeed);
+        AiMember.Value.Owner.Move(dest);
+
+        RaMove op = new RaMove(AiMember.Value.Owner.GetID(), dest);
+        return op;
+    }
+}

@@ -1,0 +1,8 @@
+/*
+ * Declares an empty class with no members or behaviour.
+ */
+using UnityEngine;
+
+public class NgAtlas
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using GameCore;
+using ResourceLoad;
+using NetworkFrame;
+
+public class PathNode : Node
+{ 
+    public UISprite state;
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class SelectRoleNode : UIPoolListNode
+{
+	[UIComponent("NameLabel", UIComponent.E_KeyType.Name)]
+	private UILabel mNameLabel = null;
+
+	[UIComponent("SelectSprite", UIComponent.E_KeyType.Name)]
+	private GameObject mSelectObject = null;
+
+	[UIComponent("icon", UIComponent.E_KeyType.Name)]
+	private UISprite mIcon = null;
+
+	[UIComponent("lvLabel", UIComponent.E_KeyType.Name)]
+	private UILabel mLvLabel = null;
+
+	[UIComponent("CareerLabel", UIComponent.E_KeyType.Name)]
+	private UILabel mCareerLabel = null;
+
+	// Use this for initialization
+	void Awake()
+	{
+		UIComponent.InitComponents(gameObject, this);
+	}
+
+	public SelectRoleModel Data
+	{
+		get
+		{
+			return m_data as SelectRoleModel;
+		}
+	}
+
+	public override void Refresh()
+	{
+		base.Refresh();
+
+		mNameLabel.text = Data.Name;
+		mSelectObject.SetActive(Data.IsSelected);
+
+        mLvLabel.text = "Lv  " + Data.Level;
+        mCareerLabel.text = Data.career.ToString();
+	}
+}

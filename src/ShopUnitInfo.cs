@@ -1,0 +1,7 @@
+using GameCore;
+
+public class ShopUnitInfo
+{
+    public ShopState ShopState;
+    public CostResource CostInfo;
+}

@@ -1,0 +1,6 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class StageState
+{
+	public int id;
+}

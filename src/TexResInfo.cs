@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public class TexResInfo
+{
+    public int ReferenceCount;
+    public Texture Texture;
+}

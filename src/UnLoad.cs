@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UnLoad : MonoBehaviour
+{
+    void Awake()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Compression choice stored in one byte; None is the zero default.
+ */
+namespace WebSocketSharp
+{
+   public enum CompressionMethod : byte
+   {
+      None,
+      Deflate
+   }
+}

@@ -1,0 +1,12 @@
+/*
+ * Frame mask bit value; Unmask is zero, the default.
+ */
+namespace WebSocketSharp
+{
+   enum Mask : byte
+   {
+      Unmask = 0,
+
+      Mask = 1
+   }
+}

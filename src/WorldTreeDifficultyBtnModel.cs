@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class WorldTreeDifficultyBtnModel
+    : TabModel
+{
+    public bool Selectable;
+    public Color Color;
+}
