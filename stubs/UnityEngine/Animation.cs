@@ -1,0 +1,319 @@
+// Stands in for the engine's animation API: clips, curves, Animation, Animator and the director playables.
+// Nothing is animated: a played animation reports itself finished; curves are evaluated for real.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum AnimationBlendMode { Blend, Additive }
+	public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
+
+	[Serializable]
+	public struct Keyframe
+	{
+		public float time { get; set; }
+		public float value { get; set; }
+		public float inTangent { get; set; }
+		public float outTangent { get; set; }
+		public Keyframe(float time, float value) : this(time, value, 0, 0) { }
+		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+	}
+
+	[Serializable]
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve() { keys = new Keyframe[0]; }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public WrapMode preWrapMode { get; set; }
+		public WrapMode postWrapMode { get; set; }
+		public int length { get { return keys.Length; } }
+		public Keyframe this[int index] { get { return keys[index]; } }
+		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
+		public int AddKey(Keyframe key)
+		{
+			var l = new List<Keyframe>(keys);
+			int i = l.FindIndex(k => k.time > key.time);
+			if (i < 0) i = l.Count;
+			l.Insert(i, key);
+			keys = l.ToArray();
+			return i;
+		}
+		public float Evaluate(float t)
+		{
+			if (keys.Length == 0) return 0;
+			if (t <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+			{
+				Keyframe a = keys[i - 1], b = keys[i];
+				if (t > b.time) continue;
+				float dt = b.time - a.time;
+				if (dt <= 0) return b.value;
+				float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
+				return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+			}
+			return keys[keys.Length - 1].value;
+		}
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float tan = (valueEnd - valueStart) / (timeEnd - timeStart);
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, tan), new Keyframe(timeEnd, valueEnd, tan, 0));
+		}
+		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+		}
+	}
+
+	public sealed class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+		public string stringParameter { get; set; }
+		public int intParameter { get; set; }
+		public float floatParameter { get; set; }
+		public Object objectReferenceParameter { get; set; }
+	}
+
+	public class Motion : Object { }
+	public sealed class AnimationClip : Motion
+	{
+		readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+		public float length { get; set; }
+		public float frameRate { get; set; } = 30;
+		public WrapMode wrapMode { get; set; }
+		public bool legacy { get; set; } = true;
+		public AnimationEvent[] events { get { return m_events.ToArray(); } set { m_events.Clear(); m_events.AddRange(value); } }
+		public void AddEvent(AnimationEvent e) { m_events.Add(e); }
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
+	}
+
+	public sealed class AnimationState
+	{
+		public AnimationClip clip { get; internal set; }
+		public string name { get; set; }
+		public bool enabled { get; set; }
+		public float weight { get; set; } = 1;
+		public WrapMode wrapMode { get; set; }
+		public float time { get; set; }
+		public float normalizedTime { get { return length > 0 ? time / length : 1; } set { time = value * length; } }
+		public float speed { get; set; } = 1;
+		public float normalizedSpeed { get; set; } = 1;
+		public float length { get { return clip == null ? 0 : clip.length; } }
+		public int layer { get; set; }
+		public AnimationBlendMode blendMode { get; set; }
+	}
+
+	public sealed class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> m_states = new List<AnimationState>();
+		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		public WrapMode wrapMode { get; set; }
+		public bool animatePhysics { get; set; }
+		public AnimationCullingType cullingType { get; set; }
+		public Bounds localBounds { get; set; }
+		// nothing plays: every animation has finished at once
+		public bool isPlaying { get { return false; } }
+		public bool IsPlaying(string name) { return false; }
+		public AnimationState this[string name] { get { return m_states.Find(s => s.name == name); } }
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			RemoveClip(newName);
+			m_states.Add(new AnimationState { clip = clip, name = newName });
+		}
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
+		public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.clip == clip); }
+		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
+		public int GetClipCount() { return m_states.Count; }
+		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
+		public bool Play() { return clip != null || m_states.Count > 0; }
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string animation) { return this[animation] != null; }
+		public bool Play(string animation, PlayMode mode) { return Play(animation); }
+		public void CrossFade(string animation) { }
+		public void CrossFade(string animation, float fadeLength) { }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { }
+		public AnimationState PlayQueued(string animation) { return this[animation]; }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { return this[animation]; }
+		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return this[animation]; }
+		public AnimationState CrossFadeQueued(string animation) { return this[animation]; }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return this[animation]; }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return this[animation]; }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return this[animation]; }
+		public void Stop() { }
+		public void Stop(string name) { }
+		public void Rewind() { }
+		public void Rewind(string name) { }
+		public void Sample() { }
+		public void Blend(string animation) { }
+		public void Blend(string animation, float targetWeight) { }
+		public void Blend(string animation, float targetWeight, float fadeLength) { }
+		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
+	}
+
+	public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
+	public class Avatar : Object { public bool isValid { get { return true; } } public bool isHuman { get; set; } }
+
+	public struct AnimatorStateInfo
+	{
+		public int fullPathHash { get; set; }
+		public int shortNameHash { get; set; }
+		public float normalizedTime { get { return 1; } }
+		public float length { get; set; }
+		public bool loop { get; set; }
+		public bool IsName(string name) { return false; }
+		public bool IsTag(string tag) { return false; }
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public Avatar avatar { get; set; }
+		public float speed { get; set; } = 1;
+		public bool applyRootMotion { get; set; }
+		public AnimatorCullingMode cullingMode { get; set; }
+		public bool isInitialized { get { return true; } }
+		public int layerCount { get { return 1; } }
+		public static int StringToHash(string name) { return name.GetHashCode(); }
+		public void Play(string stateName) { }
+		public void Play(string stateName, int layer) { }
+		public void Play(string stateName, int layer, float normalizedTime) { }
+		public void Play(int stateNameHash) { }
+		public void CrossFade(string stateName, float transitionDuration) { }
+		public void CrossFade(string stateName, float transitionDuration, int layer) { }
+		public void SetTrigger(string name) { m_params[name] = true; }
+		public void ResetTrigger(string name) { m_params.Remove(name); }
+		public void SetBool(string name, bool value) { m_params[name] = value; }
+		public bool GetBool(string name) { object v; return m_params.TryGetValue(name, out v) && (bool)v; }
+		public void SetFloat(string name, float value) { m_params[name] = value; }
+		public float GetFloat(string name) { object v; return m_params.TryGetValue(name, out v) ? (float)v : 0; }
+		public void SetInteger(string name, int value) { m_params[name] = value; }
+		public int GetInteger(string name) { object v; return m_params.TryGetValue(name, out v) ? (int)v : 0; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+		public void Update(float deltaTime) { }
+		public void Rebind() { }
+	}
+	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
+	public struct HumanPose
+	{
+		public Vector3 bodyPosition { get; set; }
+		public Quaternion bodyRotation { get; set; }
+		public float[] muscles { get; set; }
+	}
+
+	public class HumanPoseHandler : IDisposable
+	{
+		HumanPose m_pose;
+		public HumanPoseHandler(Avatar avatar, Transform root) { m_pose.bodyRotation = Quaternion.identity; m_pose.muscles = new float[95]; }
+		public void GetHumanPose(ref HumanPose humanPose) { humanPose = m_pose; }
+		public void SetHumanPose(ref HumanPose humanPose) { m_pose = humanPose; }
+		public void Dispose() { }
+	}
+}
+
+namespace UnityEngine.Experimental.Director
+{
+	public enum PlayState { Paused, Playing }
+	public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
+
+	public struct FrameData
+	{
+		public int updateId { get; set; }
+		public float time { get; set; }
+		public float lastTime { get; set; }
+		public float deltaTime { get; set; }
+		public float timeScale { get; set; }
+		public double dTime { get; set; }
+		public double dLastTime { get; set; }
+		public double dDeltaTime { get; set; }
+		public double dtimeScale { get; set; }
+	}
+
+	// a graph of playables: inputs, outputs and weights are kept; nothing is evaluated
+	public class Playable : IDisposable
+	{
+		readonly List<Playable> m_inputs = new List<Playable>();
+		readonly List<float> m_weights = new List<float>();
+		readonly List<Playable> m_outputs = new List<Playable>();
+		public double time { get; set; }
+		public PlayState state { get; set; }
+		public int inputCount { get { return m_inputs.Count; } }
+		public int outputCount { get { return m_outputs.Count; } }
+
+		public static bool Connect(Playable source, Playable target) { return Connect(source, target, -1, -1); }
+		public static bool Connect(Playable source, Playable target, int sourceOutputPort, int targetInputPort)
+		{
+			if (source == null || target == null) return false;
+			if (targetInputPort < 0 || targetInputPort >= target.m_inputs.Count) { target.m_inputs.Add(source); target.m_weights.Add(0); }
+			else target.m_inputs[targetInputPort] = source;
+			source.m_outputs.Add(target);
+			return true;
+		}
+		public static void Disconnect(Playable target, int inputPort)
+		{
+			if (inputPort < 0 || inputPort >= target.m_inputs.Count || target.m_inputs[inputPort] == null) return;
+			target.m_inputs[inputPort].m_outputs.Remove(target);
+			target.m_inputs[inputPort] = null;
+		}
+		internal void RemoveAt(int port) { Disconnect(this, port); m_inputs.RemoveAt(port); m_weights.RemoveAt(port); }
+		public Playable GetInput(int inputPort) { return inputPort >= 0 && inputPort < m_inputs.Count ? m_inputs[inputPort] : null; }
+		public Playable[] GetInputs() { return m_inputs.ToArray(); }
+		public void GetInputs(List<Playable> inputList) { inputList.Clear(); inputList.AddRange(m_inputs); }
+		public Playable GetOutput(int outputPort) { return outputPort >= 0 && outputPort < m_outputs.Count ? m_outputs[outputPort] : null; }
+		public Playable[] GetOutputs() { return m_outputs.ToArray(); }
+		public void GetOutputs(List<Playable> outputList) { outputList.Clear(); outputList.AddRange(m_outputs); }
+		public void ClearInputs() { for (int i = m_inputs.Count - 1; i >= 0; i--) RemoveAt(i); }
+		public float GetInputWeight(int inputIndex) { return inputIndex >= 0 && inputIndex < m_weights.Count ? m_weights[inputIndex] : -1; }
+		public bool SetInputWeight(int inputIndex, float weight)
+		{
+			if (inputIndex < 0 || inputIndex >= m_weights.Count) return false;
+			m_weights[inputIndex] = weight;
+			return true;
+		}
+		public virtual void PrepareFrame(FrameData info) { }
+		public virtual void ProcessFrame(FrameData info, object playerData) { }
+		public virtual void OnSetTime(float localTime) { }
+		public virtual void OnSetPlayState(PlayState newState) { }
+		public void Dispose() { ClearInputs(); }
+	}
+
+	public class AnimationPlayable : Playable
+	{
+		public AnimationPlayable() { }
+		public AnimationPlayable(bool final) { }
+		public virtual int AddInput(AnimationPlayable source) { Connect(source, this); return inputCount - 1; }
+		public virtual bool SetInput(AnimationPlayable source, int index) { return Connect(source, this, -1, index); }
+		public virtual bool SetInputs(IEnumerable<AnimationPlayable> sources)
+		{
+			RemoveAllInputs();
+			foreach (AnimationPlayable p in sources) AddInput(p);
+			return true;
+		}
+		public virtual bool RemoveInput(int index) { if (index < 0 || index >= inputCount) return false; RemoveAt(index); return true; }
+		public virtual bool RemoveInput(AnimationPlayable playable) { return RemoveInput(Array.IndexOf(GetInputs(), playable)); }
+		public virtual bool RemoveAllInputs() { ClearInputs(); return true; }
+	}
+
+	public class AnimationClipPlayable : AnimationPlayable
+	{
+		public AnimationClipPlayable(AnimationClip clip) { this.clip = clip; }
+		public AnimationClip clip { get; private set; }
+		public float speed { get; set; } = 1;
+	}
+
+	public class AnimationMixerPlayable : AnimationPlayable
+	{
+		public AnimationMixerPlayable() { }
+		public AnimationMixerPlayable(bool final) { }
+		public bool SetInputs(AnimationClip[] clips) { return SetInputs(Array.ConvertAll(clips, c => (AnimationPlayable)new AnimationClipPlayable(c))); }
+	}
+}

@@ -1,0 +1,137 @@
+// Stands in for the engine's immediate-mode GUI API: nothing is drawn and no control is ever pressed.
+namespace UnityEngine
+{
+	public class GUIStyleState
+	{
+		public Color textColor { get; set; }
+		public Texture2D background { get; set; }
+	}
+
+	public class GUIStyle
+	{
+		public GUIStyle() { normal = new GUIStyleState(); }
+		public GUIStyle(GUIStyle other) { normal = new GUIStyleState { textColor = other.normal.textColor }; fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap; }
+		public GUIStyleState normal { get; set; }
+		public int fontSize { get; set; }
+		public FontStyle fontStyle { get; set; }
+		public TextAnchor alignment { get; set; }
+		public bool wordWrap { get; set; }
+		public bool richText { get; set; }
+		public float fixedWidth { get; set; }
+		public float fixedHeight { get; set; }
+		public static GUIStyle none { get { return new GUIStyle(); } }
+	}
+
+	public class GUIContent
+	{
+		public GUIContent() { text = ""; }
+		public GUIContent(string text) { this.text = text; }
+		public GUIContent(Texture image) { this.image = image; }
+		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
+		public string text { get; set; }
+		public Texture image { get; set; }
+		public string tooltip { get; set; }
+		public static GUIContent none { get { return new GUIContent(); } }
+	}
+
+	public sealed class GUISkin : Object
+	{
+		public GUIStyle box { get; set; } = new GUIStyle();
+		public GUIStyle label { get; set; } = new GUIStyle();
+		public GUIStyle button { get; set; } = new GUIStyle();
+		public GUIStyle toggle { get; set; } = new GUIStyle();
+		public GUIStyle textField { get; set; } = new GUIStyle();
+		public GUIStyle textArea { get; set; } = new GUIStyle();
+		public GUIStyle window { get; set; } = new GUIStyle();
+	}
+
+	public sealed class GUILayoutOption { }
+
+	public class GUI
+	{
+		public static GUISkin skin { get; set; } = new GUISkin();
+		public static Color color { get; set; } = Color.white;
+		public static Color contentColor { get; set; } = Color.white;
+		public static Color backgroundColor { get; set; } = Color.white;
+		public static bool enabled { get; set; } = true;
+		public static int depth { get; set; }
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+		public static void Label(Rect position, string text) { }
+		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, GUIContent content) { }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+		public static void Label(Rect position, Texture image) { }
+		public static void Box(Rect position, string text) { }
+		public static void Box(Rect position, string text, GUIStyle style) { }
+		public static void Box(Rect position, GUIContent content) { }
+		public static void DrawTexture(Rect position, Texture image) { }
+		public static bool Button(Rect position, string text) { return false; }
+		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
+		public static bool Button(Rect position, GUIContent content) { return false; }
+		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
+		public static bool Button(Rect position, Texture image) { return false; }
+		public static bool Toggle(Rect position, bool value, string text) { return value; }
+		public static string TextField(Rect position, string text) { return text; }
+		public static string TextField(Rect position, string text, int maxLength) { return text; }
+		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
+		public static string TextArea(Rect position, string text) { return text; }
+		public static string TextArea(Rect position, string text, GUIStyle style) { return text; }
+		public static void BeginGroup(Rect position) { }
+		public static void BeginGroup(Rect position, string text) { }
+		public static void BeginGroup(Rect position, GUIStyle style) { }
+		public static void EndGroup() { }
+		public static void FocusControl(string name) { }
+		public static void SetNextControlName(string name) { }
+	}
+
+	public class GUILayout
+	{
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
+		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
+		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
+		public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
+		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+		public static void Label(GUIContent content, params GUILayoutOption[] options) { }
+		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
+		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
+		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return text; }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
+		public static void BeginVertical(string text, GUIStyle style, params GUILayoutOption[] options) { }
+		public static void EndVertical() { }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
+		public static void EndScrollView() { }
+		public static void Space(float pixels) { }
+		public static void FlexibleSpace() { }
+	}
+
+	public class GUIUtility
+	{
+		public static string systemCopyBuffer { get; set; } = "";
+		public static int hotControl { get; set; }
+		public static int keyboardControl { get; set; }
+	}
+
+	public class TextEditor
+	{
+		public GUIContent content { get; set; } = new GUIContent();
+		public string text { get { return content.text; } set { content.text = value; } }
+		public void OnFocus() { }
+		public void SelectAll() { }
+		public void Copy() { GUIUtility.systemCopyBuffer = content.text; }
+		public void Paste() { content.text = GUIUtility.systemCopyBuffer; }
+	}
+}
