@@ -98,6 +98,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			GameObject go = new GameObject(src.name, false);
+			PlayerLoop.AddObject(go);
 			go.m_activeSelf = src.m_activeSelf;
 			go.layer = src.layer;
 			go.tag = src.tag;
@@ -125,8 +126,8 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!Serialized(f)) continue;
-					f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+					object v = Serialized(f) ? CopyValue(f.GetValue(src), map, 0) : s_skip;
+					if (v != s_skip) f.SetValue(dst, v);
 				}
 		}
 
@@ -136,34 +137,41 @@ namespace UnityEngine
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 
+		static readonly object s_skip = new object();
+		static object Element(object e, Dictionary<Object, Object> map, int depth) { object c = CopyValue(e, map, depth + 1); return c == s_skip ? null : c; }
+		// what the engine does not serialize (dictionaries, sets, plain classes) keeps the copy's own value
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null || v is string || v.GetType().IsValueType) return v;
 			Object o = v as Object;
 			if (!ReferenceEquals(o, null)) { Object m; return map.TryGetValue(o, out m) ? m : o; }
-			if (depth > 8) return v;
 			Type t = v.GetType();
+			if (depth > 8) return s_skip;
 			if (t.IsArray)
 			{
 				Array a = (Array)v, c = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) c.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
+				for (int i = 0; i < a.Length; i++) c.SetValue(Element(a.GetValue(i), map, depth), i);
 				return c;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList l = (IList)v, c = (IList)Activator.CreateInstance(t);
-				foreach (object e in l) c.Add(CopyValue(e, map, depth + 1));
+				foreach (object e in l) c.Add(Element(e, map, depth));
 				return c;
 			}
-			if (t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null)
+			if (t.IsSerializable && !t.IsSubclassOf(typeof(Delegate)) && (t.Namespace == null || !t.Namespace.StartsWith("System")))
 			{
-				object c = Activator.CreateInstance(t);
+				object c = t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
 					foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (Serialized(f)) f.SetValue(c, CopyValue(f.GetValue(v), map, depth + 1));
+						if (Serialized(f))
+						{
+							object fv = CopyValue(f.GetValue(v), map, depth + 1);
+							if (fv != s_skip) f.SetValue(c, fv);
+						}
 				return c;
 			}
-			return v;
+			return s_skip;
 		}
 
 		public static Object FindObjectOfType(Type type)
