@@ -6,7 +6,7 @@ namespace UnityEngine.VR
 	public enum VRDeviceType { None = 0, Stereo = 1, Split = 2, Oculus = 3, PlayStationVR = 4 }
 	public enum VRNode { LeftEye, RightEye, CenterEye, Head }
 
-	public static class VRSettings
+	public sealed class VRSettings
 	{
 		public static bool enabled { get; set; }
 		public static bool showDeviceView { get; set; }
@@ -14,7 +14,7 @@ namespace UnityEngine.VR
 		public static VRDeviceType loadedDevice { get; set; }
 	}
 
-	public static class VRDevice
+	public sealed class VRDevice
 	{
 		public static bool isPresent { get { return false; } }
 		public static string family { get { return "none"; } }
@@ -22,7 +22,7 @@ namespace UnityEngine.VR
 		public static IntPtr GetNativePtr() { return IntPtr.Zero; }
 	}
 
-	public static class InputTracking
+	public class InputTracking
 	{
 		public static Vector3 GetLocalPosition(VRNode node) { return Vector3.zero; }
 		public static Quaternion GetLocalRotation(VRNode node) { return Quaternion.identity; }
