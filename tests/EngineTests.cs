@@ -129,7 +129,7 @@ public class EngineTests
 		Directory.CreateDirectory(Path.Combine(dir, "UI"));
 		File.WriteAllLines(Path.Combine(dir, "UI", "Page.prefab"), new[]
 		{
-			"Page: Probe{value=5; Secret=hello world}",
+			"Page: Probe{value=5; Secret=hello world; target=@Body/Hint}",
 			"  Body",
 			"    !Hint: Probe",
 		});
@@ -147,6 +147,7 @@ public class EngineTests
 			Transform hint = page.transform.Find("Body/Hint");
 			Assert.False(hint.gameObject.activeSelf);
 			Assert.Empty(hint.GetComponent<Probe>().log);
+			Assert.Same(hint, p.target);
 
 			Assert.Equal("line", Resources.Load<TextAsset>("UI/Notes").text);
 			Assert.Null(Resources.Load<TextAsset>("UI/Missing"));

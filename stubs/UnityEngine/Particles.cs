@@ -97,7 +97,7 @@ namespace UnityEngine
 			ShapeData D { get { return m_ps.m_shape; } }
 			public bool enabled { get { return D.enabled; } set { D.enabled = value; } }
 			public ParticleSystemShapeType shapeType { get { return D.shapeType; } set { D.shapeType = value; } }
-			public float randomDirection { get { return D.randomDirection; } set { D.randomDirection = value; } }
+			public bool randomDirection { get { return D.randomDirection; } set { D.randomDirection = value; } }
 			public float radius { get { return D.radius; } set { D.radius = value; } }
 			public float angle { get { return D.angle; } set { D.angle = value; } }
 			public float length { get { return D.length; } set { D.length = value; } }
@@ -114,9 +114,9 @@ namespace UnityEngine
 		}
 		internal class ShapeData
 		{
-			public bool enabled = true, useMeshMaterialIndex, useMeshColors = true;
+			public bool enabled = true, useMeshMaterialIndex, useMeshColors = true, randomDirection;
 			public ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
-			public float randomDirection, radius = 1, angle = 25, length = 5, normalOffset, arc = 360;
+			public float radius = 1, angle = 25, length = 5, normalOffset, arc = 360;
 			public Vector3 box = Vector3.one;
 			public ParticleSystemMeshShapeType meshShapeType;
 			public Mesh mesh;
