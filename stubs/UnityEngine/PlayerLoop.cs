@@ -22,37 +22,38 @@ namespace UnityEngine
 		internal static IEnumerable<GameObject> Objects() { return s_objects.ToArray(); }
 
 		// --- messages ---
-		internal static MethodInfo Method(Type t, string name)
+		// a message is the method of that name taking params parameters, on the script's class or a base, any access
+		internal static MethodInfo Method(Type t, string name, int parameters)
 		{
-			var key = new KeyValuePair<Type, string>(t, name);
+			var key = new KeyValuePair<Type, string>(t, name + parameters);
 			MethodInfo m;
 			if (s_methods.TryGetValue(key, out m)) return m;
 			for (Type b = t; m == null && b != null && b != typeof(MonoBehaviour); b = b.BaseType)
 				foreach (MethodInfo mi in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; break; }
+					if (mi.Name == name && mi.GetParameters().Length == parameters && !mi.IsGenericMethodDefinition) { m = mi; break; }
 			return s_methods[key] = m;
-		}
-		internal static object Call(Component c, string name, object arg)
-		{
-			MethodInfo m = Method(c.GetType(), name);
-			if (m == null) return null;
-			return Invoke(c, m, arg);
 		}
 		static object Invoke(Component c, MethodInfo m, object arg)
 		{
 			try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+			catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); return null; }
+		}
+		// SendMessage, Invoke and StartCoroutine by name: the one-parameter form when a value is given
+		internal static object Call(Component c, string name, object arg)
+		{
+			MethodInfo m = (arg != null ? Method(c.GetType(), name, 1) : null) ?? Method(c.GetType(), name, 0) ?? Method(c.GetType(), name, 1);
+			return m == null ? null : Invoke(c, m, arg);
 		}
 		internal static bool Send(Component c, string name, object arg)
 		{
-			MethodInfo m = Method(c.GetType(), name);
+			MethodInfo m = (arg != null ? Method(c.GetType(), name, 1) : null) ?? Method(c.GetType(), name, 0) ?? Method(c.GetType(), name, 1);
 			if (m == null) return false;
 			Invoke(c, m, arg);
 			return true;
 		}
 		static void Message(MonoBehaviour mb, string name)
 		{
-			MethodInfo m = Method(mb.GetType(), name);
+			MethodInfo m = Method(mb.GetType(), name, 0);
 			if (m == null) return;
 			object r = Invoke(mb, m, null);
 			if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, name);
@@ -63,7 +64,7 @@ namespace UnityEngine
 		{
 			if (root.m_asset || root.m_destroyed) return;
 			foreach (Component c in root.m_components.ToArray()) Refresh(c);
-			for (int i = 0; i < root.transform.childCount; i++) Refresh(root.transform.GetChild(i).gameObject);
+			foreach (Transform child in root.transform) Refresh(child.gameObject);
 		}
 		internal static void Refresh(Component c)
 		{
