@@ -92,7 +92,12 @@ namespace UnityEngine
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
 	}
 
-	public sealed class AnimationState
+	public class TrackedReference
+	{
+		public static implicit operator bool(TrackedReference r) { return !ReferenceEquals(r, null); }
+	}
+
+	public sealed class AnimationState : TrackedReference
 	{
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
