@@ -210,9 +210,9 @@ namespace UnityEngine
 
 	public struct HumanPose
 	{
-		public Vector3 bodyPosition { get; set; }
-		public Quaternion bodyRotation { get; set; }
-		public float[] muscles { get; set; }
+		public Vector3 bodyPosition;
+		public Quaternion bodyRotation;
+		public float[] muscles;
 	}
 
 	public class HumanPoseHandler : IDisposable

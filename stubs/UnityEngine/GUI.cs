@@ -1,4 +1,5 @@
-// Stands in for the engine's immediate-mode GUI API: nothing is drawn and no control is ever pressed.
+// Stands in for the engine's immediate-mode GUI API: nothing is drawn; GUI.Button is pressed by a mouse-down inside it,
+// a GUI text control that was clicked takes the characters typed this frame (Input.inputString).
 namespace UnityEngine
 {
 	public class GUIStyleState
@@ -49,6 +50,24 @@ namespace UnityEngine
 
 	public class GUI
 	{
+		static readonly System.Collections.Generic.Stack<Vector2> s_groups = new System.Collections.Generic.Stack<Vector2>();
+		static Rect s_focus;
+		static Vector2 Offset { get { return s_groups.Count == 0 ? Vector2.zero : s_groups.Peek(); } }
+		// GUI space has y down from the top of the screen
+		static bool Pressed(Rect r)
+		{
+			Vector3 m = Input.mousePosition;
+			r.position += Offset;
+			return Input.GetMouseButtonDown(0) && r.Contains(new Vector2(m.x, Screen.height - m.y));
+		}
+		static string Edit(Rect r, string text)
+		{
+			if (Pressed(r)) s_focus = new Rect(r.position + Offset, r.size);
+			if (s_focus != new Rect(r.position + Offset, r.size)) return text;
+			foreach (char c in Input.inputString)
+				text = c != '\b' ? text + c : text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
+			return text;
+		}
 		public static GUISkin skin { get; set; } = new GUISkin();
 		public static Color color { get; set; } = Color.white;
 		public static Color contentColor { get; set; } = Color.white;
@@ -65,21 +84,21 @@ namespace UnityEngine
 		public static void Box(Rect position, string text, GUIStyle style) { }
 		public static void Box(Rect position, GUIContent content) { }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static bool Button(Rect position, string text) { return false; }
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-		public static bool Button(Rect position, GUIContent content) { return false; }
-		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return false; }
-		public static bool Button(Rect position, Texture image) { return false; }
-		public static bool Toggle(Rect position, bool value, string text) { return value; }
-		public static string TextField(Rect position, string text) { return text; }
-		public static string TextField(Rect position, string text, int maxLength) { return text; }
-		public static string TextField(Rect position, string text, GUIStyle style) { return text; }
-		public static string TextArea(Rect position, string text) { return text; }
-		public static string TextArea(Rect position, string text, GUIStyle style) { return text; }
-		public static void BeginGroup(Rect position) { }
-		public static void BeginGroup(Rect position, string text) { }
-		public static void BeginGroup(Rect position, GUIStyle style) { }
-		public static void EndGroup() { }
+		public static bool Button(Rect position, string text) { return Pressed(position); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position); }
+		public static bool Button(Rect position, GUIContent content) { return Pressed(position); }
+		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Pressed(position); }
+		public static bool Button(Rect position, Texture image) { return Pressed(position); }
+		public static bool Toggle(Rect position, bool value, string text) { return Pressed(position) ? !value : value; }
+		public static string TextField(Rect position, string text) { return Edit(position, text); }
+		public static string TextField(Rect position, string text, int maxLength) { text = Edit(position, text); return text.Length > maxLength ? text.Substring(0, maxLength) : text; }
+		public static string TextField(Rect position, string text, GUIStyle style) { return Edit(position, text); }
+		public static string TextArea(Rect position, string text) { return Edit(position, text); }
+		public static string TextArea(Rect position, string text, GUIStyle style) { return Edit(position, text); }
+		public static void BeginGroup(Rect position) { s_groups.Push(Offset + position.position); }
+		public static void BeginGroup(Rect position, string text) { BeginGroup(position); }
+		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
+		public static void EndGroup() { if (s_groups.Count > 0) s_groups.Pop(); }
 		public static void FocusControl(string name) { }
 		public static void SetNextControlName(string name) { }
 	}

@@ -1,6 +1,8 @@
 // Stands in for the engine's API: JsonUtility, the Android bridge (no Java here), UnityException and Sprite.
 using System;
+using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
@@ -13,8 +15,28 @@ namespace UnityEngine
 
 	public static class JsonUtility
 	{
-		static readonly JsonSerializerOptions s_options = new JsonSerializerOptions { IncludeFields = true };
-		static readonly JsonSerializerOptions s_pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+		// as the engine's JSON: public fields (and [SerializeField] ones) only, no properties
+		static readonly JsonSerializerOptions s_options = Options(false), s_pretty = Options(true);
+		static JsonSerializerOptions Options(bool indented)
+		{
+			var resolver = new DefaultJsonTypeInfoResolver();
+			resolver.Modifiers.Add(FieldsOnly);
+			return new JsonSerializerOptions { IncludeFields = true, WriteIndented = indented, TypeInfoResolver = resolver };
+		}
+		static void FieldsOnly(JsonTypeInfo info)
+		{
+			if (info.Kind != JsonTypeInfoKind.Object) return;
+			for (int i = info.Properties.Count - 1; i >= 0; i--)
+				if (!(info.Properties[i].AttributeProvider is FieldInfo)) info.Properties.RemoveAt(i);
+			foreach (FieldInfo f in info.Type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+				if (f.IsDefined(typeof(SerializeField), true))
+				{
+					JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
+					p.Get = o => f.GetValue(o);
+					p.Set = (o, v) => f.SetValue(o, v);
+					info.Properties.Add(p);
+				}
+		}
 		public static string ToJson(object obj) { return ToJson(obj, false); }
 		public static string ToJson(object obj, bool prettyPrint) { return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_pretty : s_options); }
 		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
@@ -28,8 +50,6 @@ namespace UnityEngine
 				{
 					var f = objectToOverwrite.GetType().GetField(p.Name);
 					if (f != null) f.SetValue(objectToOverwrite, f.GetValue(src));
-					var pr = objectToOverwrite.GetType().GetProperty(p.Name);
-					if (pr != null && pr.CanWrite) pr.SetValue(objectToOverwrite, pr.GetValue(src));
 				}
 		}
 	}

@@ -100,6 +100,8 @@ namespace UnityEngine
 			StepCoroutines(false);
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (mb.m_live && mb.m_started && !mb.m_destroyed) Message(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+				if (mb.m_live && mb.m_started && !mb.m_destroyed) Message(mb, "OnGUI");
 			StepCoroutines(true);
 			RunDestroys();
 		}
