@@ -1,7 +1,12 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// Generic class with no members yet, holding no data or behavior.
+/// A static data table whose keys are read as a list, in the table's order.
 /// </summary>
-public class JsonListDic<T>
+public class JsonListDic<T> : JsonDic<T>
 {
-    
+    public new List<string> Keys
+    {
+        get { return new List<string>(base.Keys); }
+    }
 }

@@ -21,7 +21,7 @@ public class BuffUnit:MonoBehaviour
     //BUff信息
     public void SetInfo(ButffItem buff)
     {
-        NewAttrDesc desc=StaticDatar.G.m_NAttrDesc_dic.GetElement(buff.type);
+        JDNAttrDesc desc=StaticDatar.G.m_NAttrDesc_dic.GetElement(buff.type);
         string AttrNameText = desc.desc;
         icon.spriteName = StaticDatar.GetSingle().m_item_dic.GetElement(buff.item).icon.ToString();
         cost_label.text = buff.num.ToString();

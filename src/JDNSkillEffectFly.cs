@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+//数据类型：NSkillEffectFly
+
+public class SefInitInfo
+{
+}
+public class JDNSkillEffectFly
+{
+    public List<int> back_effect;
+    public List<int> back_team_effect;
+    public List<SefFinishInfo> finish_list;
+    public SefFlyInfo fly_info;
+    public int fly_mode;
+    public int fx_id;
+    public int fx2_id;
+    public List<int> hit_effect;
+    public List<int> hit_team_effect;
+    public SefInitInfo init_info;
+    public string name;
+    public SkillTargetInfo target_info;
+}

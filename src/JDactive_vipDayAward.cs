@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+//数据类型：active_vipDayAward
+
+public class JDactive_vipDayAward
+{
+    public List<ItemGroupInfo> item;
+}

@@ -1,0 +1,6 @@
+//数据类型：arenaBase
+
+public class JDarenaBase
+{
+    public int val;
+}

@@ -1,0 +1,6 @@
+//数据类型：arenaBase1
+
+public class JDarenaBase1
+{
+    public string val;
+}

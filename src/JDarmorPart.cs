@@ -1,0 +1,8 @@
+//数据类型：armorPart
+
+public class JDarmorPart
+{
+    public string desc;
+    public string icon;
+    public int id;
+}

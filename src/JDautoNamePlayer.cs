@@ -1,0 +1,5 @@
+//数据类型：autoNamePlayer
+
+public class JDautoNamePlayer
+{
+}

@@ -1,0 +1,5 @@
+//数据类型：autoNameTeam
+
+public class JDautoNameTeam
+{
+}

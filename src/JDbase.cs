@@ -1,0 +1,6 @@
+//数据类型：base
+
+public class JDbase
+{
+    public string val;
+}

@@ -1,0 +1,6 @@
+//数据类型：battleBase
+
+public class JDbattleBase
+{
+    public float val;
+}

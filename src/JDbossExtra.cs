@@ -1,0 +1,9 @@
+//数据类型：bossExtra
+
+public class JDbossExtra
+{
+    public int add;
+    public int cost;
+    public int rebornCost;
+    public int type;
+}

@@ -1,0 +1,6 @@
+//数据类型：club
+
+public class JDclub
+{
+    public int val;
+}

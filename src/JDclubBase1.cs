@@ -1,0 +1,6 @@
+//数据类型：clubBase1
+
+public class JDclubBase1
+{
+    public string val;
+}

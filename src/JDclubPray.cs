@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+//数据类型：clubPray
+
+public class JDclubPray
+{
+    public CostResource cost;
+    public List<ItemGroupInfo> item;
+    public int point;
+    public string PrayName;
+}

@@ -1,0 +1,9 @@
+//数据类型：clubRaidAuction
+
+public class JDclubRaidAuction
+{
+    public int floor;
+    public int id;
+    public int inc;
+    public int recycle;
+}

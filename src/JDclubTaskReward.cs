@@ -1,0 +1,7 @@
+//数据类型：clubTaskReward
+
+public class JDclubTaskReward
+{
+    public int id;
+    public int times;
+}

@@ -1,0 +1,6 @@
+//数据类型：codepf
+
+public class JDcodepf
+{
+    public string branch;
+}

@@ -1,0 +1,8 @@
+//数据类型：config
+
+public class JDconfig
+{
+    public float flollow_max;
+    public float follow_min;
+    public float hate_guide_offset;
+}

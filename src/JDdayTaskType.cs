@@ -1,0 +1,6 @@
+//数据类型：dayTaskType
+
+public class JDdayTaskType
+{
+    public string val;
+}

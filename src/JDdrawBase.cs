@@ -1,0 +1,7 @@
+//数据类型：drawBase
+
+public class JDdrawBase
+{
+    public int cd;
+    public int free;
+}

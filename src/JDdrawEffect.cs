@@ -1,0 +1,5 @@
+//数据类型：drawEffect
+
+public class JDdrawEffect
+{
+}

@@ -1,0 +1,6 @@
+//数据类型：equipAdvSet
+
+public class JDequipAdvSet
+{
+    public int adv;
+}

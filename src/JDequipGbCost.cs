@@ -1,0 +1,9 @@
+//数据类型：equipGbCost
+
+public class JDequipGbCost
+{
+    public int id;
+    public int jg;
+    public float levelup;
+    public float randAttr;
+}

@@ -1,0 +1,6 @@
+//数据类型：equipJG
+
+public class JDequipJG
+{
+    public int gbCost;
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+//数据类型：equipSuit
+
+public class JDequipSuit
+{
+    public List<int> armorPosid;
+    public List<string> armorPosName;
+    public List<SuitAttrEffect> attr;
+    public string name;
+}

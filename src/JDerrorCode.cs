@@ -1,0 +1,6 @@
+//数据类型：errorCode
+
+public class JDerrorCode
+{
+    public string chinese;
+}

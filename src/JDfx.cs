@@ -1,0 +1,7 @@
+//数据类型：fx
+
+public class JDfx
+{
+    public string id;
+    public string path;
+}

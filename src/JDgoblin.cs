@@ -1,0 +1,6 @@
+//数据类型：goblin
+
+public class JDgoblin
+{
+    public int boss;
+}

@@ -1,0 +1,6 @@
+//数据类型：gontshi_config
+
+public class JDgontshi_config
+{
+    public float val;
+}

@@ -1,0 +1,7 @@
+//数据类型：guidePlot
+
+public class JDguidePlot
+{
+    public string chat;
+    public int group;
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+//数据类型：item
+
+public class JDitem
+{
+    public string icon;
+    public string name;
+    public List<FunctionEntrance> sources;
+    public int type;
+    public int useMaxLv;
+    public int useMinLv;
+    public string useSubItem;
+    public int useSubNum;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+//数据类型：itemBox
+
+public class JDitemBox
+{
+    public List<ItemGroupInfo> item;
+}

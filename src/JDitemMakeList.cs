@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+//数据类型：itemMakeList
+
+public class JDitemMakeList
+{
+    public List<ItemCount> cost;
+}

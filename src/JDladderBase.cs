@@ -1,0 +1,6 @@
+//数据类型：ladderBase
+
+public class JDladderBase
+{
+    public string val;
+}

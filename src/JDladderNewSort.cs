@@ -1,0 +1,7 @@
+//数据类型：ladderNewSort
+
+public class JDladderNewSort
+{
+    public string id;
+    public int val;
+}

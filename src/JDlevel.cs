@@ -1,0 +1,10 @@
+//数据类型：level
+
+public class JDlevel
+{
+    public int energyMax;
+    public int equipMax;
+    public int friendMax;
+    public int itemMax;
+    public int powerMax;
+}

@@ -1,0 +1,9 @@
+//数据类型：marketRefresh
+
+public class JDmarketRefresh
+{
+    public int item;
+    public int num;
+    public int refnum;
+    public int type;
+}

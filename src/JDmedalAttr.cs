@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+//数据类型：medalAttr
+
+public class JDmedalAttrSub
+{
+    public List<AttrEffect> attr;
+    public int medal;
+}
+public class JDmedalAttr
+{
+    public List<JDmedalAttrSub> Coll;
+}

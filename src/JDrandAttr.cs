@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+//数据类型：randAttr
+
+public class JDrandAttr
+{
+    public List<int> cost;
+    public int gbCost;
+}

@@ -1,0 +1,7 @@
+//数据类型：record
+
+public class JDrecord
+{
+    public string name;
+    public string unitName;
+}

@@ -1,0 +1,7 @@
+//数据类型：rewardVipExp
+
+public class JDrewardVipExp
+{
+    public int id;
+    public int val;
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+//数据类型：runeList
+
+public class RuneMainAttr
+{
+    public int i;
+    public int a;
+    public int r;
+}
+public class JDruneList
+{
+    public string icon;
+    public List<RuneMainAttr> mainAttr;
+    public int star;
+    public int type;
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+//数据类型：runeRandAttr
+
+public class JDruneRandAttr
+{
+    public List<AttrEffect> attr;
+    public string icon;
+    public List<int> skill_list;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+//数据类型：runeSell
+
+public class JDruneSell
+{
+    public List<ItemCount> item;
+}

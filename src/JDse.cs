@@ -1,0 +1,6 @@
+//数据类型：se
+
+public class JDse
+{
+    public string name;
+}

@@ -1,0 +1,7 @@
+//数据类型：stageLots
+
+public class JDstageLots
+{
+    public int sub;
+    public int vip;
+}

@@ -1,0 +1,6 @@
+//数据类型：stageReset
+
+public class JDstageReset
+{
+    public int sub;
+}

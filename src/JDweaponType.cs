@@ -1,0 +1,6 @@
+//数据类型：weaponType
+
+public class JDweaponType
+{
+    public string desc;
+}
