@@ -9,7 +9,6 @@ public class JDequipList
     public ItemCount baseAttr;
     public string des;
     public int equipLv;
-    public EvolveCost evolve;
     public string icon;
     public int id;
     public int lvLimit;
@@ -25,4 +24,5 @@ public class JDequipList
     public int type;
     public int weaponL;
     public int weaponT;
+    public EvolveCost evolve;
 }

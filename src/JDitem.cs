@@ -11,4 +11,10 @@ public class JDitem
     public int useMinLv;
     public string useSubItem;
     public int useSubNum;
+    public int quality;
+    public string des;
+    public string usage;
+    public string extra;
+    public int use;
+    public ItemCount sell;
 }

@@ -4,4 +4,5 @@ using System.Collections.Generic;
 public class JDitemBox
 {
     public List<ItemGroupInfo> item;
+    public int mode;
 }

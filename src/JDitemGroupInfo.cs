@@ -8,4 +8,5 @@ public class JDitemGroupInfo
     public string name;
     public int qlv;
     public List<FunctionEntrance> sources;
+    public string des;
 }

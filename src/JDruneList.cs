@@ -13,4 +13,7 @@ public class JDruneList
     public List<RuneMainAttr> mainAttr;
     public int star;
     public int type;
+    public string name;
+    public int quality;
+    public string des;
 }
