@@ -1,0 +1,35 @@
+// Stand-in for NGUI's UIButton: runs its onClick delegates when its object is clicked (see
+// UICamera.Notify), unless it is disabled. Its state colours and sprite are kept, not drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+    public Color defaultColor = Color.white;
+    public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
+    public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
+    public Color disabledColor = Color.grey;
+    public float duration = 0.2f;
+    [SerializeField] bool mIsEnabled = true;
+    [SerializeField] string mNormalSprite;
+
+    public bool isEnabled { get { return enabled && mIsEnabled; } set { mIsEnabled = value; } }
+
+    // The sprite shown in the normal state: setting it also sets the button's own sprite.
+    public string normalSprite
+    {
+        get { return mNormalSprite; }
+        set
+        {
+            mNormalSprite = value;
+            UISprite sprite = GetComponent<UISprite>();
+            if (sprite != null) sprite.spriteName = value;
+        }
+    }
+
+    void OnClick()
+    {
+        if (isEnabled) EventDelegate.Execute(onClick);
+    }
+}
