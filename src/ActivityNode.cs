@@ -4,7 +4,6 @@
  * either raises the ReceiveDayTask event that ActivityPage handles or opens the task's jump page.
  * Reward item objects are pooled per row and reused across SetInfo calls.
  */
-using CsvHelper;
 using GameCore;
 using NetworkFrame.Info;
 using System;

@@ -6,7 +6,6 @@
  * updates the three tab badges.
  */
 using Compress.Info;
-using CsvHelper;
 using GameCore;
 using NetworkFrame;
 using NetworkFrame.Handler;

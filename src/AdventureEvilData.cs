@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CsvHelper;
 using NetworkFrame;
 using CodeStage.AntiCheat.ObscuredTypes;
 

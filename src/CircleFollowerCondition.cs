@@ -1,11 +1,8 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject;
-using DG.Tweening;
 using Common.ResMgr;
 using GameCore;
-using CBicExt;
 
 public class CircleFollowerCondition : ParameterizedConditional
 {

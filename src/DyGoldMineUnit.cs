@@ -7,7 +7,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Fastjson.NetScript;
 using UnityEngine;
 using NetworkFrame;
 using Utils = GameCore.Utility;

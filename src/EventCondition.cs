@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject;
-using DG.Tweening;
 using Common.ResMgr;
 using GameCore;
 

@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using GameCore;
 using UICtrl.ButtonHelper;
 using UnityEngine;

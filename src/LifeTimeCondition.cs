@@ -1,8 +1,6 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject;
-using DG.Tweening;
 using Common.ResMgr;
 
 public class LifeTimeCondition : ParameterizedConditional

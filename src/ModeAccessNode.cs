@@ -2,15 +2,11 @@ using GameCore;
 using System;
 using System.Reflection;
 using UnityEngine;
-using MyCard;
-using AccountWizard.DataStructure.Exceptions;
-using AccountWizard.DataStructure;
 using NetworkFrame;
 using GameCore.Resource;
 using System.Diagnostics;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Utils;
 
 public class ModeAccessNode : UIPoolListNode
 {

@@ -1,13 +1,9 @@
 using GameCore;
 using UnityEngine;
-using MyCard;
-using AccountWizard.DataStructure.Exceptions;
-using AccountWizard.DataStructure;
 using NetworkFrame;
 using GameCore.Resource;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Utils;
 
 
 public class NameBord : Node

@@ -7,9 +7,6 @@
 using UnityEngine;
 using System;
 using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Actions;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityAnimator;
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityRigidbody;
 
 public static class NavigationHelper
 {

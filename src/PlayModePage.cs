@@ -2,14 +2,10 @@ using GameCore;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MyCard;
-using AccountWizard.DataStructure.Exceptions;
-using AccountWizard.DataStructure;
 using NetworkFrame;
 using GameCore.Resource;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Utils;
 using DataStructure;
 using GameCore.Guide;
 

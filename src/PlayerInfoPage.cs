@@ -1,7 +1,4 @@
-using AccountWizard.DataStructure;
-using AccountWizard.DataStructure.Exceptions;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Utils;
 using GameCore;
 using GameCore.Resource;
 using NetworkFrame;

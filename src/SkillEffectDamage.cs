@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using SRF;
 
 /// <summary>
 /// Relies on inherited state (m_self, m_core_engine, m_base_target, m_current_target, m_share_data,

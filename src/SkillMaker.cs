@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using UnityEngine;
-using UM3D.Util;
 
 public class SkillMaker : MonoBehaviour
 {

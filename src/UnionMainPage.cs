@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameCore;
 using NetworkFrame;
-using Wing;
 using Math = System.Math;
 using Assets.Script.Common;
 

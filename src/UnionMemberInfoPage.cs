@@ -1,7 +1,6 @@
 using GameCore;
 using NetworkFrame;
 using System;
-using Wing;
 
 public class UnionMemberInfoPage : View
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NetworkFrame;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Boomlagoon.JSON;
 
 namespace GameCore
 {
