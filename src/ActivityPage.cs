@@ -13,7 +13,6 @@ using NetworkFrame.Info;
 using System;
 using System.Collections.Generic;
 using UIDef;
-using Unknown;
 using UnityEngine;
 
 public class ActivityPage : View

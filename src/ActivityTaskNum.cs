@@ -4,7 +4,6 @@
  * pulse is turned on or off from the same local flag.
  */
 using UnityEngine;
-using table;
     public class ActivityTaskNum : MonoBehaviour
     {
         public UILabel number;

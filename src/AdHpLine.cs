@@ -6,7 +6,6 @@
  * SwitchOpen to be on.
  */
 using UnityEngine;
-using Games.GlobeDefine;
 
 
 public class AdHpLine : HpLine

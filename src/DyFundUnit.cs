@@ -8,7 +8,6 @@
 using System;
 using UnityEngine;
 using NetworkFrame;
-using NetScript;
 using Utils = GameCore.Utility;
 using GameCore;
 

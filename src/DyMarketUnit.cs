@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NetworkFrame;
-using NetScript;
 using Utils = GameCore.Utility;
 using GameCore;
 

@@ -1,11 +1,8 @@
 using System;
-using Proto;
 using UnityEngine;
 using GameCore;
-using DAL;
 using System.Collections.Generic;
 using NetworkFrame;
-using RED;
 
 /// <summary>
 /// 新手引导战斗表演控制

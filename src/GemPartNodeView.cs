@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PCL_SERVICE;
 
 public class GemPartNodeView : SelectableView
 {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Net.Info;
-using Net.Share;
-using Ff2.Core.Data.Actions;
 
 public class MiniClientEngine : IClientMgr
 {

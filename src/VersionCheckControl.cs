@@ -1,6 +1,5 @@
 using GameCore;
 using UnityEngine;
-using tutorial;
 
 public class VersionCheckControl : View
 {

@@ -18,8 +18,6 @@ using Module;
 using ResourceLoad;
 using NetworkFrame;
 using StreamLoad;
-using Dispatch;
-using SecurityManager;
 
 namespace GameCore
 {

@@ -10,7 +10,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using HOSTool;
 using ValneLix;
 
 namespace GameCore
