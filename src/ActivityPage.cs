@@ -6,7 +6,6 @@
  * updates the three tab badges.
  */
 using Compress.Info;
-using CsvHelper;
 using GameCore;
 using NetworkFrame;
 using NetworkFrame.Handler;
@@ -14,7 +13,6 @@ using NetworkFrame.Info;
 using System;
 using System.Collections.Generic;
 using UIDef;
-using Unknown;
 using UnityEngine;
 
 public class ActivityPage : View
