@@ -1,0 +1,23 @@
+/*
+ * One registered server request: its numeric id, the URL pattern ({0} is the login-server branch or
+ * the game-server base URL), the reply class the answer is read into, and how it is sent.
+ */
+namespace NetworkFrame
+{
+    public class NetworkCommand
+    {
+        public const uint Lots = 112006;
+
+        public uint mId;
+        public string mUrl;
+        public string mRuntimeClass;
+        public bool isBlock;
+        public bool loginServer;
+        public bool isBackGround;
+    }
+
+    public enum NetworkCommandCode
+    {
+        EQUIP_RAND_ATTR = 111004,
+    }
+}
