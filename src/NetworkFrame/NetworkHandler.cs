@@ -170,10 +170,11 @@ namespace NetworkFrame
                 return;
             }
             Type type = Type.GetType(command.mRuntimeClass) ?? typeof(NetMsg);
-            object msg = JsonMapper.Instance.ToObject(type, text);
-            if (routine.mCallback != null)
+            object msg = JsonMapper.Instance.ToObject(text, type);
+            NetworkCallback callback = routine.mCallback;
+            if (callback != null && !Single<HotfixManager>.Instance.TryDoHotfix(HotfixPoint.NetworkCallback, command.mId.ToString(), callback, command.mId, msg))
             {
-                routine.mCallback(command.mId, msg);
+                callback(command.mId, msg);
             }
         }
     }

@@ -1,0 +1,41 @@
+/*
+ * Enters the game with the chosen role: checks in with the game server, takes the player's data
+ * from the reply, remembers the server and role for the next start, connects the message center
+ * and starts the game. Release drops a check-in still on its way.
+ */
+using GameCore;
+using NetworkFrame;
+
+public class UserDataLoader
+{
+    private bool mLoading;
+
+    public void Init()
+    {
+        mLoading = true;
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("uid", (string)GameInfo.UID);
+        arg.AddParam("sid", Single<SelectServerState>.Instance.CurSID);
+        arg.AddParam("oid", GameInfo.OID);
+        arg.AddParam("token", GameInfo.Token);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CHECKIN, arg, OnCheckin);
+    }
+
+    public void Release()
+    {
+        mLoading = false;
+    }
+
+    private void OnCheckin(uint id, object msg)
+    {
+        if (!mLoading)
+        {
+            return;
+        }
+        mLoading = false;
+        GameInfo.SetInfo(msg as CheckinMsg);
+        Single<SelectServerState>.Instance.SaveLoginInfo();
+        MessageCenter.GetSingle().StartConnect();
+        Single<GameRooter>.Instance.StartGame();
+    }
+}
