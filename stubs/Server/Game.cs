@@ -1,0 +1,248 @@
+// The server stand-in's state and answers: accounts, their roles on each server and each role's
+// data, kept in memory and seeded from data/seed.json; the static data, version and hot-fix files
+// of data/ are served as they are. Every answer is {code, msg, time, cache, data}: code 0 or an
+// error code with msg the client's text key, time the server's clock in milliseconds, cache what
+// the request changed in the role's data (item_add, item_sub, info_add, info_sub, info_set...).
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+
+public class Account
+{
+    public string Name, Password, Oid, Token;
+    public int LastSid, ListedSid;
+    public string LastUid;
+}
+
+public class Role
+{
+    public string Uid, Oid, Cookie;
+    public int Sid;
+    public JsonObject Data;
+    public List<JsonObject> Mails = new();
+}
+
+public partial class Game
+{
+    readonly string dataDir;
+    readonly string address;
+    readonly JsonObject seed;
+    readonly Dictionary<string, Account> accounts = new();
+    readonly Dictionary<string, Role> roles = new();
+    public string BattleAddress;
+    int nextId = 1;
+
+    public Game(string dataDir, string address)
+    {
+        this.dataDir = dataDir;
+        this.address = address;
+        seed = JsonNode.Parse(System.IO.File.ReadAllText(Path.Combine(dataDir, "seed.json")))!.AsObject();
+        foreach (var a in seed["accounts"]?.AsArray() ?? new JsonArray())
+        {
+            Register(a!["username"]!.GetValue<string>(), a["password"]!.GetValue<string>());
+        }
+    }
+
+    public static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+    string NewId(string prefix) => prefix + (nextId++).ToString("x6") + Guid.NewGuid().ToString("N")[..10];
+
+    static string Md5(byte[] bytes) => Convert.ToHexString(MD5.HashData(bytes)).ToLowerInvariant();
+
+    // The highest N of the files named <prefix>N in data/, 0 when there is none.
+    int Latest(string prefix, out string file)
+    {
+        file = null;
+        int best = 0;
+        foreach (var f in Directory.GetFiles(dataDir, prefix + "*"))
+        {
+            var name = Path.GetFileName(f);
+            if (int.TryParse(name.Substring(prefix.Length), out int n) && n >= best)
+            {
+                best = n;
+                file = f;
+            }
+        }
+        return best;
+    }
+
+    // GET <ResBaseURL>/<name>: the version file is computed, any other name is a file of data/.
+    public byte[] File(string path)
+    {
+        var name = Path.GetFileName(Uri.UnescapeDataString(path));
+        if (name.StartsWith("DataVer"))
+        {
+            return Encoding.UTF8.GetBytes(Version(name).ToJsonString());
+        }
+        var file = Path.Combine(dataDir, name);
+        return name.Length > 0 && System.IO.File.Exists(file) ? System.IO.File.ReadAllBytes(file) : null;
+    }
+
+    JsonObject Version(string name)
+    {
+        int gver = int.TryParse(name.Substring(7).Replace(".txt", ""), out int v) ? v : 4;
+        int ver = 0, hotver = 0;
+        string md5 = "", hotMd5 = "";
+        foreach (var f in Directory.GetFiles(dataDir, "StaticData_*"))
+        {
+            var parts = Path.GetFileName(f).Split('_');
+            if (parts.Length == 3 && int.TryParse(parts[2], out int n) && n >= ver)
+            {
+                ver = n;
+                md5 = Md5(System.IO.File.ReadAllBytes(f));
+            }
+        }
+        hotver = Latest("Hotfix_", out var hot);
+        if (hot != null)
+        {
+            hotMd5 = Md5(System.IO.File.ReadAllBytes(hot));
+        }
+        var coll = new JsonArray();
+        foreach (var branch in seed["pfcode"]!.AsObject().Select(pf => pf.Value!["branch"]!.GetValue<string>()).Distinct())
+        {
+            coll.Add(new JsonObject { ["head"] = branch, ["force"] = 0, ["ver"] = ver, ["gver"] = gver, ["hotver"] = hotver, ["packver"] = 0, ["url"] = "", ["size"] = 0 });
+        }
+        return new JsonObject
+        {
+            ["md5"] = md5, ["hot_md5"] = hotMd5, ["pack_md5"] = "", ["coll"] = coll,
+            ["pfcode"] = seed["pfcode"]!.DeepClone(), ["timezone"] = 8, ["disableThread"] = 0, ["usephp"] = 0,
+        };
+    }
+
+    static JsonObject Reply(int code, string msg, JsonNode data = null, JsonObject cache = null)
+    {
+        var reply = new JsonObject { ["code"] = code, ["msg"] = msg, ["time"] = Now };
+        if (cache != null) reply["cache"] = cache;
+        if (data != null) reply["data"] = data;
+        return reply;
+    }
+
+    public static JsonObject Ok(JsonNode data = null, JsonObject cache = null) => Reply(0, "", data, cache);
+
+    public static JsonObject Error(int code, string msg) => Reply(code, msg);
+
+    Account Register(string name, string password)
+    {
+        var account = new Account { Name = name, Password = password, Oid = NewId("o"), Token = NewId("t") };
+        accounts[name] = account;
+        return account;
+    }
+
+    Account AccountByOid(string oid) => accounts.Values.FirstOrDefault(a => a.Oid == oid);
+
+    public JsonObject Handle(string path, Dictionary<string, string> f)
+    {
+        string Arg(string key) => f.TryGetValue(key, out var v) ? v : "";
+        var parts = path.Trim('/').Split('/');
+        if (parts[0] == "Platform")
+        {
+            return Platform(parts.Length > 2 ? parts[2] : "", Arg);
+        }
+        switch (path)
+        {
+            case "/user/role": return RoleList(int.Parse(Arg("sid")), Arg("oid"));
+            case "/user/register": return CreateRole(Arg("oid"), Arg("token"), Arg("name"), int.Parse(Arg("zhiye")));
+            case "/user/login": return Checkin(Arg("uid"), Arg("oid"), Arg("token"));
+        }
+        var role = roles.Values.FirstOrDefault(r => r.Cookie != null && r.Cookie == Arg("$id"));
+        if (role == null)
+        {
+            return Error(203, "AccountLogout");
+        }
+        return Play(role, path, Arg);
+    }
+
+    JsonObject Platform(string cmd, Func<string, string> arg)
+    {
+        switch (cmd)
+        {
+            case "register":
+                if (accounts.ContainsKey(arg("username"))) return Error(101, "AccountExist");
+                Register(arg("username"), arg("password"));
+                return Ok();
+            case "token":
+                if (!accounts.TryGetValue(arg("username"), out var account)) return Error(102, "AccountNotExist");
+                if (account.Password != arg("password")) return Error(103, "PasswordWrong");
+                var data = new JsonObject { ["oid"] = account.Oid, ["token"] = account.Token };
+                if (account.LastUid != null) data["login"] = new JsonObject { ["sid"] = account.LastSid, ["uid"] = account.LastUid };
+                return Ok(data);
+            case "server":
+                var rows = new JsonArray();
+                foreach (var s in seed["servers"]!.AsArray())
+                {
+                    var server = s!.DeepClone().AsObject();
+                    server["host"] = address;
+                    server["socket"] = address;
+                    server["pve_queue"] = BattleAddress;
+                    server["pvp_queue"] = BattleAddress;
+                    rows.Add(server);
+                }
+                return Ok(new JsonObject { ["rows"] = rows });
+            case "payment":
+                // Payment is never made here: every order stays unpaid.
+                return Error(301, "PayFail");
+            default:
+                return Ok();
+        }
+    }
+
+    JsonObject RoleInfo(Role role) => new JsonObject
+    {
+        ["_id"] = role.Uid, ["name"] = role.Data["name"]!.DeepClone(), ["lv"] = role.Data["lv"]!.DeepClone(),
+        ["zhiye"] = role.Data["zhiye"]!.DeepClone(), ["time"] = role.Data["time"]!.DeepClone(),
+        ["EPos"] = role.Data["EPos"]?.DeepClone() ?? new JsonArray(), ["wing"] = role.Data["wing"]?.DeepClone(),
+    };
+
+    JsonObject RoleList(int sid, string oid)
+    {
+        var account = AccountByOid(oid);
+        if (account == null) return Error(203, "AccountLogout");
+        account.ListedSid = sid;
+        var list = new JsonArray();
+        foreach (var role in roles.Values.Where(r => r.Oid == oid && r.Sid == sid))
+        {
+            list.Add(RoleInfo(role));
+        }
+        return Ok(list);
+    }
+
+    JsonObject CreateRole(string oid, string token, string name, int zhiye)
+    {
+        var account = AccountByOid(oid);
+        if (account == null || account.Token != token) return Error(203, "AccountLogout");
+        if (string.IsNullOrWhiteSpace(name)) return Error(104, "PleaseInputRoleName");
+        if (roles.Values.Any(r => (string)r.Data["name"]! == name)) return Error(105, "NameExist");
+        var role = new Role { Uid = NewId("u"), Oid = oid, Sid = account.ListedSid };
+        role.Data = seed["role"]!.DeepClone().AsObject();
+        role.Data["uid"] = role.Uid;
+        role.Data["oid"] = oid;
+        role.Data["sid"] = role.Sid;
+        role.Data["name"] = name;
+        role.Data["zhiye"] = zhiye;
+        role.Data["time"] = Now;
+        foreach (var mail in seed["mails"]?.AsArray() ?? new JsonArray())
+        {
+            var m = mail!.DeepClone().AsObject();
+            m["_id"] = NewId("m");
+            m["time"] = Now;
+            m["flag"] = 0;
+            role.Mails.Add(m);
+        }
+        roles[role.Uid] = role;
+        return Ok(RoleInfo(role));
+    }
+
+    JsonObject Checkin(string uid, string oid, string token)
+    {
+        var account = AccountByOid(oid);
+        if (account == null || account.Token != token || !roles.TryGetValue(uid, out var role) || role.Oid != oid)
+        {
+            return Error(203, "AccountLogout");
+        }
+        role.Cookie = NewId("c");
+        role.Data["cookie"] = role.Cookie;
+        account.LastSid = role.Sid;
+        account.LastUid = role.Uid;
+        return Ok(role.Data.DeepClone());
+    }
+}
