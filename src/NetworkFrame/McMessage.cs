@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace NetworkFrame
 {
     public class RaidReq
@@ -39,5 +40,17 @@ namespace NetworkFrame
         public string title;
         public string content;
         public string reward;
+        public string _id;
+        public List<List<int>> attr;
+
+        public int GetState()
+        {
+            return flag;
+        }
+
+        public void SetState(int state)
+        {
+            flag = state;
+        }
     }
 }

@@ -1,0 +1,201 @@
+/*
+ * Replies of the club (union): its main data, members, applications, tasks, raids, auctions and
+ * the club arena.
+ */
+using System.Collections.Generic;
+using GameCore;
+
+namespace NetworkFrame
+{
+    public class UnionMainMsg : NetMsg
+    {
+        public UnionMainData data;
+    }
+
+    public class UnionMainData
+    {
+        public int id;
+        public string name;
+        public string icon;
+        public int ap;
+        public int point;
+        public int news;
+        public int boss;
+        public int raidRec;
+        public List<UnionMember> member;
+        public Dictionary<string, RaidInfo> raid = new Dictionary<string, RaidInfo>();
+    }
+
+    public class RaidInfo
+    {
+        public int gkid;
+        public int hp;
+    }
+
+    public class UnionMember
+    {
+        public string _id;
+        public string name;
+        public int zhiye;
+        public int lv;
+        public int vip;
+        public int ap;
+        public long login;
+        public long online;
+        public int selected;
+        public UnionData club;
+        public WingInfo wing;
+        public List<int> skin = new List<int>();
+        public List<EquipData> EPos = new List<EquipData>();
+        public UnionWeekly weekly = new UnionWeekly();
+
+        public bool isOnLine
+        {
+            get { return Single<GameInfo>.Instance.isOnLine(_id, online); }
+        }
+    }
+
+    public class UnionWeekly
+    {
+        public int clubPoint;
+        public int clubRaid;
+    }
+
+    public class UnionMemberMsg : NetMsg
+    {
+        public UnionMemberRows data;
+    }
+
+    public class UnionMemberRows
+    {
+        public List<UnionMember> rows;
+    }
+
+    public class UnionMemApplyMsg : NetMsg
+    {
+        public List<UnionMember> data;
+    }
+
+    public class UnionQuitMsg : NetMsg
+    {
+        public UnionData data;
+    }
+
+    public class ClubTaskMsg : NetMsg
+    {
+        public ClubTaskData data;
+    }
+
+    public class ClubTaskData
+    {
+        public List<int> taskList;
+    }
+
+    public class RaidOpenMsg : NetMsg
+    {
+        public RaidInfo data;
+    }
+
+    public class RaidResultMsg : NetMsg
+    {
+        public RaidResultData data;
+    }
+
+    public class RaidResultData
+    {
+        public RaidInfo raid;
+        public List<RaidItem> loot;
+    }
+
+    public class RaidRecordMsg : NetMsg
+    {
+        public RaidRecordData data;
+    }
+
+    public class RaidRecordData
+    {
+        public RaidFirst first;
+    }
+
+    public class RaidFirst
+    {
+        public string name;
+        public string icon;
+        public long time;
+    }
+
+    public class RaidItem
+    {
+        public string _id;
+        public int item;
+        public string day;
+        public long time;
+        public RaidAuction auction = new RaidAuction();
+        public RaidDealer dealer;
+    }
+
+    public class RaidAuction
+    {
+        public int my;
+        public int all;
+    }
+
+    public class RaidDealer
+    {
+        public string name;
+        public int price;
+    }
+
+    public class LootMsg : NetMsg
+    {
+        public List<RaidItem> data;
+    }
+
+    public class LootLogMsg : NetMsg
+    {
+        public LootLogData data;
+    }
+
+    public class LootLogData
+    {
+        public int page;
+        public int pages;
+        public List<RaidItem> rows;
+    }
+
+    public class ClubArenaDataMsg : NetMsg
+    {
+        public ClubArenaData data;
+    }
+
+    public class ClubArenaData
+    {
+        public ClubArenaPoint data;
+        public List<string> log;
+    }
+
+    public class ClubArenaPoint
+    {
+        public int point;
+        public int streak;
+        public int reward;
+    }
+
+    public class ClubArenaSortMsg : NetMsg
+    {
+        public ClubPointRows data;
+    }
+
+    public class ClubPointRows
+    {
+        public List<ClubPointRowData> rows;
+    }
+
+    public class ClubPointRowData
+    {
+        public int _id;
+        public string name;
+        public int sort;
+        public int val;
+    }
+}
