@@ -201,7 +201,7 @@ namespace NetworkFrame
     public class EquipRandAttrState
     {
         public string equipId;
-        public List<int> attrId = new List<int>();
+        public int attrId;
 
         public bool IsEmpty
         {
@@ -211,7 +211,7 @@ namespace NetworkFrame
         public void Clear()
         {
             equipId = null;
-            attrId.Clear();
+            attrId = 0;
         }
     }
 
