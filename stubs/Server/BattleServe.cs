@@ -55,9 +55,6 @@ public partial class Battle
             catch (IOException)
             {
             }
-            catch (EndOfStreamException)
-            {
-            }
         }
     }
 }
