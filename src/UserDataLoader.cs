@@ -1,7 +1,8 @@
 /*
  * Enters the game with the chosen role: checks in with the game server, takes the player's data
- * from the reply, remembers the server and role for the next start, connects the message center
- * and starts the game. Release drops a check-in still on its way.
+ * from the reply, remembers the server and role for the next start, loads the friend and mail
+ * lists, connects the message center and starts the game. Release drops a check-in still on its
+ * way.
  */
 using GameCore;
 using NetworkFrame;
@@ -35,6 +36,16 @@ public class UserDataLoader
         mLoading = false;
         GameInfo.SetInfo(msg as CheckinMsg);
         Single<SelectServerState>.Instance.SaveLoginInfo();
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("$id", (string)GameInfo.Cookie);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GET_FRIEND_LIST, arg, (uint msgId, object reply) =>
+        {
+            Single<FriendData>.Instance.AddRange((reply as FriendListMsg).data);
+        });
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_MAIL_LIST, arg, (uint msgId, object reply) =>
+        {
+            Single<MailPageData>.Instance.AddRange((reply as MailMsg).data.rows);
+        });
         MessageCenter.GetSingle().StartConnect();
         Single<GameRooter>.Instance.StartGame();
     }

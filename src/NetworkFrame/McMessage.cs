@@ -12,6 +12,7 @@ namespace NetworkFrame
 
     public class FriendSimpleData
     {
+        public string uid;
         public int favor;
         public long type;
         public string from;

@@ -60,6 +60,11 @@ namespace NetworkFrame
         }
     }
 
+    public class FriendListMsg : NetMsg
+    {
+        public List<FriendSimpleData> data;
+    }
+
     public class FriendListData : NetMsg
     {
         public List<FrinedRowData> data;
