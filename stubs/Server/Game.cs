@@ -20,6 +20,8 @@ public class Role
     public int Sid;
     public JsonObject Data;
     public List<JsonObject> Mails = new();
+    public HashSet<string> Friends = new(), Applies = new();
+    public long Online;
 }
 
 public partial class Game
@@ -240,6 +242,7 @@ public partial class Game
             return Error(203, "AccountLogout");
         }
         role.Cookie = NewId("c");
+        role.Online = Now;
         role.Data["cookie"] = role.Cookie;
         account.LastSid = role.Sid;
         account.LastUid = role.Uid;

@@ -15,6 +15,44 @@ public partial class Game
             case "/user/setting":
                 role.Data["setting"] = JsonNode.Parse(arg("setting") is { Length: > 0 } s ? s : "{}");
                 return Ok();
+            case "/data/attr":
+                return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)roles[u].Data.DeepClone()).ToArray()));
+            case "/game/userData":
+                return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)FriendRow(roles[u])).ToArray()));
+            case "/user/search":
+            {
+                var found = roles.Values.FirstOrDefault(r => (string)r.Data["name"]! == arg("name"));
+                return found == null ? Error(501, "RoleNotExist") : Ok(FriendRow(found));
+            }
+            case "/friend/recommend":
+                return Ok(new JsonArray(roles.Values.Where(r => r != role && r.Sid == role.Sid && !role.Friends.Contains(r.Uid)).Take(10).Select(r => (JsonNode)FriendRow(r)).ToArray()));
+            case "/friend/rows":
+                return Ok(new JsonArray(role.Friends.Select(u => (JsonNode)FriendSimple(roles[u], 1)).Concat(role.Applies.Select(u => (JsonNode)FriendSimple(roles[u], 0))).ToArray()));
+            case "/friend/applyByUid":
+            {
+                if (!roles.TryGetValue(arg("fid"), out var target) || target == role) return Error(501, "RoleNotExist");
+                if (!target.Friends.Contains(role.Uid) && target.Applies.Add(role.Uid)) Push.Send(target.Uid, "friend", FriendSimple(role, 0));
+                return Ok();
+            }
+            case "/friend/applyHandle":
+            {
+                if (!roles.TryGetValue(arg("fid"), out var from) || !role.Applies.Remove(from.Uid)) return Error(502, "ApplyNotExist");
+                if (arg("favor") == "1")
+                {
+                    role.Friends.Add(from.Uid);
+                    from.Friends.Add(role.Uid);
+                    Push.Send(from.Uid, "friend", FriendSimple(role, 1));
+                }
+                return Ok();
+            }
+            case "/friend/del":
+            {
+                role.Friends.Remove(arg("fid"));
+                if (roles.TryGetValue(arg("fid"), out var other) && other.Friends.Remove(role.Uid)) Push.Send(other.Uid, "friend", FriendSimple(role, 2));
+                return Ok();
+            }
+            case "/active/rows":
+                return Ok(new JsonArray());
             case "/mail/rows":
                 return Ok(new JsonObject { ["rows"] = new JsonArray(role.Mails.Select(m => (JsonNode)m.DeepClone()).ToArray()) });
             case "/mail/info":
@@ -51,6 +89,15 @@ public partial class Game
         }
         return Ok();
     }
+
+    JsonObject FriendRow(Role r) => new JsonObject
+    {
+        ["_id"] = r.Uid, ["name"] = r.Data["name"]!.DeepClone(), ["zhiye"] = r.Data["zhiye"]!.DeepClone(), ["lv"] = r.Data["lv"]!.DeepClone(),
+        ["vip"] = r.Data["vip"]!.DeepClone(), ["ap"] = r.Data["ap"]!.DeepClone(), ["online"] = r.Online, ["club"] = r.Data["club"]?.DeepClone(),
+        ["wing"] = r.Data["wing"]?.DeepClone(), ["skin"] = r.Data["skin"]?.DeepClone(), ["TUse"] = r.Data["TUse"]?.DeepClone(), ["EPos"] = r.Data["EPos"]?.DeepClone(),
+    };
+
+    static JsonObject FriendSimple(Role r, int favor) => new JsonObject { ["uid"] = r.Uid, ["favor"] = favor, ["name"] = r.Data["name"]!.DeepClone(), ["time"] = Now, ["online"] = r.Online };
 
     static bool HasAttachment(JsonObject mail) => mail["attr"] is JsonArray attr && attr.Count > 0;
 
