@@ -1,0 +1,6 @@
+/// <summary>
+/// The refreshable event state TagsManager keeps for the session.
+/// </summary>
+public class RefreshEventInfo
+{
+}
