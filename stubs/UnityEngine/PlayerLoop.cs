@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		static Dictionary<string, Type> s_types;
+		static int s_assemblies;
 
 		internal static void AddObject(GameObject go) { s_objects.Add(go); }
 		internal static void AddBehaviour(MonoBehaviour mb) { s_behaviours.Add(mb); }
@@ -290,20 +291,23 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
+		// a type by full or simple name over all loaded assemblies (the program's, NGUI's, the plug-ins')
 		internal static Type FindType(string name)
 		{
-			if (s_types == null || !s_types.ContainsKey(name))
+			Assembly[] all = AppDomain.CurrentDomain.GetAssemblies();
+			if (s_types == null || s_assemblies != all.Length)
 			{
+				s_assemblies = all.Length;
 				s_types = new Dictionary<string, Type>();
-				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				foreach (Assembly a in all)
 				{
 					Type[] types;
 					try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
 					foreach (Type t in types)
-						if (t != null && typeof(Component).IsAssignableFrom(t))
+						if (t != null && !t.IsGenericTypeDefinition)
 						{
 							s_types[t.FullName] = t;
-							if (!s_types.ContainsKey(t.Name)) s_types[t.Name] = t;
+							if (!s_types.ContainsKey(t.Name) || typeof(Component).IsAssignableFrom(t)) s_types[t.Name] = t;
 						}
 				}
 			}
