@@ -138,8 +138,7 @@ namespace UnityEngine
 		}
 
 		static readonly object s_skip = new object();
-		static object Element(object e, Dictionary<Object, Object> map, int depth) { object c = CopyValue(e, map, depth + 1); return c == s_skip ? null : c; }
-		// what the engine does not serialize (dictionaries, sets, plain classes) keeps the copy's own value
+		// what the engine does not serialize (dictionaries, sets, plain classes, lists of them) keeps the copy's own value
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null || v is string || v.GetType().IsValueType) return v;
@@ -150,13 +149,23 @@ namespace UnityEngine
 			if (t.IsArray)
 			{
 				Array a = (Array)v, c = Array.CreateInstance(t.GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) c.SetValue(Element(a.GetValue(i), map, depth), i);
+				for (int i = 0; i < a.Length; i++)
+				{
+					object e = CopyValue(a.GetValue(i), map, depth + 1);
+					if (e == s_skip) return s_skip;
+					c.SetValue(e, i);
+				}
 				return c;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList l = (IList)v, c = (IList)Activator.CreateInstance(t);
-				foreach (object e in l) c.Add(Element(e, map, depth));
+				foreach (object e in l)
+				{
+					object ce = CopyValue(e, map, depth + 1);
+					if (ce == s_skip) return s_skip;
+					c.Add(ce);
+				}
 				return c;
 			}
 			if (t.IsSerializable && !t.IsSubclassOf(typeof(Delegate)) && (t.Namespace == null || !t.Namespace.StartsWith("System")))
