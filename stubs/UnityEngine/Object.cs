@@ -90,7 +90,7 @@ namespace UnityEngine
 			foreach (var pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map);
-			if (parent != null) root.transform.SetParent(parent, worldPositionStays);
+			if (parent != null) root.transform.Attach(parent, worldPositionStays);
 			if (activate) PlayerLoop.Refresh(root);
 			return map[original];
 		}

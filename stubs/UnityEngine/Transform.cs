@@ -102,6 +102,11 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_parent) return;
+			Attach(p, worldPositionStays);
+			if (!m_asset) PlayerLoop.Refresh(m_gameObject);
+		}
+		internal void Attach(Transform p, bool worldPositionStays)
+		{
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			SetParentRaw(p);
@@ -112,7 +117,6 @@ namespace UnityEngine
 				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
 				localScale = new Vector3(ps.x != 0 ? scale.x / ps.x : 0, ps.y != 0 ? scale.y / ps.y : 0, ps.z != 0 ? scale.z / ps.z : 0);
 			}
-			if (!m_asset) PlayerLoop.Refresh(m_gameObject);
 		}
 		internal void SetParentRaw(Transform p)
 		{
