@@ -13,6 +13,7 @@ public class UIScrollView : MonoBehaviour
     public bool disableDragIfFits;
     public UIProgressBar verticalScrollBar;
     public OnDragNotification onDragStarted;
+    public OnDragNotification onDragFinished;
     public OnDragNotification onMomentumMove;
     public OnDragNotification onStoppedMoving;
     bool mPressed;
@@ -71,6 +72,7 @@ public class UIScrollView : MonoBehaviour
         if (isDragging)
         {
             isDragging = false;
+            if (onDragFinished != null) onDragFinished();
             if (onMomentumMove != null) onMomentumMove();
         }
         if (onStoppedMoving != null) onStoppedMoving();
