@@ -5,10 +5,8 @@
  * Reward item objects are pooled per row and reused across SetInfo calls.
  */
 using GameCore;
-using NetworkFrame.Info;
 using System;
 using System.Collections.Generic;
-using UIDef;
 using UnityEngine;
 
 public class ActivityNode : Node

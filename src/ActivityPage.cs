@@ -5,14 +5,10 @@
  * and redraws. Each redraw filters and sorts the tasks, feeds them to the scroll helper, and then
  * updates the three tab badges.
  */
-using Compress.Info;
 using GameCore;
 using NetworkFrame;
-using NetworkFrame.Handler;
-using NetworkFrame.Info;
 using System;
 using System.Collections.Generic;
-using UIDef;
 using UnityEngine;
 
 public class ActivityPage : View

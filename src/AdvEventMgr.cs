@@ -1,6 +1,5 @@
 using System;
 using GameCore;
-using Data;
 
 public class AdvEventMgr : GameCore.Single<AdvEventMgr>{
     public AdvEventMgr()

@@ -8,7 +8,6 @@
  */
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Game.Helpers;
 using GameCore;
 using UnityEngine;
 using System.Collections.Generic;

@@ -13,7 +13,6 @@ using System.Linq;
 using GameCore;
 using CodeStage.AntiCheat.ObscuredTypes;
 using NetworkFrame;
-using GameFramework;
 using System;
 using System.Text.RegularExpressions;
 

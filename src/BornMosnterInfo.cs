@@ -1,4 +1,3 @@
-using CoreLogic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameCore;
-using Utils;
-using Processes;
 using System;
 
 public class BossAlertControl : View

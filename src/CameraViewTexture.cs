@@ -1,5 +1,4 @@
 using GameCore;
-using GameCore.Spawners;
 using ResourceLoad;
 using UnityEngine;
 

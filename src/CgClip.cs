@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameCore;
-using GameCore.CGUITools;
 using ResourceLoad;
 
 public delegate void CgClipFinish();

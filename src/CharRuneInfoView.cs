@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Module.Log;
 using LuaInterface;
 using GameCore;
 

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LuaInterface;
-using Module.Log;
 using GameCore;
 using NetworkFrame;
 

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using GameCore;
 using NetworkFrame;
 using UnityEngine;
-using MiscStruct;
 
 public class ClubCopyDetailPage : View
 {

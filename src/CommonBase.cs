@@ -11,7 +11,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Compress.Info;
 
 using ValneLix;
 using NetworkFrame;

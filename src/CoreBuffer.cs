@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using CoreLogic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 

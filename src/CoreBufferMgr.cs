@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using CoreLogic;
 using UnityEngine;
 
 public class CoreBufferMgr {

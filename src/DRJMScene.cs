@@ -1,4 +1,3 @@
-using GameCore.NetworkLibrary.NetworkHandler;
 using GameCore;
 
 public class DRJMScene : MonoSingle<DRJMScene>

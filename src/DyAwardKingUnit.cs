@@ -6,7 +6,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameCore;
-using GameCore.Actuator;
 
 public class DyAwardKingUnit : View
 {

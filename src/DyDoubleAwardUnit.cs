@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using GameCore;
-using GameCore.Actuator;
 
 
 

@@ -9,7 +9,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using NetworkFrame;
 using GameCore;
-using GameCore.Actuator;
 
 
 

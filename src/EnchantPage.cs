@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameCore;
 using NetworkFrame;
-using Logic;
 using ResourceLoad;
 using UnityEngine;
 

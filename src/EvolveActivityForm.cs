@@ -1,6 +1,5 @@
 using System;
 using GameCore;
-using UICtrl.ButtonHelper;
 using UnityEngine;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameCore;
-using GameCore.UITools;
 
 public class FunctionAccessNodeModel
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GameCore;
-using GameCore.UITools;
 
 public class FunctionAccessPage: View
 {

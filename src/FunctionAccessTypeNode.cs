@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameCore;
-using GameCore.UITools;
 using UnityEngine;
 
 public class FunctionAccessTypeNodeModel

@@ -2,7 +2,6 @@
  * Device-level helpers for the login flow: quitting the game after scheduling local notifications,
  * and checking microphone permission in a different way per platform.
  */
-using CommonStruct;
 using GameCore;
 using NetworkFrame;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using DungeonTurnBase;
 using BehaviorDesigner.Runtime;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Linq;

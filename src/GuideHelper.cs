@@ -13,7 +13,6 @@ using UnityEngine;
 using GameCore;
 using NetworkFrame;
 using CodeStage.AntiCheat.ObscuredTypes;
-using WorldEditor;
 using System;
 
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Common.ResMgr;
 
 
 public class HalfAutoFightCondition : ParameterizedConditional

@@ -1,4 +1,3 @@
-using UICtrl.ButtonHelper;
 using UnityEngine;
 
 public class HpLine : MonoBehaviour

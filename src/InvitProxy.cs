@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GameCore;
 using UnityEngine;
 using NetworkFrame;
-using InterfaceHelper;
 
 public class InvitProxy : Single<InvitProxy>
 {

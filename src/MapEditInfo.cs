@@ -5,11 +5,9 @@
  * play level. Awake must run before GetMap because it fills the arrays that GetMap reads.
  */
 using UnityEngine;
-using FightCore;
 using System.Collections.Generic;
 using GameCore;
 using CodeStage.AntiCheat.ObscuredTypes;
-using BasicInterface;
 
 /// <summary>
 /// 地图编辑的时候使用的全局信息,可以开关特效之类

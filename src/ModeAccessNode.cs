@@ -3,7 +3,6 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using NetworkFrame;
-using GameCore.Resource;
 using System.Diagnostics;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;

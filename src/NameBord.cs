@@ -1,7 +1,6 @@
 using GameCore;
 using UnityEngine;
 using NetworkFrame;
-using GameCore.Resource;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;
 

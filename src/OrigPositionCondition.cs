@@ -1,7 +1,6 @@
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Common.ResMgr;
 using GameCore;
 
 

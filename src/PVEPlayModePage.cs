@@ -1,11 +1,8 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameCore;
-using GameCore.Resource;
 using NetworkFrame;
 using System.Security.Cryptography;
 using UnityEngine;
-using DataStructure;
-using GameCore.Guide;
 
 public class PVEPlayModePage : PlayModePage
 {

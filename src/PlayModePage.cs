@@ -3,11 +3,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NetworkFrame;
-using GameCore.Resource;
 using System.Security.Cryptography;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DataStructure;
-using GameCore.Guide;
 
 public class PlayModePageModel 
 {

@@ -1,6 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameCore;
-using GameCore.Resource;
 using NetworkFrame;
 using System;
 using System.Security.Cryptography;

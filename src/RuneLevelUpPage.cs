@@ -5,11 +5,9 @@ using System;
 using UnityEngine;
 
 using GameCore;
-using GameCore.GameTable;
 
 using BehaviorDesigner.Runtime.Tasks;
 
-using ActivityFrame;
 
 public class RuneLevelUpPage : View
 {

@@ -1,5 +1,4 @@
 using GameCore;
-using GameLogic;
 using System.Collections.Generic;
 using UnityEngine;
 

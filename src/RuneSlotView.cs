@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using GameCore;
-using GameLogic;
 
 /// <summary>
 /// 符文石头开孔.

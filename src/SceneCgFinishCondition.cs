@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Common.ResMgr;
 using GameCore;
-using Data;
 
 public class SceneCgFinishCondition : ParameterizedConditional
 {

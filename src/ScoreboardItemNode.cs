@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ResourceLoad;
 using GameCore;
-using GameLogic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using BehaviorDesigner.Runtime.Tasks;
 using BehaviorDesigner.Runtime;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Preloader;
 
 public class SkillAction : Action
 {

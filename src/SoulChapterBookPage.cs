@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameCore.DataManager;
 using GameCore;
 using System.Collections.Generic;
 using ResourceLoad;

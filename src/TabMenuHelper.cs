@@ -1,6 +1,5 @@
 using GameCore;
 using System;
-using TableTool;
 using UnityEngine;
 
 public class TabMenuNodeModel : TabModel

@@ -1,5 +1,4 @@
 using GameCore;
-using GameCore.Config;
 using NetworkFrame;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using GameCore;
 using System.Collections.Generic;
-using GameCore.Config;
 using NetworkFrame;
 using UnityEngine;
 

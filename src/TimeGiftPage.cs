@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using GameCore;
-using GameCore.Config;
 using NetworkFrame;
 using UnityEngine;
 using System;

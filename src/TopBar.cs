@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using GameCore;
-using Res;
 using ResourceLoad;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameCore;
 using UnityEngine;
-using TableTool;
 
 public static class TrainMenuHelper
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using GameCore;
 using NetworkFrame;
 using Math = System.Math;
-using Assets.Script.Common;
 
 public class UnionMainPage : View
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using GameCore;
 using NetworkFrame;
-using Assets.Script.Common;
 
 public class UnionMemPage : View
 {

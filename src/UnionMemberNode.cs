@@ -2,7 +2,6 @@ using UnityEngine;
 using GameCore;
 using NetworkFrame;
 using System;
-using Assets.Script.Common;
 
 public class UnionMemberNode : Node
 {

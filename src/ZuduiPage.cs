@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using NetworkFrame;
 using GameCore;
-using GameCore.CallInfo;
 using UnityEngine;
-using InterfaceHelper;
 
 public class ZuduiPage : View
 {
