@@ -1,9 +1,9 @@
 /*
- * Backs the wrapper with uLua's LuaScriptMgr: the constructor creates and starts the manager, and
- * each member passes straight to it, with script globals read and written through its lua table.
- * Only CallFunction guards its call, logging any exception and returning null. If construction
- * fails, the error is logged and mState stays null, so every later member throws a
- * NullReferenceException.
+ * Backs the wrapper with uLua's LuaScriptMgr: the constructor creates and starts the manager and
+ * binds every wrap to it, and each member passes straight to it, with script globals read and
+ * written through its lua table. Only CallFunction guards its call, logging any exception and
+ * returning null. If construction fails, the error is logged and mState stays null, so every later
+ * member throws a NullReferenceException.
  */
 using System;
 using UnityEngine;
@@ -20,6 +20,7 @@ public class ULuaState : ILuaState
         {
             mState = new LuaScriptMgr();
             mState.Start();
+            LuaBinder.Bind(mState.lua.L);
         }
         catch (Exception ex)
         {
