@@ -1,0 +1,142 @@
+// The game requests of a checked-in role, answered from the role's data: mail (read, attachments
+// claimed once, deleted), settings, and what the role owns changing through Grant and Spend, which
+// also write the reply's cache.
+using System.Text.Json.Nodes;
+
+public partial class Game
+{
+    public string UidByCookie(string cookie) => roles.Values.FirstOrDefault(r => r.Cookie != null && r.Cookie == cookie)?.Uid;
+
+    JsonObject Play(Role role, string path, Func<string, string> arg)
+    {
+        var cache = new JsonObject();
+        switch (path)
+        {
+            case "/user/setting":
+                role.Data["setting"] = JsonNode.Parse(arg("setting") is { Length: > 0 } s ? s : "{}");
+                return Ok();
+            case "/data/attr":
+                return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)roles[u].Data.DeepClone()).ToArray()));
+            case "/game/userData":
+                return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)FriendRow(roles[u])).ToArray()));
+            case "/user/search":
+            {
+                var found = roles.Values.FirstOrDefault(r => (string)r.Data["name"]! == arg("name"));
+                return found == null ? Error(501, "RoleNotExist") : Ok(FriendRow(found));
+            }
+            case "/friend/recommend":
+                return Ok(new JsonArray(roles.Values.Where(r => r != role && r.Sid == role.Sid && !role.Friends.Contains(r.Uid)).Take(10).Select(r => (JsonNode)FriendRow(r)).ToArray()));
+            case "/friend/rows":
+                return Ok(new JsonArray(role.Friends.Select(u => (JsonNode)FriendSimple(roles[u], 1)).Concat(role.Applies.Select(u => (JsonNode)FriendSimple(roles[u], 0))).ToArray()));
+            case "/friend/applyByUid":
+            {
+                if (!roles.TryGetValue(arg("fid"), out var target) || target == role) return Error(501, "RoleNotExist");
+                if (!target.Friends.Contains(role.Uid) && target.Applies.Add(role.Uid)) Push.Send(target.Uid, "friend", FriendSimple(role, 0));
+                return Ok();
+            }
+            case "/friend/applyHandle":
+            {
+                if (!roles.TryGetValue(arg("fid"), out var from) || !role.Applies.Remove(from.Uid)) return Error(502, "ApplyNotExist");
+                if (arg("favor") == "1")
+                {
+                    role.Friends.Add(from.Uid);
+                    from.Friends.Add(role.Uid);
+                    Push.Send(from.Uid, "friend", FriendSimple(role, 1));
+                }
+                return Ok();
+            }
+            case "/friend/del":
+            {
+                role.Friends.Remove(arg("fid"));
+                if (roles.TryGetValue(arg("fid"), out var other) && other.Friends.Remove(role.Uid)) Push.Send(other.Uid, "friend", FriendSimple(role, 2));
+                return Ok();
+            }
+            case "/active/rows":
+                return Ok(new JsonArray());
+            case "/mail/rows":
+                return Ok(new JsonObject { ["rows"] = new JsonArray(role.Mails.Select(m => (JsonNode)m.DeepClone()).ToArray()) });
+            case "/mail/info":
+            {
+                var mail = role.Mails.FirstOrDefault(m => (string)m["_id"]! == arg("id"));
+                if (mail == null) return Error(401, "MailNotExist");
+                if ((int)Num(mail["flag"]) == 0) mail["flag"] = HasAttachment(mail) ? 1 : 2;
+                var info = mail.DeepClone().AsObject();
+                info["stat"] = (int)Num(mail["flag"]);
+                info["savLoacal"] = false;
+                return Ok(info);
+            }
+            case "/mail/attr":
+            {
+                var mail = role.Mails.FirstOrDefault(m => (string)m["_id"]! == arg("id"));
+                if (mail == null) return Error(401, "MailNotExist");
+                if (!HasAttachment(mail) || (int)Num(mail["flag"]) >= 2) return Error(402, "MailClaimed");
+                Claim(role, mail, cache);
+                return Ok(null, cache);
+            }
+            case "/mail/fast":
+            {
+                var claimed = new JsonArray();
+                foreach (var mail in role.Mails.Where(m => HasAttachment(m) && (int)m["flag"]! < 2))
+                {
+                    Claim(role, mail, cache);
+                    claimed.Add((string)mail["_id"]!);
+                }
+                return Ok(claimed, cache);
+            }
+            case "/mail/clear":
+                role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || (int)m["flag"]! >= 2));
+                return Ok();
+        }
+        return Ok();
+    }
+
+    JsonObject FriendRow(Role r) => new JsonObject
+    {
+        ["_id"] = r.Uid, ["name"] = r.Data["name"]!.DeepClone(), ["zhiye"] = r.Data["zhiye"]!.DeepClone(), ["lv"] = r.Data["lv"]!.DeepClone(),
+        ["vip"] = r.Data["vip"]!.DeepClone(), ["ap"] = r.Data["ap"]!.DeepClone(), ["online"] = r.Online, ["club"] = r.Data["club"]?.DeepClone(),
+        ["wing"] = r.Data["wing"]?.DeepClone(), ["skin"] = r.Data["skin"]?.DeepClone(), ["TUse"] = r.Data["TUse"]?.DeepClone(), ["EPos"] = r.Data["EPos"]?.DeepClone(),
+    };
+
+    static JsonObject FriendSimple(Role r, int favor) => new JsonObject { ["uid"] = r.Uid, ["favor"] = favor, ["name"] = r.Data["name"]!.DeepClone(), ["time"] = Now, ["online"] = r.Online };
+
+    static bool HasAttachment(JsonObject mail) => mail["attr"] is JsonArray attr && attr.Count > 0;
+
+    void Claim(Role role, JsonObject mail, JsonObject cache)
+    {
+        foreach (var pair in mail["attr"]!.AsArray())
+        {
+            Grant(role, (int)Num(pair![0]), (int)Num(pair[1]), cache);
+        }
+        mail["flag"] = 2;
+    }
+
+    // Adds count of an item to the role: a currency or value named in the static data's cmaps table
+    // goes to the role's value of that name (cache info_add), anything else to its items (item_add).
+    public void Grant(Role role, int id, int count, JsonObject cache)
+    {
+        Change(role, id, count, cache, "info_add", "item_add");
+    }
+
+    // Takes count of an item from the role, false (and nothing taken) when it has less.
+    public bool Spend(Role role, int id, int count, JsonObject cache)
+    {
+        if (Owned(role, id) < count) return false;
+        Change(role, id, -count, cache, "info_sub", "item_sub");
+        return true;
+    }
+
+    public long Owned(Role role, int id)
+    {
+        var key = ValueName(id);
+        return Num(key != null ? role.Data[key] : role.Data["item"]![id.ToString()]);
+    }
+
+    void Change(Role role, int id, int delta, JsonObject cache, string infoKey, string itemKey)
+    {
+        var key = ValueName(id);
+        var (owner, name, cacheKey) = key != null ? (role.Data, key, infoKey) : (role.Data["item"]!.AsObject(), id.ToString(), itemKey);
+        owner[name] = Num(owner[name]) + delta;
+        var changes = (cache[cacheKey] ??= new JsonObject()).AsObject();
+        changes[name] = Num(changes[name]) + Math.Abs(delta);
+    }
+}
