@@ -2,5 +2,5 @@
 
 public class JDbattleBase
 {
-    public float val;
+    public int val;
 }

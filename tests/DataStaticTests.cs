@@ -32,3 +32,29 @@ public class DataStaticTests
         Assert.NotNull(StaticDatar.G.m_base_dic["maxULv"].val);
     }
 }
+
+public class DataStaticPassTests
+{
+    [Fact]
+    public void PrePassOrdersTableById()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init("{\"guideStep\":[{\"id\":12,\"group\":2},{\"id\":3,\"group\":1},{\"id\":7,\"group\":1}]}");
+        StaticDatar.G.guideStep_Pre();
+        Assert.Equal(new[] { 3, 7, 12 }, StaticDatar.G.m_guideStep_list.ConvertAll(s => s.id).ToArray());
+        Assert.Equal(12, StaticDatar.G.m_guideStep_dic.ElementAt(2).id);
+        Assert.Same(StaticDatar.G.m_guideStep_dic[7], StaticDatar.G.m_guideStep_dic.GetElement("7"));
+    }
+
+    [Fact]
+    public void TablesKeepKeysAndText()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init("{\"autoNameTeam\":{\"1\":\"Red\",\"2\":\"Blue\"},\"MsgList\":[{\"id\":\"hi\",\"des\":\"Hello\"}],\"base\":[{\"id\":\"maxULv\",\"val\":\"10\"}]}");
+        Assert.Equal("Blue", StaticDatar.G.m_autoNameTeam_dic.StringDic["2"]);
+        Assert.Equal("Hello", StaticDatar.G.m_MsgList_dic.StringDic["hi"]);
+        Assert.Equal("10", StaticDatar.G.m_base_dic["maxULv"].val);
+        Assert.Null(StaticDatar.G.m_base_dic.GetElement("missing"));
+        Assert.False(StaticDatar.G.m_NClass_dic.ContainsKey(1));
+    }
+}
