@@ -7,9 +7,10 @@ public class JDachieveTask
     public string icon;
     public int id;
     public List<ItemGroupInfo> item;
-    public string key;
+    public List<int> key;
     public string name;
     public int tag;
     public int title;
     public int type;
+    public int tar;
 }

@@ -9,7 +9,7 @@ public class JDcarnivalTask
     public int id;
     public int index;
     public List<ItemGroupInfo> item;
-    public string key;
+    public List<int> key;
     public string lfpage;
     public string name;
     public int tar;
