@@ -16,8 +16,8 @@ public class JDNClass
     public int main_att_id;
     public int model;
     public string name;
-    public int show_model_list;
-    public int sound;
+    public List<int> show_model_list;
+    public string sound;
     public string sound2;
     public string sound3;
     public string sound4;

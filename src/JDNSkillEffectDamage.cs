@@ -18,7 +18,7 @@ public class JDNSkillEffectDamage
     public int damage_miss_effect;
     public int damage_type;
     public string ext_value;
-    public float frequency;
+    public int frequency;
     public int hit_fx;
     public int hit_se;
     public int id;
@@ -30,7 +30,7 @@ public class JDNSkillEffectDamage
     public string pecent;
     public SePowerInfo power;
     public SkillTargetInfo target_info;
-    public float time;
+    public int time;
     public int total_damage;
     public int type;
 }

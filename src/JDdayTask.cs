@@ -12,6 +12,6 @@ public class JDdayTask
     public string name;
     public int show;
     public int tar;
-    public int target;
+    public string target;
     public int type;
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class JDdrawGroup
 {
-    public int equip;
+    public string equip;
     public int gbCost;
     public string hint;
     public int id;

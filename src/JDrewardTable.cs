@@ -2,7 +2,7 @@
 
 public class JDrewardTable
 {
-    public int botton_desc;
+    public string botton_desc;
     public int csign;
     public string desc;
     public int EOffset;

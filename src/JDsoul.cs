@@ -9,6 +9,6 @@ public class JDsoul
     public int model;
     public string name;
     public int num;
-    public int sound;
+    public string sound;
     public int stage;
 }

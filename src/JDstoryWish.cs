@@ -4,8 +4,8 @@ using System.Collections.Generic;
 public class JDstoryWish
 {
     public int id;
-    public List<int> item;
-    public int jump;
+    public List<ItemGroupInfo> item;
+    public string jump;
     public int limit;
     public int model;
     public int modelType;

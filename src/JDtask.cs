@@ -8,7 +8,7 @@ public class JDtask
     public int group;
     public int id;
     public List<ItemGroupInfo> item;
-    public int jump;
+    public string jump;
     public int key;
     public int medal;
     public string name;

@@ -16,7 +16,7 @@ public class JDwingList
     public List<WingModel> models;
     public string name;
     public int open;
-    public int open_des;
+    public string open_des;
     public int param;
     public int scale;
 }
