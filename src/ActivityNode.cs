@@ -4,12 +4,9 @@
  * either raises the ReceiveDayTask event that ActivityPage handles or opens the task's jump page.
  * Reward item objects are pooled per row and reused across SetInfo calls.
  */
-using CsvHelper;
 using GameCore;
-using NetworkFrame.Info;
 using System;
 using System.Collections.Generic;
-using UIDef;
 using UnityEngine;
 
 public class ActivityNode : Node

@@ -1,7 +1,5 @@
 using System;
-using SimpleJSON;
 using GameCore;
-using Data;
 
 public class AdvEventMgr : GameCore.Single<AdvEventMgr>{
     public AdvEventMgr()

@@ -1,7 +1,5 @@
 using System;
-using DG.Tweening;
 using GameCore;
-using UICtrl.ButtonHelper;
 using UnityEngine;
 
 

@@ -1,14 +1,8 @@
-using AccountWizard.DataStructure;
-using AccountWizard.DataStructure.Exceptions;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Utils;
 using GameCore;
-using GameCore.Resource;
 using NetworkFrame;
 using System.Security.Cryptography;
 using UnityEngine;
-using DataStructure;
-using GameCore.Guide;
 
 public class PVEPlayModePage : PlayModePage
 {

@@ -1,9 +1,5 @@
-using AccountWizard.DataStructure;
-using AccountWizard.DataStructure.Exceptions;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Utils;
 using GameCore;
-using GameCore.Resource;
 using NetworkFrame;
 using System;
 using System.Security.Cryptography;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameCore;
 using NetworkFrame;
-using Wing;
 using Math = System.Math;
-using Assets.Script.Common;
 
 public class UnionMainPage : View
 {

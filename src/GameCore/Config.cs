@@ -14,12 +14,9 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
-using Module;
 using ResourceLoad;
 using NetworkFrame;
 using StreamLoad;
-using Dispatch;
-using SecurityManager;
 
 namespace GameCore
 {

@@ -16,43 +16,45 @@ namespace UnityEngine
 		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 		static Dictionary<string, Type> s_types;
+		static int s_assemblies;
 
 		internal static void AddObject(GameObject go) { s_objects.Add(go); }
 		internal static void AddBehaviour(MonoBehaviour mb) { s_behaviours.Add(mb); }
 		internal static IEnumerable<GameObject> Objects() { return s_objects.ToArray(); }
 
 		// --- messages ---
-		internal static MethodInfo Method(Type t, string name)
+		// a message is the method of that name taking params parameters, on the script's class or a base, any access
+		internal static MethodInfo Method(Type t, string name, int parameters)
 		{
-			var key = new KeyValuePair<Type, string>(t, name);
+			var key = new KeyValuePair<Type, string>(t, name + parameters);
 			MethodInfo m;
 			if (s_methods.TryGetValue(key, out m)) return m;
 			for (Type b = t; m == null && b != null && b != typeof(MonoBehaviour); b = b.BaseType)
 				foreach (MethodInfo mi in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; break; }
+					if (mi.Name == name && mi.GetParameters().Length == parameters && !mi.IsGenericMethodDefinition) { m = mi; break; }
 			return s_methods[key] = m;
-		}
-		internal static object Call(Component c, string name, object arg)
-		{
-			MethodInfo m = Method(c.GetType(), name);
-			if (m == null) return null;
-			return Invoke(c, m, arg);
 		}
 		static object Invoke(Component c, MethodInfo m, object arg)
 		{
 			try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+			catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); return null; }
+		}
+		// SendMessage, Invoke and StartCoroutine by name: the one-parameter form when a value is given
+		internal static object Call(Component c, string name, object arg)
+		{
+			MethodInfo m = (arg != null ? Method(c.GetType(), name, 1) : null) ?? Method(c.GetType(), name, 0) ?? Method(c.GetType(), name, 1);
+			return m == null ? null : Invoke(c, m, arg);
 		}
 		internal static bool Send(Component c, string name, object arg)
 		{
-			MethodInfo m = Method(c.GetType(), name);
+			MethodInfo m = (arg != null ? Method(c.GetType(), name, 1) : null) ?? Method(c.GetType(), name, 0) ?? Method(c.GetType(), name, 1);
 			if (m == null) return false;
 			Invoke(c, m, arg);
 			return true;
 		}
 		static void Message(MonoBehaviour mb, string name)
 		{
-			MethodInfo m = Method(mb.GetType(), name);
+			MethodInfo m = Method(mb.GetType(), name, 0);
 			if (m == null) return;
 			object r = Invoke(mb, m, null);
 			if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, name);
@@ -63,7 +65,7 @@ namespace UnityEngine
 		{
 			if (root.m_asset || root.m_destroyed) return;
 			foreach (Component c in root.m_components.ToArray()) Refresh(c);
-			for (int i = 0; i < root.transform.childCount; i++) Refresh(root.transform.GetChild(i).gameObject);
+			foreach (Transform child in root.transform) Refresh(child.gameObject);
 		}
 		internal static void Refresh(Component c)
 		{
@@ -99,6 +101,8 @@ namespace UnityEngine
 			StepCoroutines(false);
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (mb.m_live && mb.m_started && !mb.m_destroyed) Message(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+				if (mb.m_live && mb.m_started && !mb.m_destroyed) Message(mb, "OnGUI");
 			StepCoroutines(true);
 			RunDestroys();
 		}
@@ -287,20 +291,23 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
+		// a type by full or simple name over all loaded assemblies (the program's, NGUI's, the plug-ins')
 		internal static Type FindType(string name)
 		{
-			if (s_types == null || !s_types.ContainsKey(name))
+			Assembly[] all = AppDomain.CurrentDomain.GetAssemblies();
+			if (s_types == null || s_assemblies != all.Length)
 			{
+				s_assemblies = all.Length;
 				s_types = new Dictionary<string, Type>();
-				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				foreach (Assembly a in all)
 				{
 					Type[] types;
 					try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
 					foreach (Type t in types)
-						if (t != null && typeof(Component).IsAssignableFrom(t))
+						if (t != null && !t.IsGenericTypeDefinition)
 						{
 							s_types[t.FullName] = t;
-							if (!s_types.ContainsKey(t.Name)) s_types[t.Name] = t;
+							if (!s_types.ContainsKey(t.Name) || typeof(Component).IsAssignableFrom(t)) s_types[t.Name] = t;
 						}
 				}
 			}

@@ -1,0 +1,158 @@
+/*
+ * Stand-in for the behaviour-tree plug-in's runtime (BehaviorDesigner.Runtime): the tree component,
+ * the source that holds its root task and shared variables, and the manager that ticks every
+ * enabled tree once a frame. Enabling a tree wakes its tasks (OnAwake); disabling it, or its end
+ * when it does not restart, tells them it is complete (OnBehaviorComplete).
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
+
+namespace BehaviorDesigner.Runtime
+{
+	public abstract class SharedVariable
+	{
+		public string Name;
+
+		public abstract object GetValue();
+		public abstract void SetValue(object value);
+	}
+
+	public class SharedBool : SharedVariable
+	{
+		public bool Value;
+
+		public override object GetValue() { return Value; }
+		public override void SetValue(object value) { Value = (bool)value; }
+	}
+
+	public class BehaviorSource
+	{
+		public Task RootTask;
+		public bool HasSerialized;
+		public BehaviorTree Owner;
+
+		private Dictionary<string, SharedVariable> m_variables = new Dictionary<string, SharedVariable>();
+
+		public void SetVariable(string name, SharedVariable item)
+		{
+			item.Name = name;
+			m_variables[name] = item;
+		}
+	}
+
+	// A tree made in the editor and kept as an asset.
+	public class ExternalBehavior
+	{
+		public BehaviorSource BehaviorSource;
+	}
+
+	public class BehaviorTree : MonoBehaviour
+	{
+		public bool StartWhenEnabled = true;
+		public bool RestartWhenComplete;
+
+		private BehaviorSource m_source;
+		private List<Task> m_tasks;
+
+		public void SetBehaviorSource(BehaviorSource source)
+		{
+			m_source = source;
+		}
+
+		public void EnableBehavior()
+		{
+			if (m_tasks != null || m_source == null || m_source.RootTask == null)
+				return;
+			m_tasks = new List<Task>();
+			m_source.RootTask.Collect(m_tasks);
+			for (int i = 0; i < m_tasks.Count; i++)
+			{
+				m_tasks[i].ReferenceID = i;
+				m_tasks[i].Owner = this;
+			}
+			foreach (Task task in m_tasks)
+				task.OnAwake();
+			BehaviorManager.instance.Add(this);
+		}
+
+		public void DisableBehavior()
+		{
+			if (m_tasks == null)
+				return;
+			List<Task> tasks = m_tasks;
+			m_tasks = null;
+			BehaviorManager.Remove(this);
+			m_source.RootTask.Abort();
+			foreach (Task task in tasks)
+				task.OnBehaviorComplete();
+		}
+
+		internal void Restart()
+		{
+			if (m_tasks != null)
+				m_source.RootTask.Abort();
+		}
+
+		// A finished root starts again on the next tick when the tree restarts on completion.
+		internal void Tick(int tick)
+		{
+			if (m_tasks != null && m_source.RootTask.Execute(tick) != TaskStatus.Running && !RestartWhenComplete)
+				DisableBehavior();
+		}
+
+		private void OnEnable()
+		{
+			if (StartWhenEnabled)
+				EnableBehavior();
+		}
+
+		private void OnDisable()
+		{
+			DisableBehavior();
+		}
+	}
+
+	public class BehaviorManager : MonoBehaviour
+	{
+		private static BehaviorManager s_instance;
+
+		private List<BehaviorTree> m_trees = new List<BehaviorTree>();
+		private int m_tick;
+
+		public static BehaviorManager instance
+		{
+			get
+			{
+				if (s_instance == null)
+					s_instance = new GameObject("Behavior Manager").AddComponent<BehaviorManager>();
+				return s_instance;
+			}
+		}
+
+		public void RestartBehavior(BehaviorTree tree)
+		{
+			tree.Restart();
+		}
+
+		internal void Add(BehaviorTree tree)
+		{
+			if (!m_trees.Contains(tree))
+				m_trees.Add(tree);
+		}
+
+		internal static void Remove(BehaviorTree tree)
+		{
+			if (s_instance != null)
+				s_instance.m_trees.Remove(tree);
+		}
+
+		private void Update()
+		{
+			m_tick++;
+			foreach (BehaviorTree tree in m_trees.ToArray())
+				tree.Tick(m_tick);
+		}
+	}
+}
