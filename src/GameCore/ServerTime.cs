@@ -174,9 +174,9 @@ namespace GameCore
             return IsWeekday(weekdays, Now, local);
         }
 
-        public void SetAlarmClock(string name, DateTime time, CallBack callback)
+        public void SetAlarmClock(string name, DateTime time, Action callback)
         {
-            Single<TimerMgr>.Instance.StaticWait(name, (float)Countdown(time).TotalSeconds, callback);
+            Single<TimerMgr>.Instance.StaticWait(name, (float)Countdown(time).TotalSeconds, delegate { callback(); });
         }
     }
 }

@@ -267,4 +267,14 @@ namespace NetworkFrame
     public class BasePlayerInfo
     {
     }
+
+    /// <summary>
+    /// One purchase of a buy: what it cost (c), the multiple it won (p) and what it gave (v).
+    /// </summary>
+    public class BuyItem
+    {
+        public int c;
+        public int p;
+        public int v;
+    }
 }
