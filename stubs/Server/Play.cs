@@ -51,6 +51,11 @@ public partial class Game
                 if (roles.TryGetValue(arg("fid"), out var other) && other.Friends.Remove(role.Uid)) Push.Send(other.Uid, "friend", FriendSimple(role, 2));
                 return Ok();
             }
+            case "/equip/levelup":
+                return EquipLevelUp(role, arg("ekey"), arg("insured") == "1", cache);
+            case "/market/arena":
+            case "/market/exchange":
+                return Exchange(role, path == "/market/arena" ? "marketArena" : "exchangeList", arg(path == "/market/arena" ? "id" : "eid"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n ? n : "1"))), cache);
             case "/active/rows":
                 return Ok(new JsonArray());
             case "/mail/rows":
@@ -98,6 +103,47 @@ public partial class Game
     };
 
     static JsonObject FriendSimple(Role r, int favor) => new JsonObject { ["uid"] = r.Uid, ["favor"] = favor, ["name"] = r.Data["name"]!.DeepClone(), ["time"] = Now, ["online"] = r.Online };
+
+    // The equipment's level-up row is equipLv[lvlupType * 100 + lv] (as the client looks it up): it
+    // costs its items and gbCost gold (and its insure item when insured); it succeeds at rate percent,
+    // else the level falls to failLv unless insured.
+    JsonObject EquipLevelUp(Role role, string key, bool insured, JsonObject cache)
+    {
+        var equip = role.Data["equip"]?[key]?.AsObject();
+        if (equip == null) return Error(601, "EquipNotExist");
+        var info = Row("equipList", Num(equip["id"]).ToString());
+        var lv = (int)Num(equip["lv"]);
+        if (info == null || lv >= Num(info["lvLimit"])) return Error(602, "EquipMaxLevel");
+        var row = Row("equipLv", (Num(info["lvlupType"]) * 100 + lv).ToString());
+        if (row == null) return Error(602, "EquipMaxLevel");
+        var costs = (row["cost"]?.AsArray() ?? new JsonArray()).Select(c => (id: (int)Num(c!["i"]), n: (int)Num(c["a"]))).ToList();
+        costs.Add((10002, (int)Num(row["gbCost"])));
+        if (insured && row["insure"] is JsonObject insure) costs.Add(((int)Num(insure["i"]), (int)Num(insure["a"])));
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        if (random.Next(100) < Num(row["rate"])) lv++;
+        else if (!insured) lv = Math.Min(lv, (int)Num(row["failLv"]));
+        equip["lv"] = lv;
+        cache["equip_set"] = new JsonObject { [key] = equip.DeepClone() };
+        return Ok(lv, cache);
+    }
+
+    // A fixed exchange: the row's sub (or cost) is paid num times and its add (or item) given num times.
+    JsonObject Exchange(Role role, string table, string id, int num, JsonObject cache)
+    {
+        var row = Row(table, id);
+        if (row == null) return Error(604, "GoodsNotExist");
+        static IEnumerable<(int id, int n)> Pairs(JsonNode node) => node is JsonArray list
+            ? list.Select(p => ((int)Num(p!["id"] ?? p["i"]), (int)Num(p["num"] ?? p["a"])))
+            : node is JsonObject one ? new[] { ((int)Num(one["i"]), (int)Num(one["a"])) } : Enumerable.Empty<(int, int)>();
+        var pay = Pairs(row["sub"] ?? row["cost"]).ToList();
+        if (pay.Any(p => Owned(role, p.id) < (long)p.n * num)) return Error(603, "NotEnoughItem");
+        foreach (var p in pay) Spend(role, p.id, p.n * num, cache);
+        foreach (var g in Pairs(row["add"] ?? row["item"])) Grant(role, g.id, g.n * num, cache);
+        return Ok(id, cache);
+    }
+
+    static readonly Random random = new();
 
     static bool HasAttachment(JsonObject mail) => mail["attr"] is JsonArray attr && attr.Count > 0;
 
