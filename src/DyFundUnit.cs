@@ -42,7 +42,7 @@ public class DyFundUnit : View
         // refreshes this view again.
         viewHelper.Init(ScrollViewHelper.ScrollType.KeepCurrentOffset);
         int buy_vip = Single<DynamicData>.Instance.FundBuyVIP;
-        tip.text = Localization.Get(4821, buy_vip) + " " + Utils.YellowColor(Localization.Get(4822, GameInfo.UserInfo.Vip));
+        tip.text = Localization.Get(4821, buy_vip) + " " + Utility.YellowColor(Localization.Get(4822, GameInfo.UserInfo.Vip));
 
         cost_val = int.Parse(StaticDatar.GetSingle().m_base_dic.GetElement("FundPrice").val);
         cost.text = cost_val.ToString();
@@ -51,7 +51,7 @@ public class DyFundUnit : View
         // it stays disabled and shows the bought label set below.
         bool canBuy = Single<DynamicData>.Instance.canBuyFund && !Single<DynamicData>.Instance.isBuyFund;
 
-        Utils.SetBtnState(BuyBtn, canBuy, new Color(), LABELCOLOR.NORMAL);
+        Utility.SetBtnState(BuyBtn, canBuy, new Color(), LABELCOLOR.NORMAL);
         if (Single<DynamicData>.Instance.isBuyFund)
         {
             btnLabel.text = Localization.Get(4922);
@@ -71,7 +71,7 @@ public class DyFundUnit : View
         // confirmation or request follows.
         if (GameInfo.CheckResource(CostResourceType.Diamond, cost_val))
         {
-            UserCheckControl.Check(Localization.Get("useDiamondBuyFound", Utils.YellowColor(cost_val.ToString())), "CheckBuyFound" + Utils.UIDTag,
+            UserCheckControl.Check(Localization.Get("useDiamondBuyFound", Utility.YellowColor(cost_val.ToString())), "CheckBuyFound" + Utility.UIDTag,
                     new GameCore.CallBack(() =>
                     {
                         Debug.Log("OnBuy");

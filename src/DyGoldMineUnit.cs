@@ -54,7 +54,7 @@ public class DyGoldMineUnit : View
                 return;
             }
 
-            UserCheckControl.Check(Localization.Get("useDiamondMiner", Utils.YellowColor(costModel.Count.ToString())), "CheckMine" + Utils.UIDTag,
+            UserCheckControl.Check(Localization.Get("useDiamondMiner", Utility.YellowColor(costModel.Count.ToString())), "CheckMine" + Utility.UIDTag,
                 new GameCore.CallBack(() =>
                 {
                     NetworkArgument args = new NetworkArgument();
@@ -106,7 +106,7 @@ public class DyGoldMineUnit : View
                 GameInfo.ShowResult(cache);
                 Blocker.Instance.Block = false;
             }
-            valLbl.text = Utils.FormatIndex6(val);
+            valLbl.text = Utility.FormatIndex6(val);
         }
     }
 
@@ -153,10 +153,10 @@ public class DyGoldMineUnit : View
         }
         costModel = ims[0];
         vip_limit = int.Parse(curDynItem.val);
-        valLbl.text = Utils.FormatIndex6(0);
+        valLbl.text = Utility.FormatIndex6(0);
 
         bool valid = Single<DynamicData>.Instance.isValidNow(Single<DynamicData>.Instance.current_id);
-        Utils.SetBtnState(btn, valid);
+        Utility.SetBtnState(btn, valid);
 
         // The notification dot needs all three conditions: the VIP requirement is met, the cost is
         // affordable (checked without a dialog), and the tab is currently valid.
@@ -188,7 +188,7 @@ public class DyGoldMineUnit : View
         if (curCount >= allCount)
         {
             // When no draws remain, the zero is shown in red.
-            viplimit.text = Localization.Get("minecount") + Utils.RedColor("0") + "/" + allCount;
+            viplimit.text = Localization.Get("minecount") + Utility.RedColor("0") + "/" + allCount;
         }
         else
         {

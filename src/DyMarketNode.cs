@@ -85,11 +85,11 @@ public class DyMarketNode : Node
         }
         else if (hadCount >= limitCount)
         {
-            tipLabel.text = Utils.RedColor((limitCount - hadCount).ToString()) + "/" + limitCount + Localization.Get(4470);
+            tipLabel.text = Utility.RedColor((limitCount - hadCount).ToString()) + "/" + limitCount + Localization.Get(4470);
         }
         else
         {
-            tipLabel.text = Utils.YellowColor((limitCount - hadCount).ToString()) + "/" + limitCount + Localization.Get(4470);
+            tipLabel.text = Utility.YellowColor((limitCount - hadCount).ToString()) + "/" + limitCount + Localization.Get(4470);
         }
 
         // The ItemView is created once per node and reused when the node is rebound to another
@@ -106,7 +106,7 @@ public class DyMarketNode : Node
         itemView.Initialize(buy);
 
         gift_name.text = buy.Name;
-        gift_name.gradientTop = Utils.GetQualityColor((Utils.QualityColor)buy.Quality);
+        gift_name.gradientTop = Utility.GetQualityColor((Utility.QualityColor)buy.Quality);
         cost_labl.text = cost.Count.ToString();
         costIcon.spriteName = cost.IconName;
 
@@ -119,15 +119,15 @@ public class DyMarketNode : Node
             // Dis is the price in tenths of the original, so the original price is cost * 10 / Dis
             // in integer math. A cost of 80 with Dis 8 shows an original price of 100.
             int or_val = cost.Count * 10 / di.Dis;
-            oldVal.text = Utils.GreyColor(or_val.ToString());
+            oldVal.text = Utility.GreyColor(or_val.ToString());
             // Three-digit original prices get a longer strike-through line.
             if (or_val >= 100)
             {
-                line.text = Utils.GreyColor("——");
+                line.text = Utility.GreyColor("——");
             }
             else
             {
-                line.text = Utils.GreyColor("—");
+                line.text = Utility.GreyColor("—");
             }
             DisObj.SetActive(true);
             if (Config.CurLocal == Local.Local_TW || Config.CurLocal == Local.Local_CN)
@@ -152,7 +152,7 @@ public class DyMarketNode : Node
         {
             if (!Single<DynamicData>.Instance.CountLimit(item))
             {
-                Utils.SetBtnState(btn, true);
+                Utility.SetBtnState(btn, true);
                 btn.gameObject.SetActive(true);
                 SoldOut.SetActive(false);
                 line.alpha = 0.5f;
@@ -180,7 +180,7 @@ public class DyMarketNode : Node
             }
             if (Single<GameInfo>.Instance.isCostDiamond(cost.ID))
             {
-                UserCheckControl.Check(Localization.Get("useDiamondBuyIt", Utils.YellowColor(cost.Count.ToString())), "CheckDyMarket" + Utils.UIDTag,
+                UserCheckControl.Check(Localization.Get("useDiamondBuyIt", Utility.YellowColor(cost.Count.ToString())), "CheckDyMarket" + Utility.UIDTag,
                         new GameCore.CallBack(() =>
                         {
                             Single<EventManager>.Instance.SendEvent<string>("Receive_DyMarketNode", id + "," + 1);

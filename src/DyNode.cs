@@ -125,17 +125,17 @@ public class DyNode : Node
                 btn.gameObject.SetActive(false);
 
                 rice.spriteName = "common_lister_02_badge";
-                title_bg.color = bg.color = Utils.GetUIColor(Utils.QualityColor.QC_Green);
+                title_bg.color = bg.color = Utility.GetUIColor(Utility.QualityColor.QC_Green);
             }
             else
             {
                 tipLabel.enabled = false;
                 TipObj.SetActive(true);
                 btn.gameObject.SetActive(true);
-                Utils.SetBtnState(btn);
+                Utility.SetBtnState(btn);
 
                 rice.spriteName = "common_lister_02_badge";
-                title_bg.color = bg.color = Utils.GetUIColor(Utils.QualityColor.QC_Green);
+                title_bg.color = bg.color = Utility.GetUIColor(Utility.QualityColor.QC_Green);
             }
         }
         else
@@ -145,11 +145,11 @@ public class DyNode : Node
             tipLabel.enabled = false;
             TipObj.SetActive(false);
             btn.gameObject.SetActive(true);
-            Utils.SetBtnState(btn, false);
+            Utility.SetBtnState(btn, false);
             btnLabel.text = Localization.Get(4063);
 
             rice.spriteName = "common_lister_01_badge";
-            title_bg.color = bg.color = Utils.GetUIColor(Utils.QualityColor.QC_Blue);
+            title_bg.color = bg.color = Utility.GetUIColor(Utility.QualityColor.QC_Blue);
         }
 
     }

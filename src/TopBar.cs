@@ -56,7 +56,7 @@ public class TopBar : View
     public override void RefreshView()
     {
         base.RefreshView();
-        ControlInfo controlInfo = Single<UIHandler>.Instance.GetControlInfo("TopBar");
+        GameCore.ControlInfo controlInfo = Single<UIHandler>.Instance.GetControlInfo("TopBar");
         if (controlInfo != null)
         {
             if (controlInfo.callBack == null)

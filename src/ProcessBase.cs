@@ -1,0 +1,48 @@
+/*
+ * A unit of timed work run by ProcessManager: Start once, Update every frame with the frame time
+ * (counted in mElapsed), End when IsFinished turns true. End hands Data to onFinished and queues
+ * NextProcess, so processes can be chained.
+ */
+public delegate void OnFinished(object data);
+
+public class Process : IProcess
+{
+    protected float mElapsed;
+    protected float mTimeout;
+
+    public object Data;
+    public OnFinished onStart;
+    public OnFinished onFinished;
+    public Process NextProcess;
+
+    public virtual void Start()
+    {
+        mElapsed = 0;
+        if (onStart != null)
+        {
+            onStart(Data);
+        }
+    }
+
+    public virtual void Update(float deltaTime)
+    {
+        mElapsed += deltaTime;
+    }
+
+    public virtual void End()
+    {
+        if (onFinished != null)
+        {
+            onFinished(Data);
+        }
+        if (NextProcess != null)
+        {
+            Single<ProcessManager>.Instance.Add(NextProcess);
+        }
+    }
+
+    public virtual bool IsFinished()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,32 @@
+/*
+ * One entry of a UIPoolList. Initialize hands it its data (m_data) and draws it through Refresh;
+ * a click sets s_current to the entry and runs m_onClick.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+using GameCore;
+
+public class UIPoolListNode : View
+{
+    public static UIPoolListNode s_current;
+
+    public object m_data;
+    public List<EventDelegate> m_onClick = new List<EventDelegate>();
+    protected bool m_initialized = false;
+
+    public virtual void Initialize(object data)
+    {
+        m_data = data;
+        Refresh();
+    }
+
+    public virtual void Refresh()
+    {
+    }
+
+    protected virtual void OnClick()
+    {
+        s_current = this;
+        EventDelegate.Execute(m_onClick);
+    }
+}
