@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace NetworkFrame
 {
     public class RaidReq
@@ -11,6 +12,7 @@ namespace NetworkFrame
 
     public class FriendSimpleData
     {
+        public string uid;
         public int favor;
         public long type;
         public string from;
@@ -39,5 +41,17 @@ namespace NetworkFrame
         public string title;
         public string content;
         public string reward;
+        public string _id;
+        public List<List<int>> attr;
+
+        public int GetState()
+        {
+            return flag;
+        }
+
+        public void SetState(int state)
+        {
+            flag = state;
+        }
     }
 }
