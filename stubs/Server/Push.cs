@@ -36,7 +36,8 @@ public static class Push
             else if (frame.StartsWith("42"))
             {
                 var ev = JsonNode.Parse(frame.Substring(2))!.AsArray();
-                if ((string)ev[0]! == "login")
+                var name = (string)ev[0]!;
+                if (name == "login")
                 {
                     string uid;
                     lock (game)
@@ -54,6 +55,14 @@ public static class Push
                         entry = (ws, uid);
                         clients.Add(entry);
                     }
+                }
+                else if (name == "chat" && entry.Item2 != null && ev[1] is JsonObject line)
+                {
+                    // A private line (cid 5) goes to its target, any other to every player online.
+                    line["uid"] = entry.Item2;
+                    line["time"] = Game.Now.ToString();
+                    var to = (int)Game.Num(line["cid"]) == 5 ? new[] { (string)line["tar"] } : Online();
+                    foreach (var uid in to) Send(uid, "chat", line.DeepClone());
                 }
             }
             else if (frame == "41")
@@ -84,6 +93,14 @@ public static class Push
         finally
         {
             gate.Release();
+        }
+    }
+
+    static string[] Online()
+    {
+        lock (clients)
+        {
+            return clients.Select(c => c.uid).Distinct().ToArray();
         }
     }
 
