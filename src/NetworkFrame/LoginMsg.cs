@@ -77,4 +77,8 @@ namespace NetworkFrame
     {
         public List<UserDataMsg> data;
     }
+
+    public class LastServerMsg : NetMsg
+    {
+    }
 }
