@@ -56,6 +56,30 @@ public partial class Game
             case "/market/arena":
             case "/market/exchange":
                 return Exchange(role, path == "/market/arena" ? "marketArena" : "exchangeList", arg(path == "/market/arena" ? "id" : "eid"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n ? n : "1"))), cache);
+            case "/active/limitGif/data":
+            {
+                // Today's limited gift, one of the LimitGift rows by day; it is bought through payment,
+                // which never completes here, so it stays unused.
+                var gifts = Table("LimitGift");
+                if (gifts.Count == 0) return Error(701, "GiftNotExist");
+                var gift = gifts[(int)(Now / 86400000 % gifts.Count)]!;
+                var items = new JsonArray((gift["item"]?.AsArray() ?? new JsonArray()).Select(i => (JsonNode)new JsonObject { ["id"] = Num(i), ["num"] = Num(gift["val"]) }).ToArray());
+                return Ok(new JsonObject { ["id"] = Num(gift["id"]), ["use"] = 0, ["item"] = items });
+            }
+            case "/task/list":
+                return Ok(role.Data["task"]!.DeepClone());
+            case "/task/submit":
+            {
+                // A task is claimed once, when its progress has reached the row's target.
+                var task = role.Data["task"]![arg("id")];
+                var row = Row("task", arg("id"));
+                if (task == null || row == null || Num(task["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
+                var reward = role.Data["reward"]!.AsObject();
+                if (reward.ContainsKey(arg("id"))) return Error(703, "TaskClaimed");
+                reward[arg("id")] = 1;
+                foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+                return Ok(role.Data["task"]!.DeepClone(), cache);
+            }
             case "/active/rows":
                 return Ok(new JsonArray());
             case "/mail/rows":
