@@ -10,97 +10,97 @@ using ResourceLoad;
 /// </summary>
 public class ElementPage : View
 {
-    [UIComponent("IntoStar", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("IntoStar", UIComponentAttribute.E_KeyType.Name, true)]
     public UIAnimController IntoStarAnim;
 
-    [UIComponent("ElementProgressNode", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("ElementProgressNode", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mElementProgressNodeObject;
 
     private EffectNode mElementProgressNode;
 
-    [UIComponent("ScrollView", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("ScrollView", UIComponentAttribute.E_KeyType.Name, true)]
     private UIPoolList mAttrPoolList;
 
-    [UIComponent("RepeatBg", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("RepeatBg", UIComponentAttribute.E_KeyType.Name, true)]
     private RepeatBackground mRepeatBg;
 
-    [UIComponent("ConsumeItem1", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("ConsumeItem1", UIComponentAttribute.E_KeyType.Name, true)]
     private Transform mConsumeItemPos1;
 
     private ConsumeItemView mConsumeItem;
 
-    [UIComponent("ConsumeItem2", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("ConsumeItem2", UIComponentAttribute.E_KeyType.Name, true)]
     private Transform mConsumeItemPos2;
 
     private ConsumeItemView mCriticalItem;
 
-    [UIComponent("UseButton", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("UseButton", UIComponentAttribute.E_KeyType.Name, true)]
     private BtnView mUseButton;
 
     private BtnModel mUseBtnModel;
 
-    [UIComponent("SelectedElementLabel", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("SelectedElementLabel", UIComponentAttribute.E_KeyType.Name, true)]
     private UILabel mSelectedElementLabel;
 
-    [UIComponent("UseDescLabel", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("UseDescLabel", UIComponentAttribute.E_KeyType.Name, true)]
     private UILabel mUseDescLabel;
 
-    [UIComponent("LeftBtn", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("LeftBtn", UIComponentAttribute.E_KeyType.Name, true)]
     private UIButton mLeftBtn;
 
-    [UIComponent("RightBtn", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("RightBtn", UIComponentAttribute.E_KeyType.Name, true)]
     private UIButton mRightBtn;
 
-    [UIComponent("Gem_Red_01", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("Gem_Red_01", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mRedObj;
 
-    [UIComponent("Gem_Yellow_01", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("Gem_Yellow_01", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mYellowObj;
 
-    [UIComponent("Gem_Blue_01", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("Gem_Blue_01", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mBlueObj;
 
-    [UIComponent("Gem_Green_01", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("Gem_Green_01", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mGreenObj;
 
-    [UIComponent("UI_ElementPage_glow-green", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("UI_ElementPage_glow-green", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mGreenElementGlowEffectObj;
 
-    [UIComponent("UI_ElementPage_glow-Yellow", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("UI_ElementPage_glow-Yellow", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mYellowElementGlowEffectObj;
 
-    [UIComponent("UI_ElementPage_glow-blue", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("UI_ElementPage_glow-blue", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mBlueElementGlowEffectObj;
 
-    [UIComponent("UI_ElementPage_glow", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("UI_ElementPage_glow", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mRedElementGlowEffectObj;
 
-    [UIComponent("RightNotification", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("RightNotification", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mRightNotification;
 
-    [UIComponent("LeftNotification", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("LeftNotification", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mLeftNotification;
 
-    [UIComponent("GuideBtn", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("GuideBtn", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mGuideBtnObj;
 
-    [UIComponent("ShowEffectButton", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("ShowEffectButton", UIComponentAttribute.E_KeyType.Name, true)]
     private BtnView mShowEffectButton;
         private BtnModel mShowEffectButtonModel = new BtnModel();
 
-    [UIComponent("TotalEffectList", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("TotalEffectList", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mTotalEffectListObj;
 
-    [UIComponent("TotalEffectListPanel", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("TotalEffectListPanel", UIComponentAttribute.E_KeyType.Name, true)]
     private UIPoolList mTotalEffectPoolList;
 
-    [UIComponent("TotalEffectNode", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("TotalEffectNode", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mTotalEffectNodeObj;
 
-    [UIComponent("InputMask", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("InputMask", UIComponentAttribute.E_KeyType.Name, true)]
     private GameObject mMask;
 
-    [UIComponent("NextLvAddLabel", UIComponent.E_KeyType.Name, true)]
+    [UIComponent("NextLvAddLabel", UIComponentAttribute.E_KeyType.Name, true)]
     private UILabel mNextLvAddLabel;
 
     private Dictionary<int, GameObject> mModelMap = new Dictionary<int, GameObject>();
@@ -128,7 +128,7 @@ public class ElementPage : View
 
     private void Awake()
     {
-        UIComponent.InitComponents(gameObject, this);
+        UIComponentAttribute.InitComponents(gameObject, this);
 
         UIHandler.Instance.CreateUnit("Menubar", typeof(Menubar), transform, (int)EDepthType.UI, Components);
 

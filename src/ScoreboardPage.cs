@@ -6,88 +6,88 @@ using System;
 
 public class ScoreboardPage : View
 {
-	[UIComponent("CloseButton", UIComponent.E_KeyType.Name)]
+	[UIComponent("CloseButton", UIComponentAttribute.E_KeyType.Name)]
 	private UIButton mCloseButton = null;
 
-	[UIComponent("PlayerInfoUnit", UIComponent.E_KeyType.Name)]
+	[UIComponent("PlayerInfoUnit", UIComponentAttribute.E_KeyType.Name)]
 	private PlayerInfoUnit mPlayerInfo = null;
 
-	[UIComponent("ClubLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("ClubLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mClubLabel = null;
 
-	[UIComponent("CurRankLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("CurRankLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mCurRankLabel = null;
 	
-	[UIComponent("HintLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("HintLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mHintLabel = null;
 
-	[UIComponent("LevelObj", UIComponent.E_KeyType.Name)]
+	[UIComponent("LevelObj", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mLevelObj = null;
 
-	[UIComponent("FightValueObj", UIComponent.E_KeyType.Name)]
+	[UIComponent("FightValueObj", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mFightValueObj = null;
 
-	[UIComponent("AchievementObj", UIComponent.E_KeyType.Name)]
+	[UIComponent("AchievementObj", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mAchievementObj = null;
 
-	[UIComponent("UnionFightValueObj", UIComponent.E_KeyType.Name)]
+	[UIComponent("UnionFightValueObj", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mUnionFightValueObj = null;
 
-	[UIComponent("FightValueLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("FightValueLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mFightValueLabel = null;
 
-	[UIComponent("LevelLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("LevelLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mLevelLabel = null;
 
-	[UIComponent("AchievementLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("AchievementLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mAchievementLabel = null;
 
-	[UIComponent("UnionFightValueLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("UnionFightValueLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mUnionFightValueLabel = null;
 
-	[UIComponent("TypePoolList", UIComponent.E_KeyType.Name)]
+	[UIComponent("TypePoolList", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mTypePoolListObject = null;
 	private UIPoolList mTypePoolList = null;
 	private SelectableContainer mTypeSelector = null;
 
-	[UIComponent("TypeTab", UIComponent.E_KeyType.Name)]
+	[UIComponent("TypeTab", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mTypeTabObject = null;
 	private TypeTabView mTypeTab = null;
 
-	[UIComponent("UnionNameLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("UnionNameLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mUnionNameLabel = null;
 
-	[UIComponent("UnionInfo", UIComponent.E_KeyType.Name)]
+	[UIComponent("UnionInfo", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mUnionInfoObj = null;
 
-	[UIComponent("PlayerInfoUnit", UIComponent.E_KeyType.Name)]
+	[UIComponent("PlayerInfoUnit", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mPlayerInfoObj = null;
 
-	[UIComponent("icon", UIComponent.E_KeyType.Name)]
+	[UIComponent("icon", UIComponentAttribute.E_KeyType.Name)]
 	private UITexture mIcon = null;
 
-	[UIComponent("Panel", UIComponent.E_KeyType.Name)]
+	[UIComponent("Panel", UIComponentAttribute.E_KeyType.Name)]
 	private UIPanel mHintPanel = null;
 
-	[UIComponent("HintLabel2", UIComponent.E_KeyType.Name)]
+	[UIComponent("HintLabel2", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mHintLabel2 = null;
 
-	[UIComponent("ScrollBar", UIComponent.E_KeyType.Name)]
+	[UIComponent("ScrollBar", UIComponentAttribute.E_KeyType.Name)]
 	private UIScrollBar mScrollBar = null;
 
-	[UIComponent("SelfRank", UIComponent.E_KeyType.Name)]
+	[UIComponent("SelfRank", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mSelfRankObj = null;
 
-	[UIComponent("RankListPool", UIComponent.E_KeyType.Name)]
+	[UIComponent("RankListPool", UIComponentAttribute.E_KeyType.Name)]
 	private UIPoolList mRankListPool = null;
 
-	[UIComponent("RankNode", UIComponent.E_KeyType.Name)]
+	[UIComponent("RankNode", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mRankNodeObejct = null;
 
-	[UIComponent("RankListPool2", UIComponent.E_KeyType.Name)]
+	[UIComponent("RankListPool2", UIComponentAttribute.E_KeyType.Name)]
 	private UIPoolList mRankListPool2 = null;
 	
-	[UIComponent("RankNode2", UIComponent.E_KeyType.Name)]
+	[UIComponent("RankNode2", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mRankNodeObejct2 = null;
 	
 	private List<GameObject> mTypeObjectList = new List<GameObject>();
@@ -121,7 +121,7 @@ public class ScoreboardPage : View
 	// Use this for initialization
 	void Awake()
 	{
-		UIComponent.InitComponents(gameObject, this);
+		UIComponentAttribute.InitComponents(gameObject, this);
 		mTypeTab = mTypeTabObject.AddComponent<TypeTabView>();
 		mTypeTab.gameObject.SetActive(false);
 		mTypePoolList = mTypePoolListObject.GetComponent<UIPoolList>();

@@ -2,25 +2,25 @@ using UnityEngine;
 
 public class SelectRoleNode : UIPoolListNode
 {
-	[UIComponent("NameLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("NameLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mNameLabel = null;
 
-	[UIComponent("SelectSprite", UIComponent.E_KeyType.Name)]
+	[UIComponent("SelectSprite", UIComponentAttribute.E_KeyType.Name)]
 	private GameObject mSelectObject = null;
 
-	[UIComponent("icon", UIComponent.E_KeyType.Name)]
+	[UIComponent("icon", UIComponentAttribute.E_KeyType.Name)]
 	private UISprite mIcon = null;
 
-	[UIComponent("lvLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("lvLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mLvLabel = null;
 
-	[UIComponent("CareerLabel", UIComponent.E_KeyType.Name)]
+	[UIComponent("CareerLabel", UIComponentAttribute.E_KeyType.Name)]
 	private UILabel mCareerLabel = null;
 
 	// Use this for initialization
 	void Awake()
 	{
-		UIComponent.InitComponents(gameObject, this);
+		UIComponentAttribute.InitComponents(gameObject, this);
 	}
 
 	public SelectRoleModel Data

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static UIComponentAttribute;
 using System.Collections.Generic;
 using System;
 using System.Linq;

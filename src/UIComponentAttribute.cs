@@ -46,6 +46,21 @@ public class UIComponentAttribute : System.Attribute
     }
 
     /// <summary>
+    /// The named form, [UIComponent(name = "x")]: a required lookup by name.
+    /// </summary>
+    public UIComponentAttribute()
+    {
+        this.KeyType = E_KeyType.Name;
+        this.IsRequired = true;
+    }
+
+    public string name
+    {
+        get { return Key; }
+        set { Key = value; }
+    }
+
+    /// <summary>
     /// 关键字
     /// </summary>
     public string Key

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Text;
 using UnityEngine;
-using Module;
 using ResourceLoad;
 using NetworkFrame;
 using StreamLoad;
