@@ -1,5 +1,6 @@
 using UnityEngine;
 using GameCore;
+using static UIComponentAttribute;
 using ResourceLoad;
 
 public class MonsterHeadItemModel : SelectableModel

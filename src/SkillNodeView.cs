@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using GameCore;
+using static UIComponentAttribute;
 using ResourceLoad;
 
 public class SkillNodeModel : SelectableModel
