@@ -6,43 +6,21 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend, Additive }
 	public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
 
 	[Serializable]
-	public struct Keyframe
+	internal struct Keyframe
 	{
-		public float time { get; set; }
-		public float value { get; set; }
-		public float inTangent { get; set; }
-		public float outTangent { get; set; }
-		public Keyframe(float time, float value) : this(time, value, 0, 0) { }
+		public float time, value, inTangent, outTangent;
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
-		public AnimationCurve() { keys = new Keyframe[0]; }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int index] { get { return keys[index]; } }
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			var l = new List<Keyframe>(keys);
-			int i = l.FindIndex(k => k.time > key.time);
-			if (i < 0) i = l.Count;
-			l.Insert(i, key);
-			keys = l.ToArray();
-			return i;
-		}
+		[SerializeField] Keyframe[] keys = new Keyframe[0];
+		public AnimationCurve() { }
+		AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0;
@@ -63,33 +41,12 @@ namespace UnityEngine
 			float tan = (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, tan), new Keyframe(timeEnd, valueEnd, tan, 0));
 		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
 	}
 
-	public sealed class AnimationEvent
+	public sealed class AnimationClip : Object
 	{
-		public float time { get; set; }
-		public string functionName { get; set; }
-		public string stringParameter { get; set; }
-		public int intParameter { get; set; }
-		public float floatParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
-	}
-
-	public class Motion : Object { }
-	public sealed class AnimationClip : Motion
-	{
-		readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
 		public float length { get; set; }
-		public float frameRate { get; set; } = 30;
-		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; } = true;
-		public AnimationEvent[] events { get { return m_events.ToArray(); } set { m_events.Clear(); m_events.AddRange(value); } }
-		public void AddEvent(AnimationEvent e) { m_events.Add(e); }
-		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve) { }
 	}
 
 	public class TrackedReference
@@ -102,15 +59,9 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
 		public bool enabled { get; set; }
-		public float weight { get; set; } = 1;
-		public WrapMode wrapMode { get; set; }
 		public float time { get; set; }
-		public float normalizedTime { get { return length > 0 ? time / length : 1; } set { time = value * length; } }
 		public float speed { get; set; } = 1;
-		public float normalizedSpeed { get; set; } = 1;
 		public float length { get { return clip == null ? 0 : clip.length; } }
-		public int layer { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
@@ -118,10 +69,7 @@ namespace UnityEngine
 		readonly List<AnimationState> m_states = new List<AnimationState>();
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
-		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
 		public AnimationCullingType cullingType { get; set; }
-		public Bounds localBounds { get; set; }
 		// nothing plays: every animation has finished at once
 		public bool isPlaying { get { return false; } }
 		public bool IsPlaying(string name) { return false; }
@@ -129,84 +77,25 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			RemoveClip(newName);
+			m_states.RemoveAll(s => s.name == newName);
 			m_states.Add(new AnimationState { clip = clip, name = newName });
 		}
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
 		public void RemoveClip(AnimationClip clip) { m_states.RemoveAll(s => s.clip == clip); }
-		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
 		public int GetClipCount() { return m_states.Count; }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public bool Play() { return clip != null || m_states.Count > 0; }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string animation) { return this[animation] != null; }
-		public bool Play(string animation, PlayMode mode) { return Play(animation); }
 		public void CrossFade(string animation) { }
-		public void CrossFade(string animation, float fadeLength) { }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { }
 		public AnimationState PlayQueued(string animation) { return this[animation]; }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return this[animation]; }
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return this[animation]; }
 		public AnimationState CrossFadeQueued(string animation) { return this[animation]; }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return this[animation]; }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return this[animation]; }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return this[animation]; }
 		public void Stop() { }
-		public void Stop(string name) { }
-		public void Rewind() { }
-		public void Rewind(string name) { }
-		public void Sample() { }
 		public void Blend(string animation) { }
-		public void Blend(string animation, float targetWeight) { }
 		public void Blend(string animation, float targetWeight, float fadeLength) { }
 		public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
 	}
 
-	public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
-	public class Avatar : Object { public bool isValid { get { return true; } } public bool isHuman { get; set; } }
-
-	public struct AnimatorStateInfo
-	{
-		public int fullPathHash { get; set; }
-		public int shortNameHash { get; set; }
-		public float normalizedTime { get { return 1; } }
-		public float length { get; set; }
-		public bool loop { get; set; }
-		public bool IsName(string name) { return false; }
-		public bool IsTag(string tag) { return false; }
-	}
-
-	public class Animator : Behaviour
-	{
-		readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public Avatar avatar { get; set; }
-		public float speed { get; set; } = 1;
-		public bool applyRootMotion { get; set; }
-		public AnimatorCullingMode cullingMode { get; set; }
-		public bool isInitialized { get { return true; } }
-		public int layerCount { get { return 1; } }
-		public static int StringToHash(string name) { return name.GetHashCode(); }
-		public void Play(string stateName) { }
-		public void Play(string stateName, int layer) { }
-		public void Play(string stateName, int layer, float normalizedTime) { }
-		public void Play(int stateNameHash) { }
-		public void CrossFade(string stateName, float transitionDuration) { }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { }
-		public void SetTrigger(string name) { m_params[name] = true; }
-		public void ResetTrigger(string name) { m_params.Remove(name); }
-		public void SetBool(string name, bool value) { m_params[name] = value; }
-		public bool GetBool(string name) { object v; return m_params.TryGetValue(name, out v) && (bool)v; }
-		public void SetFloat(string name, float value) { m_params[name] = value; }
-		public float GetFloat(string name) { object v; return m_params.TryGetValue(name, out v) ? (float)v : 0; }
-		public void SetInteger(string name, int value) { m_params[name] = value; }
-		public int GetInteger(string name) { object v; return m_params.TryGetValue(name, out v) ? (int)v : 0; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-		public void Update(float deltaTime) { }
-		public void Rebind() { }
-	}
-	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+	public class Avatar : Object { }
+	public class Animator : Behaviour { }
 
 	public struct HumanPose
 	{

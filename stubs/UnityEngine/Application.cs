@@ -7,10 +7,8 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Chinese = 6, English = 10, Korean = 23, Japanese = 22, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 	public enum UserAuthorization { WebCam = 1, Microphone = 2 }
 	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
 
 	public class Application
@@ -18,31 +16,18 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		static LogCallback s_handler;
 		public static event LogCallback logMessageReceived;
-		public static event LogCallback logMessageReceivedThreaded;
 
 		public static string dataPath { get; internal set; }
 		public static string persistentDataPath { get; internal set; }
 		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isFocused { get; internal set; }
-		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; }
 		public static string version { get { return "1.0"; } }
-		public static string unityVersion { get { return "5.6.0"; } }
-		public static string bundleIdentifier { get { return identifier; } }
 		public static string identifier { get { return "com.program.client"; } }
 		public static string productName { get { return "Program"; } }
-		public static string companyName { get { return ""; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.ChineseSimplified; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static ThreadPriority backgroundLoadingPriority { get; set; }
-		public static string loadedLevelName { get; private set; }
-		public static int loadedLevel { get; private set; }
-		public static bool isLoadingLevel { get { return false; } }
 		public static bool isQuitting { get; internal set; }
 
 		static Application()
@@ -52,12 +37,10 @@ namespace UnityEngine
 		}
 
 		[Obsolete] public static void RegisterLogCallback(LogCallback handler) { s_handler = handler; }
-		[Obsolete] public static void RegisterLogCallbackThreaded(LogCallback handler) { s_handler = handler; }
 		internal static void CallLogCallbacks(string condition, string stack, LogType type)
 		{
 			if (s_handler != null) s_handler(condition, stack, type);
 			if (logMessageReceived != null) logMessageReceived(condition, stack, type);
-			if (logMessageReceivedThreaded != null) logMessageReceivedThreaded(condition, stack, type);
 		}
 
 		public static void Quit() { EngineHost.Quit(); }
@@ -65,60 +48,33 @@ namespace UnityEngine
 		public static void CaptureScreenshot(string filename) { }
 		public static void CaptureScreenshot(string filename, int superSize) { }
 		public static bool HasUserAuthorization(UserAuthorization mode) { return false; }
-		public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation(); }
-		public static void LoadLevel(string name) { PlayerLoop.LoadLevel(); loadedLevelName = name; }
-		public static void LoadLevel(int index) { PlayerLoop.LoadLevel(); loadedLevel = index; }
+		public static void LoadLevel(string name) { PlayerLoop.LoadLevel(); }
+		public static void LoadLevel(int index) { PlayerLoop.LoadLevel(); }
 		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
 		public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation(); }
-		public static void ExternalCall(string functionName, params object[] args) { }
 	}
 
-	public sealed class Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-	}
 
 	public sealed class Screen
 	{
 		public static int width { get; internal set; }
 		public static int height { get; internal set; }
-		public static float dpi { get { return 160; } }
-		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; }
-		public static ScreenOrientation orientation { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 		static Screen() { width = 1280; height = 720; }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 		public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
 	}
 
 	public sealed class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public sealed class SystemInfo
 	{
 		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
-		public static string deviceModel { get { return "PC"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static int systemMemorySize { get { return 4096; } }
-		public static int graphicsMemorySize { get { return 1024; } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
-		public static string processorType { get { return "cpu"; } }
-		public static string graphicsDeviceName { get { return "none"; } }
 		public static bool supportsImageEffects { get { return false; } }
-		public static bool supportsRenderTextures { get { return false; } }
-		public static int maxTextureSize { get { return 4096; } }
 	}
 
 	public sealed class Handheld
@@ -139,9 +95,5 @@ namespace UnityEngine
 		public static int GetQualityLevel() { return s_level; }
 		public static void SetQualityLevel(int index) { s_level = index; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_level = index; }
-		public static int vSyncCount { get; set; }
-		public static int antiAliasing { get; set; }
-		public static int pixelLightCount { get; set; }
-		public static float shadowDistance { get; set; }
 	}
 }

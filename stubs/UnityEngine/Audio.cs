@@ -2,7 +2,6 @@
 namespace UnityEngine
 {
 	public enum AudioSourceCurveType { CustomRolloff, SpatialBlend, ReverbZoneMix, Spread }
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
 	public sealed class AudioClip : Object
 	{
@@ -14,8 +13,6 @@ namespace UnityEngine
 		{
 			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
 		}
-		public bool GetData(float[] data, int offsetSamples) { return true; }
-		public bool SetData(float[] data, int offsetSamples) { return true; }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -26,16 +23,8 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float time { get; set; }
-		public float spatialBlend { get; set; }
-		public float minDistance { get; set; } = 1;
-		public float maxDistance { get; set; } = 500;
 		public int priority { get; set; } = 128;
-		public AudioRolloffMode rolloffMode { get; set; }
-		public bool ignoreListenerVolume { get; set; }
-		public bool ignoreListenerPause { get; set; }
-		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 		// a looping source plays until stopped; a one-shot has finished at once
 		public bool isPlaying { get { return m_playing && loop; } }
 		public void Play() { m_playing = true; }
@@ -45,16 +34,8 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { m_playing = false; }
 		public void Pause() { m_playing = false; }
-		public void UnPause() { m_playing = true; }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1;
-		public static bool pause { get; set; }
-	}
 
 	public sealed class Microphone
 	{
@@ -69,12 +50,4 @@ namespace UnityEngine
 namespace UnityEngine.Audio
 {
 	public enum AudioMixerUpdateMode { Normal, UnscaledTime }
-	public class AudioMixer : Object
-	{
-		readonly System.Collections.Generic.Dictionary<string, float> m_values = new System.Collections.Generic.Dictionary<string, float>();
-		public AudioMixerUpdateMode updateMode { get; set; }
-		public bool SetFloat(string name, float value) { m_values[name] = value; return true; }
-		public bool GetFloat(string name, out float value) { return m_values.TryGetValue(name, out value); }
-	}
-	public class AudioMixerGroup : Object { public AudioMixer audioMixer { get; set; } }
 }

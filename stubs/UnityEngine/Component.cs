@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal override string GetName() { return m_gameObject == null ? base.GetName() : m_gameObject.name; }
 		internal override void SetName(string v) { if (m_gameObject == null) base.SetName(v); else m_gameObject.name = v; }
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
@@ -34,14 +33,11 @@ namespace UnityEngine
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_gameObject.GetComponentsInChildren(includeInactive, results); }
 		public Component GetComponentInParent(Type type) { return m_gameObject.GetComponentInParent(type); }
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return m_gameObject.GetComponentsInParent(type, includeInactive); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
 		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
 		public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
@@ -63,6 +59,6 @@ namespace UnityEngine
 				if (!m_asset && m_gameObject != null) PlayerLoop.Refresh(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_live; } }
+		internal bool isActiveAndEnabled { get { return m_live; } }
 	}
 }

@@ -57,9 +57,6 @@ namespace UnityEngine
 		}
 		static readonly Logger s_logger = new Logger(new ConsoleHandler());
 		public static ILogger logger { get { return s_logger; } }
-		public static ILogger unityLogger { get { return s_logger; } }
-		public static bool isDebugBuild { get { return true; } }
-		public static bool developerConsoleVisible { get; set; }
 
 		static void Write(LogType type, string message, string stack)
 		{
@@ -80,7 +77,7 @@ namespace UnityEngine
 		public static void LogErrorFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Error, format, args); }
 		public static void LogException(Exception exception) { s_logger.LogException(exception, null); }
 		public static void LogException(Exception exception, Object context) { s_logger.LogException(exception, context); }
-		public static void LogAssertion(object message) { s_logger.Log(LogType.Assert, Str(message)); }
+		internal static void LogAssertion(object message) { s_logger.Log(LogType.Assert, Str(message)); }
 		public static void Assert(bool condition) { if (!condition) LogAssertion("Assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) LogAssertion(message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -90,6 +87,5 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 		public static void Break() { }
-		public static void ClearDeveloperConsole() { }
 	}
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationPause(paused) and OnApplicationFocus(!paused) to every awoken behaviour.</summary>
 		public static void Pause(bool paused)
 		{
-			Application.isFocused = !paused;
 			PlayerLoop.Broadcast("OnApplicationPause", paused);
 			PlayerLoop.Broadcast("OnApplicationFocus", !paused);
 		}

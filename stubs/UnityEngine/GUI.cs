@@ -5,22 +5,15 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Color textColor { get; set; }
-		public Texture2D background { get; set; }
 	}
 
 	public class GUIStyle
 	{
 		public GUIStyle() { normal = new GUIStyleState(); }
-		public GUIStyle(GUIStyle other) { normal = new GUIStyleState { textColor = other.normal.textColor }; fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap; }
+		public GUIStyle(GUIStyle other) { normal = new GUIStyleState { textColor = other.normal.textColor }; fontSize = other.fontSize; alignment = other.alignment; }
 		public GUIStyleState normal { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public TextAnchor alignment { get; set; }
-		public bool wordWrap { get; set; }
-		public bool richText { get; set; }
-		public float fixedWidth { get; set; }
-		public float fixedHeight { get; set; }
-		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	public class GUIContent
@@ -28,10 +21,8 @@ namespace UnityEngine
 		public GUIContent() { text = ""; }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
 		public string text { get; set; }
 		public Texture image { get; set; }
-		public string tooltip { get; set; }
 		public static GUIContent none { get { return new GUIContent(); } }
 	}
 
@@ -42,7 +33,6 @@ namespace UnityEngine
 		public GUIStyle button { get; set; } = new GUIStyle();
 		public GUIStyle toggle { get; set; } = new GUIStyle();
 		public GUIStyle textField { get; set; } = new GUIStyle();
-		public GUIStyle textArea { get; set; } = new GUIStyle();
 		public GUIStyle window { get; set; } = new GUIStyle();
 	}
 
@@ -83,7 +73,6 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { }
 		public static void Box(Rect position, string text, GUIStyle style) { }
 		public static void Box(Rect position, GUIContent content) { }
-		public static void DrawTexture(Rect position, Texture image) { }
 		public static bool Button(Rect position, string text) { return Pressed(position); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Pressed(position); }
 		public static bool Button(Rect position, GUIContent content) { return Pressed(position); }
@@ -99,8 +88,6 @@ namespace UnityEngine
 		public static void BeginGroup(Rect position, string text) { BeginGroup(position); }
 		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
 		public static void EndGroup() { if (s_groups.Count > 0) s_groups.Pop(); }
-		public static void FocusControl(string name) { }
-		public static void SetNextControlName(string name) { }
 	}
 
 	public class GUILayout
@@ -111,8 +98,6 @@ namespace UnityEngine
 		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
 		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(); }
 		public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void Label(GUIContent content, params GUILayoutOption[] options) { }
@@ -134,14 +119,11 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
 		public static void EndScrollView() { }
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 	}
 
 	public class GUIUtility
 	{
 		public static string systemCopyBuffer { get; set; } = "";
-		public static int hotControl { get; set; }
-		public static int keyboardControl { get; set; }
 	}
 
 	public class TextEditor
@@ -149,8 +131,6 @@ namespace UnityEngine
 		public GUIContent content { get; set; } = new GUIContent();
 		public string text { get { return content.text; } set { content.text = value; } }
 		public void OnFocus() { }
-		public void SelectAll() { }
 		public void Copy() { GUIUtility.systemCopyBuffer = content.text; }
-		public void Paste() { content.text = GUIUtility.systemCopyBuffer; }
 	}
 }

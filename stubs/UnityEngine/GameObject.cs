@@ -43,7 +43,6 @@ namespace UnityEngine
 			}
 		}
 		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -51,12 +50,6 @@ namespace UnityEngine
 			m_activeSelf = value;
 			PlayerLoop.Refresh(this);
 		}
-		[Obsolete] public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform t in GetComponentsInChildren<Transform>(true)) t.gameObject.m_activeSelf = value;
-			PlayerLoop.Refresh(this);
-		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal Component AddComponentRaw(Type type)
 		{
@@ -126,14 +119,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-		{
-			var l = new List<Component>();
-			for (Transform t = m_transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) t.gameObject.Collect(type, l, false, true);
-			return l.ToArray();
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Array.ConvertAll(GetComponentsInParent(typeof(T), includeInactive), c => (T)(object)c); }
 
 		internal void Collect(Type type, List<Component> into, bool children, bool includeInactive)
 		{
@@ -156,10 +141,6 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = m_transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
@@ -169,16 +150,5 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return PlayerLoop.FindByName(name); }
-		public static GameObject FindWithTag(string tag) { GameObject[] all = FindGameObjectsWithTag(tag); return all.Length > 0 ? all[0] : null; }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var l = new List<GameObject>();
-			foreach (GameObject go in PlayerLoop.Objects()) if (go.tag == tag && go.activeInHierarchy) l.Add(go);
-			return l.ToArray();
-		}
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
 	}
-
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

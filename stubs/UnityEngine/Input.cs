@@ -3,10 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum TouchType { Direct, Indirect, Stylus }
 	public enum IMECompositionMode { Auto, On, Off }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
 	public struct Touch
 	{
@@ -16,12 +14,10 @@ namespace UnityEngine
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 		public TouchType type { get; set; }
 		public float pressure { get; set; }
 	}
 
-	public sealed class Acceleration { }
 
 	public class Input
 	{
@@ -30,18 +26,8 @@ namespace UnityEngine
 		static string s_nextString = "";
 
 		public static Vector3 mousePosition { get; internal set; }
-		public static Vector2 mouseScrollDelta { get; internal set; }
-		public static bool touchSupported { get { return true; } }
-		public static bool multiTouchEnabled { get; set; }
-		public static bool simulateMouseWithTouches { get; set; }
-		public static bool anyKey { get { return s_held.Count > 0; } }
-		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 		public static string inputString { get; private set; }
-		public static IMECompositionMode imeCompositionMode { get; set; }
-		public static string compositionString { get { return ""; } }
-		public static Vector2 compositionCursorPos { get; set; }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
-		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
@@ -56,11 +42,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool GetButton(string name) { return false; }
-		public static bool GetButtonDown(string name) { return false; }
-		public static bool GetButtonUp(string name) { return false; }
-		public static float GetAxis(string name) { return 0; }
-		public static float GetAxisRaw(string name) { return 0; }
-		public static void ResetInputAxes() { s_held.Clear(); s_down.Clear(); s_up.Clear(); }
 
 		static KeyCode Parse(string name)
 		{

@@ -25,30 +25,7 @@ namespace UnityEngine
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color grey { get { return gray; } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-		public float maxColorComponent { get { return Math.Max(r, Math.Max(g, b)); } }
-		public Color linear { get { return this; } }
-		public Color gamma { get { return this; } }
-		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
-		public static Color LerpUnclamped(Color x, Color y, float t) { return x + (y - x) * t; }
-		public static void RGBToHSV(Color c, out float h, out float s, out float v)
-		{
-			float max = c.maxColorComponent, min = Math.Min(c.r, Math.Min(c.g, c.b)), d = max - min;
-			v = max; s = max > 0 ? d / max : 0;
-			if (d <= 0) h = 0;
-			else if (max == c.r) h = ((c.g - c.b) / d + 6) % 6 / 6;
-			else if (max == c.g) h = ((c.b - c.r) / d + 2) / 6;
-			else h = ((c.r - c.g) / d + 4) / 6;
-		}
-		public static Color HSVToRGB(float h, float s, float v)
-		{
-			h = h * 6 % 6; int i = (int)h; float f = h - i, p = v * (1 - s), q = v * (1 - s * f), t = v * (1 - s * (1 - f));
-			switch (i)
-			{
-				case 0: return new Color(v, t, p); case 1: return new Color(q, v, p); case 2: return new Color(p, v, t);
-				case 3: return new Color(p, q, v); case 4: return new Color(t, p, v); default: return new Color(v, p, q);
-			}
-		}
+				public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
 		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
 		public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
@@ -63,20 +40,5 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Color && Equals((Color)o); }
 		public override int GetHashCode() { return ((Vector4)this).GetHashCode(); }
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
-	}
-
-	[Serializable]
-	public struct Color32
-	{
-		public byte r, g, b, a;
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-		}
-		static byte B(float f) { return (byte)Mathf.Round(Mathf.Clamp01(f) * 255f); }
-		public static Color32 Lerp(Color32 x, Color32 y, float t) { return Color.Lerp(x, y, t); }
-		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}
 }

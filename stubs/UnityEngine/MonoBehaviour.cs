@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		internal bool m_started;
 
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -18,18 +17,11 @@ namespace UnityEngine
 			object r = PlayerLoop.Call(this, methodName, value);
 			return r is IEnumerator ? PlayerLoop.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
-		[Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutines(this, c => c.m_routine == routine); }
 		public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutines(this, c => c.m_method == methodName); }
-		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, c => true); }
 
 		public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return PlayerLoop.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -54,7 +46,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -75,12 +66,6 @@ namespace UnityEngine
 		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
 		public override bool keepWaiting { get { return m_Predicate(); } }
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_until;
-		public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-	}
 
 	public class AsyncOperation : YieldInstruction
 	{
@@ -88,6 +73,5 @@ namespace UnityEngine
 		public bool isDone { get { return m_isDone == null || m_isDone(); } }
 		public float progress { get { return isDone ? 1 : 0; } }
 		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; }
 	}
 }

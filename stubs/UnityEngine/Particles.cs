@@ -11,39 +11,17 @@ namespace UnityEngine
 	public enum ParticleSystemEmissionType { Time, Distance }
 	public enum ParticleSystemShapeType { Sphere, SphereShell, Hemisphere, HemisphereShell, Cone, Box, Mesh, ConeShell, ConeVolume, ConeVolumeShell, Circle, CircleEdge, SingleSidedEdge, MeshRenderer, SkinnedMeshRenderer }
 	public enum ParticleSystemMeshShapeType { Vertex, Edge, Triangle }
-	public enum ParticleSystemSimulationSpace { Local, World }
 
 	[Serializable]
-	public class Gradient
-	{
-		public GradientColorKey[] colorKeys { get; set; } = new GradientColorKey[0];
-		public GradientAlphaKey[] alphaKeys { get; set; } = new GradientAlphaKey[0];
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
-		public Color Evaluate(float time)
-		{
-			Color c = Color.white;
-			for (int i = 0; i < colorKeys.Length; i++)
-				if (i == 0 || time >= colorKeys[i].time)
-				{
-					c = colorKeys[i].color;
-					if (i + 1 < colorKeys.Length && time > colorKeys[i].time)
-						c = Color.Lerp(c, colorKeys[i + 1].color, Mathf.InverseLerp(colorKeys[i].time, colorKeys[i + 1].time, time));
-				}
-			return c;
-		}
-	}
-	public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color col, float time) { color = col; this.time = time; } }
-	public struct GradientAlphaKey { public float alpha; public float time; public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; } }
+	public class Gradient { }
 
 	public class ParticleSystem : Component
 	{
 		public struct Burst
 		{
 			public float time { get; set; }
-			public short minCount { get; set; }
 			public short maxCount { get; set; }
-			public Burst(float time, short count) : this(time, count, count) { }
-			public Burst(float time, short minCount, short maxCount) { this.time = time; this.minCount = minCount; this.maxCount = maxCount; }
+			public Burst(float time, short count) { this.time = time; maxCount = count; }
 		}
 
 		public struct MinMaxCurve
@@ -154,33 +132,17 @@ namespace UnityEngine
 		internal Vector2 m_colorSpeedRange = new Vector2(0, 1);
 		bool m_playing;
 
-		public EmissionModule emission { get { return new EmissionModule { m_ps = this }; } }
 		public ShapeModule shape { get { return new ShapeModule { m_ps = this }; } }
-		public ColorOverLifetimeModule colorOverLifetime { get { return new ColorOverLifetimeModule { m_ps = this }; } }
-		public ColorBySpeedModule colorBySpeed { get { return new ColorBySpeedModule { m_ps = this }; } }
 		public RotationOverLifetimeModule rotationOverLifetime { get { return new RotationOverLifetimeModule { m_ps = this }; } }
 		public bool enableEmission { get { return m_emission; } set { m_emission = value; } }
-		public float emissionRate { get { return m_rate.constantMax; } set { m_rate = value; } }
 		public bool loop { get; set; } = true;
 		public float duration { get; set; } = 5;
-		public float startDelay { get; set; }
-		public float startLifetime { get; set; } = 5;
 		public float startSpeed { get; set; } = 5;
 		public float startSize { get; set; } = 1;
 		public float startRotation { get; set; }
-		public Color startColor { get; set; } = Color.white;
-		public float playbackSpeed { get; set; } = 1;
-		public float gravityModifier { get; set; }
-		public int maxParticles { get; set; } = 1000;
-		public bool playOnAwake { get; set; } = true;
-		public ParticleSystemSimulationSpace simulationSpace { get; set; }
 		public float time { get; set; }
-		public int particleCount { get { return 0; } }
 		public bool isPlaying { get { return m_playing && loop; } }
-		public bool isStopped { get { return !isPlaying; } }
 		public bool isPaused { get; private set; }
-		public bool IsAlive() { return isPlaying; }
-		public bool IsAlive(bool withChildren) { return isPlaying; }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { m_playing = true; isPaused = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
@@ -190,36 +152,19 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { isPaused = true; if (withChildren) foreach (ParticleSystem p in Children()) p.Pause(false); }
 		public void Clear() { }
 		public void Clear(bool withChildren) { }
-		public void Simulate(float t) { time = t; }
-		public void Simulate(float t, bool withChildren) { time = t; }
-		public void Simulate(float t, bool withChildren, bool restart) { time = t; }
 		public void Emit(int count) { }
 		ParticleSystem[] Children() { return Array.FindAll(GetComponentsInChildren<ParticleSystem>(true), p => p != this); }
 	}
 
-	public sealed class ParticleSystemRenderer : Renderer { }
 
 	public class ParticleEmitter : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool emit { get; set; } = true;
-		public float minSize { get; set; }
-		public float maxSize { get; set; }
-		public float minEnergy { get; set; }
-		public float maxEnergy { get; set; }
-		public float minEmission { get; set; }
-		public float maxEmission { get; set; }
-		public int particleCount { get { return 0; } }
 		public void Emit() { }
 		public void Emit(int count) { }
-		public void ClearParticles() { }
 	}
 	public sealed class EllipsoidParticleEmitter : ParticleEmitter { }
 	public sealed class ParticleAnimator : Component
 	{
-		public bool autodestruct { get; set; }
-		public bool doesAnimateColor { get; set; }
-		public Color[] colorAnimation { get; set; }
 	}
-	public sealed class ParticleRenderer : Renderer { }
 }

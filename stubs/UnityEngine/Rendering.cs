@@ -8,21 +8,13 @@ namespace UnityEngine
 	public enum CameraType { Game = 1, SceneView = 2, Preview = 4, VR = 8 }
 	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, ETC_RGB4 = 34 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum CubemapFace { Unknown = -1, PositiveX, NegativeX, PositiveY, NegativeY, PositiveZ, NegativeZ }
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	public class Texture : Object
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -32,20 +24,12 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[width * height]; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
 		public TextureFormat format { get; private set; }
-		public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Array.ConvertAll(t.m_pixels, c => Color.white)); return t; } }
-		public static Texture2D blackTexture { get { return new Texture2D(4, 4); } }
-		public Color GetPixel(int x, int y) { return m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-		public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Compress(bool highQuality) { }
 		public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; return true; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-		public byte[] EncodeToPNG() { return new byte[0]; }
 		public byte[] EncodeToJPG() { return new byte[0]; }
 		public byte[] EncodeToJPG(int quality) { return new byte[0]; }
 	}
@@ -53,17 +37,10 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
 		public int depth { get; set; }
 		public static RenderTexture active { get; set; }
-		public RenderBuffer colorBuffer { get { return new RenderBuffer(); } }
-		public RenderBuffer depthBuffer { get { return new RenderBuffer(); } }
 		public bool Create() { return true; }
 		public void Release() { }
-		public bool IsCreated() { return true; }
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 
 	public struct RenderBuffer { }
@@ -102,16 +79,11 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> s_floats = new Dictionary<string, float>();
 		static readonly Dictionary<string, Vector4> s_vectors = new Dictionary<string, Vector4>();
 		public static int globalMaximumLOD { get; set; }
-		public int maximumLOD { get; set; }
 		public int renderQueue { get; set; } = 2000;
 		public bool isSupported { get { return true; } }
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 		public static void SetGlobalFloat(string name, float value) { s_floats[name] = value; }
 		public static void SetGlobalVector(string name, Vector4 value) { s_vectors[name] = value; }
-		public static void SetGlobalColor(string name, Color value) { s_vectors[name] = value; }
-		public static float GetGlobalFloat(string name) { float v; return s_floats.TryGetValue(name, out v) ? v : 0; }
-		public static Vector4 GetGlobalVector(string name) { Vector4 v; return s_vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
 		public static void EnableKeyword(string keyword) { }
 		public static void DisableKeyword(string keyword) { }
 	}
@@ -126,94 +98,55 @@ namespace UnityEngine
 		internal Material() { }
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; }
-		public int passCount { get { return 1; } }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public string[] shaderKeywords { get { return new List<string>(m_keywords).ToArray(); } set { m_keywords.Clear(); m_keywords.UnionWith(value); } }
 
 		T Get<T>(string key, T def) { object v; return m_values.TryGetValue(key, out v) && v is T ? (T)v : def; }
 		public bool HasProperty(string name) { return true; }
 		public void SetColor(string name, Color value) { m_values[name] = value; }
 		public Color GetColor(string name) { return Get(name, Color.white); }
 		public void SetFloat(string name, float value) { m_values[name] = value; }
-		public float GetFloat(string name) { return Get(name, 0f); }
 		public void SetInt(string name, int value) { m_values[name] = (float)value; }
 		public int GetInt(string name) { return (int)Get(name, 0f); }
 		public void SetVector(string name, Vector4 value) { m_values[name] = value; }
 		public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
 		public void SetMatrix(string name, Matrix4x4 value) { m_values[name] = value; }
-		public Matrix4x4 GetMatrix(string name) { return Get(name, Matrix4x4.identity); }
 		public void SetTexture(string name, Texture value) { m_values[name] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 		public void SetTextureOffset(string name, Vector2 value) { m_values[name + "_ST_offset"] = value; }
-		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_offset", Vector2.zero); }
 		public void SetTextureScale(string name, Vector2 value) { m_values[name + "_ST_scale"] = value; }
-		public Vector2 GetTextureScale(string name) { return Get(name + "_ST_scale", Vector2.one); }
 		public void EnableKeyword(string keyword) { m_keywords.Add(keyword); }
 		public void DisableKeyword(string keyword) { m_keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_keywords.Contains(keyword); }
 		public bool SetPass(int pass) { return true; }
-		public void CopyPropertiesFromMaterial(Material mat) { foreach (var kv in mat.m_values) m_values[kv.Key] = kv.Value; }
 	}
 
 	public class Mesh : Object
 	{
 		public Vector3[] vertices { get; set; }
-		public int[] triangles { get; set; }
-		public Vector2[] uv { get; set; }
 		public Color[] colors { get; set; }
-		public Vector3[] normals { get; set; }
 		public Bounds bounds { get; set; }
-		public int vertexCount { get { return vertices == null ? 0 : vertices.Length; } }
-		public void Clear() { vertices = null; triangles = null; uv = null; colors = null; normals = null; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
+		public void Clear() { vertices = null; colors = null; }
 	}
 
 	public class Renderer : Component
 	{
 		Material[] m_materials = { new Material() };
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { m_materials = new[] { value }; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		public int sortingOrder { get; set; }
-		public int sortingLayerID { get; set; }
-		public string sortingLayerName { get; set; }
-		public bool receiveShadows { get; set; }
-		public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
-		public int lightmapIndex { get; set; }
-		public Vector4 lightmapScaleOffset { get; set; }
 	}
 	public class MeshRenderer : Renderer { }
-	public class MeshFilter : Component
-	{
-		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
-	}
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Transform rootBone { get; set; }
-		public Transform[] bones { get; set; }
-		public Mesh sharedMesh { get; set; }
 	}
 	public class LineRenderer : Renderer
 	{
 		readonly List<Vector3> m_positions = new List<Vector3>();
-		public bool useWorldSpace { get; set; }
 		public int positionCount { get { return m_positions.Count; } set { while (m_positions.Count < value) m_positions.Add(Vector3.zero); if (m_positions.Count > value) m_positions.RemoveRange(value, m_positions.Count - value); } }
-		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { if (index >= m_positions.Count) positionCount = index + 1; m_positions[index] = position; }
-		public Vector3 GetPosition(int index) { return m_positions[index]; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
-	public class TrailRenderer : Renderer { public float time { get; set; } }
 
 	public class TextMesh : Component
 	{
@@ -221,7 +154,6 @@ namespace UnityEngine
 		public Color color { get; set; }
 		public int fontSize { get; set; }
 		public TextAnchor anchor { get; set; }
-		public float characterSize { get; set; }
 	}
 
 	public class Light : Behaviour
@@ -246,32 +178,21 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return s_all.FindAll(c => c != null && c.isActiveAndEnabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 		public float fieldOfView { get; set; } = 60;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000;
+		internal float nearClipPlane { get; set; } = 0.3f;
+		internal float farClipPlane { get; set; } = 1000;
 		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5;
+		internal float orthographicSize { get; set; } = 5;
 		public float depth { get; set; }
-		public float aspect { get { return pixelHeight == 0 ? 1 : (float)pixelWidth / pixelHeight; } set { } }
-		public int cullingMask { get; set; } = -1;
-		public int eventMask { get; set; } = -1;
+		public float aspect { get { Rect r = pixelRect; return r.height == 0 ? 1 : r.width / r.height; } }
 		public Color backgroundColor { get; set; }
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public CameraType cameraType { get; set; } = CameraType.Game;
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } set { } }
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
-		public bool useOcclusionCulling { get; set; }
-		public bool hdr { get; set; }
-		public DepthTextureMode depthTextureMode { get; set; }
+		internal Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } }
 
-		public Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; } }
-		public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-		public Matrix4x4 projectionMatrix
+		internal Matrix4x4 worldToCameraMatrix { get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix; } }
+		internal Matrix4x4 projectionMatrix
 		{
 			get
 			{
@@ -279,16 +200,15 @@ namespace UnityEngine
 				float h = orthographicSize, w = h * aspect;
 				return Matrix4x4.Ortho(-w, w, -h, h, nearClipPlane, farClipPlane);
 			}
-			set { }
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p)
+		internal Vector3 WorldToViewportPoint(Vector3 p)
 		{
 			Vector3 c = worldToCameraMatrix.MultiplyPoint3x4(p);
 			Vector4 clip = projectionMatrix * new Vector4(c.x, c.y, c.z, 1);
 			float w = clip.w == 0 ? 1 : clip.w;
 			return new Vector3(clip.x / w * 0.5f + 0.5f, clip.y / w * 0.5f + 0.5f, -c.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 v)
+		internal Vector3 ViewportToWorldPoint(Vector3 v)
 		{
 			Matrix4x4 inv = (projectionMatrix * worldToCameraMatrix).inverse;
 			Vector3 near = inv.MultiplyPoint(new Vector3(v.x * 2 - 1, v.y * 2 - 1, -1)), far = inv.MultiplyPoint(new Vector3(v.x * 2 - 1, v.y * 2 - 1, 1));
@@ -298,20 +218,16 @@ namespace UnityEngine
 		}
 		public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
-		public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.width == 0 ? 0 : (p.x - r.x) / r.width, r.height == 0 ? 0 : (p.y - r.y) / r.height, p.z); }
-		public Ray ViewportPointToRay(Vector3 v)
+		internal Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
+		internal Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.width == 0 ? 0 : (p.x - r.x) / r.width, r.height == 0 ? 0 : (p.y - r.y) / r.height, p.z); }
+		internal Ray ViewportPointToRay(Vector3 v)
 		{
 			Vector3 a = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), b = ViewportToWorldPoint(new Vector3(v.x, v.y, farClipPlane));
 			return new Ray(a, b - a);
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
 		public void Render() { }
-		public void ResetAspect() { }
-		public void SetReplacementShader(Shader shader, string tag) { }
-		public void ResetReplacementShader() { }
 	}
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
 
 	public sealed class RenderSettings
 	{
@@ -322,15 +238,10 @@ namespace UnityEngine
 		public static float fogStartDistance { get; set; }
 		public static float fogEndDistance { get; set; }
 		public static Color ambientLight { get; set; }
-		public static Material skybox { get; set; }
 	}
 
 	public sealed class LightmapData
 	{
-		public Texture2D lightmapFar { get; set; }
-		public Texture2D lightmapNear { get; set; }
-		public Texture2D lightmapColor { get; set; }
-		public Texture2D lightmapDir { get; set; }
 	}
 	public sealed class LightmapSettings
 	{
@@ -343,26 +254,19 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
 		public static void Blit(Texture source, Material mat) { }
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
-		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
-		public static void SetRenderTarget(RenderTexture rt) { }
-		public static void SetRenderTarget(RenderTargetSetup setup) { }
 	}
 
 	public sealed class GL
 	{
-		public const int TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7, LINES = 1, LINE_STRIP = 2;
+		public const int LINES = 1;
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Vertex(Vector3 v) { }
 		public static void Vertex3(float x, float y, float z) { }
 		public static void Color(Color c) { }
-		public static void TexCoord2(float x, float y) { }
 		public static void PushMatrix() { }
 		public static void PopMatrix() { }
 		public static void MultMatrix(Matrix4x4 m) { }
-		public static void LoadOrtho() { }
-		public static void LoadIdentity() { }
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
 	}
 
@@ -374,7 +278,6 @@ namespace UnityEngine
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawRay(Ray r) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawIcon(Vector3 center, string name) { }
@@ -385,7 +288,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 	public enum ShadowSamplingMode { CompareDepths, RawDepth }
 	public enum ReflectionCubemapCompression { Uncompressed, Compressed, Auto }
 	public enum RenderBufferLoadAction { Load, DontCare = 2 }

@@ -9,15 +9,9 @@ namespace UnityEngine
 		static float s_timeScale = 1;
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
+		internal static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; }
-		public static float fixedTime { get { return time; } }
-		public static float maximumDeltaTime { get; set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static int frameCount { get; private set; }
-		public static int captureFramerate { get; set; }
+		internal static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = value; } }
 
