@@ -278,9 +278,11 @@ namespace UnityEngine
 		{
 			if (name.Contains("/"))
 			{
+				// "/A/B" starts at a root object, "A/B" at any object named A
+				bool fromRoot = name.StartsWith("/");
 				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
 				foreach (GameObject go in s_objects.ToArray())
-					if (go.transform.parent == null && go.name == parts[0])
+					if ((!fromRoot || go.transform.parent == null) && go.name == parts[0])
 					{
 						Transform t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
 						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
