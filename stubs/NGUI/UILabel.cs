@@ -21,6 +21,8 @@ public class UILabel : UIWidget
     public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
     public int spacingX;
     public int spacingY;
+    // Whether colour codes in the text are read as colours rather than shown.
+    public bool supportEncoding = true;
 
     public string text
     {
