@@ -11,6 +11,8 @@ public class UIButton : MonoBehaviour
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
     public float duration = 0.2f;
+    // Whether a click plays the button's sound; there is no sound here.
+    public bool PlaySe = true;
     [SerializeField] bool mIsEnabled = true;
     [SerializeField] string mNormalSprite;
 
@@ -26,6 +28,11 @@ public class UIButton : MonoBehaviour
             UISprite sprite = GetComponent<UISprite>();
             if (sprite != null) sprite.spriteName = value;
         }
+    }
+
+    public void SetBtnState(bool enable)
+    {
+        isEnabled = enable;
     }
 
     void OnClick()
