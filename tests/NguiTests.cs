@@ -1,5 +1,6 @@
 // The NGUI stand-in as the program's own scripts drive it: a click on a button runs the
-// delegate that the script bound with its parameter, and the grid lines up the active entries.
+// delegate that the script bound with its parameter, the grid lines up the active entries, and
+// the text tables appended at start give the program's strings by key.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -61,5 +62,14 @@ public class NguiTests
         Assert.False(units.GetChild(0).gameObject.activeSelf);
         Assert.Equal(Vector3.zero, units.GetChild(2).localPosition);
         Assert.Equal(new Vector3(200, 0, 0), units.GetChild(3).localPosition);
+    }
+
+    [Fact]
+    public void TextTablesAppendedAtStartResolveByKey()
+    {
+        TextReference tr = Resources.Load<TextReference>("LocalDynamicRes/MsgListRef");
+        foreach (TextAsset ta in tr.targetList) Localization.Append(ta);
+        Assert.NotEqual("4024", StaticDataMgr.GetStr(4024));
+        Assert.Equal("NoSuchKey", StaticDataMgr.GetStr("NoSuchKey"));
     }
 }
