@@ -61,9 +61,10 @@ namespace BehaviorDesigner.Runtime
 			m_source = source;
 		}
 
+		// A tree on an inactive object starts when the object becomes active (OnEnable).
 		public void EnableBehavior()
 		{
-			if (m_tasks != null || m_source == null || m_source.RootTask == null)
+			if (m_tasks != null || m_source == null || m_source.RootTask == null || !enabled || !gameObject.activeInHierarchy)
 				return;
 			m_tasks = new List<Task>();
 			m_source.RootTask.Collect(m_tasks);
