@@ -58,3 +58,16 @@ public class DataStaticPassTests
         Assert.False(StaticDatar.G.m_NClass_dic.ContainsKey(1));
     }
 }
+
+public class DataTextTests
+{
+    [Fact]
+    public void MessageListReferenceFeedsLocalization()
+    {
+        TextReference tr = UnityEngine.Resources.Load<TextReference>("LocalDynamicRes/MsgListRef");
+        Assert.NotEmpty(tr.targetList);
+        foreach (UnityEngine.TextAsset ta in tr.targetList) { Localization.Append(ta); }
+        Assert.Equal("The server does not answer. Try again?", Localization.Get("NetTimeOut"));
+        Assert.Equal("Reach VIP2 to buy more.", Localization.Get(4222, "VIP2"));
+    }
+}
