@@ -1,5 +1,12 @@
+using System.Collections.Generic;
 //数据类型：petBase
 
+public class ValkyrjaUnlockCond
+{
+    public int type;
+    public int para1;
+    public int para2;
+}
 public class JDpetBase
 {
     public string ani;
@@ -10,5 +17,5 @@ public class JDpetBase
     public string name;
     public int npcid;
     public string title;
-    public int unlock;
+    public List<ValkyrjaUnlockCond> unlock;
 }
