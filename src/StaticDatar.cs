@@ -158,6 +158,8 @@ public class StaticDatar
     public JsonDic<JDclub> m_club_dic = new JsonDic<JDclub>();
     public JsonDic<JDclubBase1> m_clubBase1_dic = new JsonDic<JDclubBase1>();
     public JsonDic<JDclubDuty> m_clubDuty_dic = new JsonDic<JDclubDuty>();
+    public JsonDic<JDClubFlag> m_ClubFlag_dic = new JsonDic<JDClubFlag>();
+    public List<JDClubFlag> m_ClubFlag_list = new List<JDClubFlag>();
     public JsonDic<JDclubPray> m_clubPray_dic = new JsonDic<JDclubPray>();
     public JsonDic<JDclubRaidAuction> m_clubRaidAuction_dic = new JsonDic<JDclubRaidAuction>();
     public JsonDic<JDclubRaidChapter> m_clubRaidChapter_dic = new JsonDic<JDclubRaidChapter>();
