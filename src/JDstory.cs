@@ -1,9 +1,15 @@
 using System.Collections.Generic;
 //数据类型：story
 
+public class story_award
+{
+    public int star;
+    public int key;
+    public int num;
+}
 public class JDstory
 {
-    public List<int> award;
+    public List<story_award> award;
     public string desc;
     public string flower;
     public int id;
