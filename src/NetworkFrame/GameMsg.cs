@@ -277,4 +277,12 @@ namespace NetworkFrame
         public int p;
         public int v;
     }
+
+    /// <summary>
+    /// What the player has received of an activity's extra rewards, by reward id.
+    /// </summary>
+    public class ActivityInfo
+    {
+        public Dictionary<string, int> val = new Dictionary<string, int>();
+    }
 }

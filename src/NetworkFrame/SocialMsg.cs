@@ -115,4 +115,10 @@ namespace NetworkFrame
         public string banner;
         public string jumpTarget;
     }
+
+    public class AttachmentInfo
+    {
+        public string id;
+        public int num;
+    }
 }

@@ -198,4 +198,17 @@ namespace NetworkFrame
         public int sort;
         public int val;
     }
+
+    /// <summary>
+    /// A club in the club list: how many members it has and who may apply (apply[0] the rule, 0
+    /// open to apply and 2 closed, apply[1] the lowest level).
+    /// </summary>
+    public class UnionRowInfo
+    {
+        public int _id;
+        public string name;
+        public string icon;
+        public int member;
+        public List<int> apply = new List<int>();
+    }
 }
