@@ -1,4 +1,5 @@
 using GameCore;
+using NetworkFrame;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -17,7 +17,7 @@ namespace NetworkFrame
         public int sort;
         public int val;
         public string icon;
-        public UnionData club;
+        public string club;
         public WingInfo wing;
         public List<int> skin = new List<int>();
         public List<EquipData> EPos = new List<EquipData>();

@@ -15,6 +15,7 @@ namespace NetworkFrame
     {
         public List<Stage> stage = new List<Stage>();
         public RiskStory story = new RiskStory();
+        public int Star;
     }
 
     public class Stage
@@ -48,6 +49,10 @@ namespace NetworkFrame
     {
         public int exp;
         public int gb;
+        public List<List<int>> item = new List<List<int>>();
+        public List<List<int>> boss = new List<List<int>>();
+        public List<List<int>> lots;
+        public List<List<int>> goblin;
     }
 
     public class RiskMsgFinish : NetMsg
@@ -147,6 +152,7 @@ namespace NetworkFrame
     {
         public int id;
         public int use;
+        public int chargeItem;
         public List<ItemInfo> item;
     }
 
@@ -160,7 +166,7 @@ namespace NetworkFrame
         public List<DynamicInfo> data;
     }
 
-    public class DynamicInfo
+    public class DynamicInfo : JDrewardTable
     {
         public string _id;
         public int AType;
@@ -168,8 +174,6 @@ namespace NetworkFrame
         public int AVal;
         public long STime;
         public long ETime;
-        public int SOffset;
-        public int EOffset;
         public int skin;
         public string usricon;
         public string usrtext;
@@ -223,6 +227,7 @@ namespace NetworkFrame
     public class EnchantResult
     {
         public int rand;
+        public List<List<int>> enchant;
     }
 
     public class RuneMsg : NetMsg
@@ -247,6 +252,7 @@ namespace NetworkFrame
 
     public class SignMsg : NetMsg
     {
+        public List<AwardItem> data;
     }
 
     public class FBInviteData : NetMsg

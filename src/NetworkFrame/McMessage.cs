@@ -42,6 +42,9 @@ namespace NetworkFrame
         public string content;
         public string reward;
         public string _id;
+        public string uid;
+        public string fid;
+        public string fname;
         public List<List<int>> attr;
 
         public int GetState()

@@ -39,25 +39,16 @@ namespace NetworkFrame
     {
     }
 
-    public class FrinedRowData
+    /// <summary>
+    /// Another player as a friend sees them: the shown player plus vip, fight value, head skins and
+    /// titles in use.
+    /// </summary>
+    public class FrinedRowData : SimpleUserDataMsg
     {
-        public string _id;
-        public string name;
-        public int zhiye;
-        public int lv;
         public int vip;
         public int ap;
-        public long online;
-        public UnionData club;
-        public WingInfo wing;
         public List<int> skin = new List<int>();
         public List<int> TUse = new List<int>();
-        public List<EquipData> EPos = new List<EquipData>();
-
-        public bool isOnLine
-        {
-            get { return Single<GameInfo>.Instance.isOnLine(_id, online); }
-        }
     }
 
     public class FriendListMsg : NetMsg
@@ -80,6 +71,10 @@ namespace NetworkFrame
         public List<FrinedRowData> data;
     }
 
+    /// <summary>
+    /// Another player as shown in the lobby and lists: who, class, level, club, wing, equipment and
+    /// when last seen (online, milliseconds).
+    /// </summary>
     public class SimpleUserDataMsg
     {
         public string _id;

@@ -3,7 +3,6 @@
  * the club arena.
  */
 using System.Collections.Generic;
-using GameCore;
 
 namespace NetworkFrame
 {
@@ -32,27 +31,15 @@ namespace NetworkFrame
         public int hp;
     }
 
-    public class UnionMember
+    /// <summary>
+    /// A club member: the friend row plus the last login, whether chosen for a club task and the
+    /// week's club points and raids.
+    /// </summary>
+    public class UnionMember : FrinedRowData
     {
-        public string _id;
-        public string name;
-        public int zhiye;
-        public int lv;
-        public int vip;
-        public int ap;
         public long login;
-        public long online;
         public int selected;
-        public UnionData club;
-        public WingInfo wing;
-        public List<int> skin = new List<int>();
-        public List<EquipData> EPos = new List<EquipData>();
         public UnionWeekly weekly = new UnionWeekly();
-
-        public bool isOnLine
-        {
-            get { return Single<GameInfo>.Instance.isOnLine(_id, online); }
-        }
     }
 
     public class UnionWeekly
@@ -88,6 +75,7 @@ namespace NetworkFrame
 
     public class ClubTaskData
     {
+        public int clubTask;
         public List<int> taskList;
     }
 
@@ -115,13 +103,20 @@ namespace NetworkFrame
     public class RaidRecordData
     {
         public RaidFirst first;
+        public RaidFirst most;
     }
 
+    /// <summary>
+    /// A club's record in a raid: the first to clear it (time) or the biggest hit (dmg), with the
+    /// players who did it.
+    /// </summary>
     public class RaidFirst
     {
         public string name;
         public string icon;
         public long time;
+        public int dmg;
+        public List<UnionMember> players = new List<UnionMember>();
     }
 
     public class RaidItem

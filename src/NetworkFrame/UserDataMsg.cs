@@ -106,6 +106,24 @@ namespace NetworkFrame
             return TryGetValue(key, out val) ? val : 0;
         }
 
+        /// <summary>
+        /// Adds another day's counters to these: each named count and each entry.
+        /// </summary>
+        public void AddRecord(UserDataRecord record)
+        {
+            foreach (FieldInfo field in GetType().GetFields())
+            {
+                if (field.FieldType == typeof(int) && field.Name != "time")
+                {
+                    field.SetValue(this, (int)field.GetValue(this) + (int)field.GetValue(record));
+                }
+            }
+            foreach (KeyValuePair<string, int> kv in record)
+            {
+                SetVal(kv.Key, GetVal(kv.Key) + kv.Value);
+            }
+        }
+
         public void SetVal(string key, int val)
         {
             FieldInfo field = GetType().GetField(key);

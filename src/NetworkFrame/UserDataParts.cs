@@ -25,12 +25,6 @@ namespace NetworkFrame
         public int val;
     }
 
-    public class ValkyrjaInfo
-    {
-        public int lv;
-        public int rank;
-    }
-
     public class AchieveDiff
     {
         public string key;
@@ -44,4 +38,13 @@ namespace NetworkFrame
         Add,
         Sub,
     }
+}
+
+/// <summary>
+/// A valkyrja the player owns: its level and rank.
+/// </summary>
+public class ValkyrjaInfo
+{
+    public int lv;
+    public int rank;
 }
