@@ -188,7 +188,7 @@ public class ElementPage : View
         {
             var menu = go.GetComponent<TabMenu>();
             menu.Initalize(TrainMenuHelper.TabModelList);
-            menu.Selector.Select((int)ESchool.Element);
+            menu.Selector.Select((int)TrainMenuItemType.Element);
         });
         UIHandler.Instance.AddControl("ElementPage", "TopBar", (int)EDepthType.TOP, null);
 

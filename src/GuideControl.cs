@@ -210,7 +210,7 @@ public class GuideControl : View
             if (trans == null)
             {
                 UIHandler.Instance.HideControl("GuideControl");
-                if (Config.ModeDevelop == Config.TModeDevelop.MD_Develop)
+                if (Config.ModeDevelop == DevelopMode.DM_Develop)
                 {
                     UIHandler.Instance.ShowDialog(DialogStyle.DS_ConfirmCancel, string.Empty, "Guide step:" + subStep.id + "->operation:" + subStep.operation + " is failed,do you jump next?", s => {
 

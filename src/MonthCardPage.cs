@@ -23,7 +23,7 @@ public class MonthCardPage : View
         Single<UIHandler>.Instance.CreateUnit("Menubar", typeof(Menubar), transform, 1, Components);
         Single<UIHandler>.Instance.AddControl("MonthCardPage", "MarketMenu", 4, (go) =>
         {
-            go.GetComponent<MarketMenu>().SetIndex((int)MallType.MONTHCARD);
+            go.GetComponent<MarketMenu>().SetIndex((int)MarketMenuItemType.Month);
         });
 	}
 

@@ -199,7 +199,7 @@ public class OfflinePvpPage : View
 
     private void OnOpenShop()
     {
-        Single<UIHandler>.Instance.ShowPage(string.Format("ShopPage&{0}", ((int)RiskShopUtility.ShopType.SHOP_PVP).ToString()));
+        Single<UIHandler>.Instance.ShowPage(string.Format("ShopPage&{0}", ((int)ShopType.OfflinePvp).ToString()));
     }
 
     private void RequestFightLog()

@@ -305,7 +305,7 @@ public class UIScene : MonoSingle<UIScene>
     /// </summary>
     public void ShowAllNpc()
     {
-        if (Config.Quality == QualityType.LOW)
+        if (Config.Quality == QUALITY.LOW)
         {
             int index = 0;
             foreach (var id in npcList)

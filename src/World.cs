@@ -114,7 +114,7 @@ public class World : MonoBehaviour
 
             if (mCityEffect != null)
             {
-                if (Config.Quality == EQuality.low)
+                if (Config.Quality == QUALITY.LOW)
                 {
                     mCityEffect.SetActive(false);
                 }

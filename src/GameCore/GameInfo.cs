@@ -55,7 +55,7 @@ public class GameInfo : Single<GameInfo>
 
 	public string vertion_txt{
 		get{
-			if(Config.ModeDevelop == SERVER_MODE.ROUGH){
+			if(Config.ModeDevelop == DevelopMode.DM_Develop){
 				if(Config.VersionCode == 4)
 					return "DataVer.txt";
 				return "DataVer"+Config.VersionCode + ".txt";

@@ -1,0 +1,7 @@
+/// <summary>
+/// The depth of a control that belongs to the page (the top bar).
+/// </summary>
+public enum EUnitCtrl
+{
+    BelongTo = 4,
+}

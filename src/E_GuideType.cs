@@ -1,0 +1,7 @@
+/// <summary>
+/// The help guide of the offline arena.
+/// </summary>
+public enum E_GuideType
+{
+    PVP = 23,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Page names as PageRightDic keys them.
+/// </summary>
+public static class PageName
+{
+    public const string ElementPage = "ElementPage";
+}
