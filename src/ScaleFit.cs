@@ -1,22 +1,21 @@
+/*
+ * Scales its object so that content laid out for the base screen (Config.mBaseWidth x
+ * mBaseHeight) fills the current view: the larger of the two ratios wins, so nothing is left
+ * uncovered.
+ */
 using UnityEngine;
+using GameCore;
 
-/// <summary>
-/// Scales a full-screen picture (the loading background) so that it covers the screen whatever
-/// its shape, keeping the picture's proportions.
-/// </summary>
 public class ScaleFit : MonoBehaviour
 {
     public void Refresh()
     {
-        UIWidget widget = GetComponent<UIWidget>();
-        if (widget == null || widget.width == 0 || widget.height == 0 || Screen.height == 0)
+        Vector2 view = Config.ViewSize;
+        if (view == Vector2.zero)
         {
             return;
         }
-        UIRoot root = NGUITools.FindInParents<UIRoot>(gameObject);
-        float height = root != null ? root.activeHeight : Screen.height;
-        float width = height * Screen.width / Screen.height;
-        float scale = Mathf.Max(width / widget.width, height / widget.height);
+        float scale = Mathf.Max(view.x / Config.mBaseWidth, view.y / Config.mBaseHeight);
         transform.localScale = new Vector3(scale, scale, 1f);
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using GameCore;
-using Res;
 using ResourceLoad;
 using UnityEngine;
 
@@ -56,7 +55,7 @@ public class TopBar : View
     public override void RefreshView()
     {
         base.RefreshView();
-        ControlInfo controlInfo = Single<UIHandler>.Instance.GetControlInfo("TopBar");
+        GameCore.ControlInfo controlInfo = Single<UIHandler>.Instance.GetControlInfo("TopBar");
         if (controlInfo != null)
         {
             if (controlInfo.callBack == null)
