@@ -46,7 +46,8 @@ public class UIComponentAttribute : System.Attribute
     }
 
     /// <summary>
-    /// The named form, [UIComponent(name = "x")]: a required lookup by name.
+    /// The named form, [UIComponent(name = "x")] or [UIComponent(path = "a/b", type = ...)]:
+    /// required, by name unless type says otherwise.
     /// </summary>
     public UIComponentAttribute()
     {
@@ -58,6 +59,18 @@ public class UIComponentAttribute : System.Attribute
     {
         get { return Key; }
         set { Key = value; }
+    }
+
+    public string path
+    {
+        get { return Key; }
+        set { Key = value; }
+    }
+
+    public E_KeyType type
+    {
+        get { return KeyType; }
+        set { KeyType = value; }
     }
 
     /// <summary>

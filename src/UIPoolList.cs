@@ -31,6 +31,11 @@ public class UIPoolList : MonoBehaviour
     IList m_data;
     int m_firstVisible;
 
+    public UIScrollView CachedScrollView
+    {
+        get { return GetComponent<UIScrollView>(); }
+    }
+
     public bool isScrollFirst
     {
         get { return m_firstVisible <= 0; }

@@ -1,6 +1,6 @@
 /*
  * One entry of a UIPoolList. Initialize hands it its data (m_data) and draws it through Refresh;
- * a click sets s_current to the entry and runs m_onClick.
+ * a click sets s_current to the entry and runs m_onClick (each through the hot-fix point).
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,6 +27,12 @@ public class UIPoolListNode : View
     protected virtual void OnClick()
     {
         s_current = this;
-        EventDelegate.Execute(m_onClick);
+        foreach (EventDelegate del in m_onClick.ToArray())
+        {
+            if (!Single<HotfixManager>.Instance.TryDoHotfix(HotfixPoint.ButtonMessage, HotfixManager.GetButtonHotfixArugument(name, del), (System.Action<UIPoolListNode>)(n => del.Execute()), this))
+            {
+                del.Execute();
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 /*
  * Loads the game's scenes one at a time. LoadAsync shows the loader control when asked, loads the
- * scene through the engine while reporting Progress to the loader, and calls back once it is in.
+ * scene through the engine while reporting Progress to the loader, puts in the scene's objects
+ * (the view Resources/Scenes/<name>) and calls back once it is in.
  * Tasks pushed meanwhile wait for the load and then run one after another, each handing on to the
  * next through its callback.
  */
@@ -54,6 +55,11 @@ namespace GameCore
                 Progress = op.progress;
                 if (loader != null) loader.UpdateProgress(Progress);
                 yield return null;
+            }
+            GameObject scene = Resources.Load<GameObject>("Scenes/" + name);
+            if (scene != null)
+            {
+                Object.Instantiate(scene).name = name;
             }
             if (unloadUnused)
             {

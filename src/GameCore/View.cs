@@ -54,6 +54,15 @@ namespace GameCore
             get { return mDepth; }
         }
 
+        /// <summary>
+        /// The page's pop flag (see PageInfo.pop), for a view that is a page.
+        /// </summary>
+        public bool Pop
+        {
+            get { return Single<UIHandler>.Instance.GetPageInfo(name).pop; }
+            set { Single<UIHandler>.Instance.GetPageInfo(name).pop = value; }
+        }
+
         public virtual bool FullScreen
         {
             get { return true; }
