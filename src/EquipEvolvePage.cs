@@ -167,7 +167,7 @@ public class EquipEvolvePage: View
             TabMenu tabMenu = go.GetComponent<TabMenu>();
             EquipHelper.InitializeTabModelList();
             tabMenu.Initalize(EquipHelper.TabModelList);
-            tabMenu.Selector.Select((int)GameCoreHeader.EquipEnhanceConstHelper.EquipTagTypeEnum.Evolve);
+            tabMenu.Selector.Select((int)EnhanceMenuItemType.Evolve);
         });
 
         mEvolveBtnModel.LabelMsg = Localization.Get("EquipEvolveBtn");
@@ -656,11 +656,11 @@ public class EquipEvolvePage: View
             {
                 return data1.type - data2.type;
             }
-            else if (data1.type == (int)DefaultType.WEAPON && data1.weaponT != data2.weaponT)
+            else if (data1.type == (int)EquipType.WEAPON && data1.weaponT != data2.weaponT)
             {
                 return data1.weaponT - data2.weaponT;
             }
-            else if (data1.type == (int)DefaultType.ARMOR && data1.armorL != data2.armorL)
+            else if (data1.type == (int)EquipType.ARMOR && data1.armorL != data2.armorL)
             {
                 return data1.armorL - data2.armorL;
             }
