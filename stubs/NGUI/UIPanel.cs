@@ -7,7 +7,6 @@ public class UIPanel : UIRect
     public enum RenderQueue { Automatic, StartAt, Explicit }
 
     public RenderQueue renderQueue = RenderQueue.Automatic;
-    public int startingRenderQueue = 3000;
     [SerializeField] float mAlpha = 1f;
     [SerializeField] int mDepth;
     [SerializeField] Vector2 mClipOffset = Vector2.zero;
