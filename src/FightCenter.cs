@@ -517,7 +517,7 @@ public class FightCenter : MonoBehaviour {
 		}
 		MapEditInfo mei = God.GetSingle().GetMap();
 		for(int i = 0; i < mei.area_list.Length; i ++) {
-			MapEditArea mea = mei.area_list[i];
+			MmArea mea = mei.area_list[i];
 			for (int j = 0; j < mea.monster_node_list.Length; j ++) {
 				MmMonsterNode mmon = mea.monster_node_list[j];
 				// Each positive monster id is scanned once per fight. Unknown monsters are
