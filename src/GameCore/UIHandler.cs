@@ -138,7 +138,7 @@ namespace GameCore
             if (go.GetComponent<View>() == null)
             {
                 Type type = Type.GetType(name);
-                if (type != null && type.IsSubclassOf(typeof(View))) go.AddComponent(type);
+                go.AddComponent(type != null && type.IsSubclassOf(typeof(View)) ? type : typeof(View));
             }
             return go;
         }
@@ -447,7 +447,7 @@ namespace GameCore
             {
                 GameObject go = LoadView(name);
                 if (go == null) return;
-                info.view = go.GetComponent<View>() ?? go.AddComponent<View>();
+                info.view = go.GetComponent<View>();
             }
             View view = info.view;
             if (depth >= 0)
