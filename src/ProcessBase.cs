@@ -3,10 +3,10 @@
  * (counted in mElapsed), End when IsFinished turns true. End hands Data to onFinished and queues
  * NextProcess, so processes can be chained.
  */
-public delegate void OnFinished(object data);
-
 public class Process : IProcess
 {
+    public delegate void OnFinished(object data);
+
     protected float mElapsed;
     protected float mTimeout;
 

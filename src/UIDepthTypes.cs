@@ -9,48 +9,16 @@ public enum UIZOrder
     UIZO_Top = 4,
 }
 
-public enum EUnitLayer
-{
-    NodeUI = 0,
-    Normal = 1,
-    Item = 3,
-    Low = 5,
-}
-
-public enum EDepthType
-{
-    CTRL = 0,
-    UI = 1,
-    TOP = 4,
-    MESSAGE = 1000,
-}
-
-public enum EUnitCtrl
-{
-    BelongTo = 4,
-}
-
 public enum UITemplateName
 {
     FontControl,
     GetInvitionControl,
 }
 
-public static class E_ControlPosition
-{
-    public const int Relative = 0;
-    public const int Top = 4;
-}
-
 public static class UIExtendEffect
 {
     public const int NONE = 0;
     public const int TOP = 4;
-}
-
-public static class GameWidgetType
-{
-    public const int TopBar = 4;
 }
 
 public static class eControlCheckFullScreenType
@@ -63,8 +31,3 @@ public static class eControlCsvType
     public const int Components = 1;
 }
 
-public static class ScreenType
-{
-    public const int BOTTOM_FIT_WIDTH = 0;
-    public const int SCREEN_FIT_SAFEAREA = 4;
-}

@@ -252,9 +252,10 @@ namespace GameCore
             View view = LoadPage(info);
             if (view == null) return;
             PageInfo cur = GetCurrentPageInfo();
-            if (cur != null && cur != info && cur.view != null && !cur.view.History)
+            if (cur != null && cur != info && cur.view != null)
             {
-                mPageStack.Remove(cur);
+                cur.view.UnFocusView();
+                if (!cur.view.History) mPageStack.Remove(cur);
             }
             mPageStack.Remove(info);
             mPageStack.Add(info);

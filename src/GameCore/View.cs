@@ -94,6 +94,13 @@ namespace GameCore
         {
         }
 
+        /// <summary>
+        /// Called when the view stops being the one the player works in.
+        /// </summary>
+        public virtual void UnFocusView()
+        {
+        }
+
         public virtual void ShowLastPage()
         {
             Single<UIHandler>.Instance.ShowLastPage();
