@@ -1,0 +1,39 @@
+/*
+ * One lot of the club's raid loot auction: the item, the highest bid and its bidder, the player's
+ * own bid and the time left; its button opens the bidding page for the lot.
+ */
+using UnityEngine;
+using GameCore;
+using NetworkFrame;
+
+public class AuctionNode : Node
+{
+    public UILabel nameLabel;
+    public UILabel priceLabel;
+    public UILabel dealerLabel;
+    public UILabel myLabel;
+    public UILabel timeLabel;
+    public UIButton btn;
+
+    RaidItem mItem;
+
+    void Awake()
+    {
+        EventDelegate.Set(btn.onClick, OnAuction);
+    }
+
+    public override void SetInfo(object data)
+    {
+        mItem = data as RaidItem;
+        nameLabel.text = InventoryController.GetName(mItem.item, string.Empty);
+        priceLabel.text = mItem.dealer != null ? mItem.dealer.price.ToString() : "0";
+        dealerLabel.text = mItem.dealer != null ? mItem.dealer.name : string.Empty;
+        myLabel.text = mItem.auction.my.ToString();
+        timeLabel.text = Utility.GetShortRemainTime(ServerTime.Instance.ConvertFromTimestamp(mItem.time));
+    }
+
+    void OnAuction()
+    {
+        Single<UIHandler>.Instance.ShowPage("AuctionSetPage&" + mItem._id);
+    }
+}
