@@ -69,6 +69,7 @@ namespace GameCore
         DS_RechargeCancel,
         DS_JumpCancel,
         DS_BuyCancel,
+        DS_OKAndCancel,
     }
 
     public enum ItemModelType
