@@ -88,10 +88,10 @@ namespace GameCore
             {
                 if (mRoot == null)
                 {
-                    GameObject root = GameObject.Find("UIRoot");
+                    GameObject root = GameObject.Find("UI Root");
                     if (root == null)
                     {
-                        root = new GameObject("UIRoot");
+                        root = new GameObject("UI Root");
                         root.AddComponent<UIRoot>();
                         root.AddComponent<UIPanel>();
                         GameObject cam = new GameObject("Camera");
