@@ -23,6 +23,11 @@ public class GuidePage : View
         Single<UIHandler>.Instance.ShowPage("GuidePage&" + id);
     }
 
+    public static void ShowGuide(GuideType type)
+    {
+        ShowGuide((int)type);
+    }
+
     void Awake()
     {
         UIComponentAttribute.InitComponents(gameObject, this);

@@ -59,7 +59,7 @@ namespace GameCore
             GameObject scene = Resources.Load<GameObject>("Scenes/" + name);
             if (scene != null)
             {
-                Object.Instantiate(scene).name = name;
+                UnityEngine.Object.Instantiate(scene).name = name;
             }
             if (unloadUnused)
             {
