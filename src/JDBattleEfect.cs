@@ -2,6 +2,7 @@
 
 public class JDBattleEfect
 {
+    public int id;
     public float rate;
     public float red_dec_span;
     public float shake_frequency;

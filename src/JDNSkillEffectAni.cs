@@ -14,6 +14,7 @@ public class SkillPauseInfo
 }
 public class JDNSkillEffectAni
 {
+    public int id;
     public string ani_name;
     public int force_stop;
     public int mode;

@@ -6,6 +6,7 @@ public class SefInitInfo
 }
 public class JDNSkillEffectFly
 {
+    public int id;
     public List<int> back_effect;
     public List<int> back_team_effect;
     public List<SefFinishInfo> finish_list;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDNSkillEffectGround
 {
+    public int id;
     public int area;
     public List<int> area_arg;
     public int base_fx;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDNSkillEffectMove
 {
+    public int id;
     public int apper_pos;
     public List<SkeMoveEndInfo> end_dep;
     public int hit_enemy_effect;

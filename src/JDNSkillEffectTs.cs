@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDNSkillEffectTs
 {
+    public int id;
     public int area;
     public int chongfu;
     public int fenlie;

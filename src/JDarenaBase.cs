@@ -2,5 +2,6 @@
 
 public class JDarenaBase
 {
+    public string id;
     public int val;
 }

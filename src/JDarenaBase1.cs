@@ -2,5 +2,6 @@
 
 public class JDarenaBase1
 {
+    public string id;
     public string val;
 }

@@ -8,5 +8,6 @@ public class JDattrGroupSub
 }
 public class JDattrGroup
 {
+    public int id;
     public List<JDattrGroupSub> Coll;
 }

@@ -2,6 +2,7 @@
 
 public class JDattrSet
 {
+    public int id;
     public AttrEffect attr;
     public string name;
 }

@@ -2,4 +2,5 @@
 
 public class JDautoNamePlayer
 {
+    public string id;
 }

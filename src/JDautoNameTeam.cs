@@ -2,4 +2,5 @@
 
 public class JDautoNameTeam
 {
+    public string id;
 }

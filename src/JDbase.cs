@@ -2,5 +2,6 @@
 
 public class JDbase
 {
+    public string id;
     public string val;
 }

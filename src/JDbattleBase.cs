@@ -2,5 +2,6 @@
 
 public class JDbattleBase
 {
+    public string id;
     public int val;
 }

@@ -2,6 +2,7 @@
 
 public class JDbossExtra
 {
+    public int id;
     public int add;
     public int cost;
     public int rebornCost;

@@ -3,5 +3,6 @@ using System.Collections.Generic;
 
 public class JDbossLoot
 {
+    public int id;
     public List<ItemGroupInfo> item;
 }

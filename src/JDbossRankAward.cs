@@ -3,5 +3,6 @@ using System.Collections.Generic;
 
 public class JDbossRankAward
 {
+    public int id;
     public List<JDbossRankAwardSub> Coll;
 }

@@ -2,5 +2,6 @@
 
 public class JDclub
 {
+    public string id;
     public int val;
 }

@@ -2,5 +2,6 @@
 
 public class JDclubBase1
 {
+    public string id;
     public string val;
 }

@@ -2,6 +2,7 @@
 
 public class JDclubDuty
 {
+    public int id;
     public int apply;
     public string des;
     public int duty;

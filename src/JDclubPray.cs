@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDclubPray
 {
+    public int id;
     public CostResource cost;
     public List<ItemGroupInfo> item;
     public int point;

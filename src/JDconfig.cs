@@ -2,6 +2,7 @@
 
 public class JDconfig
 {
+    public int id;
     public float flollow_max;
     public float follow_min;
     public float hate_guide_offset;

@@ -2,5 +2,6 @@
 
 public class JDdayTaskType
 {
+    public int id;
     public string val;
 }

@@ -2,6 +2,7 @@
 
 public class JDdrawBase
 {
+    public int id;
     public int cd;
     public int free;
 }

@@ -2,4 +2,5 @@
 
 public class JDdrawEffect
 {
+    public int id;
 }

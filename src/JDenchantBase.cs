@@ -9,6 +9,7 @@ public class EnchantCost
 }
 public class JDenchantBase
 {
+    public int id;
     public List<EnchantCost> cost;
     public int lv;
 }

@@ -8,5 +8,6 @@ public class JDequipAdvGroupSub
 }
 public class JDequipAdvGroup
 {
+    public int id;
     public List<JDequipAdvGroupSub> Coll;
 }

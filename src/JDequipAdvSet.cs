@@ -2,5 +2,6 @@
 
 public class JDequipAdvSet
 {
+    public int id;
     public int adv;
 }

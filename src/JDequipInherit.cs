@@ -3,5 +3,6 @@ using System.Collections.Generic;
 
 public class JDequipInherit
 {
+    public int id;
     public List<EquipInheritCostInfo> cost;
 }

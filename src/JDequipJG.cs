@@ -2,5 +2,6 @@
 
 public class JDequipJG
 {
+    public int id;
     public int gbCost;
 }

@@ -9,6 +9,7 @@ public class EquipInsureInfo
 }
 public class JDequipLv
 {
+    public int id;
     public float attr;
     public List<EquipLvCostInfo> cost;
     public int failLv;

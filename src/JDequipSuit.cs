@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDequipSuit
 {
+    public int id;
     public List<int> armorPosid;
     public List<string> armorPosName;
     public List<SuitAttrEffect> attr;

@@ -2,5 +2,6 @@
 
 public class JDerrorCode
 {
+    public string id;
     public string chinese;
 }

@@ -2,5 +2,6 @@
 
 public class JDgoblin
 {
+    public int id;
     public int boss;
 }

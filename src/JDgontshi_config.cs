@@ -2,5 +2,6 @@
 
 public class JDgontshi_config
 {
+    public string id;
     public float val;
 }

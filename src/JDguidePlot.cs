@@ -2,6 +2,7 @@
 
 public class JDguidePlot
 {
+    public int id;
     public string chat;
     public int group;
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDitem
 {
+    public int id;
     public string icon;
     public string name;
     public List<FunctionEntrance> sources;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDitemBox
 {
+    public int id;
     public List<ItemGroupInfo> item;
     public int mode;
 }

@@ -3,5 +3,6 @@ using System.Collections.Generic;
 
 public class JDitemGroup
 {
+    public int id;
     public List<ItemGroupInfo> Coll;
 }

@@ -3,5 +3,6 @@ using System.Collections.Generic;
 
 public class JDitemMakeList
 {
+    public int id;
     public List<ItemCount> cost;
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDjuedou
 {
+    public int id;
     public float attack_offset;
     public List<ButffItem> buff;
     public float hp_offset;

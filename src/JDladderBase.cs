@@ -2,5 +2,6 @@
 
 public class JDladderBase
 {
+    public string id;
     public string val;
 }

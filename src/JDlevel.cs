@@ -2,6 +2,7 @@
 
 public class JDlevel
 {
+    public int id;
     public int energyMax;
     public int equipMax;
     public int friendMax;

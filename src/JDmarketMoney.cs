@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDmarketMoney
 {
+    public int id;
     public List<int> gold;
     public List<int> ladder;
     public List<int> power;

@@ -2,6 +2,7 @@
 
 public class JDmarketRefresh
 {
+    public int id;
     public int item;
     public int num;
     public int refnum;

@@ -8,5 +8,6 @@ public class JDmedalAttrSub
 }
 public class JDmedalAttr
 {
+    public int id;
     public List<JDmedalAttrSub> Coll;
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDrandAttr
 {
+    public int id;
     public List<int> cost;
     public int gbCost;
 }

@@ -2,6 +2,7 @@
 
 public class JDrecord
 {
+    public string id;
     public string name;
     public string unitName;
 }

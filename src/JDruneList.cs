@@ -9,6 +9,7 @@ public class RuneMainAttr
 }
 public class JDruneList
 {
+    public int id;
     public string icon;
     public List<RuneMainAttr> mainAttr;
     public int star;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDruneRandAttr
 {
+    public int id;
     public List<AttrEffect> attr;
     public string icon;
     public List<int> skill_list;

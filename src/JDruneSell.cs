@@ -3,5 +3,6 @@ using System.Collections.Generic;
 
 public class JDruneSell
 {
+    public int id;
     public List<ItemCount> item;
 }

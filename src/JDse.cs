@@ -2,5 +2,6 @@
 
 public class JDse
 {
+    public int id;
     public string name;
 }

@@ -2,6 +2,7 @@
 
 public class JDstageLots
 {
+    public int id;
     public int sub;
     public int vip;
 }

@@ -2,5 +2,6 @@
 
 public class JDstageReset
 {
+    public int id;
     public int sub;
 }

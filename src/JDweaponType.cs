@@ -2,5 +2,6 @@
 
 public class JDweaponType
 {
+    public int id;
     public string desc;
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 public class JDwingLv
 {
+    public int id;
     public List<AttrEffect> attr;
     public List<CostResource> cost;
     public int exp;

@@ -102,6 +102,7 @@ public class StaticDatar
             else { foreach (DictionaryEntry _row in _dic) { _rows.Add(_row); } }
             if (_rows.Count == 0) { continue; }
             FieldInfo _id = _rows[0].Value.GetType().GetField("id");
+            if (_id == null) { continue; }
             _rows.Sort((l, r) => Comparer<object>.Default.Compare(_id.GetValue(l.Value), _id.GetValue(r.Value)));
             if (_list != null) { _list.Clear(); } else { _dic.Clear(); }
             foreach (DictionaryEntry _row in _rows)
