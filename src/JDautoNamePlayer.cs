@@ -1,6 +1,0 @@
-//数据类型：autoNamePlayer
-
-public class JDautoNamePlayer
-{
-    public string id;
-}

@@ -1,6 +1,0 @@
-//数据类型：autoNameTeam
-
-public class JDautoNameTeam
-{
-    public string id;
-}
