@@ -99,7 +99,7 @@ namespace NetworkFrame
     {
         public int free;
         public double time;
-        public List<RuneData> reward;
+        public List<DrawItem> reward;
     }
 
     public class BuyResult : NetMsg

@@ -15,6 +15,13 @@ namespace NetworkFrame
         public Transactions cache;
     }
 
+    /// <summary>
+    /// The reply of a dice roll (stage lots), read for what it changed.
+    /// </summary>
+    public class News : NetMsg
+    {
+    }
+
     public class IntMsg : NetMsg
     {
         public int data;

@@ -528,7 +528,7 @@ namespace NetworkFrame
             NetworkCommand stageLots = new NetworkCommand();
             stageLots.mId = 112006;
             stageLots.mUrl = "{0}/stage/lots";
-            stageLots.mRuntimeClass = "NetworkFrame.NetMsg";
+            stageLots.mRuntimeClass = "NetworkFrame.News";
             stageLots.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(stageLots.mId, stageLots);
 

@@ -60,7 +60,36 @@ namespace NetworkFrame
 
     public class UnionMemApplyMsg : NetMsg
     {
-        public List<UnionMember> data;
+        public List<UnionMemApplyData> data;
+    }
+
+    /// <summary>
+    /// A player asking to join the club.
+    /// </summary>
+    public class UnionMemApplyData
+    {
+        public string _id;
+        public string name;
+        public int zhiye;
+        public int lv;
+        public int vip;
+        public List<int> skin = new List<int>();
+    }
+
+    /// <summary>
+    /// One prayer in the club's prayer log: who prayed which prayer and what it gave.
+    /// </summary>
+    public class PrayInfo
+    {
+        public string name;
+        public int pray;
+        public int point;
+        public List<ItemInfo> item = new List<ItemInfo>();
+    }
+
+    public class PrayListMsg : NetMsg
+    {
+        public List<PrayInfo> data;
     }
 
     public class UnionQuitMsg : NetMsg
