@@ -28,7 +28,7 @@ public partial class Game
 {
     readonly string dataDir;
     readonly string address;
-    readonly JsonObject seed;
+    readonly JsonObject seed, empty;
     readonly Dictionary<string, Account> accounts = new();
     readonly Dictionary<string, Role> roles = new();
     public string BattleAddress;
@@ -39,6 +39,7 @@ public partial class Game
         this.dataDir = dataDir;
         this.address = address;
         seed = JsonNode.Parse(System.IO.File.ReadAllText(Path.Combine(dataDir, "seed.json")))!.AsObject();
+        empty = JsonNode.Parse(System.IO.File.ReadAllText(Path.Combine(dataDir, "empty.json")))!.AsObject();
         foreach (var a in seed["accounts"]?.AsArray() ?? new JsonArray())
         {
             Register(a!["username"]!.GetValue<string>(), a["password"]!.GetValue<string>());

@@ -116,7 +116,9 @@ public partial class Game
                 role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || (int)m["flag"]! >= 2));
                 return Ok();
         }
-        return Ok();
+        // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
+        // empty list, table or value by path).
+        return Ok(empty[path]?.DeepClone());
     }
 
     JsonObject FriendRow(Role r) => new JsonObject
