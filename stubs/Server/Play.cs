@@ -113,7 +113,7 @@ public partial class Game
                 return Ok(claimed, cache);
             }
             case "/mail/clear":
-                role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || (int)m["flag"]! >= 2));
+                role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || Num(m["flag"]) >= 2));
                 return Ok();
         }
         // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
