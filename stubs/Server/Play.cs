@@ -105,7 +105,7 @@ public partial class Game
             case "/mail/fast":
             {
                 var claimed = new JsonArray();
-                foreach (var mail in role.Mails.Where(m => HasAttachment(m) && (int)m["flag"]! < 2))
+                foreach (var mail in role.Mails.Where(m => HasAttachment(m) && Num(m["flag"]) < 2))
                 {
                     Claim(role, mail, cache);
                     claimed.Add((string)mail["_id"]!);
