@@ -52,6 +52,15 @@ namespace NetworkFrame
         public int pvp_robot_rank_high;
         public int pvp_robot_rank_low;
         public long pvp_robot_time;
+
+        /// <summary>
+        /// The plain value under key, or null when the player has none.
+        /// </summary>
+        public object GetElement(string key)
+        {
+            object value;
+            return TryGetValue(key, out value) ? value : null;
+        }
     }
 
     /// <summary>
