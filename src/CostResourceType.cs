@@ -4,6 +4,7 @@ public enum CostResourceType
     Gold,
     Exp,
     Power,
+    Energy,
     ZSB = 10006,
     Level = 1000001,
     VIP,

@@ -233,7 +233,7 @@ public class EquipRandAttrPage : View
                 EquipHelper.InitializeTabModelList();
 
                 tTabMenu.Initalize(EquipHelper.TabModelList);
-                tTabMenu.Selector.Select((int)TabMenu.EType.RandAttr);
+                tTabMenu.Selector.Select((int)EnhanceMenuItemType.RandAttr);
             });
 
         mRandAttrBtnModel.LabelMsg = Localization.Get("EquipRandAttrBtn");

@@ -151,7 +151,7 @@ public class FxMgr
 
             if (PerformanceTest.IsEnable && Single<FightState>.Instance.EditModel == false)
             {
-                go = ResMgr.GetSingle().GetFx(PerformanceTest.lowSkillEffect ? QUALITY.LOW : QUALITY.MEDIUM, _file_name, StaticDataMgr.FxPath(_file_name), mEditModel);
+                go = ResMgr.GetSingle().GetFx(PerformanceTest.lowSkillEffect ? QUALITY.LOW : QUALITY.MIDDLE, _file_name, StaticDataMgr.FxPath(_file_name), mEditModel);
             }
             else if (Leesaner.GetSingle() != null)
             {
@@ -165,7 +165,7 @@ public class FxMgr
                             go = new GameObject();
                         }
                         break;
-                    case FpsState.DELAY:
+                    case FpsState.LOW:
                     default:
                         go = ResMgr.GetSingle().GetFx(QUALITY.LOW, _file_name, StaticDataMgr.FxPath(_file_name), mEditModel);
                         break;

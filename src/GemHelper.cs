@@ -6,6 +6,13 @@ using System.Reflection;
 
 public static class GemHelper
 {
+    /// <summary>
+    /// Colour of a gem slot; a Default slot takes gems of any colour.
+    /// </summary>
+    public enum TypeColor
+    {
+        Default = 0,
+    }
 
     private static Dictionary<int, JDgemPos> GemPosMap = null;
     public static List<TabMenuNodeModel> TabModelList;

@@ -226,7 +226,7 @@ public class GemPlugPage : View {
 		Single<UIHandler>.Instance.AddControl(typeof(GemPlugPage).Name, "TabMenu", (int)UIHandler.TraceModeEnum.Trace, delegate(GameObject go) {
 			var tabMenu = go.GetComponent<TabMenu>();
 			tabMenu.Initalize(GemHelper.TabModelList);
-			tabMenu.Selector.Select((int)GemHelper.TabType.Plug);
+			tabMenu.Selector.Select((int)GemMenuItemType.Embed);
 		});
 
 		UIEventListener.Get(this.mGuideBtnObj).onClick = OnGuide;
@@ -647,7 +647,7 @@ public class GemPlugPage : View {
 	}
 
 	private void OnGuide(GameObject go){
-        GuidePage.ShowGuide((int)BasicHelper.SystemOpenType.Gem);
+        GuidePage.ShowGuide((int)GuideType.GemPlug);
     }
 
 	private void OnNext() {

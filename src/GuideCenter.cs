@@ -428,7 +428,7 @@ public class GuideCenter : Single<GuideCenter>
             if (subStep.pass_gkid == 0 || RiskState.Instance.isFirstPass(subStep.pass_gkid))
             {
                 if (subStep.first_gkid == 0 ||
-                    (RiskState.Instance.CurrentStageID == subStep.first_gkid && FightState.Instance.currentFightType == FightType.NONE))
+                    (RiskState.Instance.CurrentStageID == subStep.first_gkid && FightState.Instance.currentFightType == FightType.IDLE))
                 {
                     if (string.IsNullOrEmpty(subStep.arg0) || subStep.arg0.Contains(UIHandler.Instance.CurrentPageName))
                     {

@@ -134,7 +134,7 @@ public class GuideEditor : MonoBehaviour {
         }
         if (Input.GetKeyDown(KeyCode.P) &&
             UIHandler.Instance.CurrentPageName.Equals("FightPage") &&
-            FightState.Instance.currentFightType == FightType.NONE &&
+            FightState.Instance.currentFightType == FightType.IDLE &&
             GuideCenter.Instance.HasPlots(RiskState.Instance.CurrentStageID))
         {
             PlotControl.Instance.SetInfo(RiskState.Instance.CurrentStageID, null, true, false);

@@ -260,7 +260,7 @@ public class LocalNotificationEvent
             {
 
                 System.DateTime targetTime;
-                DateTime now = ServerTime.Now;
+                System.DateTime now = ServerTime.Now;
                 // Hours 0 through 8 of the server clock at firing time count as sleep time. If the
                 // time cannot be computed, the event is treated as sleep time and its timestamp is
                 // set to 0.

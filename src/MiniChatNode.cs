@@ -12,7 +12,7 @@ public class MiniChatNode : Node
     public override void SetInfo(object info)
     {
         NetworkFrame.ChatInfo data = info as NetworkFrame.ChatInfo;
-        if (data.type == (int)MSG_TYPE.VOICE)
+        if (data.type == (int)MSG_TYPE.MEDIA)
         {
             if ((ObscuredString)data.uid == GameInfo.UID)
             {
@@ -24,7 +24,7 @@ public class MiniChatNode : Node
             }
             chatMsg.color = Color.white;
         }
-        else if (data.type == (int)MSG_TYPE.ANNOUNCEMENT)
+        else if (data.type == (int)MSG_TYPE.ARGS)
         {
             string s = GameCore.Utility.GreyColor(GameInfo.Instance.FormatMsg(StaticDatar.GetSingle().m_BroadCast_dic.GetElement(data.msg).des, data.args));
             chatMsg.text = s;
@@ -33,7 +33,7 @@ public class MiniChatNode : Node
         else
         {
             var s = data.msg;
-            if (data.type == (int)MSG_TYPE.KNIFE)
+            if (data.type == (int)MSG_TYPE.SYS)
             {
                 chatMsg.text = Utility.YellowColor(StaticDataMgr.GetStr(4837) + s);
                 chatMsg.color = Color.white;

@@ -5,7 +5,7 @@ public static class MonoUtil
     /// <summary>
     /// The first object of that name under root, searched depth first (root itself included).
     /// </summary>
-    public static Transform FindRecursively(Transform root, string name)
+    public static Transform FindRecursively(this Transform root, string name)
     {
         if (root.name == name)
         {

@@ -4,7 +4,6 @@
  * TargetPage by reflection and calls its public static ShowNotification method, whose output
  * reaches Show through that event or another route.
  */
-using EventType = GameCore.EventType;
 using System;
 using System.Reflection;
 using UnityEngine;

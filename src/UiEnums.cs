@@ -88,6 +88,8 @@ public enum TalentNodeStyle
 {
     Border = 0,
     Simple,
+    Player,
+    NoTalent,
 }
 
 /// <summary>

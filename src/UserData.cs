@@ -242,6 +242,11 @@ public class UserData : UserDataMsg
         }
     }
     
+    public WingInfo Wing
+    {
+        get { return wing; }
+    }
+
     public int Power
     {
         get 

@@ -380,7 +380,7 @@ public class ValkyrjaPage : View
 	// 引导
 	void OnGuide(GameObject go)
 	{
-		GuidePage.ShowGuide(GuideType.ValkyrjaPage);
+		GuidePage.ShowGuide(GuideType.Valkyrja);
 	}
 	
 	/// <summary>

@@ -901,7 +901,7 @@ public class GameInfo : Single<GameInfo>
                                     }
                                 });
                     break;
-                case (int)CostResourceType.Vip:
+                case (int)CostResourceType.VIP:
                     {
                         if (VipHelper.ReachTopVipLevel)
                         {
