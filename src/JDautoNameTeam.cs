@@ -1,5 +1,0 @@
-//数据类型：autoNameTeam
-
-public class JDautoNameTeam
-{
-}
