@@ -1,9 +1,13 @@
 using LuaInterface;
+using UnityEngine;
 using Xunit;
 
 public class LuaTests
 {
-    LuaInterfaceWrapper.LuaState Lua = new LuaInterfaceWrapper.LuaState();
+    LuaInterfaceWrapper.LuaState Lua
+    {
+        get { return LuaEngine.Instance.Interpreter; }
+    }
 
     [Fact]
     public void ScriptCallsIntoWrappedEngineClass()
@@ -28,5 +32,29 @@ public class LuaTests
         Assert.Equal(false, Lua["ok"]);
         Assert.Equal("unknown member name keepWaiting", Lua["msg"]);
         Assert.Null(Lua.CallFunction("NoSuchModule.main"));
+    }
+
+    [Fact]
+    public void ConsoleRunsTheLineTypedIntoIt()
+    {
+        new GameObject("LuaConsole").AddComponent<LuaConsole>();
+        Tap(KeyCode.BackQuote, 0);
+        EngineHost.SetInputString("typed = 6 * 7");
+        Tap(KeyCode.Mouse0, 300);
+        Tap(KeyCode.Mouse0, 425);
+
+        Assert.Equal(42.0, Lua["typed"]);
+    }
+
+    /// <summary>
+    /// Presses and releases a key over one frame each, the mouse at that GUI height.
+    /// </summary>
+    static void Tap(KeyCode key, float guiY)
+    {
+        EngineHost.SetMousePosition(new Vector3(300, Screen.height - guiY, 0));
+        EngineHost.SetKey(key, true);
+        EngineHost.RunFrame(0.02f);
+        EngineHost.SetKey(key, false);
+        EngineHost.RunFrame(0.02f);
     }
 }
