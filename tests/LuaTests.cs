@@ -1,3 +1,4 @@
+// The game's Lua state (LuaEngine over the Lua runtime) with every wrap registered, and LuaConsole.
 using LuaInterface;
 using UnityEngine;
 using Xunit;
