@@ -3,6 +3,17 @@ using System.Collections.Generic;
 
 public class SefInitInfo
 {
+    public int pos;
+    public List<int> arg;
+    public int speed;
+    public int length;
+    public int random_lenght;
+    public int box_x;
+    public int box_y;
+    public int box_z;
+    public int base_rotate;
+    public int add_rotate;
+    public int random_int_rotate;
 }
 public class JDNSkillEffectFly
 {
