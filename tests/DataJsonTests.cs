@@ -1,4 +1,3 @@
-using NetworkFrame;
 using ValneLix;
 using Xunit;
 
@@ -7,15 +6,18 @@ public class DataJsonTests
     [Fact]
     public void ReplyMapsToClassAndBack()
     {
-        string reply = "{\"type\":2,\"id\":\"m7\",\"time\":1700000000123,\"flag\":1,\"sender\":\"gm\",\"title\":\"hi\",\"content\":\"c\",\"reward\":\"1:5\"}";
-        MailRowData mail = JsonMapper.Instance.ToObject<MailRowData>(reply);
-        Assert.Equal(2, mail.type);
-        Assert.Equal(1700000000123L, mail.time);
-        Assert.Equal("1:5", mail.reward);
+        // The version reply VersionCheckControl maps: fields it leaves out keep their defaults.
+        string reply = "{\"md5\":\"ab\",\"coll\":[{\"head\":\"main\",\"ver\":3,\"size\":120}],\"pfcode\":{\"solroria\":{\"branch\":\"main\"}},\"disableThread\":1}";
+        StaticDataVesoinInfo info = JsonMapper.Instance.ToObject<StaticDataVesoinInfo>(reply);
+        Assert.Equal(3, info.coll[0].ver);
+        Assert.Equal(100, info.coll[0].gver);
+        Assert.Equal("main", info.pfcode["solroria"].branch);
+        Assert.Equal(8, info.timezone);
 
-        MailRowData again = JsonMapper.Instance.ToObject<MailRowData>(JsonMapper.Instance.ToJson(mail));
-        Assert.Equal("m7", again.id);
-        Assert.Equal(mail.time, again.time);
+        StaticDataVesoinInfo again = JsonMapper.Instance.ToObject<StaticDataVesoinInfo>(JsonMapper.Instance.ToJson(info));
+        Assert.Equal("ab", again.md5);
+        Assert.Equal(120, again.coll[0].size);
+        Assert.Equal(1, again.disableThread);
     }
 
     [Fact]
