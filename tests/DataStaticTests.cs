@@ -31,6 +31,17 @@ public class DataStaticTests
         Assert.Equal(StaticDatar.G.m_NClass_list.Count, StaticDatar.G.m_NClass_dic.Count);
         Assert.NotNull(StaticDatar.G.m_base_dic["maxULv"].val);
     }
+
+    [Fact]
+    public void LevelTableCoversEveryLevel()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(ServedData());
+        JsonDic<JDNLevel> levels = StaticDatar.G.m_NLevel_dic;
+        Assert.Equal(levels[LevelHelper.MaxLv].exp, levels.GetExpByLv(LevelHelper.MaxLv + 5));
+        Assert.Equal(levels[1].exp, levels.GetExpByLv(0));
+        Assert.True(StaticDatar.G.m_level_dic.ContainsKey(LevelHelper.MaxLv));
+    }
 }
 
 public class DataStaticPassTests
