@@ -237,6 +237,7 @@ public class StaticDatar
     public List<JDguidePlot> m_guidePlot_list = new List<JDguidePlot>();
     public JsonDic<JDguideStep> m_guideStep_dic = new JsonDic<JDguideStep>();
     public List<JDguideStep> m_guideStep_list = new List<JDguideStep>();
+    public List<JDGuideStory> m_GuideStory_list = new List<JDGuideStory>();
     public JsonDic<JDHeadFrame> m_HeadFrame_dic = new JsonDic<JDHeadFrame>();
     public List<JDHeadFrame> m_HeadFrame_list = new List<JDHeadFrame>();
     public JsonDic<JDhonor> m_honor_dic = new JsonDic<JDhonor>();
@@ -371,6 +372,7 @@ public class StaticDatar
     public JsonDic<JDtaskGroup> m_taskGroup_dic = new JsonDic<JDtaskGroup>();
     public List<JDtaskGroup> m_taskGroup_list = new List<JDtaskGroup>();
     public List<JDTipsLoading> m_TipsLoading_list = new List<JDTipsLoading>();
+    public List<JDUnderRobot> m_UnderRobot_list = new List<JDUnderRobot>();
     public JsonDic<JDUnionPoint> m_UnionPoint_dic = new JsonDic<JDUnionPoint>();
     public List<JDUnionPoint> m_UnionPoint_list = new List<JDUnionPoint>();
     public JsonDic<JDUnionPointAtt> m_UnionPointAtt_dic = new JsonDic<JDUnionPointAtt>();
