@@ -105,7 +105,7 @@ public partial class Game
             case "/mail/fast":
             {
                 var claimed = new JsonArray();
-                foreach (var mail in role.Mails.Where(m => HasAttachment(m) && (int)m["flag"]! < 2))
+                foreach (var mail in role.Mails.Where(m => HasAttachment(m) && Num(m["flag"]) < 2))
                 {
                     Claim(role, mail, cache);
                     claimed.Add((string)mail["_id"]!);
@@ -113,10 +113,12 @@ public partial class Game
                 return Ok(claimed, cache);
             }
             case "/mail/clear":
-                role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || (int)m["flag"]! >= 2));
+                role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || Num(m["flag"]) >= 2));
                 return Ok();
         }
-        return Ok();
+        // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
+        // empty list, table or value by path).
+        return Ok(empty[path]?.DeepClone());
     }
 
     JsonObject FriendRow(Role r) => new JsonObject
