@@ -12,6 +12,9 @@ public partial class Game
         var cache = new JsonObject();
         switch (path)
         {
+            case "/user/guide":
+                role.Data["guide"] = arg("guide");
+                return Ok();
             case "/user/setting":
                 role.Data["setting"] = JsonNode.Parse(arg("setting") is { Length: > 0 } s ? s : "{}");
                 return Ok();
