@@ -18,8 +18,8 @@ namespace NetworkFrame
         public string msg;
         public string args;
         public string time;
-        public uint lv;
-        public uint zhiye;
+        public int lv;
+        public int zhiye;
         public int vip;
         public int level;
         public List<int> skin;

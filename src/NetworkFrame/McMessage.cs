@@ -5,7 +5,7 @@ namespace NetworkFrame
     {
         public string key;
         public int fb;
-        public long uid;
+        public string uid;
         public int lv;
         public string name;
     }
