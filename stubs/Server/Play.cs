@@ -59,6 +59,8 @@ public partial class Game
             case "/market/arena":
             case "/market/exchange":
                 return Exchange(role, path == "/market/arena" ? "marketArena" : "exchangeList", arg(path == "/market/arena" ? "id" : "eid"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n ? n : "1"))), cache);
+            case "/market/money":
+                return BuyMoney(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n2 ? n2 : "1"))), cache);
             case "/active/limitGif/data":
             {
                 // Today's limited gift, one of the LimitGift rows by day; it is bought through payment,
@@ -170,6 +172,32 @@ public partial class Game
         foreach (var p in pay) Spend(role, p.id, p.n * num, cache);
         foreach (var g in Pairs(row["add"] ?? row["item"])) Grant(role, g.id, g.n * num, cache);
         return Ok(id, cache);
+    }
+
+    // Buys gold, power or arena challenges with diamonds: the i-th buy of the day costs and gives
+    // what marketMoney row min(i, last) says for it ([diamonds, amount]), as many times a day as
+    // the role's vip row allows; the day's count is the record's buy<id>.
+    JsonObject BuyMoney(Role role, string id, int num, JsonObject cache)
+    {
+        var rows = Table("marketMoney");
+        var record = role.Data["record"]!.AsObject();
+        var counter = "buy" + id;
+        var gives = new Dictionary<string, int> { ["gold"] = 10002, ["power"] = 10004 };
+        var vip = Row("vip", Num(role.Data["vip"]).ToString());
+        if (rows.Count == 0 || (vip?[id] != null && Num(record[counter]) + num > Num(vip[id]))) return Error(801, "BuyTimesLimit");
+        var bought = new JsonArray();
+        for (int i = 0; i < num; i++)
+        {
+            var price = rows[(int)Math.Min(Num(record[counter]), rows.Count - 1)]![id]!.AsArray();
+            if (!Spend(role, 10001, (int)Num(price[0]), cache)) break;
+            int amount = price.Count > 1 ? (int)Num(price[1]) : 0;
+            if (gives.TryGetValue(id, out int item)) Grant(role, item, amount, cache);
+            record[counter] = Num(record[counter]) + 1;
+            var changed = (cache["record"] ??= new JsonObject()).AsObject();
+            changed[counter] = Num(changed[counter]) + 1;
+            bought.Add(new JsonObject { ["c"] = Num(price[0]), ["p"] = 1, ["v"] = amount });
+        }
+        return bought.Count == 0 ? Error(603, "NotEnoughItem") : Ok(bought, cache);
     }
 
     static readonly Random random = new();
