@@ -95,8 +95,8 @@ public class HOSLocalNotificationTaskManager : LocalNotificationTaskManager
             int seconds = Math.Max(10, (int)(nextTime - CurrentServerTime).TotalSeconds - 5 * 60);
 
             AddLocalNotificationEvent(2, "Boss",
-                LocalNotificationType.TypeExclusiveAndReplaceable, GameCore.Localization.Get("BossNotificationMsg"),
-                GameCore.Localization.Get("BossNotificationTitle"), GameCore.Localization.Get("BossNotificationMsg"),
+                LocalNotificationType.TypeExclusiveAndReplaceable, Localization.Get("BossNotificationMsg"),
+                Localization.Get("BossNotificationTitle"), Localization.Get("BossNotificationMsg"),
                seconds, false);
         }
 
@@ -146,8 +146,8 @@ public class HOSLocalNotificationTaskManager : LocalNotificationTaskManager
         }
 
         AddLocalNotificationEvent(0, "FreePower",
-              LocalNotificationType.TypeExclusiveAndReplaceable, GameCore.Localization.Get("FreePowerMsg"),
-              GameCore.Localization.Get("FreePowerTitle"), GameCore.Localization.Get("FreePowerMsg"),
+              LocalNotificationType.TypeExclusiveAndReplaceable, Localization.Get("FreePowerMsg"),
+              Localization.Get("FreePowerTitle"), Localization.Get("FreePowerMsg"),
               (int)(closestTime - CurrentServerTime).TotalSeconds, false);
     }
     public void GenFullPowerNotification()
@@ -192,8 +192,8 @@ public class HOSLocalNotificationTaskManager : LocalNotificationTaskManager
 
 
             AddLocalNotificationEvent(1, "FullPower",
-                LocalNotificationType.TypeExclusiveAndReplaceable, GameCore.Localization.Get("fullpowermsg"),
-                GameCore.Localization.Get("fullpowerTitle"), GameCore.Localization.Get("fullpowermsg"),
+                LocalNotificationType.TypeExclusiveAndReplaceable, Localization.Get("fullpowermsg"),
+                Localization.Get("fullpowerTitle"), Localization.Get("fullpowermsg"),
                seconds, false);
         }
 
