@@ -371,7 +371,7 @@ public class OnlineMgr : MonoBehaviour
         {
           // In MATCHING state CuoHePage is shown with SetInfo(true), whatever the queue type.
           Single<UIHandler>.Instance.ShowPage("CuoHePage");
-          if (Single<FightState>.Instance.QueType == FightQueType.NORMAL)
+          if (Single<FightState>.Instance.QueType == QueueType.NORMAL)
           {
             Single<UIHandler>.Instance.GetPage("CuoHePage").GetComponent<CuoHePage>().SetInfo(true);
           }
@@ -419,7 +419,7 @@ public class OnlineMgr : MonoBehaviour
         Single<UIHandler>.Instance.ShowPage("CuoHePage");
         Single<UIHandler>.Instance.GetPage("CuoHePage").GetComponent<CuoHePage>().SetInfo(true);
         // Only the NORMAL queue type tells RoomPage that the fight join succeeded.
-        if (Single<FightState>.Instance.QueType == FightQueType.NORMAL)
+        if (Single<FightState>.Instance.QueType == QueueType.NORMAL)
         {
           Single<UIHandler>.Instance.GetPage("RoomPage").GetComponent<RoomPage>().JoinFightSuc();
         }
@@ -478,7 +478,7 @@ public class OnlineMgr : MonoBehaviour
         Single<UIHandler>.Instance.GetPage("CuoHePage").GetComponent<CuoHePage>().SetInfo(true);
         break;
       case FightType.UNDER:
-        if (Single<FightState>.Instance.QueType == FightQueType.NORMAL)
+        if (Single<FightState>.Instance.QueType == QueueType.NORMAL)
         {
           Single<UIHandler>.Instance.GetPage("CuoHePage").GetComponent<CuoHePage>().SetInfo(true);
         }
