@@ -448,7 +448,7 @@ namespace GameCore
     }
 
     /// <summary>
-    /// The colour helpers of Utility, also callable on the text itself.
+    /// Utility's helpers in the form callers use on the object itself.
     /// </summary>
     public static class Utils
     {
@@ -457,5 +457,14 @@ namespace GameCore
         public static string GreenColor(this string text) { return Utility.GreenColor(text); }
         public static string GreyColor(this string text) { return Utility.GreyColor(text); }
         public static string OrangeColor(this string text) { return Utility.OrangeColor(text); }
+        public static string BlueColor(this string text) { return Utility.BlueColor(text); }
+        public static string RemoveColor(this string text) { return Utility.RemoveColor(text); }
+        public static string QualityColorFonts(this string text, int quality) { return Utility.QualityColorFonts(text, quality); }
+        public static Vector3 GetVector(this string text) { return Utility.GetVector(text); }
+        public static Color Gray(this Color color) { return Utility.Gray(color); }
+        public static void SetColor(this Transform trans, Color color, bool grey = false) { Utility.SetColor(trans, color, grey); }
+        public static void SetLayer(this Transform trans, string layer) { Utility.SetLayer(trans, layer); }
+        public static void SetLayer(this Transform trans, int layer) { Utility.SetLayer(trans, layer); }
+        public static void SetBtnState(this UIButton btn, bool enable) { Utility.SetBtnState(btn, enable); }
     }
 }
