@@ -129,7 +129,7 @@ public class EngineTests
 		Directory.CreateDirectory(Path.Combine(dir, "UI"));
 		File.WriteAllLines(Path.Combine(dir, "UI", "Page.prefab"), new[]
 		{
-			"Page: Probe{value=5; Secret=hello world; target=@Body/Hint}",
+			"Page: Probe{value=5; Secret=hello world; target=@Body/Hint; numbers=1, 2}",
 			"  Body",
 			"    !Hint: Probe",
 		});
@@ -148,6 +148,7 @@ public class EngineTests
 			Assert.False(hint.gameObject.activeSelf);
 			Assert.Empty(hint.GetComponent<Probe>().log);
 			Assert.Same(hint, p.target);
+			Assert.Equal(new[] { 1, 2 }, p.numbers);
 
 			Assert.Equal("line", Resources.Load<TextAsset>("UI/Notes").text);
 			Assert.Null(Resources.Load<TextAsset>("UI/Missing"));
