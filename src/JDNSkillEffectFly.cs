@@ -3,9 +3,21 @@ using System.Collections.Generic;
 
 public class SefInitInfo
 {
+    public int pos;
+    public List<int> arg;
+    public int speed;
+    public int length;
+    public int random_lenght;
+    public int box_x;
+    public int box_y;
+    public int box_z;
+    public int base_rotate;
+    public int add_rotate;
+    public int random_int_rotate;
 }
 public class JDNSkillEffectFly
 {
+    public int id;
     public List<int> back_effect;
     public List<int> back_team_effect;
     public List<SefFinishInfo> finish_list;

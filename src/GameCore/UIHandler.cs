@@ -88,10 +88,10 @@ namespace GameCore
             {
                 if (mRoot == null)
                 {
-                    GameObject root = GameObject.Find("UIRoot");
+                    GameObject root = GameObject.Find("UI Root");
                     if (root == null)
                     {
-                        root = new GameObject("UIRoot");
+                        root = new GameObject("UI Root");
                         root.AddComponent<UIRoot>();
                         root.AddComponent<UIPanel>();
                         GameObject cam = new GameObject("Camera");
@@ -138,7 +138,7 @@ namespace GameCore
             if (go.GetComponent<View>() == null)
             {
                 Type type = Type.GetType(name);
-                if (type != null && type.IsSubclassOf(typeof(View))) go.AddComponent(type);
+                go.AddComponent(type != null && type.IsSubclassOf(typeof(View)) ? type : typeof(View));
             }
             return go;
         }
@@ -252,9 +252,10 @@ namespace GameCore
             View view = LoadPage(info);
             if (view == null) return;
             PageInfo cur = GetCurrentPageInfo();
-            if (cur != null && cur != info && cur.view != null && !cur.view.History)
+            if (cur != null && cur != info && cur.view != null)
             {
-                mPageStack.Remove(cur);
+                cur.view.UnFocusView();
+                if (!cur.view.History) mPageStack.Remove(cur);
             }
             mPageStack.Remove(info);
             mPageStack.Add(info);
@@ -447,7 +448,7 @@ namespace GameCore
             {
                 GameObject go = LoadView(name);
                 if (go == null) return;
-                info.view = go.GetComponent<View>() ?? go.AddComponent<View>();
+                info.view = go.GetComponent<View>();
             }
             View view = info.view;
             if (depth >= 0)
