@@ -64,10 +64,12 @@ namespace SocketIO
 			m_client.OnConnected += (sender, e) => { Enqueue("open", null); Enqueue("connect", null); };
 			m_client.OnDisconnected += (sender, reason) => { Enqueue("disconnect", reason); Enqueue("close", reason); };
 			m_client.OnError += (sender, error) => Enqueue("error", error);
+			// RawText is the event's array: its name, then its data when it has any.
 			m_client.OnAny((name, context) =>
 			{
-				JsonElement data = context.GetValue<JsonElement>(0);
-				m_events.Enqueue(new SocketIOEvent(name, new JSONObject(data.GetRawText())));
+				JsonArray raw = JsonNode.Parse(context.RawText) as JsonArray;
+				JSONObject data = raw != null && raw.Count > 1 ? new JSONObject(raw[1] == null ? "null" : raw[1].ToJsonString()) : null;
+				m_events.Enqueue(new SocketIOEvent(name, data));
 				return System.Threading.Tasks.Task.CompletedTask;
 			});
 		}
