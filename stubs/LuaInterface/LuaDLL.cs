@@ -59,7 +59,6 @@ namespace LuaInterface
         public const int LUA_MULTRET = -1;
 
         [DllImport(LUADLL)] public static extern IntPtr luaL_newstate();
-        [DllImport(LUADLL)] public static extern void lua_close(IntPtr L);
         [DllImport(LUADLL)] public static extern void luaL_openlibs(IntPtr L);
         [DllImport(LUADLL)] static extern int luaL_loadbuffer(IntPtr L, byte[] buff, UIntPtr size, string name);
         [DllImport(LUADLL)] public static extern int lua_pcall(IntPtr L, int nArgs, int nResults, int errfunc);
@@ -92,7 +91,6 @@ namespace LuaInterface
         [DllImport(LUADLL)] public static extern int lua_setmetatable(IntPtr L, int index);
         [DllImport(LUADLL)] public static extern int luaL_newmetatable(IntPtr L, string tname);
         [DllImport(LUADLL)] public static extern int luaL_ref(IntPtr L, int t);
-        [DllImport(LUADLL)] public static extern void luaL_unref(IntPtr L, int t, int reference);
 
         public static void lua_pop(IntPtr L, int n)
         {
