@@ -5,7 +5,7 @@
  * its type or nearest base type, whose fields, methods and base chain the __index and __newindex
  * functions walk, falling back to reflection for members no wrap names. Every C# function runs
  * behind a trampoline: an exception becomes a Lua error raised on the Lua side, never a longjmp
- * across managed frames.
+ * across managed frames. A script's print goes to Debug.Log.
  */
 using System;
 using System.Collections.Generic;
@@ -51,10 +51,10 @@ public class LuaScriptMgr
     static Dictionary<LuaCSFunction, IntPtr> sFunctions = new Dictionary<LuaCSFunction, IntPtr>();
     static List<LuaCSFunction> sTrampolines = new List<LuaCSFunction>();
 
-    // Sets up the bridge: the error marker, the checking wrapper for C# functions, and the
-    // __index/__newindex walk over a type's metatable chain.
+    // Sets up the bridge: the error marker, the checking wrapper for C# functions, the
+    // __index/__newindex walk over a type's metatable chain, and print to the engine's log.
     const string Bridge = @"
-local reg, rget, rset, rcall = ...
+local reg, rget, rset, rcall, log = ...
 local rawget, rawset, rawequal, getmetatable, type, error, select = rawget, rawset, rawequal, getmetatable, type, error, select
 local mark = {}
 local function check(...)
@@ -64,7 +64,12 @@ end
 local function wrap(f)
 return function(...) return check(f(...)) end
 end
-rget, rset, rcall = wrap(rget), wrap(rset), wrap(rcall)
+rget, rset, rcall, log = wrap(rget), wrap(rset), wrap(rcall), wrap(log)
+print = function(...)
+    local line = {}
+    for i = 1, select('#', ...) do line[i] = tostring((select(i, ...))) end
+    log(table.concat(line, '\t'))
+end
 reg['luanet.mark'] = mark
 reg['luanet.wrap'] = wrap
 reg['luanet.index'] = function(o, k)
@@ -108,7 +113,8 @@ end";
         LuaDLL.lua_pushcfunction(L, FunctionPointer(ReflectGet));
         LuaDLL.lua_pushcfunction(L, FunctionPointer(ReflectSet));
         LuaDLL.lua_pushcfunction(L, FunctionPointer(ReflectCall));
-        LuaDLL.lua_call(L, 4, 0);
+        LuaDLL.lua_pushcfunction(L, FunctionPointer(Log));
+        LuaDLL.lua_call(L, 5, 0);
         NewMetatable(L, "luanet.object");
         LuaDLL.lua_pop(L, 1);
     }
@@ -698,6 +704,12 @@ end";
             sObjects[index] = null;
             sFreeSlots.Push(index);
         }
+        return 0;
+    }
+
+    static int Log(IntPtr L)
+    {
+        Debug.Log(GetLuaString(L, 1));
         return 0;
     }
 
