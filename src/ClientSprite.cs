@@ -83,15 +83,13 @@ public class ClientSprite
     }
 
     // ---- 动画
-    public void PlayAni(string _name, bool _loop = false, bool _force = false, bool _a = false, bool _b = false, System.Action _cb = null)
+    public void PlayAni(string _name, bool _loop = false, bool _force = false, bool _a = false, bool _b = false, SkillPauseInfo _pause = null)
     {
         if (m_move_ani_lock && !_force && _name != "Dead")
             return;
         m_cur_ani = _name;
         if (m_ani != null)
             m_ani.Play(_name);
-        if (_cb != null)
-            _cb();
     }
     public void ResetIdle(bool _force)
     {

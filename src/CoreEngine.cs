@@ -56,6 +56,9 @@ public class CoreEngine
         if (m_sprite_dic.ContainsKey(_cs.GetID())) return;
         m_sprite_list.Add(_cs);
         m_sprite_dic.Add(_cs.GetID(), _cs);
+        R3HeroInfo info = _cs.GetRawInfo();
+        if (info.ai_control || info.IsMonster())
+            m_ai_brain.AddAi(new CoreAiNormal(_cs, info.monster != null ? info.monster.ai_id : 0, _cs.GetSkillList()));
     }
 
     public void Begin()

@@ -63,6 +63,8 @@ public class CoreSprite
         m_hp = m_max_hp;
         m_mp = _info.init_mp;
         m_buffer_mgr = new CoreBufferMgr(this);
+        if (_info.god_list != null && _info.god_list.Count > 0)
+            m_girl_god = new CoreGirlGod(_info.god_list);
         m_fr_info.id = _info.uid;
         for (int i = 0; i < _info.skill_list.Count; i++)
         {
@@ -76,6 +78,8 @@ public class CoreSprite
     public void Update(float _dtime, List<IAction> _list)
     {
         m_buffer_mgr.Update(_dtime, _list);
+        if (m_girl_god != null)
+            m_girl_god.Update(_dtime);
         for (int i = 0; i < m_skill_list.Count; i++)
             m_skill_list[i].Update(_dtime);
         if (m_jingu != null)
@@ -106,7 +110,6 @@ public class CoreSprite
     public FrPlayerInfo GetFrPlayerInfo() { return m_fr_info; }
     public Animation GetPureAni() { return null; }
     public CoreGirlGod GetGirlGod() { return m_girl_god; }
-    public void SetGirlGod(CoreGirlGod _god) { m_girl_god = _god; }
     public bool IsAwake() { return m_awake; }
     public bool IsNetDitry() { return m_net_ditry; }
     public void SetNetClean() { m_net_ditry = false; }
@@ -348,6 +351,9 @@ public class CoreSprite
     }
     public void UseGod(CoreEngine _core, List<IAction> _list, Vector3 _pos, Vector3 _forward, int _target_id)
     {
-        if (m_girl_god != null) m_girl_god.Use(_core, _list, _pos, _forward, _target_id);
+        if (m_girl_god == null || !m_girl_god.CanUse()) return;
+        m_pos = _pos;
+        SetFoward(_forward);
+        m_girl_god.Use();
     }
 }
