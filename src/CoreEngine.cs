@@ -158,9 +158,10 @@ public class CoreEngine
         CheckGameOver(_killer, _list);
     }
 
-    // 一方全灭则结束
+    // 一方全灭则结束：发出结算消息，回到本引擎时 RealGameOver
     void CheckGameOver(CoreSprite _killer, List<IAction> _list)
     {
+        if (m_game_state != GameState.NORMAL) return;
         bool left_alive = false, right_alive = false;
         for (int i = 0; i < m_sprite_list.Count; i++)
         {
@@ -169,7 +170,12 @@ public class CoreEngine
             else right_alive = true;
         }
         if (left_alive && right_alive) return;
-        RealGameOver(left_alive, _killer != null ? _killer.GetID() : 0, _list);
+        m_game_state = GameState.READY_OVER;
+        List<FightTongjiInfo> tongji = new List<FightTongjiInfo>();
+        for (int i = 0; i < m_sprite_list.Count; i++)
+            tongji.Add(m_sprite_list[i].GetTongjiInfo());
+        DmGameOver dgo = new DmGameOver(left_alive, _killer != null ? _killer.GetID() : 0, (int)m_left_score, (int)m_right_score, tongji);
+        OnlineMgr.GetSingle().SendSyncInfo(dgo.GetMsg(), dgo);
     }
 
     public void HpChange(int _id, int _change, int _final, AttackState _as, int _attacker, List<IAction> _list, Vector3 _force, bool _skill, bool _net)

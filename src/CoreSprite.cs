@@ -306,6 +306,20 @@ public class CoreSprite
     public void AddTjDamage(int _skill_id, int _tid, int _gid, int _v, bool _crit) { m_tj_damage[_skill_id] = (m_tj_damage.ContainsKey(_skill_id) ? m_tj_damage[_skill_id] : 0) + _v; }
     public void AddTjZhiliao(int _skill_id, int _tid, int _gid, int _v, bool _crit) { m_tj_zhiliao[_skill_id] = (m_tj_zhiliao.ContainsKey(_skill_id) ? m_tj_zhiliao[_skill_id] : 0) + _v; }
 
+    public FightTongjiInfo GetTongjiInfo()
+    {
+        FightTongjiInfo info = new FightTongjiInfo();
+        info.id = m_id;
+        info.name = m_info.name;
+        info.occ = m_info.jd != null ? m_info.jd.id : 0;
+        int hurt = 0, zhiliao = 0;
+        foreach (int v in m_tj_damage.Values) hurt += v;
+        foreach (int v in m_tj_zhiliao.Values) zhiliao += v;
+        info.hurt = hurt;
+        info.zhi_liao = zhiliao;
+        return info;
+    }
+
     // ---- 天赋加成：按键存 (值, 比例, 固定)
     float Talent(string _k, float _hp_rate)
     {
