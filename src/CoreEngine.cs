@@ -150,7 +150,7 @@ public class CoreEngine
     public void SpriteDead(CoreSprite _dead, CoreSprite _killer, List<IAction> _list)
     {
         if (_dead.GetHp() > 0)
-            _dead.UpdateHp(-_dead.GetHp());
+            _dead.UpdateHp(0);
         _dead.StopMove();
         m_ai_brain.RemoveMsg(_dead);
         if (Map != null)
@@ -182,7 +182,8 @@ public class CoreEngine
     {
         CoreSprite cs = GetSprite(_id);
         if (cs == null || cs.GetHp() <= 0) return;
-        cs.UpdateHp(_change);
+        cs.UpdateHp(cs.GetHp() + _change);
+        _list.Add(new RaHpChange(_id, _change, _as, _attacker, _force));
         CoreSprite attacker = GetSprite(_attacker);
         if (_change < 0 && attacker != null)
             cs.SetLastHiter(attacker);
@@ -238,7 +239,7 @@ public class CoreEngine
     CoreSprite Self() { return m_sprite_list.Find(s => s.GetRawInfo().m_type == SpriteType.SELF); }
     public void SelfMpMax() { CoreSprite s = Self(); if (s != null) s.UpdateMp(s.GetRawInfo().max_mp); }
     public void FirstWarHeal() { CoreSprite s = Self(); if (s != null) s.UpdateHp(s.GetMaxHp()); }
-    public void FirstWarHpDown() { CoreSprite s = Self(); if (s != null) s.UpdateHp(-s.GetHp() / 2); }
+    public void FirstWarHpDown() { CoreSprite s = Self(); if (s != null) s.UpdateHp(s.GetHp() / 2); }
     public void FirstBattleChangeHp() { FirstWarHpDown(); }
     public void FirstBattleValkyrjaHeal() { FirstWarHeal(); }
     public void HeroComing() { m_begin = true; }

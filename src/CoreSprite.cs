@@ -173,8 +173,9 @@ public class CoreSprite
     public int GetHp() { return m_hp; }
     public int GetMaxHp() { return m_max_hp; }
     public int GetMp() { return m_mp; }
-    public void UpdateHp(int _change) { m_hp = Mathf.Clamp(m_hp + _change, 0, m_max_hp); }
-    public void UpdateMp(int _change) { m_mp = Mathf.Clamp(m_mp + _change, 0, m_info.max_mp); }
+    // 设置血量、蓝量（绝对值）
+    public void UpdateHp(int _hp) { m_hp = Mathf.Clamp(_hp, 0, m_max_hp); }
+    public void UpdateMp(int _mp) { m_mp = Mathf.Clamp(_mp, 0, m_info.max_mp); }
     public int GetSlot(int _mp) { return m_info.max_mp > 0 ? _mp * 3 / m_info.max_mp : 0; }
     public void SetDiliHp(float _hp) { m_dili_hp = _hp; }
     public int GetDun() { return m_buffer_mgr.GetDun(); }
@@ -250,7 +251,7 @@ public class CoreSprite
     {
         CoreSkill skill = GetSkill(_id);
         if (skill != null) skill.Use();
-        UpdateMp(_mp_change);
+        UpdateMp(m_mp + _mp_change);
         m_buffer_mgr.UseSkillMsg(_list);
     }
     public void FinishSkill(bool _cancle) { }
@@ -300,7 +301,7 @@ public class CoreSprite
     public int GetRebornTick() { return (int)m_reborn_tick; }
     public void Reborn(List<IAction> _list, bool _full) { m_hp = _full ? m_max_hp : m_max_hp / 2; m_reborn_num++; m_reborn_tick = 0; }
     public int GetMaxShowHp() { return m_max_hp; }
-    public void SetReborn(int _tick) { m_reborn_tick = _tick; m_hp = m_max_hp; }
+    public void SetReborn(int _tick) { m_reborn_tick = _tick; }
     public int GetMayZbNum() { return m_may_zb_num; }
     public void AddMayZbNum() { m_may_zb_num++; }
     public void AddTjDamage(int _skill_id, int _tid, int _gid, int _v, bool _crit) { m_tj_damage[_skill_id] = (m_tj_damage.ContainsKey(_skill_id) ? m_tj_damage[_skill_id] : 0) + _v; }
