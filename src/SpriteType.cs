@@ -1,5 +1,6 @@
 /*
- * Five sprite kinds, SELF at 0 through BOSS at 4, in declared order.
+ * Sprite kinds, SELF at 0 through BOSS at 4, in declared order; HERO, CHARACTER, SPLAYER and
+ * TEAM_OUT follow for the fight code that compares with them.
  */
 using UnityEngine;
 
@@ -10,4 +11,8 @@ public enum SpriteType
     ENEMY,
     MONSTER,
     BOSS,
+    HERO,
+    CHARACTER,
+    SPLAYER,
+    TEAM_OUT,
 }

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using BehaviorDesigner.Runtime;
+
+/// <summary>
+/// 普通AI：仇恨列表选目标，行为树(God.GetBehaviorTree 按怪物的 AI 表)用共享的 AiMember 出招和移动。
+/// </summary>
+public class CoreAiNormal : CoreAiBase
+{
+    public enum Mode
+    {
+        SKILL,
+        MOVE,
+    }
+
+    /// 出招排序：非普攻在前，冷却长的(更强的)技能在前
+    public static int _compass(CoreSkill _left, CoreSkill _right)
+    {
+        if (_left.IsBaseSkill() != _right.IsBaseSkill())
+            return _left.IsBaseSkill() ? 1 : -1;
+        return _right.GetMaxCD().CompareTo(_left.GetMaxCD());
+    }
+
+    public CoreHater Hater;
+    private CoreAiBaseMember m_member;
+    private BehaviorTree m_tree;
+
+    public CoreAiNormal(CoreSprite _owner, int _ai_id, List<CoreSkill> _skill_list) : base(_owner)
+    {
+        Hater = new CoreHater(_owner);
+        m_tree = God.GetSingle().GetBehaviorTree(_owner.GetID(), _ai_id);
+        SharedCoreAiBaseMember _shared = m_tree != null ? m_tree.GetVariable("AiMember") as SharedCoreAiBaseMember : null;
+        m_member = _shared != null ? _shared.Value : new CoreAiBaseMember();
+        m_member.AiId = _ai_id;
+        m_member.Owner = _owner;
+        m_member.IOE = m_ioe;
+        m_member.Hater = Hater;
+        m_member.Lover = _owner.GetLover();
+        m_member.SkillList = _skill_list;
+        m_member.Mode = Mode.SKILL;
+        m_member.ResetAiStatus();
+    }
+
+    public BehaviorTree GetAi()
+    {
+        return m_tree;
+    }
+
+    public CoreAiBaseMember GetAiMember()
+    {
+        return m_member;
+    }
+
+    public CoreHater GetHater()
+    {
+        return Hater;
+    }
+
+    public bool CheckAiAlive()
+    {
+        return m_owner.GetHp() > 0;
+    }
+
+    public override void Update(float _dtime, List<IAction> _list)
+    {
+        if (!CheckAiAlive())
+            return;
+        m_member.CoreEngine = m_core_engine;
+        m_member.ActionList = _list;
+        Hater.Update(_dtime);
+        m_member.Target = Hater.GetTarget();
+        if (m_member.Lover != null)
+            m_member.LoveTarget = m_member.Lover.GetTarget();
+    }
+
+    public override void AttackMsg(CoreSprite _attacker, float _damage, HurtValueType damageType, AttackState attackState, int skillId)
+    {
+        Hater.ForceChange(_attacker, _damage, true);
+    }
+
+    public override void HealMsg(CoreSprite _healer, float _damage, int skillId)
+    {
+    }
+
+    public override void AddHate(CoreSprite _attacker, float _hate)
+    {
+        Hater.ForceChange(_attacker, _hate, false);
+    }
+
+    public override void RemoveSprite(CoreSprite _sprite)
+    {
+        Hater.Remove(_sprite);
+    }
+}

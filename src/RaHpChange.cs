@@ -1,0 +1,27 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+
+/// 血量变化
+public class RaHpChange : IAction
+{
+    ObscuredInt m_id;
+    ObscuredInt m_change;
+    AttackState m_as;
+    ObscuredInt m_attack_id;
+    Vector3 m_dir;
+
+    public RaHpChange(int _id, int _change, AttackState _as, int _attack_id, Vector3 _dir)
+    {
+        m_id = _id;
+        m_change = _change;
+        m_as = _as;
+        m_attack_id = _attack_id;
+        m_dir = _dir;
+    }
+
+    public override void DoLogic()
+    {
+        m_client_engine.UpdateHp(m_id, m_attack_id, m_change, m_as);
+        m_finish = true;
+    }
+}
