@@ -1,0 +1,10 @@
+/*
+ * The property identifiers a coder's SetCoderProperties takes (ICoder.cs). No caller here names one
+ * of them yet, so the enum holds none.
+ */
+namespace SevenZip
+{
+	public enum CoderPropID
+	{
+	}
+}
