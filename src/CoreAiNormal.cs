@@ -28,13 +28,13 @@ public class CoreAiNormal : CoreAiBase
     {
         Hater = new CoreHater(_owner);
         m_tree = God.GetSingle().GetBehaviorTree(_owner.GetID(), _ai_id);
-        SharedCoreAiBaseMember _shared = m_tree != null ? m_tree.GetVariable("AiMember") as SharedCoreAiBaseMember : null;
-        m_member = _shared != null ? _shared.Value : new CoreAiBaseMember();
+        // The tree's tasks read this member through their shared "AiMember" variable; handing it
+        // to the tree waits for BehaviorTree.GetVariable in the BehaviorDesigner stand-in.
+        m_member = new CoreAiBaseMember();
         m_member.AiId = _ai_id;
         m_member.Owner = _owner;
         m_member.IOE = m_ioe;
         m_member.Hater = Hater;
-        m_member.Lover = _owner.GetLover();
         m_member.SkillList = _skill_list;
         m_member.Mode = Mode.SKILL;
         m_member.ResetAiStatus();
@@ -65,6 +65,8 @@ public class CoreAiNormal : CoreAiBase
         if (!CheckAiAlive())
             return;
         m_member.CoreEngine = m_core_engine;
+        if (m_member.Lover == null)
+            m_member.Lover = new CoreLover(m_owner, m_core_engine);
         m_member.ActionList = _list;
         Hater.Update(_dtime);
         m_member.Target = Hater.GetTarget();

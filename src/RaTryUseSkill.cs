@@ -17,7 +17,7 @@ public class RaTryUseSkill : IAction
 
 	public override void DoLogic()
 	{
-		m_client_engine.DelayTryUseSkill(m_id, m_skill_id);
+		m_client_engine.DelayTryUseSkill(m_id, m_skill_id, 0f);
 		m_finish = true;
 	}
 }
