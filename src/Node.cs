@@ -10,9 +10,12 @@ public class Node : View
     public int NodeIndex;
     public ScrollViewHelper viewHelper;
 
-    public GameObject Go
+    /// <summary>
+    /// Whether this entry is the one the helper has selected.
+    /// </summary>
+    public bool Selected
     {
-        get { return gameObject; }
+        get { return viewHelper != null && viewHelper.SelectIndex == NodeIndex; }
     }
 
     public virtual void SetInfo(object data)

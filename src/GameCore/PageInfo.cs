@@ -4,6 +4,7 @@
  * keep its scroll position on the way back.
  */
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace GameCore
 {
@@ -12,6 +13,12 @@ namespace GameCore
         public string name;
         public string arg = string.Empty;
         public View view;
+
+        public GameObject go
+        {
+            get { return view != null ? view.gameObject : null; }
+        }
+
         public bool pop;
         /// <summary>
         /// Page switches left before a hidden page out of the back stack is destroyed.

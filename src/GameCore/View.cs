@@ -11,7 +11,7 @@ using UnityEngine;
 
 namespace GameCore
 {
-    public class View : MonoBehaviour
+    public class View : MonoBase
     {
         public string arg = string.Empty;
         public string control_arg = string.Empty;
@@ -120,6 +120,17 @@ namespace GameCore
         public bool CheckBack(GameObject frame)
         {
             return frame == null || frame.activeInHierarchy;
+        }
+
+        /// <summary>
+        /// Sets the alpha of the view's own panel or widget (of the first one below it when it has
+        /// none), the one that TweenAlpha fades.
+        /// </summary>
+        public void SetAlpha(float alpha)
+        {
+            UIRect rect = GetComponent<UIRect>();
+            if (rect == null) rect = GetComponentInChildren<UIRect>();
+            if (rect != null) rect.alpha = alpha;
         }
 
         /// <summary>
