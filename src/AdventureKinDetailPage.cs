@@ -122,7 +122,7 @@ public class AdventureKinDetailPage : View
 		this.coolDown.text = string.Empty;
 		this.ResetLabel.text = Utility.YellowColor(Localization.Get(4551));
 		
-		GameObject go = Single<UIHandler>.Instance.CreateUnit("Menubar",typeof(Menubar),transform,1,this.Components);
+		GameObject go = Single<UIHandler>.Instance.CreateUnit("Menubar",typeof(Menubar),transform,1,this.Components).gameObject;
 		menuBar = go.GetComponent<Menubar>();
 		menuBar.SetBack(OnBack);
 	}

@@ -110,7 +110,7 @@ public class RuneLevelUpPage : View
     {
         UIComponentAttribute.InitComponents(this.gameObject, this);
         mEquipSelector = mEquipSelectorObj.AddComponent<RuneSelector>();
-        GameObject unit = Single<UIHandler>.Instance.CreateUnit("Menubar", typeof(Menubar), transform, 1, this.Components);
+        GameObject unit = Single<UIHandler>.Instance.CreateUnit("Menubar", typeof(Menubar), transform, 1, this.Components).gameObject;
         Menubar menubar = unit.GetComponent<Menubar>();
 
         mSelectDelegate = new EventDelegate(OnEquipSelected);

@@ -133,7 +133,7 @@ public class RunePlugPage : View
     {
         UIComponentAttribute.InitComponents(gameObject, this);
 
-        GameObject menubar = Single<UIHandler>.Instance.CreateUnit("Menubar", typeof(Menubar), transform, 1, Components);
+        GameObject menubar = Single<UIHandler>.Instance.CreateUnit("Menubar", typeof(Menubar), transform, 1, Components).gameObject;
         Menubar menubarView = menubar.GetComponent<Menubar>();
 
         //初始化符石背景

@@ -46,7 +46,7 @@ namespace GameCore
         public static class E_DestroyOption
         {
             public const int None = 0;
-            public const int Destroy = 4;
+            public const int DestroyOther = 4;
         }
 
         public static class Order
@@ -262,6 +262,15 @@ namespace GameCore
             info.arg = arg;
             info.pop = false;
             ShowTop(callback);
+        }
+
+        /// <summary>
+        /// Shows the page that a system-open entry names (its uiName may carry "&arg").
+        /// </summary>
+        public void ShowPage(int id, string arg = null)
+        {
+            JDSystemOpen data = StaticDatar.G.m_SystemOpen_dic.GetElement(id);
+            if (data != null) ShowPage(data.uiName, arg);
         }
 
         public void ShowPageDelay(string page, GameObjectCallBack callback = null)
@@ -523,6 +532,11 @@ namespace GameCore
         public void ShowDialog(DialogStyle style, string title, string content, StringCallBack callback = null, string detail = "")
         {
             ShowDialog(style, title, content, callback, false, detail);
+        }
+
+        public void ShowDialog(DialogStyle style, string title, int msgId, StringCallBack callback = null)
+        {
+            ShowDialog(style, title, Localization.Get(msgId), callback);
         }
 
         /// <summary>
