@@ -30,7 +30,7 @@ public class CacheRequestProcess : WaitProcess
     /// <summary>
     /// 添加新的请求
     /// </summary>
-    public virtual bool AddNewRequest(string parameters)
+    public virtual bool AddNewRequest(string parameters = null)
     {
         bool result = true;
         if (mRequestAction != null)

@@ -1,6 +1,7 @@
 /*
  * A unit of timed work run by ProcessManager: Start once, Update every frame with the frame time
- * (counted in mElapsed), End when IsFinished turns true. End hands Data to onFinished and queues
+ * (counted in mElapsed), End when IsFinished turns true: at once, or once the isFinished test holds
+ * or mTimeout seconds have passed when it is given. End hands Data to onFinished and queues
  * NextProcess, so processes can be chained.
  */
 public class Process : IProcess
@@ -8,7 +9,9 @@ public class Process : IProcess
     public delegate void OnFinished(object data);
 
     protected float mElapsed;
-    protected float mTimeout;
+    public float mTimeout;
+
+    public System.Func<bool> isFinished;
 
     public object Data;
     public OnFinished onStart;
@@ -43,6 +46,10 @@ public class Process : IProcess
 
     public virtual bool IsFinished()
     {
+        if (isFinished != null)
+        {
+            return isFinished() || (mTimeout > 0 && mElapsed > mTimeout);
+        }
         return true;
     }
 }

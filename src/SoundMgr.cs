@@ -95,11 +95,14 @@ public class SoundMgr : MonoBehaviour
         (channel == 2 ? m_bgm_source2 : m_bgm_source).Stop();
     }
 
-    public void play_se(string name, bool loop = false, float delay = 0f, bool scale = true)
+    /// <summary>
+    /// Plays the effect and returns its length in seconds (0 when effects are off).
+    /// </summary>
+    public float play_se(string name, bool loop = false, float delay = 0f, bool scale = true)
     {
         if (!m_se_on || m_mute)
         {
-            return;
+            return 0f;
         }
         AudioClip clip = GetClip(name);
         if (loop)
@@ -111,6 +114,7 @@ public class SoundMgr : MonoBehaviour
         {
             m_se_source.PlayOneShot(clip, scale ? GetScale(name) : 1f);
         }
+        return clip != null ? clip.length : 0f;
     }
 
     public void play_long_se(string name)

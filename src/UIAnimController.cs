@@ -1,8 +1,9 @@
 /*
  * Plays a timed interface animation: each UIAnimData is a track of frames run one after another
  * for their durations, all tracks at once. Frames that play a sound or send an event do so when
- * they are reached (m_audioName names the sound or the event). Play calls back once the longest
- * track is done; Stop ends it without the callback.
+ * they are reached (m_audioName names the sound or the event); a tween frame replays the tweens on
+ * the track's m_target. Play calls back once the longest track is done; Stop ends it without the
+ * callback.
  */
 using System;
 using System.Collections;
@@ -21,6 +22,7 @@ public class UIAnimFrame
 [Serializable]
 public class UIAnimData
 {
+    public GameObject m_target;
     public List<UIAnimFrame> m_frames = new List<UIAnimFrame>();
 }
 
@@ -71,6 +73,14 @@ public class UIAnimController : MonoBehaviour
             if (id != mPlayId) yield break;
             switch (frame.m_type)
             {
+                case E_UIAnimType.Tween:
+                    if (data.m_target == null) break;
+                    foreach (UITweener tween in data.m_target.GetComponents<UITweener>())
+                    {
+                        tween.ResetToBeginning();
+                        tween.PlayForward();
+                    }
+                    break;
                 case E_UIAnimType.PlaySFX:
                 case E_UIAnimType.PlayVOX:
                     SoundMgr.GetSingle().play_se(frame.m_audioName);

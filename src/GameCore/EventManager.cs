@@ -67,6 +67,11 @@ namespace GameCore
             }
         }
 
+        public void SendEvent(string eventType, object arg)
+        {
+            SendEvent<object>(eventType, arg);
+        }
+
         public void SendEvent<T>(string eventType, T arg)
         {
             List<Delegate> list = Snapshot(eventType);

@@ -5,6 +5,7 @@
  * Single<Utility>.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -114,7 +115,7 @@ namespace GameCore
             SetColor(trans, grey ? Color.grey : Color.white);
         }
 
-        public static void SetBtnState(UIButton btn, bool enable, Color color = default(Color), LABELCOLOR labelColor = LABELCOLOR.NORMAL)
+        public static void SetBtnState(UIButton btn, bool enable = true, Color color = default(Color), LABELCOLOR labelColor = LABELCOLOR.NORMAL)
         {
             if (btn == null) return;
             btn.isEnabled = enable;
@@ -131,11 +132,8 @@ namespace GameCore
             foreach (UIButton b in go.GetComponentsInChildren<UIButton>(true)) b.isEnabled = enable;
         }
 
-        public static void QuickSetButtonTexture(UISprite sprite, string spriteName)
+        public static void QuickSetButtonTexture(UIButton btn, string spriteName)
         {
-            if (sprite == null) return;
-            sprite.spriteName = spriteName;
-            UIButton btn = sprite.GetComponent<UIButton>();
             if (btn != null) btn.normalSprite = spriteName;
         }
 
@@ -209,14 +207,15 @@ namespace GameCore
         }
 
         /// <summary>
-        /// Lights the lantern nodes one after another along a path: curIndex moves one step a call
-        /// and wraps at pathCount.
+        /// Lights the lantern dots one after another along a path: curIndex moves one step a call
+        /// and wraps at pathCount; the lit dot's state sprite is shown enlarged, the others at their
+        /// own size.
         /// </summary>
-        public void LanternAnim(GameObject[] nodes, int pathCount, int curIndex)
+        public void LanternAnim(List<PathNode> nodes, int pathCount, int curIndex)
         {
-            for (int i = 0; i < nodes.Length; i++)
+            for (int i = 0; i < pathCount && i < nodes.Count; i++)
             {
-                if (nodes[i] != null) nodes[i].SetActive(pathCount > 0 && i == curIndex % pathCount);
+                nodes[i].state.transform.localScale = Vector3.one * (i == curIndex % pathCount ? 1.5f : 1f);
             }
         }
         #endregion
