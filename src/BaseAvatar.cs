@@ -73,11 +73,16 @@ public class BaseAvatar : MonoBehaviour
     /// </summary>
     public GameObject AttachNode(string path, Transform bone, Vector3 localPosition, Quaternion localRotation)
     {
+        return AttachNode(path, bone, localPosition, localRotation, Vector3.one);
+    }
+
+    public GameObject AttachNode(string path, Transform bone, Vector3 localPosition, Quaternion localRotation, Vector3 localScale)
+    {
         GameObject go = (GameObject)Object.Instantiate(Resources.Load(path));
         go.transform.parent = bone != null ? bone : transform;
         go.transform.localPosition = localPosition;
         go.transform.localRotation = localRotation;
-        go.transform.localScale = Vector3.one;
+        go.transform.localScale = localScale;
         m_attached.Add(go);
         return go;
     }

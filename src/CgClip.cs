@@ -228,7 +228,7 @@ public class CgClip : MonoBehaviour {
 		}
 	}
 	
-	public void BeginAction(CgClipFinish _finish_del, bool _in_play = false, bool _reset_main = false)
+	public void BeginAction(CgClipFinish _finish_del = null, bool _in_play = false, bool _reset_main = false)
 	{	
 		BeginAction(transform.position, transform.rotation, _finish_del, _in_play, _reset_main);
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameCore;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameCore;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class FightExternUnit : MonoBehaviour {

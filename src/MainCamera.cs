@@ -101,7 +101,7 @@ public class MainCamera : MonoBehaviour
 	}
 	
 	
-	public void SetInfo(GameObject _target, CameraMode _mode, object _magic_obj = null, bool force = false, float t=1.0f)
+	public void SetInfo(GameObject _target, CameraMode _mode, object _magic_obj = null, bool hold = false, float t=1.0f)
 	{
 		if(_target != null)
         {
@@ -110,7 +110,7 @@ public class MainCamera : MonoBehaviour
 		else
 			m_target = null;
 		
-		SetMode(_mode, _magic_obj, force, t);
+		SetMode(_mode, _magic_obj, hold, t);
 	}
 
 

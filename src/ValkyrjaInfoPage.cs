@@ -1,5 +1,6 @@
 using GameCore;
 using NetworkFrame;
+using ResourceLoad;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
