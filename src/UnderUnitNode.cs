@@ -4,7 +4,7 @@
  */
 using GameCore;
 
-public class UnderUnitNode : Node
+public class UnderUnitNode
 {
     public static bool CanEnter(JDraid raid)
     {
