@@ -14,6 +14,7 @@ using UnityEngine;
 
 using ValneLix;
 using NetworkFrame;
+using GameCore;
 
 
 /// <summary>

@@ -103,7 +103,7 @@ public class GiftUnit : MonoBehaviour
 
         if (itemInfo.ETime > 0)
         {
-            TimeSpan endTime = ServerTime.Instance.ConvertFromTimestamp(itemInfo.ETime);
+            DateTime endTime = ServerTime.Instance.ConvertFromTimestamp(itemInfo.ETime);
             TimeSpan ts = endTime - ServerTime.Now;
 
             if (ts.TotalDays > 1)

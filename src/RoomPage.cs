@@ -132,7 +132,7 @@ public class RoomPage : View
         t_info.args = t_args + "#" + Single<FightState>.Instance.RoomID + "#" + t_gkid;
         t_info.tar = Single<FightState>.Instance.RoomID.ToString();
         print("send args:" + t_info.args);
-        GameCore.MessageCenter.GetSingle().SendMsg("chat", t_info);
+        MessageCenter.GetSingle().SendMsg("chat", t_info);
 
         InvitSuccess();
     }
@@ -233,7 +233,7 @@ public class RoomPage : View
             Single<FightState>.Instance.RoomPlayerList.Add(m_room_info.players[i].name);
         }
 
-        Single<FightState>.Instance.QueType = ElnoDor.QueueType.NORMAL;
+        Single<FightState>.Instance.QueType = QueueType.NORMAL;
 
         GameCore.Single<GameCore.UIHandler>.Instance.ShowPage("CuoHePage");
         Single<UIHandler>.Instance.GetPage("CuoHePage").GetComponent<CuoHePage>().SetInfo(true);
@@ -314,7 +314,7 @@ public class RoomPage : View
                 m_max_num = 3;
                 break;
             case RoomType.ZHANCHANG:
-                ElnoDor.JDbattleMatch t_match = Single<ZhanChangState>.Instance.GetMatch(GameInfo.UserInfo.Level);
+                JDbattleMatch t_match = Single<ZhanChangState>.Instance.GetMatch(GameInfo.UserInfo.Level);
                 m_title_label.text = Single<ZhanChangState>.Instance.current_map.name + StaticDataMgr.GetStr("ZuDui") + "(" + Localization.Get("BattleLevelGroup", t_match.min, t_match.max) + ")";
                 m_max_num = 5;
                 break;

@@ -156,7 +156,16 @@ public static class SDKManager
 		SixWavesEditor,
 		UzoneGamesAndroid,
 		UzoneGamesIOS,
-		UzoneGamesEditor
+		UzoneGamesEditor,
+		EvnorioAndroid = UzoneAndroid,
+		EvnorioIOS = UzoneIOS,
+		EvnorioEditor = UzoneEditor,
+		DranoNexAndroid = FunmobiAndroid,
+		DranoNexIOS = FunmobiIOS,
+		DranoNexEditor = FunmobiEditor,
+		EvnorioGamesAndroid = UzoneGamesAndroid,
+		EvnorioGamesIOS = UzoneGamesIOS,
+		EvnorioGamesEditor = UzoneGamesEditor
 	}
 
 	private static IEnumerator Task_ListenJavaMessageQueue()
@@ -626,6 +635,10 @@ public static class SDKManager
 			flower.Hide();
 		}
 	}
+	public static IEnumerator EvnorioShareScreenshotTask()
+	{
+		return UzoneShareScreenshotTask();
+	}
 	public static IEnumerator UzoneShareScreenshotTask()
 	{
 		yield return UzoneUploadScrrenShot();
@@ -713,6 +726,10 @@ public static class SDKManager
 	public static IEnumerator Task_SahreGame()
 	{
 		yield break;
+	}
+	public static IEnumerator EvnorioFacebookInviteTask()
+	{
+		return UzoneFacebookInviteTask();
 	}
 	public static IEnumerator UzoneFacebookInviteTask()
 	{

@@ -39,6 +39,11 @@ public class Single<T>where T:new()
         }
     }
 
+    public static T GetSingle()
+    {
+        return Instance;
+    }
+
     public static void Release()
     {
         // After this the next Instance read creates a fresh object.

@@ -283,7 +283,7 @@ public class GameInfo : Single<GameInfo>
         Single<SceneMgr>.Instance.SetTip(string.Empty);
     }
 
-	public static void LoadClub(bool showLoadingProcess, CallBack cb = null)
+	public static void LoadClub(bool showLoadingProcess = true, CallBack cb = null)
     {
         if (System.DateTime.Now.Hour >= 18 || System.DateTime.Now.Hour < 6) {
             Single<SceneMgr>.Instance.LoadAsync("GongHui_N", cb, showLoadingProcess);

@@ -122,9 +122,21 @@ namespace NetworkFrame
         public int gkid;
         public int num;
         public int type;
-        public string owner;
+        public RoomOwner owner;
         public string room;
         public long time;
+    }
+
+    /// <summary>
+    /// The player who opened a team room, as the room board shows them.
+    /// </summary>
+    public class RoomOwner
+    {
+        public string name;
+        public int zhiye;
+        public int lv;
+        public int vip;
+        public List<int> skin = new List<int>();
     }
 
     public class RoomMsg : NetMsg

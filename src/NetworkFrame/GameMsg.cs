@@ -97,7 +97,7 @@ namespace NetworkFrame
 
     public class DrawCardData
     {
-        public int free;
+        public bool free;
         public double time;
         public List<DrawItem> reward;
     }
@@ -129,7 +129,7 @@ namespace NetworkFrame
         public int LVip;
         public long STime;
         public long ETime;
-        public List<List<int>> item;
+        public string item;
     }
 
     public class ItemInfo

@@ -29,6 +29,11 @@ namespace NetworkFrame
             }
         }
 
+        public string this[string key]
+        {
+            set { AddOrSetParam(key, value); }
+        }
+
         public string ToForm()
         {
             StringBuilder sb = new StringBuilder();

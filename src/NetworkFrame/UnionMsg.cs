@@ -18,11 +18,21 @@ namespace NetworkFrame
         public string icon;
         public int ap;
         public int point;
-        public int news;
-        public int boss;
+        public string news;
+        public UnionBoss boss;
         public int raidRec;
-        public List<UnionMember> member;
+        public int member;
         public Dictionary<string, RaidInfo> raid = new Dictionary<string, RaidInfo>();
+    }
+
+    /// <summary>
+    /// The club's leader as the club page shows them.
+    /// </summary>
+    public class UnionBoss
+    {
+        public string uid;
+        public string name;
+        public int vip;
     }
 
     public class RaidInfo
@@ -195,7 +205,7 @@ namespace NetworkFrame
     public class ClubArenaData
     {
         public ClubArenaPoint data;
-        public List<string> log;
+        public Dictionary<string, UnionRowInfo> log;
     }
 
     public class ClubArenaPoint

@@ -7,7 +7,7 @@ namespace StreamLoad
 {
     public class DownLoadUnitReq
     {
-        public const string GZNAME = ".gz";
+        public static string GZNAME = ".gz";
 
         public string mPath;
         public ResourceType mType;
