@@ -188,7 +188,7 @@ namespace NetworkFrame
         public string val;
         public string add;
         public string sub;
-        public int num;
+        public string num;
         public int Dis;
     }
 
