@@ -422,9 +422,9 @@ public class AmbitPage : View
 
         // Next-floor rows are the buffs of mNextLevel. Skill rows then go through
         // CurrentSkillFilter, which compares each skill's floor with mNextLevel.
-        AmbitHelper.AmbitBuffAtt(GameInfo.UserInfo.Occupation, mNextLevel).ConvertToList(out mCurEffectList, EffectModelConvertor, EffectNodeModel.Filter);
+        AmbitHelper.AmbitBuffAtt(GameInfo.UserInfo.Occupation, mNextLevel).ConvertToList(ref mCurEffectList, EffectModelConvertor, EffectNodeModel.Filter);
 
-        tUnlockSkillList.ConvertToListWithIndex(out mCurSkillEffectList, SkillEffectModelConvertor, CurrentSkillFilter);
+        tUnlockSkillList.ConvertToListWithIndex(ref mCurSkillEffectList, SkillEffectModelConvertor, CurrentSkillFilter);
 
         mCurEffectList.AddRange(mCurSkillEffectList);
         // This loop also covers the appended skill rows, so the index+1 set by
@@ -440,8 +440,8 @@ public class AmbitPage : View
 
         //以下为下部总属性更新。
         //此处应该用的是mAmbitLevel 而不是 Next
-        AmbitHelper.TotalAmbitAttr(GameInfo.UserInfo.Occupation, AmbitHelper.AmbitLevel).ConvertToList(out mTotalEffectColonList, EffectModelConvertorColon, EffectNodeModel.Filter);
-        tUnlockSkillList.ConvertToListWithIndex(out mTotalSkillEffectColonList, SkillEffectModelConvertorColon);
+        AmbitHelper.TotalAmbitAttr(GameInfo.UserInfo.Occupation, AmbitHelper.AmbitLevel).ConvertToList(ref mTotalEffectColonList, EffectModelConvertorColon, EffectNodeModel.Filter);
+        tUnlockSkillList.ConvertToListWithIndex(ref mTotalSkillEffectColonList, SkillEffectModelConvertorColon);
 
         // Attribute rows get Index 1. A blank model with Index -1 then goes between them and the
         // skill rows, and the skill rows keep the index+1 set by SkillEffectModelConvertorColon.
@@ -457,8 +457,8 @@ public class AmbitPage : View
 
         // The plain total list for the max-level panel. Every row, skills included, ends with
         // Index 1.
-        AmbitHelper.TotalAmbitAttr(GameInfo.UserInfo.Occupation, AmbitHelper.AmbitLevel).ConvertToList(out mTotalEffectList, TotalEffectModelConvertor, EffectNodeModel.Filter);
-        tUnlockSkillList.ConvertToList(out mTotalSkillEffectList, TotalSkillEffectModelConvertor);
+        AmbitHelper.TotalAmbitAttr(GameInfo.UserInfo.Occupation, AmbitHelper.AmbitLevel).ConvertToList(ref mTotalEffectList, TotalEffectModelConvertor, EffectNodeModel.Filter);
+        tUnlockSkillList.ConvertToList(ref mTotalSkillEffectList, TotalSkillEffectModelConvertor);
 
         mTotalEffectList.AddRange(mTotalSkillEffectList);
 
@@ -702,7 +702,7 @@ public class AmbitPage : View
         SoundMgr.GetSingle().play_se("ui_skillup", false, 0f, false);
         mFloorUpAnim.Play();
 
-        AmbitHelper.AmbitBuffAtt(GameInfo.UserInfo.Occupation, AmbitHelper.AmbitLevel).ConvertToList(out mCurEffectList, EffectNodeModel.EffectModelConvertor, EffectNodeModel.Filter);
+        AmbitHelper.AmbitBuffAtt(GameInfo.UserInfo.Occupation, AmbitHelper.AmbitLevel).ConvertToList(ref mCurEffectList, EffectNodeModel.EffectModelConvertor, EffectNodeModel.Filter);
 
         for (int i = 0; i < mCurEffectList.Count; i++)
         {

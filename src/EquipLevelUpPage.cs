@@ -311,7 +311,7 @@ public class EquipLevelUpPage : View {
 				}, true);
 				List<ConsumeItemModel> items = new List<ConsumeItemModel>();
 				List<ResourceCostModel> golds = new List<ResourceCostModel>();
-				mEquipLvUpInfo.cost.ConvertToList<EquipLvCostInfo, ConsumeItemModel>(out items, ConsumeItemConvertor, ConsumItemFilter);
+				mEquipLvUpInfo.cost.ConvertToList<EquipLvCostInfo, ConsumeItemModel>(ref items, ConsumeItemConvertor, ConsumItemFilter);
 				ResourceCostModel goldCost = new ResourceCostModel();
 				goldCost.HeadMsg = Localization.Get("EquipCostHead");
 				int rawGoldCost = mEquipLvUpInfo.gbCost;

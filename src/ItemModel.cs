@@ -67,7 +67,7 @@ public class ItemModel
     }
 
 
-    public virtual void Initialize(int id, string uid, int q, int count = -1)
+    public virtual void Initialize(int id, string uid = "", int q = -1, int count = -1)
     {
         ID = id;
         UID = uid;

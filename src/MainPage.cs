@@ -447,7 +447,7 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 	}
 	private void SetEff(bool show) {
 		if(show) {
-			if(Config.Quality == QUALITY.QUALITY_LOW) { for(int i = 0; i < effs.Count; i++) { if(i < 2) effs[i].SetActive(true); else effs[i].SetActive(false); } }
+			if(Config.Quality == QUALITY.LOW) { for(int i = 0; i < effs.Count; i++) { if(i < 2) effs[i].SetActive(true); else effs[i].SetActive(false); } }
 			else foreach(GameObject go in effs) go.SetActive(true);
 		} else {
 			foreach(GameObject go in effs) go.SetActive(false);

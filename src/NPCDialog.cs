@@ -25,7 +25,7 @@ public class NPCDialog : Node
         tip.depth = ++depth + 70;
     }
     Camera m_camera;
-    public void Show(string msg, Camera _camera,Transform tar = null, float height = 2, float duration = 3)
+    public void Show(string msg, Camera _camera = null,Transform tar = null, float height = 2, float duration = 3)
     {
         m_camera = _camera;
         Go.SetActive(true);

@@ -35,7 +35,7 @@ public class ResultAwardItem : MonoBehaviour
         m_fx.SetActive(false);
     }
 
-    public void Play(object _data, float _delay, float _fade_time,bool _show_box)
+    public void Play(object _data, float _delay, float _fade_time,bool _show_box = false)
     {
         if (_delay == 0)
         {

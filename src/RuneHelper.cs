@@ -74,6 +74,14 @@ public static class RuneHelper
         
     }
 
+    /// <summary>
+    /// 刷新背包中的符文列表
+    /// </summary>
+    public static void UpdateRuneModel(Dictionary<string, RuneData> runes)
+    {
+        Single<InventoryController>.Instance.UpdateRuneModel(runes);
+    }
+
     public static List<TabMenuNodeModel> TabModelList
     {
         get

@@ -99,7 +99,7 @@ public class World : MonoBehaviour
         }
     }
 
-    public void SetMainCity(bool show)
+    public void SetMainCity(bool show = true)
     {
         if (curCity != null)
         {
@@ -239,7 +239,7 @@ public class World : MonoBehaviour
         }
     }
 
-    public void Play(string _name, string _flower, bool _force,bool _dir = true)
+    public void Play(string _name, string _flower = null, bool _force = true,bool _dir = true)
     {
         Init();
         iTween.Stop(m_op_camera);

@@ -1,3 +1,6 @@
+//全局名 CollectionExtensions 与其扩展方法都指向本类（未 using GameCore 的文件亦可调用）
+global using CollectionExtensions = GameCore.CollectionExtensions;
+global using static GameCore.CollectionExtensions;
 using System.Collections.Generic;
 using System;
 
