@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class JDNSkillSub
 {
-    public float a_a;
+    public int a_a;
     public int a_t;
     public int b_c_a;
     public int b_d_u;
@@ -26,7 +26,7 @@ public class JDNSkillSub
     public int r_f;
     public int r_p;
     public float rlt;
-    public float s_a;
+    public int s_a;
     public List<SkillEffectInfo> s_e_c;
     public List<int> t_a;
     public int t_t;
