@@ -112,7 +112,7 @@ public class AdHpLine : HpLine
         m_power_line.SetInfo(_sprite.GetRawInfo());
 
         RefreshUI();
-        if (_sprite.GetSpriteType() == global::ENTITY_TYPE_TYPE.TYPE_PLAYER) {
+        if (_sprite.GetSpriteType() == SpriteType.SELF) {
             m_show_power = true;
         } else {
             m_show_power = false;

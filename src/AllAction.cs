@@ -313,7 +313,7 @@ public class RaSkillFlashPos : IAction
     {
         m_sprite = m_client_engine.GetSprite((int)m_id);
         if (!Single<FightState>.Instance.EditModel
-            && m_sprite.GetRawInfo().m_type == sp_type.ROLE)
+            && m_sprite.GetRawInfo().m_type == SpriteType.SELF)
         {
            
            MainCamera.GetSingle().GetFightLogic().QuickGo(m_epos);

@@ -2,5 +2,7 @@ public enum BufferTypeDef
 {
     NONE,
     BUFFER,
-    DEBUFFER
+    DEBUFFER,
+    BufferTypeDef_Invalid = NONE,
+    DEFAULT = NONE
 }

@@ -15,7 +15,7 @@ public class ChangeStateAction : ParameterizedAction
             State = Parameters[1];
         }
 
-        if (GameCore.Single<GameCore.FightState>.Instance.NeedSocket())
+        if (GameCore.Single<FightState>.Instance.NeedSocket())
         {
             if (AIHelper.SendMasterMsg(AiMember.Value.Owner))
             {

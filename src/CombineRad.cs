@@ -4,7 +4,7 @@ using UnityEngine;
 /// A direction as two angles in radians: h_rad turning from +z towards +x around the vertical,
 /// v_rad raised above the horizontal.
 /// </summary>
-public class CombineRad
+public struct CombineRad
 {
     public float h_rad;
     public float v_rad;

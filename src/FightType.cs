@@ -17,5 +17,6 @@ public enum FightType
     FIRSTBATTLE,
 	IDLE,
     CLUB_POINT,         //英雄大赛
-	TALENT     //英雄测试
+	TALENT,     //英雄测试
+    SIN_STAGE = STORY
 }

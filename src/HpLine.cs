@@ -1,3 +1,4 @@
+using UICtrl.ButtonHelper;
 using UnityEngine;
 
 public class HpLine : MonoBehaviour

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 public class JDNClass
 {
     public string CreateAnim;
+    public int cost_res;
     public int defence_type;
     public int delay;
     public int delay2;
@@ -16,6 +17,8 @@ public class JDNClass
     public int main_att_id;
     public int model;
     public string name;
+    public int res_max;
+    public int res_unit;
     public List<int> show_model_list;
     public string sound;
     public string sound2;

@@ -3,6 +3,7 @@
 public class JDmodel
 {
     public float head_y;
+    public float hp_y;
     public int id;
     public int jdOffset;
     public int mini_world_offset;

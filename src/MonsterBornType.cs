@@ -4,5 +4,6 @@ public enum MonsterBornType
 	ANIMATION,
     BEAT_MONSTER,
     DES_PROP,
-    ENTER_AREA
+    ENTER_AREA,
+    PLOT
 }

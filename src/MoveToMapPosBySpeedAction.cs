@@ -27,7 +27,7 @@ public class MoveToMapPosBySpeedAction : ParameterizedAction
 
         if (AiMember.Value.Owner.CanMove())
         {
-            if (GameCore.Single<GameCore.FightState>.Instance.NeedSocket())
+            if (GameCore.Single<FightState>.Instance.NeedSocket())
             {
                 if (AIHelper.SendMasterMsg(AiMember.Value.Owner))
                 {

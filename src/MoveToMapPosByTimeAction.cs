@@ -27,7 +27,7 @@ public class MoveToMapPosByTimeAction : ParameterizedAction
 
         if (AiMember.Value.Owner.CanMove() && AiMember.Value.Owner.CanMove())
         {
-            if (GameCore.Single<GameCore.FightState>.Instance.NeedSocket())
+            if (GameCore.Single<FightState>.Instance.NeedSocket())
             {
                 if (AIHelper.SendMasterMsg(AiMember.Value.Owner))
                 {

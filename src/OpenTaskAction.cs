@@ -13,7 +13,7 @@ public class OpenTaskAction : ParameterizedAction
             OpenTaskId = Parameters[1];
         }
 
-        if (GameCore.Single<GameCore.FightState>.Instance.NeedSocket())
+        if (GameCore.Single<FightState>.Instance.NeedSocket())
         {
             if (AIHelper.SendMasterMsg(AiMember.Value.Owner))
             {

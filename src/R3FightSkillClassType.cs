@@ -11,4 +11,5 @@ public enum R3FightSkillClassType
     NORMAL = 0, // 普通技能
     HUFU, // 法术护符
     EQUIP, // 装备主动
+    COMMON1 = NORMAL,
 }

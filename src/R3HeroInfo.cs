@@ -41,6 +41,11 @@ public class R3HeroInfo
     public Vector3 position;
     public Quaternion rotate = Quaternion.identity;
     public SpriteType m_type = SpriteType.TEAMMATE;
+    public SpriteTag tag;
+    /// <summary>
+    /// Milliseconds between the AI's decisions, set when God hands out its behaviour tree.
+    /// </summary>
+    public float ai_react_time;
     public JDNClass jd;
     public JDMonster monster;
     public WingInfo wing;
@@ -68,7 +73,7 @@ public class R3HeroInfo
     /// A monster of the monster table, its attributes grown to the level: the player's level,
     /// raised by the area's level above 1.
     /// </summary>
-    public R3HeroInfo(JDMonster _monster, int _area_level, int _player_lv)
+    public R3HeroInfo(JDMonster _monster, int _area_level = 1, int _player_lv = 1)
     {
         InitMonster(_monster, _player_lv + Mathf.Max(0, _area_level - 1));
     }

@@ -278,7 +278,7 @@ public class R3SkillDef
         }
         return null;
     }
-	public static void DoSpecLogic(bool _force, CoreEngine _engine, CoreSprite _self, CoreSprite _target, JDNSkillEffectSpe _spe, bool _dir, List<IAction> _list, int _maker_id, int _sid, int _cid)
+	public static void DoSpecLogic(bool _force, CoreEngine _engine, CoreSprite _self, CoreSprite _target, JDNSkillEffectSpe _spe, bool _dir, List<IAction> _list, int _maker_id = -1, int _sid = -1, int _cid = -1)
 	{
         if (Single<FightState>.Instance.NeedSocket() && !_force)
         {

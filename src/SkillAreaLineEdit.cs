@@ -25,9 +25,9 @@ public class SkillAreaLineEdit : MonoBehaviour
 	bool m_free = true;
 	void Start()
 	{
-		m_attack_dis_bar.BoundDel(attack_dis_change);
-		m_guide_dis_bar.BoundDel(guide_dis_change);
-		m_search_dis_bar.BoundDel(search_dis_change);
+		m_attack_dis_bar.BoundDel(_v => attack_dis_change(_v));
+		m_guide_dis_bar.BoundDel(_v => guide_dis_change(_v));
+		m_search_dis_bar.BoundDel(_v => search_dis_change(_v));
 	}
 
 	void Update()

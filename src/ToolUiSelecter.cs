@@ -73,7 +73,7 @@ public class ToolUiSelecter:MonoBehaviour
 		}
 	}
 	
-	public void Init(string _tip,bool _can_null)
+	public void Init(string _tip = "",bool _can_null = false)
 	{
 		m_tiper = _tip;
 	}
