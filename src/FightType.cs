@@ -17,6 +17,5 @@ public enum FightType
     FIRSTBATTLE,
 	IDLE,
     CLUB_POINT,         //英雄大赛
-	TALENT,     //英雄测试
-    SIN_STAGE = STORY
+	TALENT     //英雄测试
 }

@@ -366,13 +366,13 @@ public class SinPveWinPage : View
 
     public void OkB()
     {
-        if (Single<FightState>.Instance.currentFightType == FightType.SIN_STAGE
+        if (Single<FightState>.Instance.currentFightType == FightType.STORY
             && StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.CurrentStageID].lots > 0)
         {
             Single<UIHandler>.Instance.ShowDirectionalPage("FightExternPage", null);
 
         }
-        else if (Single<FightState>.Instance.currentFightType == FightType.SIN_STAGE && StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.LastFightStageID].pieces > 0 && Single<RiskState>.Instance.isFirstChallenge)
+        else if (Single<FightState>.Instance.currentFightType == FightType.STORY && StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.LastFightStageID].pieces > 0 && Single<RiskState>.Instance.isFirstChallenge)
         {
             Single<UIHandler>.Instance.ShowDirectionalPage("EmilHeartPage&" + StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.LastFightStageID].pieces, null);
         }
