@@ -10,7 +10,7 @@ public class ModelsEquipTests
         StaticDatar.Release();
         StaticDatar.G.Init("{\"equipList\":[{\"id\":1,\"type\":1,\"quality\":3,\"lvLimit\":2,\"lvlupType\":1," +
             "\"baseAttr\":{\"i\":1,\"a\":100},\"mainAttr\":[{\"i\":2,\"a\":200}]}]," +
-            "\"equipLv\":[{\"id\":101,\"attr\":50}],\"equipAdvSet\":[{\"id\":1,\"adv\":500}]," +
+            "\"equipLv\":[{\"id\":101,\"attr\":50}],\"equipAdvSet\":[{\"id\":1,\"adv\":2500}]," +
             "\"attrSet\":[{\"id\":7,\"attr\":{\"id\":3,\"val\":40}}],\"equipJG\":[{\"id\":0,\"gbCost\":10}]," +
             "\"runeList\":[{\"id\":5,\"quality\":2,\"mainAttr\":[{\"i\":4,\"a\":30,\"r\":5}]}]}");
     }
@@ -26,9 +26,9 @@ public class ModelsEquipTests
     {
         Load();
         EquipData equip = new EquipData { key = "e1", id = 1, lv = 1, adv = 1, RandAttr = new List<int> { 7 } };
-        // base 100 x 1.05; main 200 x (50 + 100)% x 1.05; the random attribute only in AllAttrEffects
-        Assert.Equal(105, Val(equip.AttrEffects, 1));
-        Assert.Equal(315, Val(equip.AttrEffects, 2));
+        // base 100 x 1.25; main 200 x (50 + 100)% x 1.25; the random attribute only in AllAttrEffects
+        Assert.Equal(125, Val(equip.AttrEffects, 1));
+        Assert.Equal(375, Val(equip.AttrEffects, 2));
         Assert.Equal(0, Val(equip.AttrEffects, 3));
         Assert.Equal(40, Val(equip.AllAttrEffects, 3));
 

@@ -15,7 +15,7 @@ using Xunit;
 public class ServerStandIn : IDisposable
 {
     public readonly string Url;
-    private readonly Process mServer;
+    private readonly System.Diagnostics.Process mServer;
 
     public ServerStandIn()
     {
@@ -33,7 +33,7 @@ public class ServerStandIn : IDisposable
         {
             RedirectStandardOutput = true,
         };
-        mServer = Process.Start(start);
+        mServer = System.Diagnostics.Process.Start(start);
         mServer.StandardOutput.ReadLine();
         Url = "http://127.0.0.1:" + port;
         NetworkInitializer.LoginURL = Url;
