@@ -1,5 +1,5 @@
 // The start: plays the engine's part for the boot scene. It points the engine stand-in at its
-// folders, creates the object the first scene holds (GameCore.GameLogical), runs frames in real
+// folders, loads the first scene (its object with GameCore.GameLogical), runs frames in real
 // time, and reads the screen and touch commands on standard input:
 //   show | click PATH | type PATH TEXT | key NAME | wait SECONDS | quit
 using System;
@@ -20,7 +20,8 @@ static class Host
 		EngineHost.SetFolders(AppContext.BaseDirectory, null, null);
 		NetworkFrame.NetworkInitializer.LoginURL = url;
 		StreamLoad.DownLoadUrl.ResBaseURL = url;
-		new GameObject("GameLogical").AddComponent<GameCore.GameLogical>();
+		// The first scene: the object with GameCore.GameLogical, the cameras and the avatar scene.
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Boot")).name = "GameCore";
 
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) s_commands.Enqueue(line); }) { IsBackground = true }.Start();
 		Stopwatch clock = Stopwatch.StartNew();

@@ -61,7 +61,7 @@ namespace UnityEngine
 		static void Write(LogType type, string message, string stack)
 		{
 			if (type == LogType.Log) Console.WriteLine(message);
-			else Console.Error.WriteLine(type + ": " + message);
+			else Console.Error.WriteLine(type + ": " + message + (type == LogType.Exception ? "\n" + stack : ""));
 			Application.CallLogCallbacks(message, stack, type);
 		}
 		static string Str(object o) { return o == null ? "Null" : o.ToString(); }
