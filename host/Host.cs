@@ -39,9 +39,20 @@ static class Host
 
 	static void Run(string command, double now)
 	{
-		string[] parts = command.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		// A path may hold spaces ("/UI Root/..."): it is the longest start of the rest that names an
+		// active object, and what follows it is the text.
+		string[] parts = command.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0) return;
-		GameObject go = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
+		GameObject go = null;
+		if (parts.Length > 1)
+		{
+			string rest = parts[1];
+			for (int end = rest.Length; end > 0 && go == null; end = rest.LastIndexOf(' ', end - 1))
+			{
+				go = GameObject.Find(rest.Substring(0, end));
+				if (go != null) parts = new[] { parts[0], rest.Substring(0, end), end < rest.Length ? rest.Substring(end + 1) : string.Empty };
+			}
+		}
 		switch (parts[0])
 		{
 			case "show":
