@@ -54,6 +54,7 @@ namespace UnityEngine
 		internal Component AddComponentRaw(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			if (c is MonoBehaviour) Object.EmptySerializedLists(c);
 			c.m_gameObject = this;
 			c.m_asset = m_asset;
 			m_components.Add(c);

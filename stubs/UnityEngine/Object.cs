@@ -131,6 +131,18 @@ namespace UnityEngine
 				}
 		}
 
+		// the engine's serializer hands a script its serialized lists and arrays empty, never null
+		internal static void EmptySerializedLists(object c)
+		{
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (Serialized(f) && f.GetValue(c) == null)
+					{
+						if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+					}
+		}
+
 		static bool Serialized(FieldInfo f)
 		{
 			if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
