@@ -14,6 +14,7 @@ public class HotfixManager : Single<HotfixManager>
 
 	public HotfixManager ()
 	{
+        UIButton.hotfix = (button, del) => TryDoHotfix(HotfixPoint.ButtonMessage, GetButtonHotfixArugument(button.name, del), (System.Action<UIButton>)(b => del.Execute()), button);
 	}
 
     public void parse()

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIButton: runs its onClick delegates when its object is clicked (see
-// UICamera.Notify), unless it is disabled. Its state colours and sprite are kept, not drawn.
+// UICamera.Notify), unless it is disabled, each through the program's hot-fix join when it has set
+// one. Its state colours and sprite are kept, not drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +14,8 @@ public class UIButton : MonoBehaviour
     public float duration = 0.2f;
     // Whether a click plays the button's sound; there is no sound here.
     public bool PlaySe = true;
+    // The program's join for each delegate of a click: true when it has handled the delegate itself.
+    public static System.Func<UIButton, EventDelegate, bool> hotfix;
     [SerializeField] bool mIsEnabled = true;
     [SerializeField] string mNormalSprite;
 
@@ -37,6 +40,15 @@ public class UIButton : MonoBehaviour
 
     void OnClick()
     {
-        if (isEnabled) EventDelegate.Execute(onClick);
+        if (!isEnabled) return;
+        if (hotfix == null)
+        {
+            EventDelegate.Execute(onClick);
+            return;
+        }
+        foreach (EventDelegate del in onClick.ToArray())
+        {
+            if (!hotfix(this, del)) del.Execute();
+        }
     }
 }
