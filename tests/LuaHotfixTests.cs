@@ -58,12 +58,16 @@ public class LuaHotfixTests : IClassFixture<ServerStandIn>, System.IDisposable
         Application.logMessageReceived += log;
         try
         {
-            Config.curHotFixVersion = 1;
-            System.IO.File.Delete(Config.FilePath + "Hotfix_1.byte");
+            var www = new WWW(StreamLoad.DownLoadUrl.ResBaseURL + "/DataVer1.txt");
+            RunUntil(() => www.isDone);
+            var versionInfo = ValneLix.JsonMapper.Instance.ToObject<StaticDataVesoinInfo>(www.text);
+            Config.curHotFixVersion = versionInfo.coll[0].hotver;
+            System.IO.File.Delete(Config.FilePath + "Hotfix_" + Config.curHotFixVersion + ".byte");
             bool? loaded = null;
             Single<HotfixManager>.Instance.LoadHotfix(suc => loaded = suc);
             RunUntil(() => loaded != null);
             Assert.True(loaded);
+            Assert.True(Single<Utility>.Instance.CheckKey(Single<HotfixManager>.Instance.hotscripts, versionInfo.hot_md5));
             Single<HotfixManager>.Instance.parse();
 
             Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", "patched", "password", "secret");
