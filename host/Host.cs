@@ -17,7 +17,7 @@ static class Host
 	static void Main(string[] args)
 	{
 		string url = args.Length > 0 ? args[0].TrimEnd('/') : "http://127.0.0.1:5000";
-		EngineHost.SetFolders(AppContext.BaseDirectory, null, null);
+		EngineHost.SetFolders(AppContext.BaseDirectory, System.IO.Path.Combine(AppContext.BaseDirectory, "persistent"), null);
 		NetworkFrame.NetworkInitializer.LoginURL = url;
 		StreamLoad.DownLoadUrl.ResBaseURL = url;
 		// The first scene: the object with GameCore.GameLogical, the cameras and the avatar scene.

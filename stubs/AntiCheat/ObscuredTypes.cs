@@ -154,8 +154,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return new string(plain);
 		}
 
-		public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
-		public static implicit operator string(ObscuredString value) { return value == null ? null : value.GetDecrypted(); }
+		public static implicit operator ObscuredString(string value) { return ReferenceEquals(value, null) ? null : new ObscuredString(value); }
+		public static implicit operator string(ObscuredString value) { return ReferenceEquals(value, null) ? null : value.GetDecrypted(); }
 		public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
 		public static bool operator !=(ObscuredString a, ObscuredString b) { return (string)a != (string)b; }
 

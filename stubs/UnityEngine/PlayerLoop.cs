@@ -296,6 +296,16 @@ namespace UnityEngine
 		// a type by full or simple name over all loaded assemblies (the program's, NGUI's, the plug-ins')
 		internal static Type FindType(string name)
 		{
+			// the engine knows every script of the build, also those of libraries no code ran yet
+			if (s_types == null)
+			{
+				var seen = new HashSet<string>();
+				var queue = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+				while (queue.Count > 0)
+					foreach (AssemblyName n in queue.Dequeue().GetReferencedAssemblies())
+						if (seen.Add(n.FullName))
+							try { queue.Enqueue(Assembly.Load(n)); } catch (Exception) { }
+			}
 			Assembly[] all = AppDomain.CurrentDomain.GetAssemblies();
 			if (s_types == null || s_assemblies != all.Length)
 			{
