@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using GameCore;
 using ValneLix;
 //静态数据
 /* 服务器下发的静态数据：一个 JSON 对象，{表名: [行...]}（或 {键: 行}）
@@ -31,6 +33,8 @@ public class StaticDatar
 
     public void Init(string _data)
     {
+        //没有给数据时读本地当前版本的静态数据（下载时存下的文件）
+        if (_data == null && Config.HasStaticData) { _data = File.ReadAllText(Config.FilePath + "StaticData_" + Config.curLocalName + "_" + Config.curDataVersion + ".byte"); }
         if (_data == null) { return; }
         JsonData _all = JsonMapper.Instance.ToObject(_data);
         foreach (FieldInfo _field in GetType().GetFields())

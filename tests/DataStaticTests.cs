@@ -14,22 +14,57 @@ public class DataStaticTests
         return File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "stubs", "Server", "data"), "StaticData_*")[0]);
     }
 
+    // GameRooter's parse step over the served data, then the fight's preparation passes.
+    static void Parse(string data)
+    {
+        StaticDatar.Release();
+        GameRooter rooter = new GameRooter();
+        typeof(GameRooter).GetField("sdata", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rooter, data);
+        typeof(GameRooter).GetMethod("ParseStaticData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rooter, null);
+        foreach (MethodInfo pre in typeof(StaticDatar).GetMethods())
+        {
+            if (pre.Name.EndsWith("_Pre")) { pre.Invoke(StaticDatar.G, null); }
+        }
+    }
+
     [Fact]
     public void InitFillsEveryTable()
     {
         StaticDatar.Release();
         Assert.False(StaticDatar.IsLoaded);
-        StaticDatar.G.Init(ServedData());
+        Parse(ServedData());
         Assert.True(StaticDatar.IsLoaded);
         foreach (FieldInfo field in typeof(StaticDatar).GetFields())
         {
             if (field.Name.StartsWith("m_"))
             {
-                Assert.True(((ICollection)field.GetValue(StaticDatar.G)).Count > 0, field.Name + " is empty");
+                Assert.True(((ICollection)field.GetValue(StaticDatar.G)).Count > (field.Name.EndsWith("_list") ? 1 : 0), field.Name + " is short");
             }
         }
         Assert.Equal(StaticDatar.G.m_NClass_list.Count, StaticDatar.G.m_NClass_dic.Count);
         Assert.NotNull(StaticDatar.G.m_base_dic["maxULv"].val);
+    }
+
+    [Fact]
+    public void LocalFileStandsForMissingData()
+    {
+        string file = GameCore.Config.FilePath + "StaticData_" + GameCore.Config.curLocalName + "_" + GameCore.Config.curDataVersion + ".byte";
+        Directory.CreateDirectory(GameCore.Config.FilePath);
+        File.Delete(file);
+        Assert.False(new DataMaker().TryRefresh());
+        Parse(null);
+        Assert.False(StaticDatar.IsLoaded);
+        File.WriteAllText(file, ServedData());
+        try
+        {
+            StaticDatar.G.Init("{}");
+            Assert.True(new DataMaker().TryRefresh());
+            Assert.False(StaticDatar.IsLoaded);
+            Parse(null);
+            Assert.True(StaticDatar.IsLoaded);
+            Assert.NotEmpty(StaticDatar.G.m_NClass_list);
+        }
+        finally { File.Delete(file); }
     }
 
     [Fact]
@@ -80,5 +115,7 @@ public class DataTextTests
         foreach (UnityEngine.TextAsset ta in tr.targetList) { Localization.Append(ta); }
         Assert.Equal("The server does not answer. Try again?", Localization.Get("NetTimeOut"));
         Assert.Equal("Reach VIP2 to buy more.", Localization.Get(4222, "VIP2"));
+        // UnPackControl shows each tip's title and body, split at '&'
+        for (int i = 0; i < 12; i++) { Assert.Equal(2, Localization.Get("tips" + i).Split('&').Length); }
     }
 }
