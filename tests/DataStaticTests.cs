@@ -4,8 +4,15 @@ using System.IO;
 using System.Reflection;
 using Xunit;
 
-public class DataStaticTests
+public class DataStaticTests : IClassFixture<ServerStandIn>
 {
+    private readonly ServerStandIn mServer;
+
+    public DataStaticTests(ServerStandIn server)
+    {
+        mServer = server;
+    }
+
     // The static data that the server stand-in serves.
     static string ServedData()
     {
@@ -30,9 +37,19 @@ public class DataStaticTests
     [Fact]
     public void InitFillsEveryTable()
     {
+        // GameRooter's download step: the file the server serves, whose digest the version file gives
+        StreamLoad.DownLoadUrl.ResBaseURL = mServer.Url;
+        string served = null;
+        bool done = false;
+        Single<ResourceLoad.AssetHandler>.Instance.LoadAsset("StaticData_us_1", s => { served = s; done = true; });
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done && clock.Elapsed.TotalSeconds < 10) { UnityEngine.EngineHost.RunFrame(0.02f); }
+        Assert.NotNull(served);
+        string md5 = new System.Net.Http.HttpClient().GetStringAsync(mServer.Url + "/hosclient_us/DataVer1.txt").Result;
+        Assert.True(Single<GameCore.Utility>.Instance.CheckKey(served, ValneLix.JsonMapper.Instance.ToObject<StaticDataVesoinInfo>(md5).md5));
         StaticDatar.Release();
         Assert.False(StaticDatar.IsLoaded);
-        Parse(ServedData());
+        Parse(served);
         Assert.True(StaticDatar.IsLoaded);
         foreach (FieldInfo field in typeof(StaticDatar).GetFields())
         {
