@@ -32,6 +32,16 @@ public class CoreEngine
         }
         if (_map != null)
         {
+            // 区域里的怪物：进入区域时出生的(ENTER_AREA)等区域激活，其余开场就在
+            for (int a = 0; a < _map.area_list.Count; a++)
+            {
+                List<R3HeroInfo> area_sprites = _map.area_list[a].sprite_list;
+                for (int i = 0; i < area_sprites.Count; i++)
+                {
+                    if (area_sprites[i].born_type != MonsterBornType.ENTER_AREA)
+                        AddSprite(new CoreSprite(area_sprites[i]));
+                }
+            }
             if (_map.prop_list != null)
             {
                 for (int i = 0; i < _map.prop_list.Count; i++)

@@ -101,13 +101,14 @@ public class R3HeroInfo
         show_ani = !string.IsNullOrEmpty(_monster.show_ani);
         level = _level;
         m_type = SpriteType.MONSTER;
+        // One row [flat, percent] for every attribute, as AttHelper reads them all.
         List<List<int>> attr = new List<List<int>>();
+        while (attr.Count < (int)AttType.MAX)
+        {
+            attr.Add(new List<int> { 0, 0 });
+        }
         foreach (InitAttrInfo info in _monster.initAttr)
         {
-            while (attr.Count <= info.id)
-            {
-                attr.Add(new List<int> { 0, 0 });
-            }
             attr[info.id][0] += (int)(info.initValue + info.grow * _level);
         }
         SetAtts(attr);

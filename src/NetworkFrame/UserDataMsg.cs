@@ -10,7 +10,7 @@ namespace NetworkFrame
     public class UserDataMsg : Dictionary<string, object>
     {
         public string guide;
-        public Dictionary<string, int> item;
+        public Dictionary<string, int> item = new Dictionary<string, int>();
         public List<int> talent;
         public List<int> talentPos;
         public List<int> TUse;

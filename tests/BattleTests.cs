@@ -1,0 +1,94 @@
+// The battle: a story stage started as its page starts it, against the server stand-in, loaded on
+// the engine stand-in's frames by FightCenter until God's engine begins the fight.
+using System.Collections.Generic;
+using System.Diagnostics;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : IClassFixture<ServerStandIn>
+{
+    public BattleTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+        StreamLoad.DownLoadUrl.ResBaseURL = server.Url;
+    }
+
+    static object Send(uint id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object reply = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg);
+        Run(() => reply != null, 10);
+        Assert.NotNull(reply);
+        return reply;
+    }
+
+    static void Run(System.Func<bool> until, double seconds)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!until() && clock.Elapsed.TotalSeconds < seconds) EngineHost.RunFrame(0.05f);
+    }
+
+    static string ServerData()
+    {
+        string dir = System.AppContext.BaseDirectory;
+        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server"))) dir = System.IO.Path.GetDirectoryName(dir);
+        return System.IO.Path.Combine(dir, "stubs", "Server");
+    }
+
+    // A role of its own, checked in as the login does.
+    static void CheckIn(string name)
+    {
+        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
+        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
+        // What GameInfo.SetInfo keeps of it, short of the guide (which waits for the boot's GameLogical).
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(checkin);
+        GameInfo.UID = GameInfo.UserInfo.UID;
+        GameInfo.Cookie = GameInfo.UserInfo.Cookie;
+        FightServerTimer.Instance.Init(checkin.time);
+    }
+
+    [Fact]
+    public void AStoryStageStartedFromItsPageLoadsAndBeginsTheFight()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
+        Single<UIHandler>.Instance = new UIHandler();
+        CheckIn("fighter");
+        // The boot scene, and what its GameRooter.LoadGame sets up beside it.
+        var boot = Object.Instantiate(Resources.Load<GameObject>("Scenes/Boot"));
+        var units = new List<GameObject>();
+        foreach (string unit in new[] { "GameMain", "AvatarBank", "SkillHelpMo" })
+            units.Add(Single<UIHandler>.Instance.GetUnitInstance(unit, boot.transform, Vector3.one));
+        try
+        {
+            var page = Single<UIHandler>.Instance.ShowPage<RiskDetailPage>();
+            page.SetInfo(StaticDatar.G.m_stage_dic[101], 0);
+            page.Chanllenge();
+            Run(() => Single<FightState>.Instance.InFight, 30);
+
+            Assert.True(Single<FightState>.Instance.InFight);
+            Assert.Equal(101, Single<RiskState>.Instance.CurrentStageID);
+            Assert.Equal(FightType.STORY, Single<FightState>.Instance.currentFightType);
+            List<CoreSprite> sprites = God.GetSingle().GetEngine().Core.GetSpriteList();
+            Assert.Contains(sprites, s => s.GetTeam() && s.GetRawInfo().m_type == SpriteType.SELF);
+            Assert.Contains(sprites, s => !s.GetTeam() && s.GetRawInfo().IsMonster());
+            Assert.True(Single<UIHandler>.Instance.GetPage("FightPage").activeSelf);
+        }
+        finally
+        {
+            FightCenter.GetSingle().FightRelease(false);
+            Object.Destroy(boot);
+            EngineHost.RunFrame(0.05f);
+            StaticDatar.Release();
+        }
+    }
+}
