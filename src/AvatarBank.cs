@@ -62,6 +62,9 @@ public class AvatarBank : MonoBehaviour
     {
         GameObject go = GetModel("Avatar_" + career, StaticDatar.G.m_NClass_dic[career].model, layer);
         if (go.GetComponent<AvatarUnit>() == null) go.AddComponent<AvatarUnit>();
+        // A player model is touched and walks in the lobby (HallHero): its collider and agent.
+        if (go.GetComponent<BoxCollider>() == null) go.AddComponent<BoxCollider>();
+        if (go.GetComponent<NavMeshAgent>() == null) go.AddComponent<NavMeshAgent>();
         return go;
     }
 
