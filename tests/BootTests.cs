@@ -1,0 +1,68 @@
+// The start as a new player meets it: host/ started against the server stand-in, driven through its
+// standard input like the screen and the touch panel, from the logo to the main page.
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using Xunit;
+
+public class BootTests : IClassFixture<ServerStandIn>
+{
+    private readonly ServerStandIn mServer;
+
+    public BootTests(ServerStandIn server)
+    {
+        mServer = server;
+    }
+
+    // Runs host/ with these commands and returns what it printed.
+    private string Host(string commands)
+    {
+        string dir = Path.GetDirectoryName(typeof(ServerStandIn).Assembly.Location);
+        string config = new DirectoryInfo(dir).Parent.Name;
+        while (!File.Exists(Path.Combine(dir, "Program.sln")))
+        {
+            dir = Path.GetDirectoryName(dir);
+        }
+        string host = Path.Combine(dir, "host/bin", config, "net10.0");
+        Directory.CreateDirectory(Path.Combine(host, "persistent"));
+        Directory.Delete(Path.Combine(host, "persistent"), true);
+        var start = new ProcessStartInfo("dotnet", Path.Combine(host, "host.dll") + " " + mServer.Url)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        var output = new StringBuilder();
+        using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(start))
+        {
+            process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            process.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            process.StandardInput.Write(commands.Replace("|", "\n") + "\nquit\n");
+            process.StandardInput.Flush();
+            if (!process.WaitForExit(240000))
+            {
+                process.Kill();
+            }
+            process.WaitForExit();
+        }
+        return output.ToString();
+    }
+
+    private const string Login = "/UI Root/LoginPage/";
+    private const string Roles = "/UI Root/SelectRolePage/";
+
+    [Fact]
+    public void AnEmptyPasswordIsAnsweredAndAWrongOneIsRefused()
+    {
+        string shown = Host("wait 4|click /UI Root/FacadePage|wait 2|click " + Login + "BRButton" +
+            "|type " + Login + "Register/Name careful1|type " + Login + "Register/Password pw1234" +
+            "|type " + Login + "Register/Confirm pw1234|click " + Login + "Register/RegisterButton|wait 2" +
+            "|type " + Login + "Login/Password|click " + Login + "Login/LoginButton|wait 1|show" +
+            "|type " + Login + "Login/Password wrong|click " + Login + "Login/LoginButton|wait 2|show");
+        string[] screens = shown.Split("\n.\n");
+        Assert.Contains("/UI Root/Dialog/Offset/MsgLabel \"Please input password\"", screens[0]);
+        Assert.Contains("/UI Root/Dialog/Offset/MsgLabel \"Wrong password.\"", screens[1]);
+    }
+}
