@@ -155,7 +155,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
-		public static implicit operator string(ObscuredString value) { return value == null ? null : value.GetDecrypted(); }
+		public static implicit operator string(ObscuredString value) { return (object)value == null ? null : value.GetDecrypted(); }
 		public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
 		public static bool operator !=(ObscuredString a, ObscuredString b) { return (string)a != (string)b; }
 
