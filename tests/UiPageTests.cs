@@ -1,5 +1,6 @@
 // Pages, their back stack and dialogs, shown through UIHandler from the views under src/Resources.
 using GameCore;
+using NetworkFrame;
 using UnityEngine;
 using Xunit;
 
@@ -78,5 +79,84 @@ public class UiPageTests
         Assert.Equal("confirm", answer);
         EngineHost.RunFrame(0.01f);
         ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void AListPageDrawsItsNodesAndANodesClickSelectsIt()
+    {
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        AnnouncePage page = ui.ShowPage<AnnouncePage>();
+        NetworkHandler.Instance.Clear();
+        var news = new System.Collections.Generic.List<AnnounceInfo>();
+        for (int i = 0; i < 12; i++) news.Add(new AnnounceInfo { name = "n" + i, msg = "m" + i });
+        Single<GameInfo>.Instance.announce = new AnnounceData { data = news };
+        page.viewHelper.Init(news);
+
+        Node first = page.viewHelper.Nodes[0];
+        Assert.Equal("n0", ((AnnounceNode)first).Title.text);
+        Assert.True(page.viewHelper.Nodes.Count < news.Count);
+        Click(page.viewHelper.Nodes[2].gameObject);
+        Assert.Equal("m2", page.content.text);
+        Assert.True(((AnnounceNode)page.viewHelper.SelectNode).light.enabled);
+        Assert.False(((AnnounceNode)first).light.enabled);
+        Single<GameInfo>.Instance.announce = null;
+        ui.ReleaseImmediately();
+    }
+}
+
+public class UiEveryPageTests
+{
+    // The list helpers and the framework a view binds; a fault thrown from one of them is a view that does not bind.
+    static readonly string[] Framework = { "ScrollViewHelper.", "UINodeList.", "UIPoolList.", "GroupBtns.", "BtnView.", "GameCore.UIHandler." };
+
+    [Fact]
+    public void EveryPageViewBindsItsListsAndButtons()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(ServedDataDir(), "StaticData_*")[0]));
+        var faults = new System.Collections.Generic.List<string>();
+        string current = null;
+        Application.LogCallback log = (msg, stack, type) =>
+        {
+            string top = stack.TrimStart().Split('\n')[0];
+            if (type == LogType.Exception && current != "SelectServerPage" && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
+                faults.Add(current + ": " + msg + " " + top);
+        };
+        Application.logMessageReceived += log;
+        try
+        {
+            foreach (string file in System.IO.Directory.GetFiles(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Prefabs", "CustomUI"), "*Page.prefab"))
+            {
+                current = System.IO.Path.GetFileNameWithoutExtension(file);
+                UIHandler ui = new UIHandler();
+                Single<UIHandler>.Instance = ui;
+                try
+                {
+                    ui.ShowPage(current);
+                    EngineHost.RunFrame(0.02f);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                }
+                ui.ReleaseImmediately();
+                EngineHost.RunFrame(0.02f);
+            }
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+            NetworkHandler.Instance.Clear();
+            Time.timeScale = 1f;
+        }
+        Assert.True(faults.Count == 0, string.Join("\n", faults));
+    }
+
+    static string ServedDataDir()
+    {
+        string dir = System.AppContext.BaseDirectory;
+        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server", "data"))) { dir = System.IO.Path.GetDirectoryName(dir); }
+        return System.IO.Path.Combine(dir, "stubs", "Server", "data");
     }
 }

@@ -1,5 +1,6 @@
 // Stands in for the engine's API: GameObject (components, activation, lookups).
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -53,7 +54,9 @@ namespace UnityEngine
 
 		internal Component AddComponentRaw(Type type)
 		{
-			Component c = (Component)Activator.CreateInstance(type, true);
+			// a component with only constructors that take parameters is made without running one, as in the engine
+			Component c = (Component)(type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
 			c.m_gameObject = this;
 			c.m_asset = m_asset;
 			m_components.Add(c);
