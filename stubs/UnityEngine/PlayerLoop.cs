@@ -294,8 +294,11 @@ namespace UnityEngine
 			return null;
 		}
 		// a type by full or simple name over all loaded assemblies (the program's, NGUI's, the plug-ins')
+		static int s_referencesOf;
 		internal static Type FindType(string name)
 		{
+			// every script assembly is loaded, as in the engine: those referenced by the loaded ones too
+			for (int i = 0; i < 8 && LoadReferences(); i++) { }
 			Assembly[] all = AppDomain.CurrentDomain.GetAssemblies();
 			if (s_types == null || s_assemblies != all.Length)
 			{
@@ -315,6 +318,21 @@ namespace UnityEngine
 			}
 			Type r;
 			return s_types.TryGetValue(name, out r) ? r : null;
+		}
+
+		static bool LoadReferences()
+		{
+			Assembly[] all = AppDomain.CurrentDomain.GetAssemblies();
+			if (all.Length == s_referencesOf) return false;
+			s_referencesOf = all.Length;
+			var loaded = new HashSet<string>();
+			foreach (Assembly a in all) loaded.Add(a.GetName().Name);
+			bool more = false;
+			foreach (Assembly a in all)
+				foreach (AssemblyName n in a.GetReferencedAssemblies())
+					if (loaded.Add(n.Name))
+						try { Assembly.Load(n); more = true; } catch (Exception) { }
+			return more;
 		}
 	}
 }
