@@ -1,5 +1,6 @@
 // The battle: a story stage started as its page starts it, against the server stand-in, loaded on
-// the engine stand-in's frames by FightCenter until God's engine begins the fight.
+// the engine stand-in's frames by FightCenter until God's engine begins the fight, then left, its
+// result reported; and the server's refusals of a stage run.
 using System.Collections.Generic;
 using System.Diagnostics;
 using GameCore;
@@ -43,6 +44,8 @@ public class BattleTests : IClassFixture<ServerStandIn>
     // A role of its own, checked in as the login does.
     static void CheckIn(string name)
     {
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
         Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
         var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
         Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
@@ -57,10 +60,8 @@ public class BattleTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
-    public void AStoryStageStartedFromItsPageLoadsAndBeginsTheFight()
+    public void AStoryStageStartedFromItsPageBeginsItsFightAndReportsItsResult()
     {
-        StaticDatar.Release();
-        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
         Single<UIHandler>.Instance = new UIHandler();
         CheckIn("fighter");
         // The boot scene, and what its GameRooter.LoadGame sets up beside it.
@@ -82,13 +83,40 @@ public class BattleTests : IClassFixture<ServerStandIn>
             Assert.Contains(sprites, s => s.GetTeam() && s.GetRawInfo().m_type == SpriteType.SELF);
             Assert.Contains(sprites, s => !s.GetTeam() && s.GetRawInfo().IsMonster());
             Assert.True(Single<UIHandler>.Instance.GetPage("FightPage").activeSelf);
+
+            // Leaving the fight sends its result; the stage's gold comes back in the reply.
+            long gold = GameInfo.UserInfo.Gold;
+            FightCenter.GetSingle().QuitFight();
+            Run(() => Single<FightState>.Instance.currentFightType == FightType.IDLE, 10);
+            Assert.False(Single<FightState>.Instance.InFight);
+            Assert.Equal(gold + StaticDatar.G.m_stage_dic[101].gb, GameInfo.UserInfo.Gold);
         }
         finally
         {
-            FightCenter.GetSingle().FightRelease(false);
             Object.Destroy(boot);
             EngineHost.RunFrame(0.05f);
             StaticDatar.Release();
         }
+    }
+
+    [Fact]
+    public void TheServerRefusesAStageRunPastTheDaysRunsOrAnUnknownStage()
+    {
+        CheckIn("runner");
+        Assert.NotNull(Send(112003u, "$id", GameInfo.Cookie, "id", "102"));
+        Send(112004u, "$id", GameInfo.Cookie, "id", "102", "logs", "{}");
+        Assert.Equal(902, Refused(112003u, "$id", GameInfo.Cookie, "id", "102").code);
+        Assert.Equal(901, Refused(112004u, "$id", GameInfo.Cookie, "id", "999").code);
+        StaticDatar.Release();
+    }
+
+    static NetMsg Refused(uint id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object error = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => { }, (msgId, err) => error = err);
+        Run(() => error != null, 10);
+        return Assert.IsAssignableFrom<NetMsg>(error);
     }
 }

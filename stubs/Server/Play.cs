@@ -54,6 +54,10 @@ public partial class Game
                 if (roles.TryGetValue(arg("fid"), out var other) && other.Friends.Remove(role.Uid)) Push.Send(other.Uid, "friend", FriendSimple(role, 2));
                 return Ok();
             }
+            case "/stage/start":
+                return StageStart(role, arg("id"), cache);
+            case "/stage/result":
+                return StageResult(role, arg("id"), cache);
             case "/equip/levelup":
                 return EquipLevelUp(role, arg("ekey"), arg("insured") == "1", cache);
             case "/market/arena":
