@@ -28,8 +28,7 @@ public class CoreAiNormal : CoreAiBase
     {
         Hater = new CoreHater(_owner);
         m_tree = God.GetSingle().GetBehaviorTree(_owner.GetID(), _ai_id);
-        // The tree's tasks read this member through their shared "AiMember" variable; handing it
-        // to the tree waits for BehaviorTree.GetVariable in the BehaviorDesigner stand-in.
+        // The tree's tasks read this member through their shared "AiMember" variable.
         m_member = new CoreAiBaseMember();
         m_member.AiId = _ai_id;
         m_member.Owner = _owner;
@@ -38,6 +37,8 @@ public class CoreAiNormal : CoreAiBase
         m_member.SkillList = _skill_list;
         m_member.Mode = Mode.SKILL;
         m_member.ResetAiStatus();
+        if (m_tree != null && m_tree.GetVariable("AiMember") != null)
+            m_tree.GetVariable("AiMember").SetValue(m_member);
     }
 
     public BehaviorTree GetAi()

@@ -68,7 +68,11 @@ public class CoreEngine
         m_sprite_dic.Add(_cs.GetID(), _cs);
         R3HeroInfo info = _cs.GetRawInfo();
         if (info.ai_control || info.IsMonster())
-            m_ai_brain.AddAi(new CoreAiNormal(_cs, info.monster != null ? info.monster.ai_id : 0, _cs.GetSkillList()));
+        {
+            CoreAiNormal ai = new CoreAiNormal(_cs, info.monster != null ? info.monster.ai_id : 0, _cs.GetSkillList());
+            ai.BoundCoreEngine(this);
+            m_ai_brain.AddAi(ai);
+        }
     }
 
     public void Begin()
@@ -185,7 +189,16 @@ public class CoreEngine
         for (int i = 0; i < m_sprite_list.Count; i++)
             tongji.Add(m_sprite_list[i].GetTongjiInfo());
         DmGameOver dgo = new DmGameOver(left_alive, _killer != null ? _killer.GetID() : 0, (int)m_left_score, (int)m_right_score, tongji);
-        OnlineMgr.GetSingle().SendSyncInfo(dgo.GetMsg(), dgo);
+        // 联网战斗经服务器同步，单机直接在本引擎执行
+        if (Single<FightState>.Instance.NeedSocket())
+        {
+            OnlineMgr.GetSingle().SendSyncInfo(dgo.GetMsg(), dgo);
+        }
+        else
+        {
+            dgo.BoundCoreEngine(this);
+            _list.AddRange(dgo.DoLogic());
+        }
     }
 
     public void HpChange(int _id, int _change, int _final, AttackState _as, int _attacker, List<IAction> _list, Vector3 _force, bool _skill, bool _net)
@@ -230,8 +243,10 @@ public class CoreEngine
         if (m_game_state == GameState.GAME_OVER) return;
         m_win_team = _win_team;
         m_game_state = GameState.GAME_OVER;
+        Single<FightState>.Instance.WinTeam = _win_team;
         for (int i = 0; i < m_sprite_list.Count; i++)
             m_sprite_list[i].StopMove();
+        _list.Add(new RaGameOver(_win_team));
     }
 
     public void ResetNetScore(float _left, float _right, int _status, int _gstatus, int _pross, List<IAction> _list)

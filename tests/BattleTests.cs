@@ -8,10 +8,27 @@ using NetworkFrame;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests : IClassFixture<ServerStandIn>
+// The boot scene stays for the class's fights, as the running program keeps it; it goes at the end.
+public class BootScene : System.IDisposable
 {
-    public BattleTests(ServerStandIn server)
+    public GameObject Boot;
+    public UIHandler UI;
+
+    public void Dispose()
     {
+        if (UI != null) UI.ReleaseImmediately();
+        if (Boot != null) Object.Destroy(Boot);
+        EngineHost.RunFrame(0.05f);
+    }
+}
+
+public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene>
+{
+    private readonly BootScene mBoot;
+
+    public BattleTests(ServerStandIn server, BootScene boot)
+    {
+        mBoot = boot;
         NetworkInitializer.LoginURL = server.Url;
         NetworkInitializer.GameURL = server.Url;
         StreamLoad.DownLoadUrl.ResBaseURL = server.Url;
@@ -59,29 +76,42 @@ public class BattleTests : IClassFixture<ServerStandIn>
         FightServerTimer.Instance.Init(checkin.time);
     }
 
+    // Checks in, loads the boot scene (and what its GameRouter.LoadGame sets up beside it), and
+    // challenges stage 101 from its page; runs frames until God's engine begins the fight.
+    void StartStage(string name)
+    {
+        CheckIn(name);
+        if (mBoot.Boot == null)
+        {
+            Single<UIHandler>.Instance = mBoot.UI = new UIHandler();
+            mBoot.Boot = Object.Instantiate(Resources.Load<GameObject>("Scenes/Boot"));
+            foreach (string unit in new[] { "GameMain", "AvatarBank", "SkillHelpMo" })
+                Single<UIHandler>.Instance.GetUnitInstance(unit, mBoot.Boot.transform, Vector3.one);
+        }
+        var page = Single<UIHandler>.Instance.ShowPage<RiskDetailPage>();
+        page.SetInfo(StaticDatar.G.m_stage_dic[101], 0);
+        page.Chanllenge();
+        Run(() => Single<FightState>.Instance.InFight, 30);
+    }
+
+    static void EndStage()
+    {
+        if (Single<FightState>.Instance.InFight) FightCenter.GetSingle().Lobby(false);
+        StaticDatar.Release();
+    }
+
     [Fact]
     public void AStoryStageStartedFromItsPageBeginsItsFightAndReportsItsResult()
     {
-        Single<UIHandler>.Instance = new UIHandler();
-        CheckIn("fighter");
-        // The boot scene, and what its GameRooter.LoadGame sets up beside it.
-        var boot = Object.Instantiate(Resources.Load<GameObject>("Scenes/Boot"));
-        var units = new List<GameObject>();
-        foreach (string unit in new[] { "GameMain", "AvatarBank", "SkillHelpMo" })
-            units.Add(Single<UIHandler>.Instance.GetUnitInstance(unit, boot.transform, Vector3.one));
+        StartStage("fighter");
         try
         {
-            var page = Single<UIHandler>.Instance.ShowPage<RiskDetailPage>();
-            page.SetInfo(StaticDatar.G.m_stage_dic[101], 0);
-            page.Chanllenge();
-            Run(() => Single<FightState>.Instance.InFight, 30);
-
             Assert.True(Single<FightState>.Instance.InFight);
             Assert.Equal(101, Single<RiskState>.Instance.CurrentStageID);
             Assert.Equal(FightType.STORY, Single<FightState>.Instance.currentFightType);
             List<CoreSprite> sprites = God.GetSingle().GetEngine().Core.GetSpriteList();
-            Assert.Contains(sprites, s => s.GetTeam() && s.GetRawInfo().m_type == SpriteType.SELF);
-            Assert.Contains(sprites, s => !s.GetTeam() && s.GetRawInfo().IsMonster());
+            Assert.Contains(sprites, s => s.GetTeam() && s.GetRawInfo().m_type == SpriteType.SELF && s.GetHp() > 0);
+            Assert.Contains(sprites, s => !s.GetTeam() && s.GetRawInfo().IsMonster() && s.GetHp() > 0);
             Assert.True(Single<UIHandler>.Instance.GetPage("FightPage").activeSelf);
 
             // Leaving the fight sends its result; the stage's gold comes back in the reply.
@@ -93,9 +123,39 @@ public class BattleTests : IClassFixture<ServerStandIn>
         }
         finally
         {
-            Object.Destroy(boot);
-            EngineHost.RunFrame(0.05f);
-            StaticDatar.Release();
+            EndStage();
+        }
+    }
+
+    [Fact]
+    public void DamageLowersHitPointsAndTheLastEnemyFallingWinsTheFight()
+    {
+        StartStage("winner");
+        try
+        {
+            CoreEngine core = God.GetSingle().GetEngine().Core;
+            CoreSprite hero = core.GetSpriteList().Find(s => s.GetTeam());
+            CoreSprite monster = core.GetSpriteList().Find(s => !s.GetTeam());
+            var actions = new List<IAction>();
+            core.HpChange(monster.GetID(), -100, monster.GetHp() - 100, AttackState.NORMAL, hero.GetID(), actions, Vector3.zero, true, false);
+            Assert.Equal(monster.GetMaxHp() - 100, monster.GetHp());
+            Assert.False(Single<FightState>.Instance.WinTeam);
+            Assert.DoesNotContain(actions, a => a is RaGameOver);
+
+            core.HpChange(monster.GetID(), -monster.GetMaxHp(), 0, AttackState.NORMAL, hero.GetID(), actions, Vector3.zero, true, false);
+            Assert.Equal(0, monster.GetHp());
+            Assert.True(Single<FightState>.Instance.WinTeam);
+            Assert.Contains(actions, a => a is RaGameOver);
+            Assert.Equal(hero.GetMaxHp(), hero.GetHp());
+
+            // A dead sprite takes no more damage and the fight does not end twice.
+            int over = actions.FindAll(a => a is RaGameOver).Count;
+            core.HpChange(monster.GetID(), -10, 0, AttackState.NORMAL, hero.GetID(), actions, Vector3.zero, true, false);
+            Assert.Equal(over, actions.FindAll(a => a is RaGameOver).Count);
+        }
+        finally
+        {
+            EndStage();
         }
     }
 

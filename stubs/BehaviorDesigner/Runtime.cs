@@ -40,6 +40,13 @@ namespace BehaviorDesigner.Runtime
 			item.Name = name;
 			m_variables[name] = item;
 		}
+
+		public SharedVariable GetVariable(string name)
+		{
+			SharedVariable item;
+			m_variables.TryGetValue(name, out item);
+			return item;
+		}
 	}
 
 	// A tree made in the editor and kept as an asset.
@@ -59,6 +66,11 @@ namespace BehaviorDesigner.Runtime
 		public void SetBehaviorSource(BehaviorSource source)
 		{
 			m_source = source;
+		}
+
+		public SharedVariable GetVariable(string name)
+		{
+			return m_source == null ? null : m_source.GetVariable(name);
 		}
 
 		// A tree on an inactive object starts when the object becomes active (OnEnable).

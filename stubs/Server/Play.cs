@@ -19,6 +19,7 @@ public partial class Game
                 role.Data["setting"] = JsonNode.Parse(arg("setting") is { Length: > 0 } s ? s : "{}");
                 return Ok();
             case "/data/attr":
+                foreach (var u in arg("uid").Split(',').Where(roles.ContainsKey)) roles[u].Data["attr"] = ClassAttr(roles[u]);
                 return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)roles[u].Data.DeepClone()).ToArray()));
             case "/game/userData":
                 return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)FriendRow(roles[u])).ToArray()));
@@ -128,6 +129,19 @@ public partial class Game
         // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
         // empty list, table or value by path).
         return Ok(empty[path]?.DeepClone());
+    }
+
+    // The role's attribute rows [flat, percent], as many as the seed gives: its class's initial
+    // attributes grown with its level (initValue + grow * lv).
+    JsonArray ClassAttr(Role role)
+    {
+        var rows = new JsonArray(role.Data["attr"]!.AsArray().Select(_ => (JsonNode)new JsonArray(0, 0)).ToArray());
+        foreach (var a in Row("NClass", Num(role.Data["zhiye"]).ToString())?["initAttr"]?.AsArray() ?? new JsonArray())
+        {
+            int id = (int)Num(a!["id"]);
+            if (id < rows.Count) rows[id]![0] = (long)(double.Parse(a["initValue"]!.ToString(), System.Globalization.CultureInfo.InvariantCulture) + double.Parse(a["grow"]!.ToString(), System.Globalization.CultureInfo.InvariantCulture) * Num(role.Data["lv"]));
+        }
+        return rows;
     }
 
     JsonObject FriendRow(Role r) => new JsonObject
