@@ -7,6 +7,9 @@ using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("BattleRunsLast", "tests")]
 
 // The boot scene stays for the class's fights, as the running program keeps it; it goes at the end.
 public class BootScene : System.IDisposable
@@ -19,6 +22,15 @@ public class BootScene : System.IDisposable
         if (UI != null) UI.ReleaseImmediately();
         if (Boot != null) Object.Destroy(Boot);
         EngineHost.RunFrame(0.05f);
+    }
+}
+
+// A battle leaves its world running on the engine stand-in's frames, so its class runs last.
+public class BattleRunsLast : ITestCollectionOrderer
+{
+    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+    {
+        return System.Linq.Enumerable.OrderBy(collections, c => c.DisplayName.EndsWith(" BattleTests") ? 1 : 0);
     }
 }
 

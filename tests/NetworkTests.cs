@@ -34,6 +34,8 @@ public class ServerStandIn : IDisposable
             RedirectStandardOutput = true,
         };
         mServer = System.Diagnostics.Process.Start(start);
+        // A request left waiting by the class before (its server gone) would hold the queue.
+        NetworkHandler.Instance.Clear();
         mServer.StandardOutput.ReadLine();
         Url = "http://127.0.0.1:" + port;
         NetworkInitializer.LoginURL = Url;
@@ -42,6 +44,7 @@ public class ServerStandIn : IDisposable
 
     public void Dispose()
     {
+        NetworkHandler.Instance.Clear();
         mServer.Kill();
     }
 }
