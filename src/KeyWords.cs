@@ -3,5 +3,5 @@
 /// </summary>
 public static class KeyWords
 {
-    public const int KeyWord_Atn33 = 37;
+    public const int KeyWord_Atn33 = 8;
 }

@@ -14,7 +14,7 @@ public class DataStaticTests : IClassFixture<ServerStandIn>
     }
 
     // The static data that the server stand-in serves.
-    static string ServedData()
+    internal static string ServedData()
     {
         string dir = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(dir, "stubs", "Server", "data"))) { dir = Path.GetDirectoryName(dir); }
@@ -93,6 +93,74 @@ public class DataStaticTests : IClassFixture<ServerStandIn>
         Assert.Equal(levels[LevelHelper.MaxLv].exp, levels.GetExpByLv(LevelHelper.MaxLv + 5));
         Assert.Equal(levels[1].exp, levels.GetExpByLv(0));
         Assert.True(StaticDatar.G.m_level_dic.ContainsKey(LevelHelper.MaxLv));
+    }
+}
+
+public class DataSystemOpenTests
+{
+    // A level-1 player with no stage passed and no VIP, on the served data
+    static UserData NewPlayer()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        GameCore.GameInfo.PageRightDic.Clear();
+        UserData user = GameCore.GameInfo.UserInfo;
+        GameCore.GameInfo.UserInfo = new UserData();
+        GameCore.GameInfo.UserInfo["lv"] = 1;
+        return user;
+    }
+
+    static void Restore(UserData user)
+    {
+        GameCore.GameInfo.UserInfo = user;
+        GameCore.GameInfo.PageRightDic.Clear();
+        StaticDatar.Release();
+    }
+
+    [Fact]
+    public void MenusAndPagesResolveToSystemOpenRows()
+    {
+        UserData user = NewPlayer();
+        try
+        {
+            GameCore.UIHandler ui = Single<GameCore.UIHandler>.Instance;
+            // the main page's fold and cultivate menus, its play modes, the tab menus' ids
+            foreach (int id in new[] { 56, 36, 50, 71, 73, 69, 55, 62, 29, 64, 51, 22, 1, 3, 4, 7, 10, 30, 33, 34, 35, 15, 17, 19, 72, 25, 63 })
+            {
+                Assert.StartsWith("true&" + id + "&", ui.PageCheckIn(id));
+            }
+            foreach (string page in new[] { "TimeGiftPage", "FirstPayPage", "ScoreboardPage", "SoulChapterBookPage", "UnderPage", "ValkyrjaTreasurePage",
+                "WingsPage", "ZhanChangPage&3", "AmbitPage", "EnchantPage", "HonorPage", "ElementPage", "RunePlugPage", "RuneLevelUpPage", "GemPlugPage",
+                "GemCombinePage", "ValkyrjaPage", "WorldTreePage", "SkillPage", "TalentPage", "EquipLevelUpPage", "EquipPowerUpPage", "EquipEvolvePage",
+                "EquipRandAttrPage", "EquipInhertPage", "ShopPage&3", "OfflinePvpPage", "ArenaRootPage", "RiskPage", "TreasureCavePage",
+                "AdventureKinDetailPage", "AdventureEvilPage", "UnionPage", "MedalPage", "TeamBoardPage", "CharacterPage" })
+            {
+                Assert.NotEqual("0", ui.PageCheckIn(page).Split('&')[1]);
+                Assert.True(ui.IsPageCheckIn(page), page);
+            }
+            Assert.Equal("", StaticDatar.G.m_SystemOpen_dic[69].uiName);
+            Assert.Equal("ShopPage&3", StaticDatar.G.m_SystemOpen_dic[36].uiName);
+        }
+        finally { Restore(user); }
+    }
+
+    [Fact]
+    public void SystemAboveThePlayersLevelIsLockedWithItsMessage()
+    {
+        UserData user = NewPlayer();
+        try
+        {
+            GameCore.UIHandler ui = Single<GameCore.UIHandler>.Instance;
+            JDSystemOpen pvp3 = StaticDatar.G.m_SystemOpen_dic[KeyWords.KeyWord_Atn33];
+            Assert.True(pvp3.lv > 1);
+            Assert.Equal("false&" + pvp3.id + "&" + pvp3.msg, ui.PageCheckIn("ArenaPage", "2"));
+            Assert.Equal(pvp3.msg, ui.CheckInPage(8, string.Empty));
+            Assert.False(string.IsNullOrEmpty(pvp3.msg));
+            GameCore.GameInfo.UserInfo["lv"] = pvp3.lv;
+            Assert.True(ui.IsPageCheckIn("ArenaPage&2"));
+            Assert.Equal("", ui.CheckInPage(8, string.Empty));
+        }
+        finally { Restore(user); }
     }
 }
 
