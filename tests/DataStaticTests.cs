@@ -125,9 +125,14 @@ public class DataSystemOpenTests
         {
             GameCore.UIHandler ui = Single<GameCore.UIHandler>.Instance;
             // the main page's fold and cultivate menus, its play modes, the tab menus' ids
-            foreach (int id in new[] { 56, 36, 50, 71, 73, 69, 55, 62, 29, 64, 51, 22, 1, 3, 4, 7, 10, 30, 33, 34, 35, 15, 17, 19, 72, 25, 63 })
+            foreach (int id in new[] { 56, 36, 50, 71, 73, 69, 55, 62, 29, 64, 51, 22, 1, 3, 4, 7, 10, 30, 33, 34, 35, 15, 17, 19, 72, 25 })
             {
                 Assert.StartsWith("true&" + id + "&", ui.PageCheckIn(id));
+            }
+            // the hero stages, 3v3 arena, guild raid and wish open later
+            foreach (int id in new[] { 2, KeyWords.KeyWord_Atn33, 57, 63 })
+            {
+                Assert.StartsWith("false&" + id + "&", ui.PageCheckIn(id));
             }
             foreach (string page in new[] { "TimeGiftPage", "FirstPayPage", "ScoreboardPage", "SoulChapterBookPage", "UnderPage", "ValkyrjaTreasurePage",
                 "WingsPage", "ZhanChangPage&3", "AmbitPage", "EnchantPage", "HonorPage", "ElementPage", "RunePlugPage", "RuneLevelUpPage", "GemPlugPage",
@@ -159,6 +164,11 @@ public class DataSystemOpenTests
             GameCore.GameInfo.UserInfo["lv"] = pvp3.lv;
             Assert.True(ui.IsPageCheckIn("ArenaPage&2"));
             Assert.Equal("", ui.CheckInPage(8, string.Empty));
+            // the wish waits for its stage whatever the level
+            JDSystemOpen wish = StaticDatar.G.m_SystemOpen_dic[63];
+            Assert.Equal(wish.msg, ui.CheckInPage("WishGiftPage"));
+            GameCore.GameInfo.UserInfo.step = new System.Collections.Generic.List<int> { wish.gkid };
+            Assert.True(wish.IsOpen());
         }
         finally { Restore(user); }
     }
