@@ -161,6 +161,13 @@ public class DataSystemOpenTests
             Assert.Equal("false&" + pvp3.id + "&" + pvp3.msg, ui.PageCheckIn("ArenaPage", "2"));
             Assert.Equal(pvp3.msg, ui.CheckInPage(8, string.Empty));
             Assert.False(string.IsNullOrEmpty(pvp3.msg));
+            // the main page announces the first system still locked, and its detail page has a text for it
+            GuideCenter guide = Single<GuideCenter>.Instance;
+            Single<GuideCenter>.Instance = new GuideCenter();
+            int next = Single<GuideCenter>.Instance.GetNextSysOpen();
+            Single<GuideCenter>.Instance = guide;
+            Assert.StartsWith("false&" + next + "&", ui.PageCheckIn(next));
+            Assert.False(string.IsNullOrEmpty(StaticDatar.G.m_SystemOpenmsg_dic.StringDic[next.ToString()]));
             GameCore.GameInfo.UserInfo["lv"] = pvp3.lv;
             Assert.True(ui.IsPageCheckIn("ArenaPage&2"));
             Assert.Equal("", ui.CheckInPage(8, string.Empty));
