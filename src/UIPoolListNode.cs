@@ -1,5 +1,5 @@
 /*
- * One entry of a UIPoolList. Initialize hands it its data (m_data) and draws it through Refresh;
+ * One entry of a UIPoolList. Initialize binds its parts once, hands it its data (m_data) and draws it through Refresh;
  * a click sets s_current to the entry and runs m_onClick (each through the hot-fix point).
  */
 using System.Collections.Generic;
@@ -16,6 +16,11 @@ public class UIPoolListNode : View
 
     public virtual void Initialize(object data)
     {
+        // A node handed its data before its first Awake (an inactive copy) binds its parts here.
+        if (!m_initialized)
+        {
+            m_initialized = UIComponentAttribute.InitComponents(gameObject, this);
+        }
         m_data = data;
         Refresh();
     }
