@@ -70,9 +70,29 @@ public class CoreAiNormal : CoreAiBase
             m_member.Lover = new CoreLover(m_owner, m_core_engine);
         m_member.ActionList = _list;
         Hater.Update(_dtime);
+        // 还没有仇恨时，视野(ioe)里的敌人被发现(同 ReawakeAction)
+        if (Hater.HaterCount() == 0)
+        {
+            List<CoreSprite> sprites = m_core_engine.GetSpriteList();
+            for (int i = 0; i < sprites.Count; i++)
+            {
+                if (sprites[i].GetTeam() != m_owner.GetTeam() && sprites[i].GetHp() > 0
+                    && UnityEngine.Vector3.Distance(sprites[i].GetPos(), m_owner.GetPos()) < m_ioe
+                    && Hater.FindOne(sprites[i]))
+                {
+                    _list.Add(new RaAwake(m_owner.GetID(), sprites[i].GetID()));
+                }
+            }
+        }
         m_member.Target = Hater.GetTarget();
+        // 主角只在自动战斗时由 AI 出招
+        if (m_owner.GetRawInfo().m_type != SpriteType.SELF || Single<FightState>.Instance.IsAutoFight)
+            m_owner.SetEnemy(m_member.Target);
         if (m_member.Lover != null)
+        {
             m_member.LoveTarget = m_member.Lover.GetTarget();
+            m_owner.SetLover(m_member.LoveTarget);
+        }
     }
 
     public override void AttackMsg(CoreSprite _attacker, float _damage, HurtValueType damageType, AttackState attackState, int skillId)

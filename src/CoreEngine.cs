@@ -67,9 +67,11 @@ public class CoreEngine
         m_sprite_list.Add(_cs);
         m_sprite_dic.Add(_cs.GetID(), _cs);
         R3HeroInfo info = _cs.GetRawInfo();
-        if (info.ai_control || info.IsMonster())
+        // 主角由自动战斗 AI(int.MaxValue)出招
+        if (info.ai_control || info.IsMonster() || info.m_type == SpriteType.SELF)
         {
-            CoreAiNormal ai = new CoreAiNormal(_cs, info.monster != null ? info.monster.ai_id : 0, _cs.GetSkillList());
+            int ai_id = info.monster != null ? info.monster.ai_id : info.m_type == SpriteType.SELF ? int.MaxValue : 0;
+            CoreAiNormal ai = new CoreAiNormal(_cs, ai_id, _cs.GetSkillList());
             ai.BoundCoreEngine(this);
             m_ai_brain.AddAi(ai);
         }
@@ -275,6 +277,8 @@ public class CoreEngine
 
     public void Release()
     {
+        if (God.GetSingle() != null)
+            God.GetSingle().ReleaseAiTrees();
         m_sprite_list.Clear();
         m_sprite_dic.Clear();
         m_prop_list.Clear();

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using GameCore;
+using NetworkFrame;
 
 /// 战斗结束
 public class RaGameOver : IAction
@@ -13,7 +15,54 @@ public class RaGameOver : IAction
     public override void DoLogic()
     {
         m_client_engine.SetGameOver(m_win);
+        // 剧情关卡：胜利先提交结果，奖励回来再显示结算页；失败直接显示失败页
+        if (Single<FightState>.Instance.currentFightType == FightType.STORY)
+        {
+            SinPveResultInfo _info = BuildStoryResultInfo(m_win);
+            if (m_win)
+                CommitStory(_info);
+            else
+                Single<UIHandler>.Instance.ShowPage("SinPveLosePage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveLosePage>().SetInfo(_info));
+        }
         m_finish = true;
+    }
+
+    /// 剧情关卡的结算信息：关卡、星级、用时档、结算前的等级与经验进度
+    static SinPveResultInfo BuildStoryResultInfo(bool _win)
+    {
+        JDstage _stage = StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.CurrentStageID];
+        SinPveResultInfo _info = new SinPveResultInfo();
+        _info.win = _win;
+        _info.star = Single<FightState>.Instance.CurrentStar;
+        _info.stage_name = _stage.name;
+        _info.gold = _stage.gb;
+        _info.exp = _stage.exp;
+        _info.time_list = Single<FightState>.Instance.starList;
+        _info.lv_record = GameInfo.UserInfo.Level;
+        _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
+        _info.item_list = new List<object>();
+        return _info;
+    }
+
+    static void CommitStory(SinPveResultInfo _info)
+    {
+        Single<FightState>.Instance.CanOver = false;
+        Single<FightState>.Instance.FightReport = FightReport.MakeReport(God.GetSingle().GetEngine().Core);
+        NetworkArgument vin = new NetworkArgument();
+        vin.AddParam("$id", GameInfo.Cookie);
+        vin.AddParam("id", Single<RiskState>.Instance.CurrentStageID.ToString());
+        RiskCommitInfo pp = new RiskCommitInfo()
+        {
+            time = (int)Single<FightState>.Instance.UsedTime,
+            star = Single<FightState>.Instance.CurrentStar,
+            report = Single<FightState>.Instance.FightReport
+        };
+        vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
+        NetworkHandler.Instance.Request(112004, vin, (uint _id, object _msg) =>
+        {
+            _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, true, false, true);
+            Single<UIHandler>.Instance.ShowPage("SinPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveWinPage>().SetInfo(_info));
+        });
     }
 
     /// 公会副本(世界BOSS)的结算信息：胜负与掉落的物品

@@ -1,6 +1,7 @@
-// The battle: a story stage started as its page starts it, against the server stand-in, loaded on
-// the engine stand-in's frames by FightCenter until God's engine begins the fight, then left, its
-// result reported; and the server's refusals of a stage run.
+// The battle: a story stage challenged from its page against the server stand-in, fought on the
+// engine stand-in's frames with the program's own auto-fight until its win page, the result sent to
+// the server; then the rules it rests on: the hero off auto does not strike, quitting reports the
+// result, damage and death end the fight, and the server refuses runs past the day's.
 using System.Collections.Generic;
 using System.Diagnostics;
 using GameCore;
@@ -91,52 +92,90 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         var page = Single<UIHandler>.Instance.ShowPage<RiskDetailPage>();
         page.SetInfo(StaticDatar.G.m_stage_dic[101], 0);
         page.Chanllenge();
+        Single<FightState>.Instance.IsAutoFight = false;
         Run(() => Single<FightState>.Instance.InFight, 30);
     }
 
-    static void EndStage()
+    // The fight's first sprite on the player's side (true) or the other.
+    static CoreSprite Fighter(bool team)
     {
-        if (Single<FightState>.Instance.InFight) FightCenter.GetSingle().Lobby(false);
-        StaticDatar.Release();
+        return God.GetSingle().GetEngine().Core.GetSpriteList().Find(s => s.GetTeam() == team);
+    }
+
+    // A stage's fight around the body; the fight is left and the static data released after it.
+    void InStage(string name, System.Action body)
+    {
+        StartStage(name);
+        try
+        {
+            body();
+        }
+        finally
+        {
+            if (Single<FightState>.Instance.InFight) FightCenter.GetSingle().Lobby(false);
+            StaticDatar.Release();
+        }
     }
 
     [Fact]
-    public void AStoryStageStartedFromItsPageBeginsItsFightAndReportsItsResult()
+    public void AStoryStageFoughtOnAutoEndsOnItsWinPageWithItsRewards()
     {
-        StartStage("fighter");
-        try
+        InStage("fighter", () =>
         {
             Assert.True(Single<FightState>.Instance.InFight);
-            Assert.Equal(101, Single<RiskState>.Instance.CurrentStageID);
             Assert.Equal(FightType.STORY, Single<FightState>.Instance.currentFightType);
-            List<CoreSprite> sprites = God.GetSingle().GetEngine().Core.GetSpriteList();
-            Assert.Contains(sprites, s => s.GetTeam() && s.GetRawInfo().m_type == SpriteType.SELF && s.GetHp() > 0);
-            Assert.Contains(sprites, s => !s.GetTeam() && s.GetRawInfo().IsMonster() && s.GetHp() > 0);
             Assert.True(Single<UIHandler>.Instance.GetPage("FightPage").activeSelf);
+            long gold = GameInfo.UserInfo.Gold;
 
-            // Leaving the fight sends its result; the stage's gold comes back in the reply.
+            God.GetSingle().GetEngine().Clienter.GetFightPage().GuideAuto();
+            Run(() => Single<UIHandler>.Instance.GetPage("SinPveWinPage") != null || Single<UIHandler>.Instance.GetPage("SinPveLosePage") != null, 60);
+
+            List<CoreSprite> sprites = God.GetSingle().GetEngine().Core.GetSpriteList();
+            Assert.True(Single<FightState>.Instance.WinTeam);
+            Assert.True(Single<UIHandler>.Instance.GetPage("SinPveWinPage").activeSelf);
+            Assert.Contains(sprites, s => !s.GetTeam() && s.GetHp() == 0);
+            Assert.Contains(sprites, s => s.GetTeam() && s.GetHp() > 0 && s.GetHp() < s.GetMaxHp());
+            // The result went to the server: the stage's gold came back.
+            Assert.Equal(gold + StaticDatar.G.m_stage_dic[101].gb, GameInfo.UserInfo.Gold);
+        });
+    }
+
+    [Fact]
+    public void WithoutAutoFightTheHeroLeftAloneDoesNotStrikeBack()
+    {
+        InStage("idler", () =>
+        {
+            CoreSprite hero = Fighter(true), monster = Fighter(false);
+            // The monster sees the hero and strikes; the hero, not on auto, waits for its player.
+            Run(() => hero.GetHp() < hero.GetMaxHp() / 2, 30);
+            Assert.True(hero.GetHp() < hero.GetMaxHp() / 2);
+            Assert.Equal(monster.GetMaxHp(), monster.GetHp());
+            Assert.True(Single<FightState>.Instance.InFight);
+        });
+    }
+
+    [Fact]
+    public void QuittingAFightReportsItsResult()
+    {
+        InStage("quitter", () =>
+        {
             long gold = GameInfo.UserInfo.Gold;
             FightCenter.GetSingle().QuitFight();
             Run(() => Single<FightState>.Instance.currentFightType == FightType.IDLE, 10);
             Assert.False(Single<FightState>.Instance.InFight);
             Assert.Equal(gold + StaticDatar.G.m_stage_dic[101].gb, GameInfo.UserInfo.Gold);
-        }
-        finally
-        {
-            EndStage();
-        }
+        });
     }
 
     [Fact]
     public void DamageLowersHitPointsAndTheLastEnemyFallingWinsTheFight()
     {
-        StartStage("winner");
-        try
+        InStage("winner", () =>
         {
             CoreEngine core = God.GetSingle().GetEngine().Core;
-            CoreSprite hero = core.GetSpriteList().Find(s => s.GetTeam());
-            CoreSprite monster = core.GetSpriteList().Find(s => !s.GetTeam());
+            CoreSprite hero = Fighter(true), monster = Fighter(false);
             var actions = new List<IAction>();
+            Single<FightState>.Instance.WinTeam = false;
             core.HpChange(monster.GetID(), -100, monster.GetHp() - 100, AttackState.NORMAL, hero.GetID(), actions, Vector3.zero, true, false);
             Assert.Equal(monster.GetMaxHp() - 100, monster.GetHp());
             Assert.False(Single<FightState>.Instance.WinTeam);
@@ -146,17 +185,13 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.Equal(0, monster.GetHp());
             Assert.True(Single<FightState>.Instance.WinTeam);
             Assert.Contains(actions, a => a is RaGameOver);
-            Assert.Equal(hero.GetMaxHp(), hero.GetHp());
+            Assert.True(hero.GetHp() > 0);
 
             // A dead sprite takes no more damage and the fight does not end twice.
             int over = actions.FindAll(a => a is RaGameOver).Count;
             core.HpChange(monster.GetID(), -10, 0, AttackState.NORMAL, hero.GetID(), actions, Vector3.zero, true, false);
             Assert.Equal(over, actions.FindAll(a => a is RaGameOver).Count);
-        }
-        finally
-        {
-            EndStage();
-        }
+        });
     }
 
     [Fact]
