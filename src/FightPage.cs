@@ -19,6 +19,8 @@ public class FightPage : View
 
     public void SetInfo(ClientEngine _client, ClientSprite _hero, List<ClientSprite> _list, InputDriver _driver, Action _begin, DateTime _btime)
     {
+        // 技能栏在战斗开始时才有主角
+        m_skill_bar.gameObject.SetActive(true);
         m_skill_bar.SetInfo(_client, _hero, _driver, _hero.GetRawInfo());
         if (m_boss_header != null)
             m_boss_header.gameObject.SetActive(false);

@@ -141,16 +141,20 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     }
 
     [Fact]
-    public void WithoutAutoFightTheHeroLeftAloneDoesNotStrikeBack()
+    public void WithoutAutoFightTheHeroLeftAloneFallsAndTheLossPageShows()
     {
         InStage("idler", () =>
         {
             CoreSprite hero = Fighter(true), monster = Fighter(false);
-            // The monster sees the hero and strikes; the hero, not on auto, waits for its player.
-            Run(() => hero.GetHp() < hero.GetMaxHp() / 2, 30);
-            Assert.True(hero.GetHp() < hero.GetMaxHp() / 2);
+            // The monster sees the hero and strikes; the hero, not on auto, waits for its player
+            // and falls: the fight is lost, with no result sent.
+            long gold = GameInfo.UserInfo.Gold;
+            Run(() => Single<UIHandler>.Instance.GetPage("SinPveLosePage") != null, 60);
+            Assert.Equal(0, hero.GetHp());
             Assert.Equal(monster.GetMaxHp(), monster.GetHp());
-            Assert.True(Single<FightState>.Instance.InFight);
+            Assert.False(Single<FightState>.Instance.WinTeam);
+            Assert.True(Single<UIHandler>.Instance.GetPage("SinPveLosePage").activeSelf);
+            Assert.Equal(gold, GameInfo.UserInfo.Gold);
         });
     }
 
