@@ -61,6 +61,9 @@ public class RaGameOver : IAction
         NetworkHandler.Instance.Request(112004, vin, (uint _id, object _msg) =>
         {
             _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, true, false, true);
+            // 记一次打关，星级过关后前进到下一关
+            Single<RiskState>.Instance.TakeNumCost();
+            Single<RiskState>.Instance.UpdateStage(_info.star);
             Single<UIHandler>.Instance.ShowPage("SinPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveWinPage>().SetInfo(_info));
         });
     }

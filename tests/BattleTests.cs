@@ -135,8 +135,10 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.True(Single<UIHandler>.Instance.GetPage("SinPveWinPage").activeSelf);
             Assert.Contains(sprites, s => !s.GetTeam() && s.GetHp() == 0);
             Assert.Contains(sprites, s => s.GetTeam() && s.GetHp() > 0 && s.GetHp() < s.GetMaxHp());
-            // The result went to the server: the stage's gold came back.
+            // The result went to the server: the stage's gold came back, the run is counted.
             Assert.Equal(gold + StaticDatar.G.m_stage_dic[101].gb, GameInfo.UserInfo.Gold);
+            Assert.Contains(GameInfo.UserInfo.record.stage, run => run[0] == 101 && run[1] == 1);
+            Assert.Equal(101, Single<RiskState>.Instance.LastFightStageID);
         });
     }
 
