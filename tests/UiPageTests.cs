@@ -107,8 +107,9 @@ public class UiPageTests
 
 public class UiEveryPageTests
 {
-    // The list helpers and the framework a view binds; a fault thrown from one of them is a view that does not bind.
-    static readonly string[] Framework = { "ScrollViewHelper.", "UINodeList.", "UIPoolList.", "GroupBtns.", "BtnView.", "GameCore.UIHandler." };
+    // The list helpers and the framework a view binds: a fault thrown from one of them, or a "view:" warning (a member
+    // or type the view names that does not exist), is a view that does not bind.
+    static readonly string[] Framework = { "ScrollViewHelper.", "UINodeList.", "UIPoolList.", "GroupBtns.", "BtnView.", "TabView.", "TabViewHelper.", "SelectableContainer.", "GameCore.UIHandler." };
 
     [Fact]
     public void EveryPageViewBindsItsListsAndButtons()
@@ -120,7 +121,7 @@ public class UiEveryPageTests
         Application.LogCallback log = (msg, stack, type) =>
         {
             string top = stack.TrimStart().Split('\n')[0];
-            if (type == LogType.Exception && current != "SelectServerPage" && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
+            if (msg.StartsWith("view:") || type == LogType.Exception && current != "SelectServerPage" && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
                 faults.Add(current + ": " + msg + " " + top);
         };
         Application.logMessageReceived += log;
