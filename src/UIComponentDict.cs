@@ -47,6 +47,8 @@ public class UIComponentDict : MonoBehaviour
     Transform Find(string key, bool byName)
     {
         Transform t;
+        // a name key that is a path ("Offset/Grid/Item") is found by its path
+        byName = byName && key.IndexOf('/') < 0;
         if (mByName == null) Build();
         if ((byName ? mByName : mByPath).TryGetValue(key, out t) && t != null) return t;
         Build();
