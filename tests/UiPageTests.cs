@@ -105,6 +105,29 @@ public class UiPageTests
     }
 }
 
+public class UiComponentPathKeyTests
+{
+    class PathKeyed
+    {
+        [UIComponent("Offset/Effect")] public GameObject effect;
+    }
+
+    [Fact]
+    public void ANameKeyThatIsAPathFindsTheObjectAtThatPath()
+    {
+        var root = new GameObject("View");
+        root.AddComponent<UIComponentDict>();
+        var offset = new GameObject("Offset");
+        offset.transform.SetParent(root.transform);
+        var effect = new GameObject("Effect");
+        effect.transform.SetParent(offset.transform);
+
+        var bound = new PathKeyed();
+        Assert.True(UIComponentAttribute.InitComponents(root, bound));
+        Assert.Same(effect, bound.effect);
+    }
+}
+
 public class UiEveryPageTests
 {
     // The list helpers and the framework a view binds: a fault thrown from one of them, or a "view:" warning (a member
