@@ -109,22 +109,17 @@ public class UiComponentPathKeyTests
 {
     class PathKeyed
     {
-        [UIComponent("Offset/Effect")] public GameObject effect;
+        [UIComponent("Offset/LeftContent/EffectList/UI_AmbitPage_zengjia_glow")] public GameObject effect;
     }
 
+    // AmbitPage names its level-up effect by its path under the default name key.
     [Fact]
     public void ANameKeyThatIsAPathFindsTheObjectAtThatPath()
     {
-        var root = new GameObject("View");
-        root.AddComponent<UIComponentDict>();
-        var offset = new GameObject("Offset");
-        offset.transform.SetParent(root.transform);
-        var effect = new GameObject("Effect");
-        effect.transform.SetParent(offset.transform);
-
+        GameObject view = Resources.Load<GameObject>("Prefabs/CustomUI/AmbitPage");
         var bound = new PathKeyed();
-        Assert.True(UIComponentAttribute.InitComponents(root, bound));
-        Assert.Same(effect, bound.effect);
+        Assert.True(UIComponentAttribute.InitComponents(view, bound));
+        Assert.Same(view.transform.Find("Offset/LeftContent/EffectList/UI_AmbitPage_zengjia_glow").gameObject, bound.effect);
     }
 }
 
