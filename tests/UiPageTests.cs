@@ -105,10 +105,29 @@ public class UiPageTests
     }
 }
 
+public class UiComponentPathKeyTests
+{
+    class PathKeyed
+    {
+        [UIComponent("Offset/LeftContent/EffectList/UI_AmbitPage_zengjia_glow")] public GameObject effect;
+    }
+
+    // AmbitPage names its level-up effect by its path under the default name key.
+    [Fact]
+    public void ANameKeyThatIsAPathFindsTheObjectAtThatPath()
+    {
+        GameObject view = Resources.Load<GameObject>("Prefabs/CustomUI/AmbitPage");
+        var bound = new PathKeyed();
+        Assert.True(UIComponentAttribute.InitComponents(view, bound));
+        Assert.Same(view.transform.Find("Offset/LeftContent/EffectList/UI_AmbitPage_zengjia_glow").gameObject, bound.effect);
+    }
+}
+
 public class UiEveryPageTests
 {
-    // The list helpers and the framework a view binds; a fault thrown from one of them is a view that does not bind.
-    static readonly string[] Framework = { "ScrollViewHelper.", "UINodeList.", "UIPoolList.", "GroupBtns.", "BtnView.", "GameCore.UIHandler." };
+    // The list helpers and the framework a view binds: a fault thrown from one of them, or a "view:" warning (a member
+    // or type the view names that does not exist), is a view that does not bind.
+    static readonly string[] Framework = { "ScrollViewHelper.", "UINodeList.", "UIPoolList.", "GroupBtns.", "BtnView.", "TabView.", "TabViewHelper.", "SelectableContainer.", "GameCore.UIHandler." };
 
     [Fact]
     public void EveryPageViewBindsItsListsAndButtons()
@@ -120,7 +139,7 @@ public class UiEveryPageTests
         Application.LogCallback log = (msg, stack, type) =>
         {
             string top = stack.TrimStart().Split('\n')[0];
-            if (type == LogType.Exception && current != "SelectServerPage" && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
+            if (msg.StartsWith("view:") || type == LogType.Exception && current != "SelectServerPage" && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
                 faults.Add(current + ": " + msg + " " + top);
         };
         Application.logMessageReceived += log;
