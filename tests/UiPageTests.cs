@@ -139,7 +139,7 @@ public class UiEveryPageTests
         Application.LogCallback log = (msg, stack, type) =>
         {
             string top = stack.TrimStart().Split('\n')[0];
-            if (msg.StartsWith("view:") || type == LogType.Exception && current != "SelectServerPage" && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
+            if (msg.StartsWith("view:") || type == LogType.Exception && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
                 faults.Add(current + ": " + msg + " " + top);
         };
         Application.logMessageReceived += log;
