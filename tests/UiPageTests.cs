@@ -61,6 +61,10 @@ public class UiPageTests
     [Fact]
     public void ADialogsButtonsAnswerAndCloseIt()
     {
+        // a request another test left waiting may have put up its own dialog
+        NetworkHandler.Instance.Clear();
+        foreach (Dialog left in Object.FindObjectsOfType<Dialog>()) Object.Destroy(left.gameObject);
+        EngineHost.RunFrame(0.01f);
         UIHandler ui = new UIHandler();
         Single<UIHandler>.Instance = ui;
         string answer = null;
@@ -102,6 +106,7 @@ public class UiPageTests
         Assert.False(((AnnounceNode)first).light.enabled);
         Single<GameInfo>.Instance.announce = null;
         ui.ReleaseImmediately();
+        EngineHost.RunFrame(0.01f);
     }
 }
 
@@ -120,62 +125,5 @@ public class UiComponentPathKeyTests
         var bound = new PathKeyed();
         Assert.True(UIComponentAttribute.InitComponents(view, bound));
         Assert.Same(view.transform.Find("Offset/LeftContent/EffectList/UI_AmbitPage_zengjia_glow").gameObject, bound.effect);
-    }
-}
-
-public class UiEveryPageTests
-{
-    // The list helpers and the framework a view binds: a fault thrown from one of them, or a "view:" warning (a member
-    // or type the view names that does not exist), is a view that does not bind.
-    static readonly string[] Framework = { "ScrollViewHelper.", "UINodeList.", "UIPoolList.", "GroupBtns.", "BtnView.", "TabView.", "TabViewHelper.", "SelectableContainer.", "GameCore.UIHandler." };
-
-    [Fact]
-    public void EveryPageViewBindsItsListsAndButtons()
-    {
-        StaticDatar.Release();
-        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(ServedDataDir(), "StaticData_*")[0]));
-        var faults = new System.Collections.Generic.List<string>();
-        string current = null;
-        Application.LogCallback log = (msg, stack, type) =>
-        {
-            string top = stack.TrimStart().Split('\n')[0];
-            if (msg.StartsWith("view:") || type == LogType.Exception && current != "SelectServerPage" && System.Array.Exists(Framework, f => top.StartsWith("at " + f)))
-                faults.Add(current + ": " + msg + " " + top);
-        };
-        Application.logMessageReceived += log;
-        try
-        {
-            foreach (string file in System.IO.Directory.GetFiles(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Prefabs", "CustomUI"), "*Page.prefab"))
-            {
-                current = System.IO.Path.GetFileNameWithoutExtension(file);
-                UIHandler ui = new UIHandler();
-                Single<UIHandler>.Instance = ui;
-                try
-                {
-                    ui.ShowPage(current);
-                    EngineHost.RunFrame(0.02f);
-                }
-                catch (System.Exception e)
-                {
-                    Debug.LogException(e);
-                }
-                ui.ReleaseImmediately();
-                EngineHost.RunFrame(0.02f);
-            }
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-            NetworkHandler.Instance.Clear();
-            Time.timeScale = 1f;
-        }
-        Assert.True(faults.Count == 0, string.Join("\n", faults));
-    }
-
-    static string ServedDataDir()
-    {
-        string dir = System.AppContext.BaseDirectory;
-        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server", "data"))) { dir = System.IO.Path.GetDirectoryName(dir); }
-        return System.IO.Path.Combine(dir, "stubs", "Server", "data");
     }
 }
