@@ -44,19 +44,27 @@ public class GetPage : View
 
     public void SetInfo(List<ItemModel> items)
     {
+        ShowItems(this, mItemViews, mGrid, items);
+    }
+
+    /// <summary>
+    /// One item unit of the page per item under grid, made as needed and reused; the rest hidden.
+    /// </summary>
+    public static void ShowItems(View page, List<ItemView> views, UIGrid grid, List<ItemModel> items)
+    {
         for (int i = 0; i < items.Count; i++)
         {
-            if (i >= mItemViews.Count)
+            if (i >= views.Count)
             {
-                mItemViews.Add(Single<UIHandler>.Instance.CreateUnit("ItemUnit", typeof(ItemView), mGrid.transform, 5, Components) as ItemView);
+                views.Add(Single<UIHandler>.Instance.CreateUnit("ItemUnit", typeof(ItemView), grid.transform, 5, page.Components) as ItemView);
             }
-            mItemViews[i].gameObject.SetActive(true);
-            mItemViews[i].Initialize(items[i]);
+            views[i].gameObject.SetActive(true);
+            views[i].Initialize(items[i]);
         }
-        for (int i = items.Count; i < mItemViews.Count; i++)
+        for (int i = items.Count; i < views.Count; i++)
         {
-            mItemViews[i].gameObject.SetActive(false);
+            views[i].gameObject.SetActive(false);
         }
-        mGrid.Reposition();
+        grid.Reposition();
     }
 }

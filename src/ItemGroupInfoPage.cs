@@ -42,19 +42,6 @@ public class ItemGroupInfoPage : View
     {
         mTitleLabel.text = Utility.QualityColorFonts(title, quality);
         mHintLabel.text = hint;
-        for (int i = 0; i < items.Count; i++)
-        {
-            if (i >= mItemViews.Count)
-            {
-                mItemViews.Add(Single<UIHandler>.Instance.CreateUnit("ItemUnit", typeof(ItemView), mGrid.transform, 5, Components) as ItemView);
-            }
-            mItemViews[i].gameObject.SetActive(true);
-            mItemViews[i].Initialize(items[i]);
-        }
-        for (int i = items.Count; i < mItemViews.Count; i++)
-        {
-            mItemViews[i].gameObject.SetActive(false);
-        }
-        mGrid.Reposition();
+        GetPage.ShowItems(this, mItemViews, mGrid, items);
     }
 }
