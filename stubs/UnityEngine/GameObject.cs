@@ -57,7 +57,7 @@ namespace UnityEngine
 			// a component with only constructors that take parameters is made without running one, as in the engine
 			Component c = (Component)(type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
-			if (c is MonoBehaviour) Object.EmptySerializedLists(c);
+			if (c is MonoBehaviour) Object.EmptySerialized(c, false);
 			c.m_gameObject = this;
 			c.m_asset = m_asset;
 			m_components.Add(c);

@@ -131,14 +131,16 @@ namespace UnityEngine
 				}
 		}
 
-		// the engine's serializer hands a script its serialized lists and arrays empty, never null
-		internal static void EmptySerializedLists(object c)
+		// the engine's serializer hands a script its serialized lists and arrays empty, never null;
+		// what it loads from a view has no null serialized string either
+		internal static void EmptySerialized(object c, bool strings)
 		{
-			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (Serialized(f) && f.GetValue(c) == null)
 					{
-						if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						if (strings && f.FieldType == typeof(string)) f.SetValue(c, "");
+						else if (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
 					}
 		}
