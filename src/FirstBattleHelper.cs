@@ -54,6 +54,7 @@ public static class FirstBattleHelper
 
         }
         FightCenter.GetSingle().Play(FightType.FIRSTBATTLE, 0f);
+        Single<UIHandler>.Instance.ShowControl("FirstBattleStoryControl", (go) => UIEventListener.Get(go.transform.Find("SkipButton").gameObject).onClick = (btn) => ShowConfirmDialog());
 
         SDKManager.OnGameEvent(GameEvent.CLAUSES_START);
     }

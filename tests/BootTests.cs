@@ -1,5 +1,6 @@
 // The start as a new player meets it: host/ started against the server stand-in, driven through its
-// standard input like the screen and the touch panel, from the logo to the main page.
+// standard input like the screen and the touch panel, from the logo to the main page: the opening
+// battle skipped, a role created, the guide's first fight won on auto.
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -64,5 +65,20 @@ public class BootTests : IClassFixture<ServerStandIn>
         string[] screens = shown.Split("\n.\n");
         Assert.Contains("/UI Root/Dialog/Offset/MsgLabel \"Please input password\"", screens[0]);
         Assert.Contains("/UI Root/Dialog/Offset/MsgLabel \"Wrong password.\"", screens[1]);
+    }
+
+    [Fact]
+    public void ANewPlayerRegistersCreatesARoleAndReachesTheMainPage()
+    {
+        string shown = Host("wait 4|click /UI Root/FacadePage|wait 2|click " + Login + "BRButton" +
+            "|type " + Login + "Register/Name newcomer1|type " + Login + "Register/Password pw1234" +
+            "|type " + Login + "Register/Confirm pw1234|click " + Login + "Register/RegisterButton|wait 2" +
+            "|click " + Login + "Login/LoginButton|wait 3|click /UI Root/ServerPage/SelfServer/LoginButton" +
+            "|wait 40|click /UI Root/FirstBattleStoryControl/SkipButton|wait 1|click /UI Root/Dialog/Offset/ConfirmButton" +
+            "|wait 5|type " + Roles + "CreateRole/NameInput Newcomer|click " + Roles + "CreateRole/CreateButton" +
+            "|wait 25|click /UI Root/SinPveWinPage/Buttons/OkButton|wait 10|show");
+
+        Assert.Contains("/UI Root/MainPage/PlayerInfoUnit/nameLabel \"Newcomer\"", shown);
+        Assert.Contains("/UI Root/MainPage/PlayerInfoUnit/levelLabel \"1\"", shown);
     }
 }
