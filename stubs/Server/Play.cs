@@ -19,8 +19,11 @@ public partial class Game
                 role.Data["setting"] = JsonNode.Parse(arg("setting") is { Length: > 0 } s ? s : "{}");
                 return Ok();
             case "/data/attr":
-                foreach (var u in arg("uid").Split(',').Where(roles.ContainsKey)) roles[u].Data["attr"] = ClassAttr(roles[u]);
-                return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)roles[u].Data.DeepClone()).ToArray()));
+            {
+                var asked = arg("uid").Split(',').Where(roles.ContainsKey).Select(u => roles[u]).ToArray();
+                foreach (var r in asked) r.Data["attr"] = ClassAttr(r);
+                return Ok(new JsonArray(asked.Select(r => (JsonNode)r.Data.DeepClone()).ToArray()));
+            }
             case "/game/userData":
                 return Ok(new JsonArray(arg("uid").Split(',').Where(roles.ContainsKey).Select(u => (JsonNode)FriendRow(roles[u])).ToArray()));
             case "/user/search":
