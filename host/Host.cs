@@ -2,8 +2,10 @@
 // folders, loads the first scene (its object with GameCore.GameLogical), runs frames in real
 // time, and reads the screen and touch commands on standard input:
 //   show | click PATH | type PATH TEXT | key NAME | wait SECONDS | quit
+// A PATH is "/A/B/C"; a name that siblings repeat is written with its place among them ("B#2").
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using System.Threading;
@@ -49,15 +51,15 @@ static class Host
 			string rest = parts[1];
 			for (int end = rest.Length; end > 0 && go == null; end = rest.LastIndexOf(' ', end - 1))
 			{
-				go = GameObject.Find(rest.Substring(0, end));
+				go = Find(rest.Substring(0, end));
 				if (go != null) parts = new[] { parts[0], rest.Substring(0, end), end < rest.Length ? rest.Substring(end + 1) : string.Empty };
 			}
 		}
 		switch (parts[0])
 		{
 			case "show":
-				foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-					if (t.parent == null) Show(t, string.Empty);
+				List<Transform> roots = Roots();
+				foreach (Transform t in roots) Show(t, roots, string.Empty);
 				Console.WriteLine(".");
 				break;
 			case "click":
@@ -91,11 +93,53 @@ static class Host
 		}
 	}
 
+	static List<Transform> Roots()
+	{
+		List<Transform> roots = new List<Transform>();
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.parent == null) roots.Add(t);
+		return roots;
+	}
+
+	static List<Transform> Children(Transform t)
+	{
+		List<Transform> children = new List<Transform>();
+		for (int i = 0; i < t.childCount; i++) children.Add(t.GetChild(i));
+		return children;
+	}
+
+	// An object's name in a path: a name that its siblings repeat takes its place among them (Name#2).
+	static string Segment(Transform t, List<Transform> siblings)
+	{
+		List<Transform> same = siblings.FindAll(s => s.name == t.name);
+		return same.Count > 1 ? t.name + "#" + (same.IndexOf(t) + 1) : t.name;
+	}
+
+	// The active object at a path as `show` prints it ("/A/B#2/C"): a plain name is the first active
+	// sibling of that name.
+	static GameObject Find(string path)
+	{
+		if (!path.StartsWith("/")) return GameObject.Find(path);
+		List<Transform> siblings = Roots();
+		Transform found = null;
+		foreach (string part in path.Substring(1).Split('/'))
+		{
+			string name = part;
+			int place = 0, hash = part.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(part.Substring(hash + 1), out place)) name = part.Substring(0, hash);
+			List<Transform> same = siblings.FindAll(s => s.name == name && (place > 0 || s.gameObject.activeSelf));
+			found = place > 0 ? (place <= same.Count ? same[place - 1] : null) : (same.Count > 0 ? same[0] : null);
+			if (found == null) return null;
+			siblings = Children(found);
+		}
+		return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+	}
+
 	// Each active object of the UI with its path, its label text and what can be touched on it.
-	static void Show(Transform t, string parent)
+	static void Show(Transform t, List<Transform> siblings, string parent)
 	{
 		if (!t.gameObject.activeSelf) return;
-		string path = parent + "/" + t.name;
+		string path = parent + "/" + Segment(t, siblings);
 		StringBuilder line = new StringBuilder();
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null) line.Append(" \"").Append(label.text).Append('"');
@@ -104,6 +148,7 @@ static class Host
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) line.Append(toggle.value ? " [toggle on]" : " [toggle off]");
 		if (line.Length > 0 || t.GetComponent<UIWidget>() != null) Console.WriteLine(path + line);
-		for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), path);
+		List<Transform> children = Children(t);
+		foreach (Transform c in children) Show(c, children, path);
 	}
 }

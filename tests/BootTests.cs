@@ -64,7 +64,7 @@ public class BootTests : IClassFixture<ServerStandIn>
             "|type " + Login + "Login/Password wrong|click " + Login + "Login/LoginButton|wait 2|show");
         string[] screens = shown.Split("\n.\n");
         Assert.Contains("/UI Root/Dialog/Offset/MsgLabel \"Please input password\"", screens[0]);
-        Assert.Contains("/UI Root/Dialog/Offset/MsgLabel \"Wrong password.\"", screens[1]);
+        Assert.Contains("/UI Root/Dialog#2/Offset/MsgLabel \"Wrong password.\"", screens[1]);
     }
 
     [Fact]

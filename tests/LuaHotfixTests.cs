@@ -62,7 +62,6 @@ public class LuaHotfixTests : IClassFixture<ServerStandIn>, System.IDisposable
             RunUntil(() => www.isDone);
             var versionInfo = ValneLix.JsonMapper.Instance.ToObject<StaticDataVesoinInfo>(www.text);
             Config.curHotFixVersion = versionInfo.coll[0].hotver;
-            System.IO.File.Delete(Config.FilePath + "Hotfix_" + Config.curHotFixVersion + ".byte");
             bool? loaded = null;
             Single<HotfixManager>.Instance.LoadHotfix(suc => loaded = suc);
             RunUntil(() => loaded != null);

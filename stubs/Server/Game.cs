@@ -42,7 +42,15 @@ public partial class Game
         empty = JsonNode.Parse(System.IO.File.ReadAllText(Path.Combine(dataDir, "empty.json")))!.AsObject();
         foreach (var a in seed["accounts"]?.AsArray() ?? new JsonArray())
         {
-            Register(a!["username"]!.GetValue<string>(), a["password"]!.GetValue<string>());
+            var account = Register(a!["username"]!.GetValue<string>(), a["password"]!.GetValue<string>());
+            foreach (var r in a["roles"]?.AsArray() ?? new JsonArray())
+            {
+                // A seeded role: a new role of its class whose data the seed's values replace.
+                var role = NewRole(account.Oid, (int)Num(r!["sid"]), r["name"]!.GetValue<string>(), (int)Num(r["zhiye"]));
+                foreach (var (key, value) in r["data"]?.AsObject() ?? new JsonObject()) role.Data[key] = value!.DeepClone();
+                account.LastSid = role.Sid;
+                account.LastUid = role.Uid;
+            }
         }
     }
 
@@ -52,7 +60,7 @@ public partial class Game
 
     static string Md5(byte[] bytes) => Convert.ToHexString(MD5.HashData(bytes)).ToLowerInvariant();
 
-    // The highest N of the files named <prefix>N in data/, 0 when there is none.
+    // The highest N of the files named <prefix>N (or <prefix><region>_N) in data/, 0 when there is none.
     int Latest(string prefix, out string file)
     {
         file = null;
@@ -60,7 +68,7 @@ public partial class Game
         foreach (var f in Directory.GetFiles(dataDir, prefix + "*"))
         {
             var name = Path.GetFileName(f);
-            if (int.TryParse(name.Substring(prefix.Length), out int n) && n >= best)
+            if (int.TryParse(name.Substring(name.LastIndexOf('_') + 1), out int n) && n >= best)
             {
                 best = n;
                 file = f;
@@ -78,27 +86,32 @@ public partial class Game
             return Encoding.UTF8.GetBytes(Version(name).ToJsonString());
         }
         var file = Path.Combine(dataDir, name);
+        if (!System.IO.File.Exists(file) && (name.StartsWith("StaticData_") || name.StartsWith("Hotfix_")))
+        {
+            // A version is served under the stamp of its content (see Version).
+            Latest(name[..(name.IndexOf('_') + 1)], out file);
+        }
         return name.Length > 0 && System.IO.File.Exists(file) ? System.IO.File.ReadAllBytes(file) : null;
     }
+
+    // The version the client is told: the stamp of the file's content, so that a copy the client
+    // cached under an earlier version's name is never taken for a changed file.
+    static int Stamp(string md5) => Convert.ToInt32(md5[..6], 16) + 1;
 
     JsonObject Version(string name)
     {
         int gver = int.TryParse(name.Substring(7).Replace(".txt", ""), out int v) ? v : 4;
         int ver = 0, hotver = 0;
         string md5 = "", hotMd5 = "";
-        foreach (var f in Directory.GetFiles(dataDir, "StaticData_*"))
+        if (Latest("StaticData_", out var data) > 0)
         {
-            var parts = Path.GetFileName(f).Split('_');
-            if (parts.Length == 3 && int.TryParse(parts[2], out int n) && n >= ver)
-            {
-                ver = n;
-                md5 = Md5(System.IO.File.ReadAllBytes(f));
-            }
+            md5 = Md5(System.IO.File.ReadAllBytes(data));
+            ver = Stamp(md5);
         }
-        hotver = Latest("Hotfix_", out var hot);
-        if (hot != null)
+        if (Latest("Hotfix_", out var hot) > 0)
         {
             hotMd5 = Md5(System.IO.File.ReadAllBytes(hot));
+            hotver = Stamp(hotMd5);
         }
         var coll = new JsonArray();
         foreach (var branch in seed["pfcode"]!.AsObject().Select(pf => pf.Value!["branch"]!.GetValue<string>()).Distinct())
@@ -215,7 +228,12 @@ public partial class Game
         if (account == null || account.Token != token) return Error(203, "AccountLogout");
         if (string.IsNullOrWhiteSpace(name)) return Error(104, "PleaseInputRoleName");
         if (roles.Values.Any(r => (string)r.Data["name"]! == name)) return Error(105, "NameExist");
-        var role = new Role { Uid = NewId("u"), Oid = oid, Sid = account.ListedSid };
+        return Ok(RoleInfo(NewRole(oid, account.ListedSid, name, zhiye)));
+    }
+
+    Role NewRole(string oid, int sid, string name, int zhiye)
+    {
+        var role = new Role { Uid = NewId("u"), Oid = oid, Sid = sid };
         role.Data = seed["role"]!.DeepClone().AsObject();
         role.Data["uid"] = role.Uid;
         role.Data["oid"] = oid;
@@ -232,7 +250,7 @@ public partial class Game
             role.Mails.Add(m);
         }
         roles[role.Uid] = role;
-        return Ok(RoleInfo(role));
+        return role;
     }
 
     JsonObject Checkin(string uid, string oid, string token)

@@ -128,6 +128,22 @@ public partial class Game
             case "/mail/clear":
                 role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || Num(m["flag"]) >= 2));
                 return Ok();
+            // 17 the main page
+            // 18 session, relogin, notifications
+            // 19 the player's own pages
+            // 20 equipment
+            // 21 runes, skills, talents, elements, ambit
+            // 22 wings, medals, honour, companions
+            // 23 items, shops, charging
+            // 24 activities
+            // 25 chat, friends, mail
+            // 26 the union
+            // 27 union raids, auction, point war
+            // 28 adventure stages, world tree, world boss
+            // 29 team rooms, battlefield
+            // 30 arena, ladder, rankings
+            // 31 guide, tasks, achievements
+            // 32 debug tools and logs
         }
         // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
         // empty list, table or value by path).
