@@ -135,6 +135,16 @@ public partial class Game
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
+            case "/item/sell":
+                return ItemSell(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n3 ? n3 : "1"))), cache);
+            case "/item/use":
+                return ItemUse(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n4 ? n4 : "1"))), cache);
+            case "/market/list":
+                return Ok(MarketGoods(role, arg("id"), false).DeepClone());
+            case "/market/buy":
+                return MarketBuy(role, arg("id"), int.TryParse(arg("pos"), out int pos) ? pos : -1, arg("sign"), cache);
+            case "/market/ref":
+                return MarketRefresh(role, arg("id"), cache);
             // 24 activities
             // 25 chat, friends, mail
             // 26 the union
