@@ -3,7 +3,7 @@ using UnityEngine;
 using GameCore;
 
 /// <summary>
-/// The player's own character: the role with its equipment, or the bag (page argument "1"), whose
+/// The player's own character: the role with its equipment, or the bag (page argument "1", or a tab touched), whose
 /// tabs list the items, the equipment not worn and the runes the inventory controller sorts. In
 /// batch mode a touch on bag equipment marks it, and the recycle dialog sells what is marked.
 /// New equipment and new titles are remembered until seen, and light the menu's marker.
@@ -138,7 +138,9 @@ public class CharacterPage : View
     void OnTabSelect(object tabData)
     {
         mCurTab = (tabData as SelectableModel).ID;
-        mSelector.Select(mCurTab);
+        // a bag tab shows the bag in place of the worn equipment
+        arg = "1";
+        RefreshView();
         OnSwitchOffBatch();
     }
 
