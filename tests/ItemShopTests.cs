@@ -1,0 +1,111 @@
+// Items and shops against the server stand-in, with the seeded veteran checked in: the bag's item
+// page uses and sells, the black market lists, sells and refreshes its goods; and the refusals
+// when the role lacks what an action takes.
+using System.Diagnostics;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class ItemShopTests : IClassFixture<ServerStandIn>
+{
+    public ItemShopTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+        NetworkHandler.Instance.Clear();
+        Single<UIHandler>.Instance = new UIHandler();
+        CheckIn();
+    }
+
+    static object Send(uint id, bool expectError, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object reply = null, error = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => error = err);
+        Run(() => reply != null || error != null);
+        Assert.True(expectError ? error != null : reply != null, "reply " + reply + " error " + (error as NetMsg)?.msg);
+        return expectError ? error : reply;
+    }
+
+    static void Run(System.Func<bool> until)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!until() && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.05f);
+    }
+
+    static void Click(GameObject go)
+    {
+        UICamera.Notify(go, "OnPress", true);
+        UICamera.Notify(go, "OnPress", false);
+        UICamera.Notify(go, "OnClick", null);
+    }
+
+    static void CheckIn()
+    {
+        string dir = System.AppContext.BaseDirectory;
+        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server"))) dir = System.IO.Path.GetDirectoryName(dir);
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "stubs", "Server", "data", "StaticData_us_1")));
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "veteran", "password", "vet1234");
+        var roles = (ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", roles.data[0]._id, "oid", token.data.oid, "token", token.data.token);
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(checkin);
+        GameInfo.UID = GameInfo.UserInfo.UID;
+        GameInfo.Cookie = GameInfo.UserInfo.Cookie;
+    }
+
+    [Fact]
+    public void TheItemPageUsesAndSellsItsItem()
+    {
+        long gold = GameInfo.GetCount(10002), potions = GameInfo.GetCount(2301), packs = GameInfo.GetCount(2302);
+        Single<UIHandler>.Instance.ShowPage("ItemInfoPage&2302&" + packs + "&&canOperate");
+        GameObject page = Single<UIHandler>.Instance.GetPage("ItemInfoPage");
+        Click(page.transform.Find("ItemOffset/ButtonLayout2/BtnGrid/LowerButton").gameObject);
+        SellPage use = Single<UIHandler>.Instance.GetPage("SellPage").GetComponent<SellPage>();
+        Assert.Equal(SellPageModeType.Use, use.Mode);
+        Click(use.transform.Find("RightButton").gameObject);
+        Run(() => GameInfo.GetCount(2302) < packs);
+        Assert.Equal(packs - 1, GameInfo.GetCount(2302));
+        Assert.Equal(gold + 1000, GameInfo.GetCount(10002));
+        Assert.Equal(potions + 2, GameInfo.GetCount(2301));
+
+        long keys = GameInfo.GetCount(2303);
+        Single<InventoryController>.Instance.RequestSellItem(2303, 1);
+        Run(() => GameInfo.GetCount(2303) < keys);
+        Assert.Equal(gold + 1200, GameInfo.GetCount(10002));
+        Single<UIHandler>.Instance.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void AnItemIsRefusedWhatTheRoleLacks()
+    {
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send(103001, true, "$id", GameInfo.Cookie, "id", "2304", "num", "50")).msg);
+        Assert.Equal("ItemCannotUse", ((NetMsg)Send(103001, true, "$id", GameInfo.Cookie, "id", "2301", "num", "1")).msg);
+        Assert.Equal("ItemCannotSell", ((NetMsg)Send(103000, true, "$id", GameInfo.Cookie, "id", "2304", "num", "1")).msg);
+    }
+
+    [Fact]
+    public void TheBlackMarketSellsAndRefreshesItsGoods()
+    {
+        ShopController.Release();
+        ShopState shop = ShopController.Instance.GetShopState(3);
+        Run(() => shop.IsInit);
+        Assert.Equal(4, shop.ShopItemList.Count);
+        ShopItemModel key = shop.ShopItemList.Find(g => g.ItemId == 2303), chest = shop.ShopItemList.Find(g => g.ItemId == 2304);
+        long gold = GameInfo.GetCount(10002), diamonds = GameInfo.GetCount(10001);
+
+        var bought = (IntMsg)Send(102002, false, "$id", GameInfo.Cookie, "id", "3", "pos", key.ShopPos.ToString(), "sign", key.ShopItemId);
+        GameInfo.SyncUserDataAndGetResult(bought.cache);
+        Assert.Equal(gold - 1000, GameInfo.GetCount(10002));
+        Assert.Equal("ShopItemRefreshHint", ((NetMsg)Send(102002, true, "$id", GameInfo.Cookie, "id", "3", "pos", key.ShopPos.ToString(), "sign", key.ShopItemId)).msg);
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send(102002, true, "$id", GameInfo.Cookie, "id", "3", "pos", chest.ShopPos.ToString(), "sign", chest.ShopItemId)).msg);
+
+        ShopController.Instance.RefreshShopData(3);
+        Run(() => shop.RefreshTimes == 1 && GameInfo.GetCount(10001) < diamonds);
+        Assert.Equal(diamonds - 20, GameInfo.GetCount(10001));
+        Assert.DoesNotContain(shop.ShopItemList, g => g.IsBought);
+    }
+}
