@@ -138,8 +138,8 @@ public class CharacterPage : View
     void OnTabSelect(object tabData)
     {
         mCurTab = (tabData as SelectableModel).ID;
-        // a bag tab shows the bag in place of the worn equipment
-        arg = "1";
+        // a bag tab shows the bag in place of the worn equipment, also when the page shows again
+        arg = Single<UIHandler>.Instance.GetPageInfo("CharacterPage").arg = "1";
         RefreshView();
         OnSwitchOffBatch();
     }
