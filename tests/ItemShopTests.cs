@@ -1,6 +1,6 @@
-// Items and shops against the server stand-in, with the seeded veteran checked in: the bag's item
-// page uses and sells, the black market lists, sells and refreshes its goods; and the refusals
-// when the role lacks what an action takes.
+// Items, shops and charging against the server stand-in, with the seeded veteran checked in: the
+// bag's item page uses and sells, the black market lists, sells and refreshes its goods, a charge
+// stays unpaid; and the refusals when the role lacks what an action takes.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -107,5 +107,21 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Run(() => shop.RefreshTimes == 1 && GameInfo.GetCount(10001) < diamonds);
         Assert.Equal(diamonds - 20, GameInfo.GetCount(10001));
         Assert.DoesNotContain(shop.ShopItemList, g => g.IsBought);
+    }
+
+    [Fact]
+    public void AChargeStaysUnpaid()
+    {
+        long diamonds = GameInfo.GetCount(10001);
+        SDKManager.PayResult result = SDKManager.PayResult.Unkonw;
+        var task = SDKManager.PayTask(2, r => result = r);
+        while (task.MoveNext())
+        {
+            var wait = task.Current as CustomYieldInstruction;
+            Run(() => wait == null || !wait.keepWaiting);
+        }
+        Assert.Equal(SDKManager.PayResult.Fail, result);
+        Assert.Equal(diamonds, GameInfo.GetCount(10001));
+        Assert.False(GameInfo.UserInfo.payment.ContainsKey("2"));
     }
 }
