@@ -123,5 +123,6 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Assert.Equal(SDKManager.PayResult.Fail, result);
         Assert.Equal(diamonds, GameInfo.GetCount(10001));
         Assert.False(GameInfo.UserInfo.payment.ContainsKey("2"));
+        Assert.Equal("FirstPayNotCharged", ((NetMsg)Send(310001, true, "$id", GameInfo.Cookie)).msg);
     }
 }

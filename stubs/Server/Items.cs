@@ -76,4 +76,16 @@ public partial class Game
         record[shop] = times + 1;
         return Ok(MarketGoods(role, shop, true).DeepClone(), cache);
     }
+
+    // The first charge's rewards (rewardFPay rows: item id and num), once, after a payment; no
+    // payment completes here, so the role's payment record stays empty and this is refused.
+    JsonObject FirstPayReward(Role role, JsonObject cache)
+    {
+        if (role.Data["payment"] is not JsonObject paid || paid.Count == 0) return Error(1006, "FirstPayNotCharged");
+        var reward = role.Data["reward"]!.AsObject();
+        if (reward.ContainsKey("FPay")) return Error(1007, "RewardReceived");
+        reward["FPay"] = 1;
+        foreach (var row in Table("rewardFPay")) Grant(role, (int)Num(row!["id"]), (int)Num(row["num"]), cache);
+        return Ok(null, cache);
+    }
 }

@@ -145,6 +145,8 @@ public partial class Game
                 return MarketBuy(role, arg("id"), int.TryParse(arg("pos"), out int pos) ? pos : -1, arg("sign"), cache);
             case "/market/ref":
                 return MarketRefresh(role, arg("id"), cache);
+            case "/reward/FPay":
+                return FirstPayReward(role, cache);
             // 24 activities
             // 25 chat, friends, mail
             // 26 the union
