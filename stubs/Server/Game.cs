@@ -22,6 +22,7 @@ public class Role
     public List<JsonObject> Mails = new();
     public HashSet<string> Friends = new(), Applies = new();
     public long Online;
+    public JsonObject Active = new();
 }
 
 public partial class Game
@@ -262,6 +263,7 @@ public partial class Game
         }
         role.Cookie = NewId("c");
         role.Online = Now;
+        CountLogin(role);
         role.Data["cookie"] = role.Cookie;
         account.LastSid = role.Sid;
         account.LastUid = role.Uid;

@@ -136,6 +136,10 @@ public partial class Game
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
             // 24 activities
+            case "/reward/CLogin":
+                return SignIn(role, cache);
+            case "/reward/online":
+                return OnlineReward(role, arg("id"), cache);
             // 25 chat, friends, mail
             // 26 the union
             // 27 union raids, auction, point war
