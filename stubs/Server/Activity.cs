@@ -1,6 +1,8 @@
 // The rewards and activities: the continuous-login count (achievement type 1004) that each day's
 // check-in keeps, the day's sign-in reward (rewardCLogin) and the online reward of the hour
-// (rewardOnline), each claimed once a day; what the role took and when stays in Role.Active.
+// (rewardOnline), each claimed once a day; the dynamic activities of data/active.json, whose
+// milestones are claimed when the role's value (an achievement count or a record) reaches them, num
+// times each. What the role took and when stays in Role.Active.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -58,6 +60,46 @@ public partial class Game
         role.Active["online" + id] = Today;
         role.Data["record"]!["dayOnlineAward"] = Num(row["id"]);
         foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        return Ok(null, cache);
+    }
+
+    JsonArray Actives() => JsonNode.Parse(System.IO.File.ReadAllText(Path.Combine(dataDir, "active.json")))!.AsArray();
+
+    JsonObject Claims(Role role, string id) => ((role.Active["dyn"] ??= new JsonObject())[id] ??= new JsonObject()).AsObject();
+
+    // The dynamic activities with what the role claimed of each (_val).
+    JsonObject ActiveRows(Role role)
+    {
+        var rows = Actives();
+        foreach (var row in rows) row!["_val"] = Claims(role, (string)row["_id"]!).DeepClone();
+        return Ok(rows);
+    }
+
+    // The role's value that an activity counts: achieve.<type> (keyed by AVal when it is above 0)
+    // or record.<name>.
+    long ActiveValue(Role role, JsonNode row)
+    {
+        var key = ((string)row["AKey"]!).Split('.');
+        if (key[0] == "achieve") return Num(role.Data["achieve"]![role.Uid + "-" + key[1] + (Num(row["AVal"]) > 0 ? "-" + Num(row["AVal"]) : "")]);
+        return Num(role.Data["record"]![key[1]]);
+    }
+
+    // A milestone k of activity id: reached, claimed fewer than num times, its sub paid (a
+    // skin 2 exchange), then its add given; sub and add are triples (kind, item, count).
+    JsonObject ActiveFetch(Role role, string id, string k, JsonObject cache)
+    {
+        var row = Actives().FirstOrDefault(r => (string)r!["_id"]! == id);
+        var item = row?["item"]?[k];
+        if (item == null) return Error(1201, "ActiveNotExist");
+        if (ActiveValue(role, row!) < Num(item["val"])) return Error(1202, "ActiveNotReach");
+        var claims = Claims(role, id);
+        if (Num(claims[k]) >= Num(item["num"])) return Error(1203, "ActiveReceived");
+        static IEnumerable<(int id, int n)> Triples(JsonNode s) => ((string)s ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Chunk(3).Where(t => t.Length == 3).Select(t => (int.Parse(t[1]), int.Parse(t[2])));
+        var pay = Triples(item["sub"]).ToList();
+        if (pay.Any(p => Owned(role, p.id) < p.n)) return Error(603, "NotEnoughItem");
+        foreach (var p in pay) Spend(role, p.id, p.n, cache);
+        foreach (var g in Triples(item["add"])) Grant(role, g.id, g.n, cache);
+        claims[k] = Num(claims[k]) + 1;
         return Ok(null, cache);
     }
 }

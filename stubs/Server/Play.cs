@@ -93,8 +93,6 @@ public partial class Game
                 foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
                 return Ok(role.Data["task"]!.DeepClone(), cache);
             }
-            case "/active/rows":
-                return Ok(new JsonArray());
             case "/mail/rows":
                 return Ok(new JsonObject { ["rows"] = new JsonArray(role.Mails.Select(m => (JsonNode)m.DeepClone()).ToArray()) });
             case "/mail/info":
@@ -140,6 +138,10 @@ public partial class Game
                 return SignIn(role, cache);
             case "/reward/online":
                 return OnlineReward(role, arg("id"), cache);
+            case "/active/rows":
+                return ActiveRows(role);
+            case "/active/fetch":
+                return ActiveFetch(role, arg("id"), arg("k"), cache);
             // 25 chat, friends, mail
             // 26 the union
             // 27 union raids, auction, point war
