@@ -1,0 +1,81 @@
+// The rewards and activities through the program's own requests and reply classes against the
+// server stand-in: a new role's day sign-in, the online reward of the hour and a dynamic
+// activity's milestone, each given once and refused when claimed again or before its condition.
+using System;
+using System.Diagnostics;
+using System.Linq;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class ActivityTests : IClassFixture<ServerStandIn>
+{
+    private readonly string mCookie;
+
+    public ActivityTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+        string name = "act" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
+        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        var created = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
+        mCookie = (string)checkin.data["cookie"];
+        Assert.Equal(1L, checkin.data.achieve[created.data._id + "-1004"]);
+    }
+
+    private static object Send(uint id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object reply = null, error = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => error = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && error == null && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
+        return reply ?? error;
+    }
+
+    private string Refused(uint id, params string[] pairs)
+    {
+        var msg = (NetMsg)Send(id, new[] { "$id", mCookie }.Concat(pairs).ToArray());
+        Assert.NotEqual(0, msg.code);
+        return msg.msg;
+    }
+
+    [Fact]
+    public void TheDaysSignInGivesTheFirstDaysDrawOnce()
+    {
+        var sign = (SignMsg)Send(310005, "$id", mCookie, "id", "1");
+        Assert.Equal(0, sign.code);
+        AwardItem drawn = Assert.Single(sign.data);
+        Assert.Contains(drawn.id, new[] { 10002, 1 });
+        Assert.NotNull(sign.cache);
+        Assert.Equal("SignInToday", Refused(310005, "id", "1"));
+    }
+
+    [Fact]
+    public void TheOnlineRewardOfTheHourIsGivenOnceAndNoOtherHoursReward()
+    {
+        int now = (DateTime.UtcNow.Hour + 8) % 24 / 6 + 1;
+        var got = (NetMsg)Send(310007, "$id", mCookie, "id", now.ToString());
+        Assert.Equal(0, got.code);
+        Assert.NotNull(got.cache);
+        Assert.Equal("RewardReceived", Refused(310007, "id", now.ToString()));
+        Assert.Equal("RewardNotTime", Refused(310007, "id", (now % 4 + 1).ToString()));
+    }
+
+    [Fact]
+    public void ADynamicMilestoneIsGivenOnceWhenReachedAndRefusedBefore()
+    {
+        var rows = (DynamicDataMsg)Send(310008, "$id", mCookie);
+        DynamicInfo login = Assert.Single(rows.data);
+        Assert.Equal(3, login.item.Count);
+        Assert.Empty(login._val);
+        Assert.Equal(0, ((NetMsg)Send(310009, "$id", mCookie, "id", login._id, "k", "1")).code);
+        Assert.Equal("ActiveReceived", Refused(310009, "id", login._id, "k", "1"));
+        Assert.Equal("ActiveNotReach", Refused(310009, "id", login._id, "k", "2"));
+        Assert.Equal(1, ((DynamicDataMsg)Send(310008, "$id", mCookie)).data[0]._val["1"]);
+    }
+}
