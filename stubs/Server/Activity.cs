@@ -2,7 +2,9 @@
 // check-in keeps, the day's sign-in reward (rewardCLogin) and the online reward of the hour
 // (rewardOnline), each claimed once a day; the dynamic activities of data/active.json, whose
 // milestones are claimed when the role's value (an achievement count or a record) reaches them, num
-// times each. What the role took and when stays in Role.Active.
+// times each; the carnival's tasks (carnivalTask, claimed once its day has come and its achievement
+// count reached) and its steps (carnivalStep, claimed once as many tasks are claimed). What the role
+// took and when stays in Role.Active.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -100,6 +102,36 @@ public partial class Game
         foreach (var p in pay) Spend(role, p.id, p.n, cache);
         foreach (var g in Triples(item["add"])) Grant(role, g.id, g.n, cache);
         claims[k] = Num(claims[k]) + 1;
+        return Ok(null, cache);
+    }
+
+    JsonObject Taken(Role role, string name) => (role.Active[name] ??= new JsonObject()).AsObject();
+
+    JsonObject CarnivalTask(Role role, string id, JsonObject cache)
+    {
+        var row = Row("carnivalTask", id);
+        if (row == null) return Error(1301, "CarnivalNotExist");
+        long day = Today - (Num(role.Data["time"]) + ZoneNow - Now) / 86400000 + 1;
+        var key = role.Uid + "-" + Num(row["type"]) + string.Concat(row["key"]!.AsArray().Where(k => Num(k) > 0).Select(k => "-" + Num(k)));
+        long count = Num(role.Data["achieve"]![key]);
+        bool rank = Num(Row("achieveType", Num(row["type"]).ToString())?["comp"]) == 1;
+        if (day < Num(row["day"]) || (rank ? count <= 0 || count > Num(row["tar"]) : count < Num(row["tar"]))) return Error(1302, "CarnivalNotDone");
+        var taken = Taken(role, "carnivalTask");
+        if (taken.ContainsKey(id)) return Error(1303, "CarnivalReceived");
+        taken[id] = 1;
+        foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        return Ok(null, cache);
+    }
+
+    JsonObject CarnivalStep(Role role, string id, JsonObject cache)
+    {
+        var row = Row("carnivalStep", id);
+        if (row == null) return Error(1301, "CarnivalNotExist");
+        if (Taken(role, "carnivalTask").Count < Num(row["id"])) return Error(1302, "CarnivalNotDone");
+        var taken = Taken(role, "carnivalStep");
+        if (taken.ContainsKey(id)) return Error(1303, "CarnivalReceived");
+        taken[id] = 1;
+        foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         return Ok(null, cache);
     }
 }

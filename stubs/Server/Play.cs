@@ -142,6 +142,10 @@ public partial class Game
                 return ActiveRows(role);
             case "/active/fetch":
                 return ActiveFetch(role, arg("id"), arg("k"), cache);
+            case "/active/carnival/task":
+                return CarnivalTask(role, arg("id"), cache);
+            case "/active/carnival/step":
+                return CarnivalStep(role, arg("id"), cache);
             // 25 chat, friends, mail
             // 26 the union
             // 27 union raids, auction, point war
