@@ -312,7 +312,8 @@ namespace UnityEngine
 						if (t != null && !t.IsGenericTypeDefinition)
 						{
 							s_types[t.FullName] = t;
-							if (!s_types.ContainsKey(t.Name) || typeof(Component).IsAssignableFrom(t)) s_types[t.Name] = t;
+							// a global type keeps its name against a namespaced one of the same short name
+							if (!s_types.ContainsKey(t.Name) || (typeof(Component).IsAssignableFrom(t) && s_types[t.Name].FullName != t.Name)) s_types[t.Name] = t;
 						}
 				}
 			}
