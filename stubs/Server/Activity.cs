@@ -4,7 +4,8 @@
 // milestones are claimed when the role's value (an achievement count or a record) reaches them, num
 // times each; the carnival's tasks (carnivalTask, claimed once its day has come and its achievement
 // count reached) and its steps (carnivalStep, claimed once as many tasks are claimed). What the role
-// took and when stays in Role.Active.
+// took and when stays in Role.Active. A story wish (storyWish) is given once the role has passed its
+// limit stage (step[0]) and kept in the role's story.<story>.wish.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -131,6 +132,18 @@ public partial class Game
         var taken = Taken(role, "carnivalStep");
         if (taken.ContainsKey(id)) return Error(1303, "CarnivalReceived");
         taken[id] = 1;
+        foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        return Ok(null, cache);
+    }
+
+    JsonObject StoryWish(Role role, string id, JsonObject cache)
+    {
+        var row = Row("storyWish", id);
+        if (row == null) return Error(1401, "WishNotExist");
+        if (Num(role.Data["step"]!.AsArray().FirstOrDefault()) < Num(row["limit"])) return Error(1402, "WishNotReach");
+        var story = ((role.Data["story"]!.AsObject()[Num(row["story"]).ToString()] ??= new JsonObject())["wish"] ??= new JsonArray()).AsArray();
+        if (story.Any(w => Num(w) == Num(row["id"]))) return Error(1403, "WishReceived");
+        story.Add(Num(row["id"]));
         foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         return Ok(null, cache);
     }

@@ -146,6 +146,8 @@ public partial class Game
                 return CarnivalTask(role, arg("id"), cache);
             case "/active/carnival/step":
                 return CarnivalStep(role, arg("id"), cache);
+            case "/story/wish":
+                return StoryWish(role, arg("id"), cache);
             // 25 chat, friends, mail
             // 26 the union
             // 27 union raids, auction, point war
