@@ -1,6 +1,7 @@
 // The rewards and activities through the program's own requests and reply classes against the
-// server stand-in: a new role's day sign-in, the online reward of the hour and a dynamic
-// activity's milestone, each given once and refused when claimed again or before its condition.
+// server stand-in: a new role's day sign-in, the online reward of the hour, a dynamic activity's
+// milestone, a carnival task and step and a story wish, each given once and refused when claimed
+// again or before its condition.
 using System;
 using System.Diagnostics;
 using System.Linq;
@@ -77,5 +78,23 @@ public class ActivityTests : IClassFixture<ServerStandIn>
         Assert.Equal("ActiveReceived", Refused(310009, "id", login._id, "k", "1"));
         Assert.Equal("ActiveNotReach", Refused(310009, "id", login._id, "k", "2"));
         Assert.Equal(1, ((DynamicDataMsg)Send(310008, "$id", mCookie)).data[0]._val["1"]);
+    }
+
+    [Fact]
+    public void ACarnivalTaskIsGivenOnceWhenDoneAndItsStepFollowsTheClaimedTasks()
+    {
+        Assert.Equal("CarnivalNotDone", Refused(336001, "id", "1"));
+        Assert.Equal("CarnivalNotDone", Refused(336000, "id", "102"));
+        Assert.Equal("CarnivalNotDone", Refused(336000, "id", "201"));
+        Assert.Equal(0, ((NetMsg)Send(336000, "$id", mCookie, "id", "101")).code);
+        Assert.Equal("CarnivalReceived", Refused(336000, "id", "101"));
+        Assert.Equal(0, ((NetMsg)Send(336001, "$id", mCookie, "id", "1")).code);
+        Assert.Equal("CarnivalNotDone", Refused(336001, "id", "2"));
+    }
+
+    [Fact]
+    public void AStoryWishWaitsForItsStage()
+    {
+        Assert.Equal("WishNotReach", Refused(112007, "id", "1"));
     }
 }
