@@ -65,6 +65,12 @@ public class AvatarBank : MonoBehaviour
         // A player model is touched and walks in the lobby (HallHero): its collider and agent.
         if (go.GetComponent<BoxCollider>() == null) go.AddComponent<BoxCollider>();
         if (go.GetComponent<NavMeshAgent>() == null) go.AddComponent<NavMeshAgent>();
+        // The art is missing: the blank model gets the lobby's idle and run clips, empty.
+        Animation anim = go.GetComponent<Animation>();
+        foreach (string clip in new string[] { "Safe_Idle", "Run" })
+        {
+            if (anim[clip] == null) anim.AddClip(new AnimationClip(), clip);
+        }
         return go;
     }
 

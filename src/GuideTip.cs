@@ -8,7 +8,7 @@ using GameCore;
 public class GuideTip : MonoBehaviour
 {
     [UIComponent("Label")]
-    private UILabel mLabel = null;
+    protected UILabel mLabel = null;
 
     protected void Awake()
     {

@@ -1,7 +1,7 @@
 /*
  * Loads the game's scenes one at a time. LoadAsync shows the loader control when asked, loads the
  * scene through the engine while reporting Progress to the loader, puts in the scene's objects
- * (the view Resources/Scenes/<name>) and calls back once it is in.
+ * (the view Resources/Scenes/<name>), hides the loader it showed and calls back once it is in.
  * Tasks pushed meanwhile wait for the load and then run one after another, each handing on to the
  * next through its callback.
  */
@@ -69,6 +69,10 @@ namespace GameCore
             Progress = 1;
             if (loader != null) loader.UpdateProgress(1);
             mLoading = false;
+            if (needTip)
+            {
+                Single<UIHandler>.Instance.HideControl("LoaderControl");
+            }
             if (onLoaded != null)
             {
                 onLoaded();
