@@ -1,6 +1,6 @@
 // The rewards and activities through the program's own requests and reply classes against the
 // server stand-in: a new role's day sign-in, the online reward of the hour, a dynamic activity's
-// milestone, a carnival task and step and a story wish, each given once and refused when claimed
+// milestone, the VIP daily gift, a carnival task and step and a story wish, each given once and refused when claimed
 // again or before its condition.
 using System;
 using System.Diagnostics;
@@ -96,5 +96,14 @@ public class ActivityTests : IClassFixture<ServerStandIn>
     public void AStoryWishWaitsForItsStage()
     {
         Assert.Equal("WishNotReach", Refused(112007, "id", "1"));
+    }
+
+    [Fact]
+    public void TheVipDailyGiftIsGivenOnceADay()
+    {
+        var got = (NetMsg)Send(313003, "$id", mCookie);
+        Assert.Equal(0, got.code);
+        Assert.NotNull(got.cache);
+        Assert.Equal("VipAwardReceived", Refused(313003));
     }
 }

@@ -4,7 +4,8 @@
 // milestones are claimed when the role's value (an achievement count or a record) reaches them, num
 // times each; the carnival's tasks (carnivalTask, claimed once its day has come and its achievement
 // count reached) and its steps (carnivalStep, claimed once as many tasks are claimed). What the role
-// took and when stays in Role.Active. A story wish (storyWish) is given once the role has passed its
+// took and when stays in Role.Active. The VIP daily gift (active_vipDayAward of the role's VIP
+// level) is claimed once a day, kept as the level plus one in record.vipDayAward. A story wish (storyWish) is given once the role has passed its
 // limit stage (step[0]) and kept in the role's story.<story>.wish.
 using System.Text.Json.Nodes;
 
@@ -144,6 +145,18 @@ public partial class Game
         var story = ((role.Data["story"]!.AsObject()[Num(row["story"]).ToString()] ??= new JsonObject())["wish"] ??= new JsonArray()).AsArray();
         if (story.Any(w => Num(w) == Num(row["id"]))) return Error(1403, "WishReceived");
         story.Add(Num(row["id"]));
+        foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        return Ok(null, cache);
+    }
+
+    JsonObject VipDayAward(Role role, JsonObject cache)
+    {
+        var record = role.Data["record"]!.AsObject();
+        if (Num(record["vipDayAward"]) > 0 && Num(role.Active["vipDay"]) == Today) return Error(1501, "VipAwardReceived");
+        var row = Row("active_vipDayAward", Num(role.Data["vip"]).ToString());
+        if (row == null) return Error(1502, "VipAwardNotExist");
+        role.Active["vipDay"] = Today;
+        record["vipDayAward"] = Num(role.Data["vip"]) + 1;
         foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         return Ok(null, cache);
     }

@@ -148,6 +148,8 @@ public partial class Game
                 return CarnivalStep(role, arg("id"), cache);
             case "/story/wish":
                 return StoryWish(role, arg("id"), cache);
+            case "/active/vipDayAward/submit":
+                return VipDayAward(role, cache);
             // 25 chat, friends, mail
             // 26 the union
             // 27 union raids, auction, point war
