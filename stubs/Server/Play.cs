@@ -131,6 +131,8 @@ public partial class Game
             // 17 the main page
             // 18 session, relogin, notifications
             // 19 the player's own pages
+            case "/reward/code":
+                return RewardCode(role, arg("key"), cache);
             // 20 equipment
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
