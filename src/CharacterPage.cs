@@ -6,7 +6,8 @@ using GameCore;
 /// The player's own character: the role with its equipment, or the bag (page argument "1"), whose
 /// tabs list the items, the equipment not worn and the runes the inventory controller sorts. In
 /// batch mode a touch on bag equipment marks it, and the recycle dialog sells what is marked.
-/// New equipment and new titles are remembered until seen, and light the menu's marker.
+/// New equipment and new titles are remembered until seen, and light the menu's marker; the title
+/// button opens the title page.
 /// </summary>
 public class CharacterPage : View
 {
@@ -38,6 +39,8 @@ public class CharacterPage : View
     private UIButton mBatchButton = null;
     [UIComponent("RecycleButton")]
     private UIButton mRecycleButton = null;
+    [UIComponent("TitleButton")]
+    private UIButton mTitleButton = null;
 
     private SelectableContainer mSelector;
     private CharBaseInfoView mBaseInfo;
@@ -104,6 +107,7 @@ public class CharacterPage : View
 
         EventDelegate.Set(mBatchButton.onClick, OnBatch);
         EventDelegate.Set(mRecycleButton.onClick, OnRecycle);
+        EventDelegate.Set(mTitleButton.onClick, () => Single<UIHandler>.Instance.ShowPage("TitlePage"));
         Single<EventManager>.Instance.AddListener("ItemInfoChanged", RefreshInventory);
         Single<EventManager>.Instance.AddListener("SwitchOffBatch", OnSwitchOffBatch);
         Single<EventManager>.Instance.AddListener<ItemModel>("InventoryItemClick", OnItemClick);

@@ -48,6 +48,8 @@ public partial class Game
                 // A seeded role: a new role of its class whose data the seed's values replace.
                 var role = NewRole(account.Oid, (int)Num(r!["sid"]), r["name"]!.GetValue<string>(), (int)Num(r["zhiye"]));
                 foreach (var (key, value) in r["data"]?.AsObject() ?? new JsonObject()) role.Data[key] = value!.DeepClone();
+                // The client counts an achievement under "<uid>-<type>..."; the seed writes it from the "-".
+                role.Data["achieve"] = new JsonObject(role.Data["achieve"]!.AsObject().Select(a => KeyValuePair.Create(a.Key.StartsWith("-") ? role.Uid + a.Key : a.Key, a.Value?.DeepClone())));
                 account.LastSid = role.Sid;
                 account.LastUid = role.Uid;
             }

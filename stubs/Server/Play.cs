@@ -133,6 +133,10 @@ public partial class Game
             // 19 the player's own pages
             case "/reward/code":
                 return RewardCode(role, arg("key"), cache);
+            case "/skin/frame":
+                return HeadFrame(role, arg("id"));
+            case "/title/select":
+                return TitleSelect(role, arg("id"), arg("pos"));
             // 20 equipment
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
