@@ -163,7 +163,8 @@ public partial class Game
             case "/user/login": return Checkin(Arg("uid"), Arg("oid"), Arg("token"));
         }
         var role = roles.Values.FirstOrDefault(r => r.Cookie != null && r.Cookie == Arg("$id"));
-        if (role == null)
+        // Another player's data (/data/attr) is asked for without a session.
+        if (role == null && path != "/data/attr")
         {
             return Error(203, "AccountLogout");
         }

@@ -1,0 +1,194 @@
+// The player's own pages against the server stand-in, shown through UIHandler from their views and
+// touched as the player touches them: the profile, the settings kept over a new log-in, a head frame
+// and a title chosen, the gift code, another player's profile and character; then the rules they
+// rest on: what the role does not own and a used or unknown code are refused.
+using System.Diagnostics;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class SelfTests : IClassFixture<ServerStandIn>
+{
+    public SelfTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    static void Click(GameObject go)
+    {
+        UICamera.Notify(go, "OnPress", true);
+        UICamera.Notify(go, "OnPress", false);
+        UICamera.Notify(go, "OnClick", null);
+    }
+
+    static void Run(System.Func<bool> until)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!until() && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.05f);
+    }
+
+    // The reply to a request, or its error (a NetMsg with the server's code and text key).
+    static object Send(uint id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object reply = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
+        Run(() => reply != null);
+        Assert.NotNull(reply);
+        return reply;
+    }
+
+    static string StaticFile()
+    {
+        string dir = System.AppContext.BaseDirectory;
+        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server"))) dir = System.IO.Path.GetDirectoryName(dir);
+        return System.IO.Directory.GetFiles(System.IO.Path.Combine(dir, "stubs", "Server", "data"), "StaticData_*")[0];
+    }
+
+    // Checks in the seed's veteran, or a new role under that name, as the login does, with a page
+    // handler of its own.
+    static UIHandler CheckIn(string name)
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(StaticFile()));
+        string password = name == "veteran" ? "vet1234" : "secret";
+        if (name != "veteran") Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", password);
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", password);
+        var roles = (ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        string uid = roles.data.Count > 0 ? roles.data[0]._id
+            : ((CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1")).data._id;
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", uid, "oid", token.data.oid, "token", token.data.token);
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(checkin);
+        GameInfo.UID = GameInfo.UserInfo.UID;
+        GameInfo.Cookie = GameInfo.UserInfo.Cookie;
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        return ui;
+    }
+
+    static GameObject Find(View page, string path)
+    {
+        return page.transform.Find(path).gameObject;
+    }
+
+    [Fact]
+    public void TheProfileShowsTheRolesOwnData()
+    {
+        UIHandler ui = CheckIn("veteran");
+        SelfPage page = ui.ShowPage<SelfPage>();
+        Assert.Equal("Veteran", page.name.text);
+        Assert.Equal("30", page.level.text);
+        Assert.Equal("3", page.vip.text);
+        Assert.Equal(GameInfo.UserInfo.FightValue.ToString(), page.combat_val.text);
+        Assert.Equal("50/100", page.exp_val.text);
+        ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void ASettingChangedIsStillSetAfterLoggingInAgain()
+    {
+        UIHandler ui = CheckIn("veteran");
+        SysSettingPage page = ui.ShowPage<SysSettingPage>();
+        Click(Find(page, "Units/Music/Off"));
+        Assert.False(Config.MusicOpen);
+        ui.ReleaseImmediately();
+
+        ui = CheckIn("veteran");
+        page = ui.ShowPage<SysSettingPage>();
+        Assert.True(Find(page, "Units/Music/Off/Select").GetComponent<UISprite>().enabled);
+        Assert.False(Find(page, "Units/Music/On/Select").GetComponent<UISprite>().enabled);
+        Click(Find(page, "Units/Music/On"));
+        Assert.True(Config.MusicOpen);
+        ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void AHeadFrameChosenIsWornOnTheProfileAndALockedOneIsRefused()
+    {
+        UIHandler ui = CheckIn("veteran");
+        HeadFramePage frames = ui.ShowPage<HeadFramePage>();
+        Click(Find(frames, "HeadFramePoolList/HeadFrameSelectUnit0"));
+        Run(() => GameInfo.UserInfo.skin[0] == 0);
+        Assert.Equal("head_frame_0", ui.ShowPage<SelfPage>().Frame.spriteName);
+
+        var refused = (NetMsg)Send((uint)NetworkCmd.NC_MSG_HEAD_FRAME, "$id", GameInfo.Cookie, "id", "2");
+        Assert.Equal("HeadFrameLocked", refused.msg);
+        Assert.Equal(new[] { 1 }, ((IntListMsg)Send((uint)NetworkCmd.NC_MSG_HEAD_FRAME, "$id", GameInfo.Cookie, "id", "1")).data);
+        ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void ATitleChosenShowsOnTheNameBoardAndCountsItsAttributesWhileOneNotOwnedIsRefused()
+    {
+        UIHandler ui = CheckIn("veteran");
+        TitlePage page = ui.ShowPage<TitlePage>();
+        Click(Find(page, "ScrollView/TitleNode1"));
+        Click(Find(page, "PresentationInfo/ActivelButton"));
+        Run(() => GameInfo.UserInfo.TUse[0] == 40002);
+        int power = GameInfo.UserInfo.FightValue;
+        Click(Find(page, "AttributeInfo/ActivelButton"));
+        Run(() => GameInfo.UserInfo.TUse[1] == 40002);
+        Assert.True(GameInfo.UserInfo.FightValue > power);
+        NameBord board = ui.GetUnitInstance("NameBord").GetComponent<NameBord>();
+        board.SetInfo(GameInfo.UserInfo);
+        Assert.Contains("Veteran", board.title.text);
+
+        var refused = (NetMsg)Send(106000u, "$id", GameInfo.Cookie, "id", "40003", "pos", "0");
+        Assert.Equal("TitleNotOwned", refused.msg);
+        Send(106000u, "$id", GameInfo.Cookie, "id", "0", "pos", "0");
+        Send(106000u, "$id", GameInfo.Cookie, "id", "0", "pos", "1");
+        Object.Destroy(board.gameObject);
+        ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void AGiftCodeGrantsItsItemsOnceAndAWrongOneIsRefused()
+    {
+        UIHandler ui = CheckIn("gifted");
+        long diamonds = GameInfo.UserInfo.Diamond;
+        InventionCodePage page = ui.ShowPage<InventionCodePage>();
+        page.uiInput.value = "WELCOME2026";
+        Click(Find(page, "ConfirmButton"));
+        Run(() => GameInfo.UserInfo.Diamond > diamonds);
+        Assert.Equal(diamonds + 100, GameInfo.UserInfo.Diamond);
+
+        Assert.Equal("CodeUsed", ((NetMsg)Send(302007u, "$id", GameInfo.Cookie, "key", "WELCOME2026")).msg);
+        Assert.Equal("CodeNotExist", ((NetMsg)Send(302007u, "$id", GameInfo.Cookie, "key", "WRONG2026")).msg);
+        ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void AnotherPlayersProfileAndCharacterShowTheirLevelClassPowerAndAttributes()
+    {
+        CheckIn("veteran");
+        string veteran = GameInfo.UID;
+        UIHandler ui = CheckIn("looker");
+        // The role's model, as the boot scene's units give it to the character view.
+        GameObject units = new GameObject("Units");
+        ui.GetUnitInstance("AvatarBank", units.transform, Vector3.one);
+        ui.ShowPage("PlayerInfoPage&" + veteran);
+        PlayerInfoPage info = ui.GetPage("PlayerInfoPage").GetComponent<PlayerInfoPage>();
+        Run(() => info.mUserInfo != null);
+        Assert.Equal("Veteran", info.name.text);
+        Assert.Equal("30", info.level.text);
+        Assert.True(info.node1.activeSelf);
+
+        Click(Find(info, "node1/DetailButton"));
+        GameObject character = ui.GetPage("CharacterInfoPage");
+        Run(() => character.transform.Find("Offset").gameObject.activeSelf);
+        Assert.Equal("Warrior", character.transform.Find("EquipInfo/OccLabel").GetComponent<UILabel>().text);
+        Assert.Equal(info.combat.text, character.transform.Find("EquipInfo/FightValueLabel").GetComponent<UILabel>().text);
+        // The warrior's strength on the attribute tab: its class row's 100 and 10 a level, at level 30.
+        foreach (TabView tab in character.transform.Find("Tabs").GetComponentsInChildren<TabView>())
+            if (tab.TabName.text == Localization.Get("CharacterInfoAttribute")) Click(tab.gameObject);
+        EngineHost.RunFrame(0.05f);
+        var attributes = new System.Collections.Generic.List<string>();
+        foreach (UILabel label in character.transform.Find("AttrInfo").GetComponentsInChildren<UILabel>(true)) attributes.Add(label.text);
+        Assert.Equal("400", attributes[attributes.IndexOf("Strength") + 1]);
+        ui.ReleaseImmediately();
+    }
+}
