@@ -91,7 +91,7 @@ public class InventoryController : Single<InventoryController>
     }
 
     /// <summary>
-    /// Opens the info page of the model's kind (equipment, rune or item) on the given layer
+    /// Opens the info page of the model's kind (equipment, rune, title or item) on the given layer
     /// ("", "2", "3"), with the page argument that page reads.
     /// </summary>
     public void ShowItemInfoPage(ItemModel data, bool canOperate, bool showSources, string pageLayer, string uid, GameObjectCallBack callback, bool showCombine)
@@ -106,6 +106,9 @@ public class InventoryController : Single<InventoryController>
             case ItemModelType.Rune:
                 page = string.Format("RuneInfoPage{0}&{1}&{2}&{3}&{4}", pageLayer, data.ID, data.UID, operate,
                     Single<UIHandler>.Instance.CurrentPageName == "CharacterPage" ? "characterPos" : string.Empty);
+                break;
+            case ItemModelType.Title:
+                page = string.Format("TitleInfoPage{0}&{1}", pageLayer, data.ID);
                 break;
             default:
                 page = string.Format("ItemInfoPage{0}&{1}&{2}&{3}&{4}&{5}&{6}&{7}", pageLayer, data.ID, data.Count,

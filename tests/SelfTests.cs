@@ -162,6 +162,21 @@ public class SelfTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void ATitleFromAGiftCodeIsOwnedAndItsRewardOpensItsInfoPage()
+    {
+        UIHandler ui = CheckIn("titled");
+        InventionCodePage page = ui.ShowPage<InventionCodePage>();
+        page.uiInput.value = "HERO2026";
+        Click(Find(page, "ConfirmButton"));
+        Run(() => TitleHelper.TitleAvalible(40003));
+        Click(ui.GetPage("GetPage").transform.Find("Grid/ItemUnit").gameObject);
+        Transform info = ui.GetPage("TitleInfoPage").transform;
+        Assert.Equal("[ Hero ]", info.Find("TitleLabel").GetComponent<UILabel>().text);
+        Assert.Equal("Strength +30", info.Find("AttrRoot/EffectNode/EffectLabel").GetComponent<UILabel>().text);
+        ui.ReleaseImmediately();
+    }
+
+    [Fact]
     public void AnotherPlayersProfileAndCharacterShowTheirLevelClassPowerAndAttributes()
     {
         CheckIn("veteran");

@@ -1,6 +1,6 @@
 // The player's own pages: a gift code (seed.json's codes, each a list of {key, num}) is taken once a
-// role and grants its items; a head frame (/skin/frame, HeadFrame rows) or a title (/title/select,
-// the role's title list of expiry times, 0 for ever) is worn only when the role owns it.
+// role and grants its items and titles; a head frame (/skin/frame, HeadFrame rows) or a title
+// (/title/select, the role's title list of expiry times, 0 for ever) is worn only when owned.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -12,7 +12,16 @@ public partial class Game
         var items = seed["codes"]?[key]?.AsArray();
         if (items == null) return Error(1901, "CodeNotExist");
         if (!(usedCodes.TryGetValue(role.Uid, out var used) ? used : usedCodes[role.Uid] = new()).Add(key)) return Error(1902, "CodeUsed");
-        foreach (var item in items) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        foreach (var item in items)
+        {
+            if (Row("NTitle", Num(item!["key"]).ToString()) is { } title)
+            {
+                // A title granted is the role's for ever (0).
+                role.Data["title"]![Num(title["id"]).ToString()] = 0;
+                (cache["title_set"] ??= new JsonObject()).AsObject()[Num(title["id"]).ToString()] = 0;
+            }
+            else Grant(role, (int)Num(item["key"]), (int)Num(item["num"]), cache);
+        }
         return Ok(null, cache);
     }
 
