@@ -49,6 +49,8 @@ public partial class Game
                 // A seeded role: a new role of its class whose data the seed's values replace.
                 var role = NewRole(account.Oid, (int)Num(r!["sid"]), r["name"]!.GetValue<string>(), (int)Num(r["zhiye"]));
                 foreach (var (key, value) in r["data"]?.AsObject() ?? new JsonObject()) role.Data[key] = value!.DeepClone();
+                // The client counts an achievement under "<uid>-<type>..."; the seed writes it from the "-".
+                role.Data["achieve"] = new JsonObject(role.Data["achieve"]!.AsObject().Select(a => KeyValuePair.Create(a.Key.StartsWith("-") ? role.Uid + a.Key : a.Key, a.Value?.DeepClone())));
                 account.LastSid = role.Sid;
                 account.LastUid = role.Uid;
             }
@@ -162,7 +164,8 @@ public partial class Game
             case "/user/login": return Checkin(Arg("uid"), Arg("oid"), Arg("token"));
         }
         var role = roles.Values.FirstOrDefault(r => r.Cookie != null && r.Cookie == Arg("$id"));
-        if (role == null)
+        // Another player's data (/data/attr) is asked for without a session.
+        if (role == null && path != "/data/attr")
         {
             return Error(203, "AccountLogout");
         }
