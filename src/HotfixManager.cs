@@ -129,12 +129,11 @@ public class HotfixManager : Single<HotfixManager>
         LuaInterfaceWrapper.LuaFunction luaFunc = null;
         bool hasHotfix = false;
         if (TryGetFunction(injectPoint, HotfixContext.Before, argument, out luaFunc))
-            returnValues = luaFunc.Call(args);
+            Call(luaFunc, args, ref returnValues);
 
         if (TryGetFunction(injectPoint, HotfixContext.Replace, argument, out luaFunc))
         {
-            returnValues = luaFunc.Call(args);
-            hasHotfix = true;
+            hasHotfix = Call(luaFunc, args, ref returnValues);
         }
 
         if (TryGetFunction(injectPoint, HotfixContext.After, argument, out luaFunc))
@@ -151,10 +150,25 @@ public class HotfixManager : Single<HotfixManager>
                     UnityEngine.Debug.Log(string.Format("{0}\n{1}", ex.Message, ex.StackTrace));
                 }
             }
-            returnValues = luaFunc.Call(args);
+            Call(luaFunc, args, ref returnValues);
             hasHotfix = true;
         }
         return hasHotfix;
+    }
+
+    // A handler that fails is logged, and the point goes on as if it had none.
+    private static bool Call(LuaInterfaceWrapper.LuaFunction luaFunc, object[] args, ref object[] returnValues)
+    {
+        try
+        {
+            returnValues = luaFunc.Call(args);
+            return true;
+        }
+        catch (System.Exception ex)
+        {
+            UnityEngine.Debug.LogError("hot-fix failed: " + ex.Message);
+            return false;
+        }
     }
 
     /// <summary>

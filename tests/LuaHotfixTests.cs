@@ -142,9 +142,19 @@ public class LuaHotfixTests : IClassFixture<ServerStandIn>, System.IDisposable
         }
 
         NetworkCallback own = delegate(uint id, object msg) { Lua["order"] = "own"; };
-        LuaInterface.LuaException error = Assert.Throws<LuaInterface.LuaException>(() => hotfix.TryDoHotfix(HotfixPoint.NetworkCallback, "10", own, 10u, "text"));
-        Assert.Contains("missing", error.Message);
-        error = Assert.Throws<LuaInterface.LuaException>(() => hotfix.TryDoHotfix(HotfixPoint.NetworkCallback, "11", own, 11u, null));
+        // A handler that fails is logged and the point goes on with its own callback.
+        logged = null;
+        Application.logMessageReceived += log;
+        try
+        {
+            Assert.False(hotfix.TryDoHotfix(HotfixPoint.NetworkCallback, "10", own, 10u, "text"));
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+        }
+        Assert.Contains("missing", logged);
+        LuaInterface.LuaException error = Assert.Throws<LuaInterface.LuaException>(() => hotfix.TryDoHotfix(HotfixPoint.NetworkCallback, "11", own, 11u, null));
         Assert.Contains("unexpected symbol", error.Message);
         Assert.Equal("after 9", Lua["order"]);
         Assert.True(hotfix.TryDoHotfix(HotfixPoint.NetworkCallback, "9", own, 9u, null));

@@ -122,6 +122,8 @@ public partial class Game
         {
             ["md5"] = md5, ["hot_md5"] = hotMd5, ["pack_md5"] = "", ["coll"] = coll,
             ["pfcode"] = seed["pfcode"]!.DeepClone(), ["timezone"] = 8, ["disableThread"] = 0, ["usephp"] = 0,
+            // The developer console's switch: SERVER_CUI=1991 in the server's environment turns it on.
+            ["cui"] = int.TryParse(Environment.GetEnvironmentVariable("SERVER_CUI"), out int cui) ? cui : 0,
         };
     }
 
