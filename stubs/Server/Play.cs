@@ -132,6 +132,8 @@ public partial class Game
             // 18 session, relogin, notifications
             // 19 the player's own pages
             // 20 equipment
+            case "/equip/equip":
+                return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging

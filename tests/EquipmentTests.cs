@@ -1,0 +1,68 @@
+// The equipment jobs through the program's own requests against the server stand-in, as the
+// seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
+// raises the level; wearing moves a piece from the bag to its part's slot and back; what the role
+// does not own is refused.
+using System.Diagnostics;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class EquipmentTests : IClassFixture<ServerStandIn>
+{
+    public EquipmentTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    static object Send(uint id, bool refused, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object reply = null, error = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => error = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && error == null && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
+        Assert.NotNull(refused ? error : reply);
+        return refused ? error : reply;
+    }
+
+    // The veteran checked in as the login does: its data, and the cookie its requests carry.
+    static UserDataMsg CheckIn()
+    {
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "veteran", "password", "vet1234");
+        var roles = (ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", roles.data[0]._id, "oid", token.data.oid, "token", token.data.token);
+        GameInfo.Cookie = (string)checkin.data["cookie"];
+        return checkin.data;
+    }
+
+    [Fact]
+    public void LevelUpPaysStonesAndGoldAndRaisesTheLevel()
+    {
+        CheckIn();
+        var reply = (IntMsg)Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e2", "insured", "0");
+        Assert.Equal(1, reply.data);
+        var role = CheckIn();
+        Assert.Equal(1, role.equip["e2"].lv);
+        Assert.Equal(499000, System.Convert.ToInt32(role["gb"]));
+        Assert.Equal(29, role.item["4"]);
+        Assert.Equal(601, ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e9", "insured", "0")).code);
+    }
+
+    [Fact]
+    public void WearingMovesAPieceToItsSlotAndTakingItOffBringsItBack()
+    {
+        CheckIn();
+        Send(111000u, false, "$id", GameInfo.Cookie, "ekey", "e1", "exchange", "0");
+        var role = CheckIn();
+        Assert.False(role.equip.ContainsKey("e1"));
+        Assert.Equal("e1", role.EPos[0].key);
+        Assert.Equal(601, ((NetMsg)Send(111000u, true, "$id", GameInfo.Cookie, "ekey", "e1", "exchange", "0")).code);
+        Send(111000u, false, "$id", GameInfo.Cookie, "ekey", "0");
+        role = CheckIn();
+        Assert.True(role.equip.ContainsKey("e1"));
+        Assert.Null(role.EPos[0]);
+    }
+}
