@@ -1,7 +1,7 @@
 // The equipment jobs through the program's own requests against the server stand-in, as the
 // seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
-// raises the level; wearing moves a piece from the bag to its part's slot and back; what the role
-// does not own is refused.
+// raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
+// and turns the piece into its row's evolve.id; what the role does not own is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -41,13 +41,13 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
     [Fact]
     public void LevelUpPaysStonesAndGoldAndRaisesTheLevel()
     {
-        CheckIn();
+        var before = CheckIn();
         var reply = (IntMsg)Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e2", "insured", "0");
         Assert.Equal(1, reply.data);
         var role = CheckIn();
         Assert.Equal(1, role.equip["e2"].lv);
-        Assert.Equal(499000, System.Convert.ToInt32(role["gb"]));
-        Assert.Equal(29, role.item["4"]);
+        Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
+        Assert.Equal(1, before.item["4"] - role.item["4"]);
         Assert.Equal(601, ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e9", "insured", "0")).code);
     }
 
@@ -64,5 +64,18 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         role = CheckIn();
         Assert.True(role.equip.ContainsKey("e1"));
         Assert.Null(role.EPos[0]);
+    }
+
+    [Fact]
+    public void EvolvingPaysAndTurnsThePieceIntoItsNextRow()
+    {
+        var before = CheckIn();
+        var reply = (EquipMsg)Send(111003u, false, "$id", GameInfo.Cookie, "ekey", "e2", "equiped", "0");
+        Assert.Equal(20005, reply.data.id);
+        var role = CheckIn();
+        Assert.Equal(20005, role.equip["e2"].id);
+        Assert.Equal(5, before.item["4"] - role.item["4"]);
+        Assert.Equal(5000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
+        Assert.Equal(605, ((NetMsg)Send(111003u, true, "$id", GameInfo.Cookie, "ekey", "e2", "equiped", "0")).code);
     }
 }

@@ -36,4 +36,35 @@ public partial class Game
         bag[(string)off["key"]!] = off;
         return Ok(null, cache);
     }
+
+    // A piece of the role, in the bag or worn, with the cache key and name that change it.
+    (JsonObject equip, string cacheKey, string name) Piece(Role role, string key)
+    {
+        if (role.Data["equip"]![key] is JsonObject inBag) return (inBag, "equip_set", key);
+        var slots = role.Data["EPos"]!.AsArray();
+        int at = slots.ToList().FindIndex(e => e is JsonObject o && (string)o["key"]! == key);
+        return at < 0 ? (null, null, null) : (slots[at]!.AsObject(), "EPos_set", at.ToString());
+    }
+
+    // Evolves a piece into its equipList row's evolve.id: pays the row's costs and its ecost.a
+    // same-name pieces (cekey, from the bag), then succeeds at rate percent. The reply is the piece.
+    JsonObject Evolve(Role role, string key, string consumed, JsonObject cache)
+    {
+        var (equip, cacheKey, name) = Piece(role, key);
+        if (equip == null) return Error(601, "EquipNotExist");
+        var evolve = Row("equipList", Num(equip["id"]).ToString())?["evolve"] as JsonObject;
+        if (evolve == null) return Error(605, "EquipCantEvolve");
+        var costs = (evolve["cost"]?.AsArray() ?? new JsonArray()).Select(c => (id: (int)Num(c!["i"]), n: (int)Num(c["a"]))).ToList();
+        var bag = role.Data["equip"]!.AsObject();
+        var eat = consumed.Split(',', StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
+        var ecost = evolve["ecost"];
+        if (eat.Count < Num(ecost?["a"]) || eat.Any(k => k == key || bag[k] is not JsonObject e || Num(e["id"]) != Num(ecost!["i"]))) return Error(603, "NotEnoughItem");
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        foreach (var k in eat.Take((int)Num(ecost?["a"]))) bag.Remove(k);
+        if (Num(ecost?["a"]) > 0) cache["equip_del"] = new JsonArray(eat.Take((int)Num(ecost?["a"])).Select(k => (JsonNode)k).ToArray());
+        if (random.Next(100) < Num(evolve["rate"])) equip["id"] = Num(evolve["id"]);
+        cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
+        return Ok(equip.DeepClone(), cache);
+    }
 }

@@ -134,6 +134,8 @@ public partial class Game
             // 20 equipment
             case "/equip/equip":
                 return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
+            case "/equip/evolve":
+                return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
