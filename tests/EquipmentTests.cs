@@ -1,7 +1,7 @@
 // The equipment jobs through the program's own requests against the server stand-in, as the
 // seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
 // raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
-// and turns the piece into its row's evolve.id; what the role does not own is refused.
+// and turns the piece into its row's evolve.id; what the role does not own or cannot pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -38,6 +38,16 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         return checkin.data;
     }
 
+    // A new role of its own (the seed's template: a sword, no stones), checked in.
+    static void NewRole(string name)
+    {
+        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
+        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
+        GameInfo.Cookie = (string)checkin.data["cookie"];
+    }
+
     [Fact]
     public void LevelUpPaysStonesAndGoldAndRaisesTheLevel()
     {
@@ -49,6 +59,8 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(1, before.item["4"] - role.item["4"]);
         Assert.Equal(601, ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e9", "insured", "0")).code);
+        NewRole("smith");
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).msg);
     }
 
     [Fact]
