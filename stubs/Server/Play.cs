@@ -136,6 +136,8 @@ public partial class Game
                 return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
             case "/equip/evolve":
                 return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
+            case "/enchant/enchant":
+                return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
