@@ -1,7 +1,7 @@
 // The equipment jobs through the program's own requests against the server stand-in, as the
 // seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
 // raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
-// and turns the piece into its row's evolve.id; what the role does not own or cannot pay is refused.
+// and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; what the role does not own or cannot pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -90,4 +90,17 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(5000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(605, ((NetMsg)Send(111003u, true, "$id", GameInfo.Cookie, "ekey", "e2", "equiped", "0")).code);
     }
+
+    [Fact]
+    public void EnchantingPaysAndFillsThePartsNextSlot()
+    {
+        var before = CheckIn();
+        var reply = (EnchantMsg)Send(326000u, false, "$id", GameInfo.Cookie, "pos", "2", "zb", "0");
+        Assert.InRange(reply.data.rand, 1, 3); // the served enchantLv ranks
+        Assert.Equal(new[] { reply.data.rand }, reply.data.enchant[2]);
+        var role = CheckIn();
+        Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
+        Assert.Equal(606, ((NetMsg)Send(326000u, true, "$id", GameInfo.Cookie, "pos", "9", "zb", "0")).code);
+    }
+
 }

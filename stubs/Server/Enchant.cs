@@ -1,7 +1,8 @@
 // Enchanting a part of the equipment: the part's enchantBase row opens at its lv and costs gold
-// (cost[0]) or, with zb, diamonds (cost[1]). A rank of the enchantLv rows is drawn; it replaces the
-// part's lowest of ten slot ranks when higher, else the enchant fails and diamonds give ret percent
-// back. The client pays and refunds in its own data, so the cache leaves the currencies out.
+// (cost[0]) or, with zb, diamonds (cost[1]). A rank of the enchantLv rows is drawn; it fills the
+// part's next of ten slots or, all filled, replaces the lowest rank when higher; else the enchant
+// fails and diamonds give ret percent back. The client pays and refunds in its own data, so the
+// cache leaves the currencies out.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -17,9 +18,9 @@ public partial class Game
         var parts = (role.Data["enchant"] ??= new JsonArray()).AsArray();
         while (parts.Count <= part) parts.Add(new JsonArray());
         var slots = parts[part]!.AsArray();
-        while (slots.Count < 10) slots.Add(0);
-        int lowest = Enumerable.Range(0, slots.Count).OrderBy(i => Num(slots[i])).First();
-        if (rand > Num(slots[lowest])) slots[lowest] = rand;
+        int lowest = Enumerable.Range(0, slots.Count).OrderBy(i => Num(slots[i])).FirstOrDefault();
+        if (slots.Count < 10) slots.Add(rand);
+        else if (rand > Num(slots[lowest])) slots[lowest] = rand;
         else if (diamond) Grant(role, (int)Num(cost["id"]), (int)(Num(cost["num"]) * Num(cost["ret"]) / 100), new JsonObject());
         return Ok(new JsonObject { ["rand"] = rand, ["enchant"] = parts.DeepClone() }, cache);
     }
