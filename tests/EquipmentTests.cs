@@ -102,5 +102,4 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(606, ((NetMsg)Send(326000u, true, "$id", GameInfo.Cookie, "pos", "9", "zb", "0")).code);
     }
-
 }
