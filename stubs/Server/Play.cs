@@ -136,6 +136,12 @@ public partial class Game
             case "/title/select":
                 return TitleSelect(role, arg("id"), arg("pos"));
             // 20 equipment
+            case "/equip/equip":
+                return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
+            case "/equip/evolve":
+                return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
+            case "/enchant/enchant":
+                return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
