@@ -25,7 +25,8 @@ public partial class Game
         if (last == Today) return;
         var achieve = role.Data["achieve"]!.AsObject();
         var key = role.Uid + "-1004";
-        achieve[key] = last == Today - 1 ? Num(achieve[key]) + 1 : 1;
+        // A role not seen logging in yet goes on with the run it was seeded with.
+        achieve[key] = last == Today - 1 || last == 0 ? Num(achieve[key]) + 1 : 1;
         role.Active["login"] = Today;
     }
 
