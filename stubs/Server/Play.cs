@@ -134,6 +134,10 @@ public partial class Game
             // 20 equipment
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
+            case "/wing/levelup":
+                return WingLevelUp(role, cache);
+            case "/wing/select":
+                return WingSelect(role, arg("id"), cache);
             // 23 items, shops, charging
             // 24 activities
             // 25 chat, friends, mail
