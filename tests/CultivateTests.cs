@@ -1,0 +1,65 @@
+// The veteran's cultivation through the program's own requests against the server stand-in: the
+// wings trained, broken through and worn, and refused when the feathers run out or a wing is shut.
+using System.Diagnostics;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class CultivateTests : IClassFixture<ServerStandIn>
+{
+    private readonly string mCookie;
+
+    public CultivateTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        mCookie = (string)checkin.data["cookie"];
+    }
+
+    private static NetMsg Send(NetworkCmd id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            args.AddParam(pairs[i], pairs[i + 1]);
+        }
+        object reply = null;
+        NetworkHandler.Instance.Request((uint)id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineHost.RunFrame(0.02f);
+        }
+        return (NetMsg)reply;
+    }
+
+    private NetMsg Game(NetworkCmd id, params string[] pairs)
+    {
+        var all = new string[pairs.Length + 2];
+        all[0] = "$id";
+        all[1] = mCookie;
+        pairs.CopyTo(all, 2);
+        return Send(id, all);
+    }
+
+    [Fact]
+    public void WingsTrainBreakThroughAndAreWornUntilTheFeathersRunOut()
+    {
+        var trained = Game(NetworkCmd.WINS_LEVELUP, "id", "0");
+        Assert.Equal(0, trained.code);
+        Assert.Equal(50, trained.cache.info_set.wing.exp);
+        Assert.Equal(1, trained.cache.item_sub["4"]);
+        Assert.Equal(1000, trained.cache.info_sub["gb"]);
+        Assert.Equal(1, Game(NetworkCmd.WINS_LEVELUP, "id", "0").cache.info_set.wing.lv);
+        Assert.Equal("WingNotOpen", Game(NetworkCmd.WINGS_SELECT, "id", "702").msg);
+        var broken = Game(NetworkCmd.WINS_LEVELUP, "id", "1");
+        Assert.Equal(2, broken.cache.info_set.wing.lv);
+        Assert.Equal(2, broken.cache.item_sub["4"]);
+        Assert.Equal(702, Game(NetworkCmd.WINGS_SELECT, "id", "702").cache.info_set.wing.id);
+        Assert.Equal("WingNotOpen", Game(NetworkCmd.WINGS_SELECT, "id", "703").msg);
+        Assert.Equal(0, Game(NetworkCmd.WINS_LEVELUP, "id", "2").code);
+        Assert.Equal("NotEnoughItem", Game(NetworkCmd.WINS_LEVELUP, "id", "2").msg);
+    }
+}
