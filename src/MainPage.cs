@@ -667,7 +667,7 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 		Single<UIHandler>.Instance.ShowPageDelay("FriendPage");
 	}
 	void OnTopLv() {
-		Single<UIHandler>.Instance.ShowPageDelay("TopLvPage");
+		Single<UIHandler>.Instance.ShowPageDelay("HonorPage");
 	}
 
 	void OnChat() {

@@ -51,7 +51,7 @@ public class TrainMenu : View
         switch (showType)
         {
             case TrainMenuItemType.TopLevel: // 限制突破
-                Single<UIHandler>.Instance.ShowPage("TopLvPage");
+                Single<UIHandler>.Instance.ShowPage("HonorPage");
                 break;
             case TrainMenuItemType.Talent: // 卓越
                 Single<UIHandler>.Instance.ShowPage("TalentPage");

@@ -1,5 +1,6 @@
 // The veteran's cultivation through the program's own requests against the server stand-in: the
-// wings trained, broken through and worn, and refused when the feathers run out or a wing is shut.
+// wings trained, broken through and worn, and refused when the feathers run out or a wing is shut;
+// the honour points spent up to the level's points and each attribute's max, and reset for diamonds.
 using System.Diagnostics;
 using NetworkFrame;
 using UnityEngine;
@@ -61,5 +62,18 @@ public class CultivateTests : IClassFixture<ServerStandIn>
         Assert.Equal("WingNotOpen", Game(NetworkCmd.WINGS_SELECT, "id", "703").msg);
         Assert.Equal(0, Game(NetworkCmd.WINS_LEVELUP, "id", "2").code);
         Assert.Equal("NotEnoughItem", Game(NetworkCmd.WINS_LEVELUP, "id", "2").msg);
+    }
+
+    [Fact]
+    public void HonourPointsAreSpentWithinTheLevelsPointsAndResetForDiamonds()
+    {
+        Assert.Equal("HonorAttrMax", Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,4").msg);
+        var spent = Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "1,2,2,3");
+        Assert.Equal(0, spent.code);
+        Assert.Equal(3, spent.cache.info_set.honorAttr["2"]);
+        Assert.Equal("HonorPointNotEnough", Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,2").msg);
+        var reset = Game(NetworkCmd.NC_MSG_HONOR_RESET);
+        Assert.Equal(100, reset.cache.info_sub["zb"]);
+        Assert.Equal(0, Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,1").code);
     }
 }

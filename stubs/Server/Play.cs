@@ -138,6 +138,10 @@ public partial class Game
                 return WingLevelUp(role, cache);
             case "/wing/select":
                 return WingSelect(role, arg("id"), cache);
+            case "/honor/attr":
+                return HonorAttr(role, arg("data"), cache);
+            case "/honor/reset":
+                return HonorReset(role, cache);
             // 23 items, shops, charging
             // 24 activities
             // 25 chat, friends, mail
