@@ -1,6 +1,7 @@
 // The veteran's cultivation through the program's own requests against the server stand-in: the
 // wings trained, broken through and worn, and refused when the feathers run out or a wing is shut;
-// the honour points spent up to the level's points and each attribute's max, and reset for diamonds.
+// the honour points spent up to the level's points and each attribute's max, and reset for diamonds;
+// the medal group's done task claimed once and followed by the next.
 using System.Diagnostics;
 using NetworkFrame;
 using UnityEngine;
@@ -76,4 +77,15 @@ public class CultivateTests : IClassFixture<ServerStandIn>
         Assert.Equal(100, reset.cache.info_sub["zb"]);
         Assert.Equal(0, Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,1").code);
     }
+
+    [Fact]
+    public void TheMedalTaskDoneIsClaimedOnceAndTheGroupGoesOnToTheNext()
+    {
+        var claimed = (TaskData)Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup);
+        Assert.Equal(1000, claimed.cache.info_add["gb"]);
+        Assert.Equal(302, claimed.data[MedalGroup].id);
+        Assert.Equal("TaskNotDone", Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup).msg);
+    }
+
+    private const string MedalGroup = "3";
 }

@@ -83,14 +83,25 @@ public partial class Game
                 return Ok(role.Data["task"]!.DeepClone());
             case "/task/submit":
             {
-                // A task is claimed once, when its progress has reached the row's target.
+                // A group's current task is claimed once, when its progress has reached the row's
+                // target; the group goes on to the task's child, and a medal task whose child is of
+                // the next medal raises the role's medal to the task's.
                 var task = role.Data["task"]![arg("id")];
-                var row = Row("task", arg("id"));
+                var row = task == null ? null : Row("task", Num(task["id"]).ToString());
                 if (task == null || row == null || Num(task["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
                 var reward = role.Data["reward"]!.AsObject();
-                if (reward.ContainsKey(arg("id"))) return Error(703, "TaskClaimed");
-                reward[arg("id")] = 1;
+                if (reward.ContainsKey(Num(task["id"]).ToString())) return Error(703, "TaskClaimed");
+                reward[Num(task["id"]).ToString()] = 1;
                 foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+                if (Row("task", Num(row["child"]?[0]).ToString()) is { } next)
+                {
+                    role.Data["task"]![arg("id")] = new JsonObject { ["id"] = Num(next["id"]), ["val"] = 0 };
+                    if (Num(next["medal"]) > Num(row["medal"]) && Num(row["medal"]) > Num(role.Data["medal"]))
+                    {
+                        (cache["info_add"] ??= new JsonObject()).AsObject()["medal"] = Num(row["medal"]) - Num(role.Data["medal"]);
+                        role.Data["medal"] = Num(row["medal"]);
+                    }
+                }
                 return Ok(role.Data["task"]!.DeepClone(), cache);
             }
             case "/active/rows":
