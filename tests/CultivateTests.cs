@@ -1,7 +1,8 @@
 // The veteran's cultivation through the program's own requests against the server stand-in: the
 // wings trained, broken through and worn, and refused when the feathers run out or a wing is shut;
 // the honour points spent up to the level's points and each attribute's max, and reset for diamonds;
-// the medal group's done task claimed once and followed by the next.
+// the medal group's done task claimed once and followed by the next; the companions unlocked by
+// level or by soul stones, levelled to their rank's limit, ranked up and set in the lineup.
 using System.Diagnostics;
 using NetworkFrame;
 using UnityEngine;
@@ -88,4 +89,20 @@ public class CultivateTests : IClassFixture<ServerStandIn>
     }
 
     private const string MedalGroup = "3";
+
+    [Fact]
+    public void CompanionsUnlockLevelRankUpAndJoinTheLineup()
+    {
+        Assert.Equal("OK", ((StringMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "1")).data);
+        Assert.Equal("already_unlocked", Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "1").msg);
+        Assert.Equal(10, Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "2").cache.item_sub["5"]);
+        var levelled = (IntMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, "id", "1", "num", "5");
+        Assert.Equal(2, levelled.data);
+        Assert.Equal(3, levelled.cache.info_set.pet["1"].lv);
+        Assert.Null(levelled.cache.item_sub);
+        Assert.Equal("NotEnoughItem", Game(NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, "id", "1").msg);
+        Assert.Equal(1, Game(NetworkCmd.NC_MSG_VALKYRJA_RANKUP, "id", "1").cache.info_set.pet["1"].rank);
+        Assert.Equal("ValkyrjaLocked", Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "1,3").msg);
+        Assert.Equal(new[] { 2, 1 }, ((IntListMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "2,1")).data);
+    }
 }

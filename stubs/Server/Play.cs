@@ -153,6 +153,14 @@ public partial class Game
                 return HonorAttr(role, arg("data"), cache);
             case "/honor/reset":
                 return HonorReset(role, cache);
+            case "/pet/unlock":
+                return PetUnlock(role, arg("id"), cache);
+            case "/pet/levelup":
+                return PetLevelUp(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } pn ? pn : "1"))), cache);
+            case "/pet/rankup":
+                return PetRankUp(role, arg("id"), cache);
+            case "/pet/set":
+                return PetSet(role, arg("ids"), cache);
             // 23 items, shops, charging
             // 24 activities
             // 25 chat, friends, mail
