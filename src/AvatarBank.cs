@@ -49,7 +49,8 @@ public class AvatarBank : MonoBehaviour
                 go = res != null ? Instantiate(res) as GameObject : new GameObject();
             }, true);
             go.name = key;
-            if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
+            // A model whose art is missing stands still in its idle clip, which the pages play.
+            if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>().AddClip(new AnimationClip(), "Idle");
         }
         go.transform.parent = null;
         go.SetActive(true);
