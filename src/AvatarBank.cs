@@ -49,8 +49,10 @@ public class AvatarBank : MonoBehaviour
                 go = res != null ? Instantiate(res) as GameObject : new GameObject();
             }, true);
             go.name = key;
-            // A model whose art is missing stands still in its idle clip, which the pages play.
+            // A model whose art is missing stands still in its idle clip, which the pages play, and
+            // is an avatar with no meshes to tint.
             if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>().AddClip(new AnimationClip(), "Idle");
+            if (go.GetComponent<AvatarUnit>() == null) go.AddComponent<AvatarUnit>();
         }
         go.transform.parent = null;
         go.SetActive(true);
