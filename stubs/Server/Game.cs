@@ -22,6 +22,7 @@ public class Role
     public List<JsonObject> Mails = new();
     public HashSet<string> Friends = new(), Applies = new();
     public long Online;
+    public JsonObject Active = new();
 }
 
 public partial class Game
@@ -48,6 +49,8 @@ public partial class Game
                 // A seeded role: a new role of its class whose data the seed's values replace.
                 var role = NewRole(account.Oid, (int)Num(r!["sid"]), r["name"]!.GetValue<string>(), (int)Num(r["zhiye"]));
                 foreach (var (key, value) in r["data"]?.AsObject() ?? new JsonObject()) role.Data[key] = value!.DeepClone();
+                // The client counts an achievement under "<uid>-<type>..."; the seed writes it from the "-".
+                role.Data["achieve"] = new JsonObject(role.Data["achieve"]!.AsObject().Select(a => KeyValuePair.Create(a.Key.StartsWith("-") ? role.Uid + a.Key : a.Key, a.Value?.DeepClone())));
                 account.LastSid = role.Sid;
                 account.LastUid = role.Uid;
             }
@@ -122,6 +125,8 @@ public partial class Game
         {
             ["md5"] = md5, ["hot_md5"] = hotMd5, ["pack_md5"] = "", ["coll"] = coll,
             ["pfcode"] = seed["pfcode"]!.DeepClone(), ["timezone"] = 8, ["disableThread"] = 0, ["usephp"] = 0,
+            // The developer console's switch: SERVER_CUI=1991 in the server's environment turns it on.
+            ["cui"] = int.TryParse(Environment.GetEnvironmentVariable("SERVER_CUI"), out int cui) ? cui : 0,
         };
     }
 
@@ -161,7 +166,8 @@ public partial class Game
             case "/user/login": return Checkin(Arg("uid"), Arg("oid"), Arg("token"));
         }
         var role = roles.Values.FirstOrDefault(r => r.Cookie != null && r.Cookie == Arg("$id"));
-        if (role == null)
+        // Another player's data (/data/attr) is asked for without a session.
+        if (role == null && path != "/data/attr")
         {
             return Error(203, "AccountLogout");
         }
@@ -262,6 +268,7 @@ public partial class Game
         }
         role.Cookie = NewId("c");
         role.Online = Now;
+        CountLogin(role);
         role.Data["cookie"] = role.Cookie;
         account.LastSid = role.Sid;
         account.LastUid = role.Uid;

@@ -83,18 +83,27 @@ public partial class Game
                 return Ok(role.Data["task"]!.DeepClone());
             case "/task/submit":
             {
-                // A task is claimed once, when its progress has reached the row's target.
+                // A group's current task is claimed once, when its progress has reached the row's
+                // target; the group goes on to the task's child, and a medal task whose child is of
+                // the next medal raises the role's medal to the task's.
                 var task = role.Data["task"]![arg("id")];
-                var row = Row("task", arg("id"));
+                var row = task == null ? null : Row("task", Num(task["id"]).ToString());
                 if (task == null || row == null || Num(task["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
                 var reward = role.Data["reward"]!.AsObject();
-                if (reward.ContainsKey(arg("id"))) return Error(703, "TaskClaimed");
-                reward[arg("id")] = 1;
+                if (reward.ContainsKey(Num(task["id"]).ToString())) return Error(703, "TaskClaimed");
+                reward[Num(task["id"]).ToString()] = 1;
                 foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+                if (Row("task", Num(row["child"]?[0]).ToString()) is { } next)
+                {
+                    role.Data["task"]![arg("id")] = new JsonObject { ["id"] = Num(next["id"]), ["val"] = 0 };
+                    if (Num(next["medal"]) > Num(row["medal"]) && Num(row["medal"]) > Num(role.Data["medal"]))
+                    {
+                        (cache["info_add"] ??= new JsonObject()).AsObject()["medal"] = Num(row["medal"]) - Num(role.Data["medal"]);
+                        role.Data["medal"] = Num(row["medal"]);
+                    }
+                }
                 return Ok(role.Data["task"]!.DeepClone(), cache);
             }
-            case "/active/rows":
-                return Ok(new JsonArray());
             case "/mail/rows":
                 return Ok(new JsonObject { ["rows"] = new JsonArray(role.Mails.Select(m => (JsonNode)m.DeepClone()).ToArray()) });
             case "/mail/info":
@@ -131,9 +140,37 @@ public partial class Game
             // 17 the main page
             // 18 session, relogin, notifications
             // 19 the player's own pages
+            case "/reward/code":
+                return RewardCode(role, arg("key"), cache);
+            case "/skin/frame":
+                return HeadFrame(role, arg("id"));
+            case "/title/select":
+                return TitleSelect(role, arg("id"), arg("pos"));
             // 20 equipment
+            case "/equip/equip":
+                return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
+            case "/equip/evolve":
+                return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
+            case "/enchant/enchant":
+                return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             // 21 runes, skills, talents, elements, ambit
             // 22 wings, medals, honour, companions
+            case "/wing/levelup":
+                return WingLevelUp(role, cache);
+            case "/wing/select":
+                return WingSelect(role, arg("id"), cache);
+            case "/honor/attr":
+                return HonorAttr(role, arg("data"), cache);
+            case "/honor/reset":
+                return HonorReset(role, cache);
+            case "/pet/unlock":
+                return PetUnlock(role, arg("id"), cache);
+            case "/pet/levelup":
+                return PetLevelUp(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } pn ? pn : "1"))), cache);
+            case "/pet/rankup":
+                return PetRankUp(role, arg("id"), cache);
+            case "/pet/set":
+                return PetSet(role, arg("ids"), cache);
             // 23 items, shops, charging
             case "/item/sell":
                 return ItemSell(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n3 ? n3 : "1"))), cache);
@@ -148,6 +185,22 @@ public partial class Game
             case "/reward/FPay":
                 return FirstPayReward(role, cache);
             // 24 activities
+            case "/reward/CLogin":
+                return SignIn(role, cache);
+            case "/reward/online":
+                return OnlineReward(role, arg("id"), cache);
+            case "/active/rows":
+                return ActiveRows(role);
+            case "/active/fetch":
+                return ActiveFetch(role, arg("id"), arg("k"), cache);
+            case "/active/carnival/task":
+                return CarnivalTask(role, arg("id"), cache);
+            case "/active/carnival/step":
+                return CarnivalStep(role, arg("id"), cache);
+            case "/story/wish":
+                return StoryWish(role, arg("id"), cache);
+            case "/active/vipDayAward/submit":
+                return VipDayAward(role, cache);
             // 25 chat, friends, mail
             // 26 the union
             // 27 union raids, auction, point war
