@@ -194,6 +194,8 @@ public partial class Game
                     rows.Add(server);
                 }
                 return Ok(new JsonObject { ["rows"] = rows });
+            case "news":
+                return Ok(seed["news"]!.DeepClone());
             case "payment":
                 // Payment is never made here: every order stays unpaid.
                 return Error(301, "PayFail");
