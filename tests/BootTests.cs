@@ -80,5 +80,7 @@ public class BootTests : IClassFixture<ServerStandIn>
 
         Assert.Contains("/UI Root/MainPage/PlayerInfoUnit/nameLabel \"Newcomer\"", shown);
         Assert.Contains("/UI Root/MainPage/PlayerInfoUnit/levelLabel \"1\"", shown);
+        Assert.DoesNotContain("/UI Root/LoaderControl", shown);
+        Assert.DoesNotContain("Exception", shown);
     }
 }
