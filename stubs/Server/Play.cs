@@ -133,6 +133,8 @@ public partial class Game
             // 19 the player's own pages
             // 20 equipment
             // 21 runes, skills, talents, elements, ambit
+            case "/element/level":
+                return ElementLevel(role, arg("id"), cache);
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
             // 24 activities

@@ -1,0 +1,60 @@
+// The cultivation jobs through the program's own requests against the server stand-in: a new
+// Warrior (level 1, 10000 gold) raises its elements, skills and the rest from the served rows, and
+// is refused when it lacks the cost.
+using System;
+using System.Diagnostics;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class CultivateTests : IClassFixture<ServerStandIn>
+{
+    public CultivateTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    private static NetMsg Send(NetworkCmd id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            args.AddParam(pairs[i], pairs[i + 1]);
+        }
+        object reply = null;
+        NetworkHandler.Instance.Request((uint)id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineHost.RunFrame(0.02f);
+        }
+        return (NetMsg)reply;
+    }
+
+    // A new Warrior checked in: its cookie.
+    private static string NewWarrior(string name)
+    {
+        Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
+        Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        var created = (CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
+        return (string)checkin.data["cookie"];
+    }
+
+    [Fact]
+    public void ElementLevelPaysItsRowUntilTheGoldRunsOut()
+    {
+        string cookie = NewWarrior("Elemental");
+        for (int lv = 1; lv <= 4; lv++)
+        {
+            var raised = (IntMsg)Send((NetworkCmd)107000, "$id", cookie, "id", "1");
+            Assert.Equal(1, raised.data);
+            Assert.Equal(1000 * lv, (int)raised.cache.info_sub["gb"]);
+        }
+        var refused = Send((NetworkCmd)107000, "$id", cookie, "id", "1");
+        Assert.Equal("NotEnoughItem", refused.msg);
+    }
+}
