@@ -44,6 +44,31 @@ public class CultivateTests : IClassFixture<ServerStandIn>
         return (string)checkin.data["cookie"];
     }
 
+    // The seeded veteran (level 30, 20 skill points, 20000 diamonds) checked in: its cookie.
+    private static string Veteran()
+    {
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        return (string)checkin.data["cookie"];
+    }
+
+    [Fact]
+    public void SkillLevelFuwenAndResetFollowTheirRows()
+    {
+        string cookie = Veteran();
+        var raised = Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", cookie, "pos", "2", "num", "1");
+        Assert.Equal(2, raised.cache.info_set.SPos[2]);
+        Assert.Equal(1000, (int)raised.cache.info_sub["gb"]);
+        Assert.Equal("SkillLvLimit", Send(NetworkCmd.NC_MSG_SKILL_RUNE, "$id", cookie, "id", "100031").msg);
+        var fuwen = (StringMsg)Send(NetworkCmd.NC_MSG_SKILL_RUNE, "$id", cookie, "id", "100021");
+        Assert.Equal("ok", fuwen.data);
+        Assert.Equal(100021, fuwen.cache.info_set.skill["10002"]);
+        var reset = Send(NetworkCmd.NC_MSG_SKILL_RESET, "$id", cookie);
+        Assert.Equal(100, (int)reset.cache.info_sub["zb"]);
+        Assert.All(reset.cache.info_set.SPos, lv => Assert.Equal(1, lv));
+        Assert.Equal("SkillLvLimit", Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", NewWarrior("Unskilled"), "pos", "1", "num", "1").msg);
+    }
+
     [Fact]
     public void ElementLevelPaysItsRowUntilTheGoldRunsOut()
     {

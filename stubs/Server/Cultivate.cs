@@ -17,4 +17,77 @@ public partial class Game
         element[eid] = lv + 1;
         return Ok(1, cache);
     }
+
+    // The lists that the client's info_set always reads, with the role's values of the keys changed.
+    void InfoSet(Role role, JsonObject cache, params string[] keys)
+    {
+        var set = new JsonObject();
+        foreach (var key in new[] { "talent", "TUse", "PUse", "SPos", "talentPos", "EPos", "RPos", "ambit", "GPos", "skin" }.Concat(keys).Distinct())
+        {
+            set[key] = role.Data[key]?.DeepClone() ?? new JsonArray();
+        }
+        cache["info_set"] = set;
+    }
+
+    // The skill points the role has spent: the points of each level above 1 of each position
+    // (NSkillLv pos * 1000 + level); it has jnd, at most SkillMaxPoint.
+    long SkillPointsLeft(Role role)
+    {
+        var levels = role.Data["SPos"]!.AsArray();
+        long spent = 0;
+        for (int pos = 1; pos < levels.Count; pos++)
+        {
+            for (long lv = 2; lv <= Num(levels[pos]); lv++) spent += Num(Row("NSkillLv", (pos * 1000 + lv).ToString())?["item"]?["num"]);
+        }
+        return Math.Min(Num(role.Data["jnd"]), Num(Row("base", "SkillMaxPoint")?["val"])) - spent;
+    }
+
+    // Raises the skill at a bar position num levels, each the next NSkillLv row: open at its ulv,
+    // paid with its skill points and gb gold.
+    JsonObject SkillLevel(Role role, int pos, int num, JsonObject cache)
+    {
+        var levels = role.Data["SPos"]!.AsArray();
+        var place = Table("NSkillPos").FirstOrDefault(r => Num(r!["zhiye"]) == Num(role.Data["zhiye"]) && Num(r["pos"]) == pos);
+        if (pos < 1 || pos >= levels.Count || place == null) return Error(1101, "SkillNotExist");
+        int raised = 0;
+        JsonObject refusal = null;
+        for (; raised < Math.Max(1, num); raised++)
+        {
+            var row = Row("NSkillLv", (pos * 1000 + Num(levels[pos]) + 1).ToString());
+            if (row == null) refusal = Error(1102, "SkillMaxLvLimit");
+            else if (Num(role.Data["lv"]) < Math.Max(Num(row["ulv"]), Num(place["ulv"]))) refusal = Error(1103, "SkillLvLimit");
+            else if (SkillPointsLeft(role) < Num(row["item"]!["num"]) || !Spend(role, 10002, (int)Num(row["gb"]), cache)) refusal = Error(603, "NotEnoughItem");
+            if (refusal != null) break;
+            levels[pos] = Num(levels[pos]) + 1;
+        }
+        if (raised == 0) return refusal;
+        InfoSet(role, cache);
+        return Ok(Num(levels[pos]), cache);
+    }
+
+    // Puts a skill's fuwen (NSkillFw row) on it, once the skill has the row's level.
+    JsonObject SkillFuwen(Role role, string id, JsonObject cache)
+    {
+        var row = Row("NSkillFw", id);
+        if (row == null) return Error(1104, "SkillNotExist");
+        var place = Row("NSkillPos", Num(row["skill"]!["id"]).ToString());
+        var levels = role.Data["SPos"]!.AsArray();
+        if (place == null || Num(place["zhiye"]) != Num(role.Data["zhiye"])) return Error(1104, "SkillNotExist");
+        if (Num(place["pos"]) >= levels.Count || Num(levels[(int)Num(place["pos"])]) < Num(row["skill"]!["lv"])) return Error(1103, "SkillLvLimit");
+        (role.Data["skill"] ??= new JsonObject()).AsObject()[Num(row["skill"]!["id"]).ToString()] = long.Parse(id);
+        InfoSet(role, cache, "skill");
+        return Ok("ok", cache);
+    }
+
+    // Gives back every skill point for SkillResetSub diamonds: each position back to level 1, each
+    // skill to its first fuwen.
+    JsonObject SkillReset(Role role, JsonObject cache)
+    {
+        if (!Spend(role, 10001, (int)Num(Row("base", "SkillResetSub")?["val"]), cache)) return Error(603, "NotEnoughItem");
+        var levels = role.Data["SPos"]!.AsArray();
+        for (int pos = 1; pos < levels.Count; pos++) levels[pos] = 1;
+        role.Data["skill"] = new JsonObject();
+        InfoSet(role, cache);
+        return Ok(null, cache);
+    }
 }

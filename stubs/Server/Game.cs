@@ -241,6 +241,8 @@ public partial class Game
         role.Data["name"] = name;
         role.Data["zhiye"] = zhiye;
         role.Data["time"] = Now;
+        // One level-1 skill for each bar position of its class.
+        role.Data["SPos"] = new JsonArray(Table("NSkillPos").Where(r => Num(r!["zhiye"]) == zhiye).Select(_ => (JsonNode)1).ToArray());
         foreach (var mail in seed["mails"]?.AsArray() ?? new JsonArray())
         {
             var m = mail!.DeepClone().AsObject();

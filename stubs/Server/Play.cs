@@ -135,6 +135,14 @@ public partial class Game
             // 21 runes, skills, talents, elements, ambit
             case "/element/level":
                 return ElementLevel(role, arg("id"), cache);
+            case "/skill/level":
+                return SkillLevel(role, int.Parse(arg("pos")), int.TryParse(arg("num"), out int times) ? times : 1, cache);
+            case "/skill/fuwen":
+                return SkillFuwen(role, arg("id"), cache);
+            case "/skill/reset":
+                return SkillReset(role, cache);
+            case "/skill/data":
+                return Ok(role.Data.DeepClone());
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
             // 24 activities
