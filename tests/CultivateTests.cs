@@ -70,6 +70,20 @@ public class CultivateTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void TalentIsChosenInAnActivatedGroupForItsGold()
+    {
+        string cookie = Veteran();
+        var chosen = (TalentMsg)Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1102", "pos", "1");
+        Assert.Equal(1102, chosen.data[1]);
+        Assert.Equal(100, (int)chosen.cache.info_sub["gb"]);
+        Assert.Equal("TalentNoTalent", Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "1").msg);
+        Assert.Equal("TalentActiveHint", Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "2").msg);
+        Assert.Contains(2, Send(NetworkCmd.NC_MSG_TALENT_CHALLENGE, "$id", cookie, "pos", "2").cache.info_set.talentPos);
+        Assert.Equal(1201, ((TalentMsg)Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "2")).data[2]);
+        Assert.Equal("TalentActiveHint", Send(NetworkCmd.NC_MSG_TALENT_CHALLENGE, "$id", cookie, "pos", "3").msg);
+    }
+
+    [Fact]
     public void ElementLevelPaysItsRowUntilTheGoldRunsOut()
     {
         string cookie = NewWarrior("Elemental");

@@ -90,4 +90,29 @@ public partial class Game
         InfoSet(role, cache);
         return Ok(null, cache);
     }
+
+    // The class's talent group at pos (NTalentPos), open from its ulv.
+    JsonNode TalentGroup(Role role, string pos) => Table("NTalentPos").FirstOrDefault(r => Num(r!["zhiye"]) == Num(role.Data["zhiye"]) && Num(r["pos"]).ToString() == pos && Num(role.Data["lv"]) >= Num(r["ulv"]));
+
+    // Chooses one of an activated group's talents for TalentSub gold; the answer is the role's talents.
+    JsonObject TalentSelect(Role role, string id, string pos, JsonObject cache)
+    {
+        var group = TalentGroup(role, pos);
+        var talents = role.Data["talent"]!.AsArray();
+        if (group == null || !role.Data["talentPos"]!.AsArray().Any(p => Num(p).ToString() == pos) || int.Parse(pos) >= talents.Count) return Error(1201, "TalentActiveHint");
+        if (!group["skill"]!.AsArray().Any(t => Num(t).ToString() == id)) return Error(1202, "TalentNoTalent");
+        if (!Spend(role, 10002, (int)Num(Row("base", "TalentSub")?["val"]), cache)) return Error(603, "NotEnoughItem");
+        talents[int.Parse(pos)] = long.Parse(id);
+        return Ok(talents.DeepClone(), cache);
+    }
+
+    // Activates an open talent group as its fight (the row's battle stage) begins.
+    JsonObject TalentStart(Role role, string pos, JsonObject cache)
+    {
+        var active = role.Data["talentPos"]!.AsArray();
+        if (TalentGroup(role, pos) == null || active.Any(p => Num(p).ToString() == pos)) return Error(1201, "TalentActiveHint");
+        active.Add(long.Parse(pos));
+        InfoSet(role, cache);
+        return Ok(null, cache);
+    }
 }

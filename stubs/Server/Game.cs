@@ -243,6 +243,8 @@ public partial class Game
         role.Data["time"] = Now;
         // One level-1 skill for each bar position of its class.
         role.Data["SPos"] = new JsonArray(Table("NSkillPos").Where(r => Num(r!["zhiye"]) == zhiye).Select(_ => (JsonNode)1).ToArray());
+        // No talent chosen yet in any talent group of its class (talent[0] is unused).
+        role.Data["talent"] = new JsonArray(Table("NTalentPos").Where(r => Num(r!["zhiye"]) == zhiye).Append(null).Select(_ => (JsonNode)0).ToArray());
         foreach (var mail in seed["mails"]?.AsArray() ?? new JsonArray())
         {
             var m = mail!.DeepClone().AsObject();

@@ -143,6 +143,10 @@ public partial class Game
                 return SkillReset(role, cache);
             case "/skill/data":
                 return Ok(role.Data.DeepClone());
+            case "/talent/select":
+                return TalentSelect(role, arg("id"), arg("pos"), cache);
+            case "/talent/start":
+                return TalentStart(role, arg("pos"), cache);
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
             // 24 activities
