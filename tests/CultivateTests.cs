@@ -84,6 +84,21 @@ public class CultivateTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void RuneGoesIntoASlotOfItsTypeAndRanksUpForGold()
+    {
+        string cookie = Veteran();
+        Assert.Equal("RuneNotExist", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r2", "pos", "0").msg);
+        Assert.Equal("RuneSlotLocked", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "5").msg);
+        Assert.Equal(0, Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "0").code);
+        var ranked = (RuneMsg)Send(NetworkCmd.NC_MSG_RUNE_LEVELUP, "$id", cookie, "ekey", "r1", "pos", "0");
+        Assert.Equal(1, ranked.data.lv);
+        Assert.Equal(2000, (int)ranked.cache.info_sub["gb"]);
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_SKILL_DATA, "$id", cookie);
+        Assert.Equal("r1", checkin.data.RPos[0].key);
+        Assert.DoesNotContain("r1", checkin.data.rune.Keys);
+    }
+
+    [Fact]
     public void ElementLevelPaysItsRowUntilTheGoldRunsOut()
     {
         string cookie = NewWarrior("Elemental");

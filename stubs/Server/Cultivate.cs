@@ -115,4 +115,36 @@ public partial class Game
         InfoSet(role, cache);
         return Ok(null, cache);
     }
+
+    // Puts a rune of the bag (ekey) in a rune slot (RPos) of its type that the role's level has
+    // opened (runeOpen), the slot's rune going back to the bag; without ekey the slot is emptied.
+    JsonObject RuneEquip(Role role, string key, string pos, JsonObject cache)
+    {
+        var slots = role.Data["RPos"]!.AsArray();
+        var bag = role.Data["rune"]!.AsObject();
+        var open = Row("runeOpen", pos);
+        if (open == null || int.Parse(pos) >= slots.Count || Num(role.Data["lv"]) < Num(open["lv"])) return Error(1301, "RuneSlotLocked");
+        var rune = key.Length > 0 ? bag[key]?.AsObject() : null;
+        if (key.Length > 0 && (rune == null || Num(Row("runeList", Num(rune["id"]).ToString())?["type"]) != Num(open["type"]))) return Error(1302, "RuneNotExist");
+        if (key.Length == 0 && slots[int.Parse(pos)] == null) return Error(1302, "RuneNotExist");
+        if (slots[int.Parse(pos)] is JsonObject old) bag[(string)old["key"]!] = old.DeepClone();
+        if (rune != null) bag.Remove(key);
+        slots[int.Parse(pos)] = rune;
+        return Ok(null, cache);
+    }
+
+    // Raises a rune of the bag or of a slot one level: runeRankUp row of its level costs its items
+    // and gbCost gold; the answer is the rune.
+    JsonObject RuneRankUp(Role role, string key, JsonObject cache)
+    {
+        var rune = (role.Data["rune"]![key] ?? role.Data["RPos"]!.AsArray().FirstOrDefault(r => r != null && (string)r["key"]! == key))?.AsObject();
+        if (rune == null) return Error(1302, "RuneNotExist");
+        var row = Row("runeRankUp", Num(rune["lv"]).ToString());
+        if (row == null) return Error(1303, "RuneReachLimitLv");
+        var costs = (row["cost"]?.AsArray() ?? new JsonArray()).Select(c => (id: (int)Num(c!["i"]), n: (int)Num(c["a"]))).Append((id: 10002, n: (int)Num(row["gbCost"]))).ToList();
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        rune["lv"] = Num(rune["lv"]) + 1;
+        return Ok(rune.DeepClone(), cache);
+    }
 }

@@ -245,6 +245,8 @@ public partial class Game
         role.Data["SPos"] = new JsonArray(Table("NSkillPos").Where(r => Num(r!["zhiye"]) == zhiye).Select(_ => (JsonNode)1).ToArray());
         // No talent chosen yet in any talent group of its class (talent[0] is unused).
         role.Data["talent"] = new JsonArray(Table("NTalentPos").Where(r => Num(r!["zhiye"]) == zhiye).Append(null).Select(_ => (JsonNode)0).ToArray());
+        // Its rune slots (runeOpen), all empty.
+        role.Data["RPos"] = new JsonArray(Table("runeOpen").Select(_ => (JsonNode)null).ToArray());
         foreach (var mail in seed["mails"]?.AsArray() ?? new JsonArray())
         {
             var m = mail!.DeepClone().AsObject();

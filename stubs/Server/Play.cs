@@ -147,6 +147,10 @@ public partial class Game
                 return TalentSelect(role, arg("id"), arg("pos"), cache);
             case "/talent/start":
                 return TalentStart(role, arg("pos"), cache);
+            case "/rune/equip":
+                return RuneEquip(role, arg("ekey"), arg("pos"), cache);
+            case "/rune/rankUp":
+                return RuneRankUp(role, arg("ekey"), cache);
             // 22 wings, medals, honour, companions
             // 23 items, shops, charging
             // 24 activities
