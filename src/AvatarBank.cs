@@ -49,7 +49,10 @@ public class AvatarBank : MonoBehaviour
                 go = res != null ? Instantiate(res) as GameObject : new GameObject();
             }, true);
             go.name = key;
-            if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
+            // A model whose art is missing stands still in its idle clip, which the pages play, and
+            // is an avatar with no meshes to tint.
+            if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>().AddClip(new AnimationClip(), "Idle");
+            if (go.GetComponent<AvatarUnit>() == null) go.AddComponent<AvatarUnit>();
         }
         go.transform.parent = null;
         go.SetActive(true);
@@ -65,6 +68,12 @@ public class AvatarBank : MonoBehaviour
         // A player model is touched and walks in the lobby (HallHero): its collider and agent.
         if (go.GetComponent<BoxCollider>() == null) go.AddComponent<BoxCollider>();
         if (go.GetComponent<NavMeshAgent>() == null) go.AddComponent<NavMeshAgent>();
+        // The art is missing: the blank model gets the lobby's idle and run clips, empty.
+        Animation anim = go.GetComponent<Animation>();
+        foreach (string clip in new string[] { "Safe_Idle", "Run" })
+        {
+            if (anim[clip] == null) anim.AddClip(new AnimationClip(), clip);
+        }
         return go;
     }
 

@@ -1,19 +1,24 @@
-// The cultivation jobs through the program's own requests against the server stand-in: a new
-// Warrior (level 1, 10000 gold) raises its elements, skills and the rest from the served rows, and
-// is refused when it lacks the cost.
-using System;
+// The veteran's cultivation through the program's own requests against the server stand-in: the
+// wings trained, broken through and worn, and refused when the feathers run out or a wing is shut;
+// the honour points spent up to the level's points and each attribute's max, and reset for diamonds;
+// the medal group's done task claimed once and followed by the next; the companions unlocked by
+// level or by soul stones, levelled to their rank's limit, ranked up and set in the lineup.
 using System.Diagnostics;
-using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
 
 public class CultivateTests : IClassFixture<ServerStandIn>
 {
+    private readonly string mCookie;
+
     public CultivateTests(ServerStandIn server)
     {
         NetworkInitializer.LoginURL = server.Url;
         NetworkInitializer.GameURL = server.Url;
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        mCookie = (string)checkin.data["cookie"];
     }
 
     private static NetMsg Send(NetworkCmd id, params string[] pairs)
@@ -33,82 +38,71 @@ public class CultivateTests : IClassFixture<ServerStandIn>
         return (NetMsg)reply;
     }
 
-    // A new Warrior checked in: its cookie.
-    private static string NewWarrior(string name)
+    private NetMsg Game(NetworkCmd id, params string[] pairs)
     {
-        Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
-        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
-        Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
-        var created = (CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
-        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
-        return (string)checkin.data["cookie"];
-    }
-
-    // The seeded veteran (level 30, 20 skill points, 20000 diamonds) checked in: its cookie.
-    private static string Veteran()
-    {
-        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
-        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
-        return (string)checkin.data["cookie"];
+        var all = new string[pairs.Length + 2];
+        all[0] = "$id";
+        all[1] = mCookie;
+        pairs.CopyTo(all, 2);
+        return Send(id, all);
     }
 
     [Fact]
-    public void SkillLevelFuwenAndResetFollowTheirRows()
+    public void WingsTrainBreakThroughAndAreWornUntilTheFeathersRunOut()
     {
-        string cookie = Veteran();
-        var raised = Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", cookie, "pos", "2", "num", "1");
-        Assert.Equal(2, raised.cache.info_set.SPos[2]);
-        Assert.Equal(1000, (int)raised.cache.info_sub["gb"]);
-        Assert.Equal("SkillLvLimit", Send(NetworkCmd.NC_MSG_SKILL_RUNE, "$id", cookie, "id", "100031").msg);
-        var fuwen = (StringMsg)Send(NetworkCmd.NC_MSG_SKILL_RUNE, "$id", cookie, "id", "100021");
-        Assert.Equal("ok", fuwen.data);
-        Assert.Equal(100021, fuwen.cache.info_set.skill["10002"]);
-        var reset = Send(NetworkCmd.NC_MSG_SKILL_RESET, "$id", cookie);
-        Assert.Equal(100, (int)reset.cache.info_sub["zb"]);
-        Assert.All(reset.cache.info_set.SPos, lv => Assert.Equal(1, lv));
-        Assert.Equal("SkillLvLimit", Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", NewWarrior("Unskilled"), "pos", "1", "num", "1").msg);
+        var trained = Game(NetworkCmd.WINS_LEVELUP, "id", "0");
+        Assert.Equal(0, trained.code);
+        Assert.Equal(50, trained.cache.info_set.wing.exp);
+        Assert.Equal(1, trained.cache.item_sub["6"]);
+        Assert.Equal(1000, trained.cache.info_sub["gb"]);
+        Assert.Equal(1, Game(NetworkCmd.WINS_LEVELUP, "id", "0").cache.info_set.wing.lv);
+        Assert.Equal("WingNotOpen", Game(NetworkCmd.WINGS_SELECT, "id", "702").msg);
+        var broken = Game(NetworkCmd.WINS_LEVELUP, "id", "1");
+        Assert.Equal(2, broken.cache.info_set.wing.lv);
+        Assert.Equal(2, broken.cache.item_sub["6"]);
+        Assert.Equal(702, Game(NetworkCmd.WINGS_SELECT, "id", "702").cache.info_set.wing.id);
+        Assert.Equal("WingNotOpen", Game(NetworkCmd.WINGS_SELECT, "id", "703").msg);
+        Assert.Equal(0, Game(NetworkCmd.WINS_LEVELUP, "id", "2").code);
+        Assert.Equal("NotEnoughItem", Game(NetworkCmd.WINS_LEVELUP, "id", "2").msg);
     }
 
     [Fact]
-    public void TalentIsChosenInAnActivatedGroupForItsGold()
+    public void HonourPointsAreSpentWithinTheLevelsPointsAndResetForDiamonds()
     {
-        string cookie = Veteran();
-        var chosen = (TalentMsg)Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1102", "pos", "1");
-        Assert.Equal(1102, chosen.data[1]);
-        Assert.Equal(100, (int)chosen.cache.info_sub["gb"]);
-        Assert.Equal("TalentNoTalent", Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "1").msg);
-        Assert.Equal("TalentActiveHint", Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "2").msg);
-        Assert.Contains(2, Send(NetworkCmd.NC_MSG_TALENT_CHALLENGE, "$id", cookie, "pos", "2").cache.info_set.talentPos);
-        Assert.Equal(1201, ((TalentMsg)Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "2")).data[2]);
-        Assert.Equal("TalentActiveHint", Send(NetworkCmd.NC_MSG_TALENT_CHALLENGE, "$id", cookie, "pos", "3").msg);
+        Assert.Equal("HonorAttrMax", Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,4").msg);
+        var spent = Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "1,2,2,3");
+        Assert.Equal(0, spent.code);
+        Assert.Equal(3, spent.cache.info_set.honorAttr["2"]);
+        Assert.Equal("HonorPointNotEnough", Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,2").msg);
+        var reset = Game(NetworkCmd.NC_MSG_HONOR_RESET);
+        Assert.Equal(100, reset.cache.info_sub["zb"]);
+        Assert.Equal(0, Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,1").code);
     }
 
     [Fact]
-    public void RuneGoesIntoASlotOfItsTypeAndRanksUpForGold()
+    public void TheMedalTaskDoneIsClaimedOnceAndTheGroupGoesOnToTheNext()
     {
-        string cookie = Veteran();
-        Assert.Equal("RuneNotExist", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r2", "pos", "0").msg);
-        Assert.Equal("RuneSlotLocked", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "5").msg);
-        Assert.Equal(0, Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "0").code);
-        var ranked = (RuneMsg)Send(NetworkCmd.NC_MSG_RUNE_LEVELUP, "$id", cookie, "ekey", "r1", "pos", "0");
-        Assert.Equal(1, ranked.data.lv);
-        Assert.Equal(2000, (int)ranked.cache.info_sub["gb"]);
-        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_SKILL_DATA, "$id", cookie);
-        Assert.Equal("r1", checkin.data.RPos[0].key);
-        Assert.DoesNotContain("r1", checkin.data.rune.Keys);
+        var claimed = (TaskData)Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup);
+        Assert.Equal(1000, claimed.cache.info_add["gb"]);
+        Assert.Equal(302, claimed.data[MedalGroup].id);
+        Assert.Equal("TaskNotDone", Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup).msg);
     }
 
+    private const string MedalGroup = "3";
+
     [Fact]
-    public void ElementLevelPaysItsRowUntilTheGoldRunsOut()
+    public void CompanionsUnlockLevelRankUpAndJoinTheLineup()
     {
-        string cookie = NewWarrior("Elemental");
-        for (int lv = 1; lv <= 4; lv++)
-        {
-            var raised = (IntMsg)Send((NetworkCmd)107000, "$id", cookie, "id", "1");
-            Assert.Equal(1, raised.data);
-            Assert.Equal(1000 * lv, (int)raised.cache.info_sub["gb"]);
-        }
-        var refused = Send((NetworkCmd)107000, "$id", cookie, "id", "1");
-        Assert.Equal("NotEnoughItem", refused.msg);
+        Assert.Equal("OK", ((StringMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "1")).data);
+        Assert.Equal("already_unlocked", Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "1").msg);
+        Assert.Equal(10, Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "2").cache.item_sub["7"]);
+        var levelled = (IntMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, "id", "1", "num", "5");
+        Assert.Equal(2, levelled.data);
+        Assert.Equal(3, levelled.cache.info_set.pet["1"].lv);
+        Assert.Null(levelled.cache.item_sub);
+        Assert.Equal("NotEnoughItem", Game(NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, "id", "1").msg);
+        Assert.Equal(1, Game(NetworkCmd.NC_MSG_VALKYRJA_RANKUP, "id", "1").cache.info_set.pet["1"].rank);
+        Assert.Equal("ValkyrjaLocked", Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "1,3").msg);
+        Assert.Equal(new[] { 2, 1 }, ((IntListMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "2,1")).data);
     }
 }

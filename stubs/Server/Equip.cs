@@ -1,0 +1,70 @@
+// The equipment requests: the role's bag (equip, by key) and its worn slots (EPos, one a part, by
+// the equipList row's armorL).
+using System.Text.Json.Nodes;
+
+public partial class Game
+{
+    // Wears a bag piece in its part's slot (the piece worn there goes back to the bag; with exchange
+    // the two swap levels, the new one's at most its lvLimit), or takes off the piece worn in the
+    // part that ekey names. The client moves the pieces itself; the cache carries changed levels.
+    JsonObject Wear(Role role, string key, bool exchange, JsonObject cache)
+    {
+        var bag = role.Data["equip"]!.AsObject();
+        var slots = role.Data["EPos"]!.AsArray();
+        if (bag[key] is JsonObject equip)
+        {
+            int part = (int)Num(Row("equipList", Num(equip["id"]).ToString())?["armorL"]);
+            while (slots.Count <= part) slots.Add(null);
+            var worn = slots[part]?.AsObject();
+            slots[part] = null;
+            bag.Remove(key);
+            slots[part] = equip;
+            if (worn == null) return Ok(null, cache);
+            bag[(string)worn["key"]!] = worn;
+            if (exchange)
+            {
+                var lv = Num(equip["lv"]);
+                equip["lv"] = Math.Min(Num(worn["lv"]), Num(Row("equipList", Num(equip["id"]).ToString())?["lvLimit"]));
+                worn["lv"] = lv;
+                cache["EPos_set"] = new JsonObject { [part.ToString()] = equip.DeepClone() };
+                cache["equip_set"] = new JsonObject { [(string)worn["key"]!] = worn.DeepClone() };
+            }
+            return Ok(null, cache);
+        }
+        if (!int.TryParse(key, out int at) || at >= slots.Count || slots[at] is not JsonObject off) return Error(601, "EquipNotExist");
+        slots[at] = null;
+        bag[(string)off["key"]!] = off;
+        return Ok(null, cache);
+    }
+
+    // A piece of the role, in the bag or worn, with the cache key and name that change it.
+    (JsonObject equip, string cacheKey, string name) Piece(Role role, string key)
+    {
+        if (role.Data["equip"]![key] is JsonObject inBag) return (inBag, "equip_set", key);
+        var slots = role.Data["EPos"]!.AsArray();
+        int at = slots.ToList().FindIndex(e => e is JsonObject o && (string)o["key"]! == key);
+        return at < 0 ? (null, null, null) : (slots[at]!.AsObject(), "EPos_set", at.ToString());
+    }
+
+    // Evolves a piece into its equipList row's evolve.id: pays the row's costs and its ecost.a
+    // same-name pieces (cekey, from the bag), then succeeds at rate percent. The reply is the piece.
+    JsonObject Evolve(Role role, string key, string consumed, JsonObject cache)
+    {
+        var (equip, cacheKey, name) = Piece(role, key);
+        if (equip == null) return Error(601, "EquipNotExist");
+        var evolve = Row("equipList", Num(equip["id"]).ToString())?["evolve"] as JsonObject;
+        if (evolve == null) return Error(605, "EquipCantEvolve");
+        var costs = (evolve["cost"]?.AsArray() ?? new JsonArray()).Select(c => (id: (int)Num(c!["i"]), n: (int)Num(c["a"]))).ToList();
+        var bag = role.Data["equip"]!.AsObject();
+        var eat = consumed.Split(',', StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
+        var ecost = evolve["ecost"];
+        if (eat.Count < Num(ecost?["a"]) || eat.Any(k => k == key || bag[k] is not JsonObject e || Num(e["id"]) != Num(ecost!["i"]))) return Error(603, "NotEnoughItem");
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        foreach (var k in eat.Take((int)Num(ecost?["a"]))) bag.Remove(k);
+        if (Num(ecost?["a"]) > 0) cache["equip_del"] = new JsonArray(eat.Take((int)Num(ecost?["a"])).Select(k => (JsonNode)k).ToArray());
+        if (random.Next(100) < Num(evolve["rate"])) equip["id"] = Num(evolve["id"]);
+        cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
+        return Ok(equip.DeepClone(), cache);
+    }
+}

@@ -1,0 +1,114 @@
+// The cultivation jobs through the program's own requests against the server stand-in: a new
+// Warrior (level 1, 10000 gold) raises its elements, skills and the rest from the served rows, and
+// is refused when it lacks the cost.
+using System;
+using System.Diagnostics;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class TrainTests : IClassFixture<ServerStandIn>
+{
+    public TrainTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    private static NetMsg Send(NetworkCmd id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            args.AddParam(pairs[i], pairs[i + 1]);
+        }
+        object reply = null;
+        NetworkHandler.Instance.Request((uint)id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineHost.RunFrame(0.02f);
+        }
+        return (NetMsg)reply;
+    }
+
+    // A new Warrior checked in: its cookie.
+    private static string NewWarrior(string name)
+    {
+        Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
+        Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        var created = (CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
+        return (string)checkin.data["cookie"];
+    }
+
+    // The seeded veteran (level 30, 20 skill points, 20000 diamonds) checked in: its cookie.
+    private static string Veteran()
+    {
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        return (string)checkin.data["cookie"];
+    }
+
+    [Fact]
+    public void SkillLevelFuwenAndResetFollowTheirRows()
+    {
+        string cookie = Veteran();
+        var raised = Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", cookie, "pos", "2", "num", "1");
+        Assert.Equal(2, raised.cache.info_set.SPos[2]);
+        Assert.Equal(1000, (int)raised.cache.info_sub["gb"]);
+        Assert.Equal("SkillLvLimit", Send(NetworkCmd.NC_MSG_SKILL_RUNE, "$id", cookie, "id", "100031").msg);
+        var fuwen = (StringMsg)Send(NetworkCmd.NC_MSG_SKILL_RUNE, "$id", cookie, "id", "100021");
+        Assert.Equal("ok", fuwen.data);
+        Assert.Equal(100021, fuwen.cache.info_set.skill["10002"]);
+        var reset = Send(NetworkCmd.NC_MSG_SKILL_RESET, "$id", cookie);
+        Assert.Equal(100, (int)reset.cache.info_sub["zb"]);
+        Assert.All(reset.cache.info_set.SPos, lv => Assert.Equal(1, lv));
+        Assert.Equal("SkillLvLimit", Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", NewWarrior("Unskilled"), "pos", "1", "num", "1").msg);
+    }
+
+    [Fact]
+    public void TalentIsChosenInAnActivatedGroupForItsGold()
+    {
+        string cookie = Veteran();
+        var chosen = (TalentMsg)Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1102", "pos", "1");
+        Assert.Equal(1102, chosen.data[1]);
+        Assert.Equal(100, (int)chosen.cache.info_sub["gb"]);
+        Assert.Equal("TalentNoTalent", Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "1").msg);
+        Assert.Equal("TalentActiveHint", Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "2").msg);
+        Assert.Contains(2, Send(NetworkCmd.NC_MSG_TALENT_CHALLENGE, "$id", cookie, "pos", "2").cache.info_set.talentPos);
+        Assert.Equal(1201, ((TalentMsg)Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1201", "pos", "2")).data[2]);
+        Assert.Equal("TalentActiveHint", Send(NetworkCmd.NC_MSG_TALENT_CHALLENGE, "$id", cookie, "pos", "3").msg);
+    }
+
+    [Fact]
+    public void RuneGoesIntoASlotOfItsTypeAndRanksUpForGold()
+    {
+        string cookie = Veteran();
+        Assert.Equal("RuneNotExist", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r2", "pos", "0").msg);
+        Assert.Equal("RuneSlotLocked", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "5").msg);
+        Assert.Equal(0, Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "0").code);
+        var ranked = (RuneMsg)Send(NetworkCmd.NC_MSG_RUNE_LEVELUP, "$id", cookie, "ekey", "r1", "pos", "0");
+        Assert.Equal(1, ranked.data.lv);
+        Assert.Equal(2000, (int)ranked.cache.info_sub["gb"]);
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_SKILL_DATA, "$id", cookie);
+        Assert.Equal("r1", checkin.data.RPos[0].key);
+        Assert.DoesNotContain("r1", checkin.data.rune.Keys);
+    }
+
+    [Fact]
+    public void ElementLevelPaysItsRowUntilTheGoldRunsOut()
+    {
+        string cookie = NewWarrior("Elemental");
+        for (int lv = 1; lv <= 4; lv++)
+        {
+            var raised = (IntMsg)Send((NetworkCmd)107000, "$id", cookie, "id", "1");
+            Assert.Equal(1, raised.data);
+            Assert.Equal(1000 * lv, (int)raised.cache.info_sub["gb"]);
+        }
+        var refused = Send((NetworkCmd)107000, "$id", cookie, "id", "1");
+        Assert.Equal("NotEnoughItem", refused.msg);
+    }
+}
