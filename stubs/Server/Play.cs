@@ -154,6 +154,24 @@ public partial class Game
             case "/enchant/enchant":
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             // 21 runes, skills, talents, elements, ambit
+            case "/element/level":
+                return ElementLevel(role, arg("id"), cache);
+            case "/skill/level":
+                return SkillLevel(role, int.Parse(arg("pos")), int.TryParse(arg("num"), out int times) ? times : 1, cache);
+            case "/skill/fuwen":
+                return SkillFuwen(role, arg("id"), cache);
+            case "/skill/reset":
+                return SkillReset(role, cache);
+            case "/skill/data":
+                return Ok(role.Data.DeepClone());
+            case "/talent/select":
+                return TalentSelect(role, arg("id"), arg("pos"), cache);
+            case "/talent/start":
+                return TalentStart(role, arg("pos"), cache);
+            case "/rune/equip":
+                return RuneEquip(role, arg("ekey"), arg("pos"), cache);
+            case "/rune/rankUp":
+                return RuneRankUp(role, arg("ekey"), cache);
             // 22 wings, medals, honour, companions
             case "/wing/levelup":
                 return WingLevelUp(role, cache);
