@@ -82,17 +82,7 @@ public partial class Game
             case "/task/list":
                 return Ok(role.Data["task"]!.DeepClone());
             case "/task/submit":
-            {
-                // A task is claimed once, when its progress has reached the row's target.
-                var task = role.Data["task"]![arg("id")];
-                var row = Row("task", arg("id"));
-                if (task == null || row == null || Num(task["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
-                var reward = role.Data["reward"]!.AsObject();
-                if (reward.ContainsKey(arg("id"))) return Error(703, "TaskClaimed");
-                reward[arg("id")] = 1;
-                foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
-                return Ok(role.Data["task"]!.DeepClone(), cache);
-            }
+                return TaskSubmit(role, arg("id"), cache);
             case "/active/rows":
                 return Ok(new JsonArray());
             case "/mail/rows":
@@ -143,6 +133,10 @@ public partial class Game
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings
             // 31 guide, tasks, achievements
+            case "/daytask/submit":
+                return DayTaskSubmit(role, arg("id"), cache);
+            case "/achieve/submit":
+                return AchieveSubmit(role, arg("id"), cache);
             // 32 debug tools and logs
         }
         // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
@@ -189,7 +183,11 @@ public partial class Game
         if (insured && row["insure"] is JsonObject insure) costs.Add(((int)Num(insure["i"]), (int)Num(insure["a"])));
         if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
         foreach (var c in costs) Spend(role, c.id, c.n, cache);
-        if (random.Next(100) < Num(row["rate"])) lv++;
+        if (random.Next(100) < Num(row["rate"]))
+        {
+            lv++;
+            Count(role, "equipLv", 1, cache);
+        }
         else if (!insured) lv = Math.Min(lv, (int)Num(row["failLv"]));
         equip["lv"] = lv;
         cache["equip_set"] = new JsonObject { [key] = equip.DeepClone() };
@@ -229,6 +227,7 @@ public partial class Game
             if (!Spend(role, 10001, (int)Num(price[0]), cache)) break;
             int amount = price.Count > 1 ? (int)Num(price[1]) : 0;
             if (gives.TryGetValue(id, out int item)) Grant(role, item, amount, cache);
+            Count(role, "buy" + id, 1, cache);
             record[counter] = Num(record[counter]) + 1;
             var changed = (cache["record"] ??= new JsonObject()).AsObject();
             changed[counter] = Num(changed[counter]) + 1;

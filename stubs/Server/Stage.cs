@@ -36,6 +36,7 @@ public partial class Game
         Grant(role, 10002, (int)Num(stage["gb"]), cache);
         Grant(role, 10003, (int)Num(stage["exp"]), cache);
         foreach (var item in stage["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        Count(role, "stageWin", 1, cache);
         return Ok(null, cache);
     }
 }
