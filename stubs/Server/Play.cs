@@ -82,28 +82,7 @@ public partial class Game
             case "/task/list":
                 return Ok(role.Data["task"]!.DeepClone());
             case "/task/submit":
-            {
-                // A group's current task is claimed once, when its progress has reached the row's
-                // target; the group goes on to the task's child, and a medal task whose child is of
-                // the next medal raises the role's medal to the task's.
-                var task = role.Data["task"]![arg("id")];
-                var row = task == null ? null : Row("task", Num(task["id"]).ToString());
-                if (task == null || row == null || Num(task["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
-                var reward = role.Data["reward"]!.AsObject();
-                if (reward.ContainsKey(Num(task["id"]).ToString())) return Error(703, "TaskClaimed");
-                reward[Num(task["id"]).ToString()] = 1;
-                foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
-                if (Row("task", Num(row["child"]?[0]).ToString()) is { } next)
-                {
-                    role.Data["task"]![arg("id")] = new JsonObject { ["id"] = Num(next["id"]), ["val"] = 0 };
-                    if (Num(next["medal"]) > Num(row["medal"]) && Num(row["medal"]) > Num(role.Data["medal"]))
-                    {
-                        (cache["info_add"] ??= new JsonObject()).AsObject()["medal"] = Num(row["medal"]) - Num(role.Data["medal"]);
-                        role.Data["medal"] = Num(row["medal"]);
-                    }
-                }
-                return Ok(role.Data["task"]!.DeepClone(), cache);
-            }
+                return TaskSubmit(role, arg("id"), cache);
             case "/mail/rows":
                 return Ok(new JsonObject { ["rows"] = new JsonArray(role.Mails.Select(m => (JsonNode)m.DeepClone()).ToArray()) });
             case "/mail/info":
@@ -226,6 +205,10 @@ public partial class Game
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings
             // 31 guide, tasks, achievements
+            case "/daytask/submit":
+                return DayTaskSubmit(role, arg("id"), cache);
+            case "/achieve/submit":
+                return AchieveSubmit(role, arg("id"), cache);
             // 32 debug tools and logs
         }
         // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
@@ -272,7 +255,11 @@ public partial class Game
         if (insured && row["insure"] is JsonObject insure) costs.Add(((int)Num(insure["i"]), (int)Num(insure["a"])));
         if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
         foreach (var c in costs) Spend(role, c.id, c.n, cache);
-        if (random.Next(100) < Num(row["rate"])) lv++;
+        if (random.Next(100) < Num(row["rate"]))
+        {
+            lv++;
+            Count(role, "equipLv", 1, cache);
+        }
         else if (!insured) lv = Math.Min(lv, (int)Num(row["failLv"]));
         equip["lv"] = lv;
         cache["equip_set"] = new JsonObject { [key] = equip.DeepClone() };
@@ -312,6 +299,7 @@ public partial class Game
             if (!Spend(role, 10001, (int)Num(price[0]), cache)) break;
             int amount = price.Count > 1 ? (int)Num(price[1]) : 0;
             if (gives.TryGetValue(id, out int item)) Grant(role, item, amount, cache);
+            Count(role, "buy" + id, 1, cache);
             record[counter] = Num(record[counter]) + 1;
             var changed = (cache["record"] ??= new JsonObject()).AsObject();
             changed[counter] = Num(changed[counter]) + 1;
