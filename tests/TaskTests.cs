@@ -1,0 +1,71 @@
+// Tasks, daily tasks and achievements counted by the server stand-in from what the veteran does: a
+// story stage won completes the first task, the day's battle and the first achievement, each
+// claimed once through the program's own requests, and refused before it is done or a second time.
+using System.Diagnostics;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class TaskTests : IClassFixture<ServerStandIn>
+{
+    private readonly string mCookie;
+
+    public TaskTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        mCookie = (string)checkin.data["cookie"];
+    }
+
+    private static NetMsg Send(NetworkCmd id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            args.AddParam(pairs[i], pairs[i + 1]);
+        }
+        object reply = null;
+        NetworkHandler.Instance.Request((uint)id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineHost.RunFrame(0.02f);
+        }
+        return (NetMsg)reply;
+    }
+
+    private NetMsg Game(uint id, params string[] pairs)
+    {
+        var all = new string[pairs.Length + 2];
+        all[0] = "$id";
+        all[1] = mCookie;
+        pairs.CopyTo(all, 2);
+        return Send((NetworkCmd)id, all);
+    }
+
+    private const uint StageStart = 112003, StageResult = 112004, DayTaskSubmit = 312001, AchieveSubmit = 306001;
+
+    [Fact]
+    public void AStageWonCompletesTheFirstTaskTheDaysBattleAndAnAchievementEachClaimedOnce()
+    {
+        uint task = (uint)NetworkCmd.NC_MSG_TASK_RECEIVE;
+        Assert.Equal("TaskNotDone", Game(task, "id", "1").msg);
+        Assert.Equal("TaskNotDone", Game(DayTaskSubmit, "id", "1").msg);
+        Assert.Equal("AchieveNotDone", Game(AchieveSubmit, "id", "101").msg);
+
+        Assert.Equal(0, Game(StageStart, "id", "101").code);
+        Assert.Equal(0, Game(StageResult, "id", "101").code);
+
+        var claimed = (TaskData)Game(task, "id", "1");
+        Assert.Equal(1000, claimed.cache.info_add["gb"]);
+        Assert.Equal(2, claimed.data["1"].id);
+        Assert.Equal("TaskNotDone", Game(task, "id", "1").msg);
+
+        Assert.Equal(0, Game(DayTaskSubmit, "id", "1").code);
+        Assert.Equal("TaskClaimed", Game(DayTaskSubmit, "id", "1").msg);
+        Assert.Equal(0, Game(AchieveSubmit, "id", "101").code);
+        Assert.Equal("AchieveClaimed", Game(AchieveSubmit, "id", "101").msg);
+    }
+}
