@@ -80,6 +80,7 @@ static class Host
 				EngineHost.SetKey(key, true);
 				EngineHost.RunFrame(0f);
 				EngineHost.SetKey(key, false);
+				EngineHost.RunFrame(0f);
 				break;
 			case "wait":
 				s_waitUntil = now + (parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 0);
