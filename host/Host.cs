@@ -1,7 +1,7 @@
 // The start: plays the engine's part for the boot scene. It points the engine stand-in at its
 // folders, loads the first scene (its object with GameCore.GameLogical), runs frames in real
 // time, and reads the screen and touch commands on standard input:
-//   show | click PATH | type PATH TEXT | key NAME | wait SECONDS | quit
+//   show | click PATH | type PATH TEXT | key NAME | pause [off] | wait SECONDS | quit
 // A PATH is "/A/B/C"; a name that siblings repeat is written with its place among them ("B#2").
 using System;
 using System.Collections.Concurrent;
@@ -82,6 +82,9 @@ static class Host
 				EngineHost.SetKey(key, false);
 				EngineHost.RunFrame(0f);
 				break;
+			case "pause":
+				EngineHost.Pause(parts.Length < 2 || parts[1] != "off");
+				break;
 			case "wait":
 				s_waitUntil = now + (parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 0);
 				break;
@@ -89,7 +92,7 @@ static class Host
 				EngineHost.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
+				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, pause [off], wait SECONDS, quit");
 				break;
 		}
 	}
