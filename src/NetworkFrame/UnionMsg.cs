@@ -245,4 +245,27 @@ namespace NetworkFrame
         public int member;
         public List<int> apply = new List<int>();
     }
+
+    public class UnionInfoMsg : NetMsg
+    {
+        public List<UnionRowInfo> data;
+    }
+
+    public class UnionListMsg : NetMsg
+    {
+        public List<UnionRowInfo> data;
+    }
+
+    public class UnionCreateMsg : NetMsg
+    {
+        public UnionData data;
+    }
+
+    /// <summary>
+    /// An application's answer: the club when the role joined at once, else no club.
+    /// </summary>
+    public class ApplyCreateMsg : NetMsg
+    {
+        public UnionData data;
+    }
 }

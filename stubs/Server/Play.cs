@@ -191,6 +191,22 @@ public partial class Game
                 return VipDayAward(role, cache);
             // 25 chat, friends, mail
             // 26 the union
+            case "/club/Main/list":
+                return ClubList(null);
+            case "/club/Main/search":
+                return ClubList(arg("name") ?? "");
+            case "/club/Main/create":
+                return ClubCreate(role, arg("name"), arg("icon"), cache);
+            case "/club/Main/data":
+                return ClubData(role);
+            case "/club/Main/member":
+                return ClubMembers(role);
+            case "/club/Apply/applyCreate":
+                return ClubApply(role, arg("id"));
+            case "/club/Apply/applyList":
+                return ClubApplyList(role);
+            case "/club/Apply/applyRemove":
+                return ClubApplyAnswer(role, arg("userid"), arg("accept") == "1");
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield

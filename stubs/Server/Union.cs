@@ -1,0 +1,128 @@
+// The unions (clubs) the roles make: one is created for the club table's newClubSubNum of the
+// newClubSubID currency from level newClubUserLv, its founder its leader (duty 9); a role in none
+// finds them by list or name and applies, or joins at once where the union takes all; a member
+// whose clubDuty row allows it approves or refuses. Each member hears of a join on the club push.
+using System.Text.Json.Nodes;
+
+public partial class Game
+{
+    const int Leader = 9;
+    readonly Dictionary<int, JsonObject> clubs = new();
+
+    int ClubValue(string id) => (int)Num(Row("club", id)?["val"]);
+
+    JsonObject ClubOf(Role role) => clubs.GetValueOrDefault((int)Num(role.Data["club"]?["id"]));
+
+    IEnumerable<Role> Members(JsonObject club) => club["members"]!.AsObject().Select(m => roles[m.Key]);
+
+    static JsonObject ClubRow(JsonObject club) => new JsonObject
+    {
+        ["_id"] = club["id"]!.DeepClone(), ["name"] = club["name"]!.DeepClone(), ["icon"] = club["icon"]!.DeepClone(),
+        ["member"] = club["members"]!.AsObject().Count, ["apply"] = club["apply"]!.DeepClone(),
+    };
+
+    bool HasDuty(Role role, string right) => Num(Row("clubDuty", Num(role.Data["club"]?["level"]).ToString())?[right]) >= 1;
+
+    void JoinClub(Role role, JsonObject club, int level)
+    {
+        club["members"]![role.Uid] = level;
+        role.Data["club"] = new JsonObject { ["id"] = club["id"]!.DeepClone(), ["name"] = club["name"]!.DeepClone(), ["level"] = level, ["time"] = (int)(Now / 1000) };
+        foreach (var m in Members(club))
+            Push.Send(m.Uid, "club", new JsonObject { ["act"] = "join", ["uid"] = role.Uid, ["id"] = club["id"]!.DeepClone(), ["clubName"] = club["name"]!.DeepClone(), ["val"] = level, ["name"] = role.Data["name"]!.DeepClone() });
+    }
+
+    JsonObject ClubList(string name) =>
+        Ok(new JsonArray(clubs.Values.Where(c => name == null || ((string)c["name"]!).Contains(name)).Select(c => (JsonNode)ClubRow(c)).ToArray()));
+
+    JsonObject ClubCreate(Role role, string name, string icon, JsonObject cache)
+    {
+        if (ClubOf(role) != null) return Error(701, "InClub");
+        if (string.IsNullOrEmpty(name) || name.Length > ClubValue("nameLength")) return Error(702, "NameError");
+        if (clubs.Values.Any(c => (string)c["name"]! == name)) return Error(105, "NameExist");
+        if (Num(role.Data["lv"]) < ClubValue("newClubUserLv")) return Error(607, "LevelLimit");
+        if (!Spend(role, ClubValue("newClubSubID"), ClubValue("newClubSubNum"), cache)) return Error(603, "NotEnoughItem");
+        var club = new JsonObject
+        {
+            ["id"] = clubs.Count + 1, ["name"] = name, ["icon"] = icon ?? "1", ["news"] = "", ["ap"] = 0, ["point"] = 0,
+            ["apply"] = new JsonArray(0, ClubValue("joinClubLv")), ["members"] = new JsonObject(), ["applies"] = new JsonArray(),
+        };
+        clubs[clubs.Count + 1] = club;
+        JoinClub(role, club, Leader);
+        return Ok(role.Data["club"]!.DeepClone(), cache);
+    }
+
+    JsonObject ClubData(Role role)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        var boss = Members(club).First(m => Num(club["members"]![m.Uid]) == Leader);
+        return Ok(new JsonObject
+        {
+            ["id"] = club["id"]!.DeepClone(), ["name"] = club["name"]!.DeepClone(), ["icon"] = club["icon"]!.DeepClone(), ["ap"] = club["ap"]!.DeepClone(),
+            ["point"] = club["point"]!.DeepClone(), ["news"] = club["news"]!.DeepClone(), ["raidRec"] = 0, ["member"] = club["members"]!.AsObject().Count,
+            ["boss"] = new JsonObject { ["uid"] = boss.Uid, ["name"] = boss.Data["name"]!.DeepClone(), ["vip"] = boss.Data["vip"]!.DeepClone() },
+            ["raid"] = new JsonObject(),
+        });
+    }
+
+    JsonObject ClubMembers(Role role)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        return Ok(new JsonObject { ["rows"] = new JsonArray(Members(club).Select(m =>
+        {
+            var row = FriendRow(m);
+            row["login"] = m.Online;
+            row["selected"] = 0;
+            row["weekly"] = new JsonObject { ["clubPoint"] = 0, ["clubRaid"] = 0 };
+            return (JsonNode)row;
+        }).ToArray()) });
+    }
+
+    JsonObject ClubApply(Role role, string id)
+    {
+        if (ClubOf(role) != null) return Error(701, "InClub");
+        if (!int.TryParse(id, out int cid) || !clubs.TryGetValue(cid, out var club)) return Error(703, "ClubNotExist");
+        var apply = club["apply"]!.AsArray();
+        if (Num(role.Data["lv"]) < Num(apply[1])) return Error(607, "LevelLimit");
+        if (Num(apply[0]) == 2) return Error(704, "ClubClosed");
+        if (club["members"]!.AsObject().Count >= ClubValue("maxMember")) return Error(705, "ClubFull");
+        if (Num(apply[0]) != 0)
+        {
+            JoinClub(role, club, 0);
+            return Ok(role.Data["club"]!.DeepClone());
+        }
+        var applies = club["applies"]!.AsArray();
+        if (!applies.Any(a => (string)a! == role.Uid)) applies.Add(role.Uid);
+        return Ok();
+    }
+
+    JsonObject ClubApplyList(Role role)
+    {
+        var club = ClubOf(role);
+        if (club == null || !HasDuty(role, "apply")) return Ok(new JsonArray());
+        return Ok(new JsonArray(club["applies"]!.AsArray().Select(a => roles[(string)a!]).Select(r => (JsonNode)new JsonObject
+        {
+            ["_id"] = r.Uid, ["name"] = r.Data["name"]!.DeepClone(), ["zhiye"] = r.Data["zhiye"]!.DeepClone(), ["lv"] = r.Data["lv"]!.DeepClone(),
+            ["vip"] = r.Data["vip"]!.DeepClone(), ["skin"] = r.Data["skin"]?.DeepClone(),
+        }).ToArray()));
+    }
+
+    // Approves (accept 1) or refuses an application; the applicant joins unless it joined another
+    // union meanwhile.
+    JsonObject ClubApplyAnswer(Role role, string uid, bool accept)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        if (!HasDuty(role, "apply")) return Error(706, "NoRight");
+        var applies = club["applies"]!.AsArray();
+        var node = applies.FirstOrDefault(a => (string)a! == uid);
+        if (node == null || !roles.TryGetValue(uid, out var applicant)) return Error(707, "ApplyNotExist");
+        applies.Remove(node);
+        if (!accept) return Ok();
+        if (ClubOf(applicant) != null) return Error(701, "InClub");
+        if (club["members"]!.AsObject().Count >= ClubValue("maxMember")) return Error(705, "ClubFull");
+        JoinClub(applicant, club, 0);
+        return Ok();
+    }
+}
