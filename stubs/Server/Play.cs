@@ -207,6 +207,10 @@ public partial class Game
                 return ClubApplyList(role);
             case "/club/Apply/applyRemove":
                 return ClubApplyAnswer(role, arg("userid"), arg("accept") == "1");
+            case "/club/Apply/applyClear":
+                if (!HasDuty(role, "apply")) return Error(706, "NoRight");
+                ClubOf(role)!["applies"] = new JsonArray();
+                return Ok();
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield
