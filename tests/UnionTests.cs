@@ -1,6 +1,8 @@
 // The union jobs through the program's own requests against the server stand-in, with two roles:
 // the seeded veteran creates a union at its cost as its leader, a new role finds it and applies, the
-// leader approves and both see two members; a role under the level, or already in a union, is refused.
+// leader approves and both see two members; a role under the level, or already in a union, is refused;
+// the leader sets the member's duty and the notice, which a member without the duty may not; a member
+// prays, paying the row's cost for its items, once a day.
 using System.Diagnostics;
 using System.Linq;
 using GameCore;
@@ -46,9 +48,12 @@ public class UnionTests : IClassFixture<ServerStandIn>
         return role.data._id;
     }
 
-    [Fact]
-    public void ALeaderCreatesAUnionAndApprovesARoleThatFoundIt()
+    // The veteran's union with a new member, made once for the tests of the class.
+    static (int club, string member)? founded;
+
+    static (int club, string member) TwoMembers()
     {
+        if (founded != null) return founded.Value;
         var before = CheckIn("veteran", "vet1234");
         var club = ((UnionCreateMsg)Send(317003u, false, "$id", GameInfo.Cookie, "name", "Knights", "icon", "1")).data;
         Assert.Equal(9, club.level);
@@ -73,5 +78,44 @@ public class UnionTests : IClassFixture<ServerStandIn>
         Assert.Equal(2, ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.member);
         Assert.Equal("InClub", ((NetMsg)Send(317034u, true, "$id", GameInfo.Cookie, "id", found._id.ToString())).msg);
         Assert.Equal("NoRight", ((NetMsg)Send(317033u, true, "$id", GameInfo.Cookie, "userid", squire, "accept", "1")).msg);
+        founded = (club.id, squire);
+        return founded.Value;
+    }
+
+    [Fact]
+    public void ALeaderCreatesAUnionAndApprovesARoleThatFoundIt()
+    {
+        var (club, member) = TwoMembers();
+        CheckIn("veteran", "vet1234");
+        Assert.Equal(2, ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data.rows.Count);
+    }
+
+    [Fact]
+    public void TheLeaderSetsADutyAndTheNoticeThatAMemberMayNot()
+    {
+        var (club, member) = TwoMembers();
+        CheckIn("veteran", "vet1234");
+        Send(317014u, false, "$id", GameInfo.Cookie, "userid", member, "level", "8");
+        Send(317011u, false, "$id", GameInfo.Cookie, "msg", "Raid at eight", "id", club.ToString());
+        var data = ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data;
+        Assert.Equal("Raid at eight", data.news);
+        var rows = ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie)).data.rows;
+        Assert.Equal(8, rows.Single(m => m._id == member).club.level);
+        Send(317014u, false, "$id", GameInfo.Cookie, "userid", member, "level", "0");
+        CheckIn("squire", "secret", member);
+        Assert.Equal("NoRight", ((NetMsg)Send(317011u, true, "$id", GameInfo.Cookie, "msg", "Mine")).msg);
+    }
+
+    [Fact]
+    public void AMemberPraysPayingTheRowsCostForItsItemsOnceADay()
+    {
+        var (_, member) = TwoMembers();
+        var before = CheckIn("squire", "secret", member);
+        Send(317036u, false, "$id", GameInfo.Cookie, "id", "1");
+        var after = CheckIn("squire", "secret", member);
+        Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(after["gb"]));
+        Assert.Equal(1, after.item["4"] - (before.item.ContainsKey("4") ? before.item["4"] : 0));
+        Assert.Equal("squire", ((PrayListMsg)Send(317037u, false, "$id", GameInfo.Cookie)).data[0].name);
+        Assert.Equal("PrayTimesLimit", ((NetMsg)Send(317036u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
     }
 }

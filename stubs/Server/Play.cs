@@ -211,6 +211,22 @@ public partial class Game
                 if (!HasDuty(role, "apply")) return Error(706, "NoRight");
                 ClubOf(role)!["applies"] = new JsonArray();
                 return Ok();
+            case "/club/Manage/duty":
+                return ClubDuty(role, arg("userid"), arg("level"));
+            case "/club/Manage/resign":
+                return ClubResign(role, arg("userid"));
+            case "/club/Manage/expel":
+                return ClubExpel(role, arg("userid"));
+            case "/club/Manage/quit":
+                return ClubQuit(role);
+            case "/club/Manage/news":
+                return ClubNews(role, arg("msg"));
+            case "/club/Manage/mail":
+                return ClubMail(role, arg("title"), arg("content"));
+            case "/club/Award/pray":
+                return ClubPray(role, arg("id"), cache);
+            case "/club/Award/praylogs":
+                return Ok(ClubOf(role)?["prays"]?.DeepClone() ?? new JsonArray());
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield

@@ -125,4 +125,107 @@ public partial class Game
         JoinClub(applicant, club, 0);
         return Ok();
     }
+
+    void ClubPush(JsonObject club, string act, Role who, long val)
+    {
+        foreach (var m in Members(club).Append(who).Distinct())
+            Push.Send(m.Uid, "club", new JsonObject { ["act"] = act, ["uid"] = who.Uid, ["id"] = club["id"]!.DeepClone(), ["clubName"] = club["name"]!.DeepClone(), ["val"] = val, ["name"] = who.Data["name"]!.DeepClone() });
+    }
+
+    void SetDuty(Role member, JsonObject club, int level)
+    {
+        club["members"]![member.Uid] = level;
+        member.Data["club"]!["level"] = level;
+        ClubPush(club, "level", member, level);
+    }
+
+    void LeaveClub(Role member, JsonObject club)
+    {
+        club["members"]!.AsObject().Remove(member.Uid);
+        member.Data["club"] = new JsonObject { ["id"] = 0, ["name"] = "", ["level"] = 0, ["time"] = (int)(Now / 1000) };
+        ClubPush(club, "leave", member, 0);
+    }
+
+    // A manager's action on another member of the union: the manager's clubDuty row must allow it and
+    // the member must stand below the manager.
+    JsonObject ClubManage(Role role, string right, string uid, Func<JsonObject, Role, JsonObject> act)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        if (!HasDuty(role, right)) return Error(706, "NoRight");
+        if (uid == null || !roles.TryGetValue(uid, out var member) || ClubOf(member) != club) return Error(708, "MemberNotExist");
+        if (Num(club["members"]![uid]) >= Num(club["members"]![role.Uid])) return Error(706, "NoRight");
+        return act(club, member);
+    }
+
+    JsonObject ClubDuty(Role role, string uid, string level) => ClubManage(role, "duty", uid, (club, member) =>
+    {
+        int lv = (int)Num(JsonValue.Create(level ?? "0"));
+        if (lv >= Leader || Row("clubDuty", lv.ToString()) == null) return Error(709, "DutyNotExist");
+        SetDuty(member, club, lv);
+        return Ok();
+    });
+
+    JsonObject ClubResign(Role role, string uid) => ClubManage(role, "resign", uid, (club, member) =>
+    {
+        SetDuty(member, club, Leader);
+        SetDuty(role, club, 0);
+        return Ok();
+    });
+
+    JsonObject ClubExpel(Role role, string uid) => ClubManage(role, "expel", uid, (club, member) =>
+    {
+        LeaveClub(member, club);
+        return Ok();
+    });
+
+    JsonObject ClubQuit(Role role)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        if (Num(club["members"]![role.Uid]) == Leader && club["members"]!.AsObject().Count > 1) return Error(710, "LeaderCannotQuit");
+        LeaveClub(role, club);
+        if (club["members"]!.AsObject().Count == 0) clubs.Remove((int)Num(club["id"]));
+        return Ok(role.Data["club"]!.DeepClone());
+    }
+
+    JsonObject ClubNews(Role role, string msg)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        if (!HasDuty(role, "news")) return Error(706, "NoRight");
+        if ((msg ?? "").Length > ClubValue("announceLimit")) return Error(711, "TextTooLong");
+        club["news"] = msg ?? "";
+        return Ok();
+    }
+
+    // A union mail reaches every member, the sender too.
+    JsonObject ClubMail(Role role, string title, string content)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        if (!HasDuty(role, "mail")) return Error(706, "NoRight");
+        foreach (var m in Members(club))
+            m.Mails.Add(new JsonObject { ["_id"] = NewId("m"), ["type"] = 0, ["sender"] = role.Data["name"]!.DeepClone(), ["fid"] = role.Uid, ["title"] = title, ["content"] = content, ["attr"] = new JsonArray(), ["time"] = Now, ["flag"] = 0 });
+        return Ok();
+    }
+
+    // A prayer of the clubPray rows pays its cost and grants its items, and the union its points, as
+    // many times a day as the role's vip row's QiFu; each is logged for the union's prayer log.
+    JsonObject ClubPray(Role role, string id, JsonObject cache)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        var row = Row("clubPray", id);
+        if (row == null) return Error(712, "PrayNotExist");
+        var record = role.Data["record"]!.AsObject();
+        if (Num(record["dayClubPray"]) >= Num(Row("vip", Num(role.Data["vip"]).ToString())?["QiFu"])) return Error(713, "PrayTimesLimit");
+        if (!Spend(role, (int)Num(row["cost"]!["id"]), (int)Num(row["cost"]!["num"]), cache)) return Error(603, "NotEnoughItem");
+        foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        club["point"] = Num(club["point"]) + Num(row["point"]);
+        record["dayClubPray"] = Num(record["dayClubPray"]) + 1;
+        (cache["record"] ??= new JsonObject()).AsObject()["dayClubPray"] = Num(record["dayClubPray"]);
+        (club["prays"] ??= new JsonArray()).AsArray().Insert(0, new JsonObject { ["name"] = role.Data["name"]!.DeepClone(), ["pray"] = Num(row["id"]), ["point"] = Num(row["point"]), ["item"] = new JsonArray(row["item"]!.AsArray().Select(i => (JsonNode)new JsonObject { ["id"] = Num(i!["key"]), ["num"] = Num(i["num"]) }).ToArray()) });
+        return Ok(null, cache);
+    }
 }
