@@ -47,7 +47,11 @@ public class UnionPrayPage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("id", prayId);
-        NetworkHandler.Instance.Request(317036u, arg, (uint id, object msg) => RefreshView());
+        NetworkHandler.Instance.Request(317036u, arg, (uint id, object msg) =>
+        {
+            GameInfo.SyncUserDataAndShow((msg as NetMsg).cache);
+            RefreshView();
+        });
     }
 
     public void OnClose()

@@ -2,7 +2,8 @@
 // the seeded veteran creates a union at its cost as its leader, a new role finds it and applies, the
 // leader approves and both see two members; a role under the level, or already in a union, is refused;
 // the leader sets the member's duty and the notice, which a member without the duty may not; a member
-// prays, paying the row's cost for its items, once a day.
+// prays, paying the row's cost for its items, once a day; a member's task won counts for the union,
+// whose reward row is taken once.
 using System.Diagnostics;
 using System.Linq;
 using GameCore;
@@ -117,5 +118,23 @@ public class UnionTests : IClassFixture<ServerStandIn>
         Assert.Equal(1, after.item["4"] - (before.item.ContainsKey("4") ? before.item["4"] : 0));
         Assert.Equal("squire", ((PrayListMsg)Send(317037u, false, "$id", GameInfo.Cookie)).data[0].name);
         Assert.Equal("PrayTimesLimit", ((NetMsg)Send(317036u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+    }
+
+    [Fact]
+    public void AUnionTaskWonGivesTheRewardRowOnce()
+    {
+        var (_, member) = TwoMembers();
+        CheckIn("squire", "secret", member);
+        Assert.Equal("TaskNotFinish", ((NetMsg)Send(317051u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+        var tasks = ((ClubTaskMsg)Send(317050u, false, "$id", GameInfo.Cookie, "refresh", "0")).data;
+        Assert.Equal("TaskNotExist", ((NetMsg)Send(317038u, true, "$id", GameInfo.Cookie, "id", "99", "user", "")).msg);
+        Send(317038u, false, "$id", GameInfo.Cookie, "id", tasks.taskList[0].ToString(), "user", "");
+        Send(317039u, false, "$id", GameInfo.Cookie);
+        var before = CheckIn("squire", "secret", member);
+        Assert.Equal(tasks.clubTask + 1, ((ClubTaskMsg)Send(317050u, false, "$id", GameInfo.Cookie, "refresh", "0")).data.clubTask);
+        Send(317051u, false, "$id", GameInfo.Cookie, "id", "1");
+        var after = CheckIn("squire", "secret", member);
+        Assert.Equal(2000, System.Convert.ToInt32(after["gb"]) - System.Convert.ToInt32(before["gb"]));
+        Assert.Equal("RewardReceived", ((NetMsg)Send(317051u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
     }
 }

@@ -227,6 +227,14 @@ public partial class Game
                 return ClubPray(role, arg("id"), cache);
             case "/club/Award/praylogs":
                 return Ok(ClubOf(role)?["prays"]?.DeepClone() ?? new JsonArray());
+            case "/club/Task/data":
+                return ClubTaskData(role, arg("refresh") == "1", cache);
+            case "/club/Task/start":
+                return ClubTaskStart(role, arg("id"), arg("user"));
+            case "/club/Task/result":
+                return ClubTaskResult(role, cache);
+            case "/club/Task/reward":
+                return ClubTaskReward(role, arg("id"), cache);
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield

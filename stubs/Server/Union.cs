@@ -72,7 +72,7 @@ public partial class Game
         return Ok(new JsonObject { ["rows"] = new JsonArray(Members(club).Select(m =>
         {
             var row = FriendRow(m);
-            row["login"] = m.Online;
+            row["login"] = m.Online / 1000;
             row["selected"] = 0;
             row["weekly"] = new JsonObject { ["clubPoint"] = 0, ["clubRaid"] = 0 };
             return (JsonNode)row;
@@ -226,6 +226,66 @@ public partial class Game
         record["dayClubPray"] = Num(record["dayClubPray"]) + 1;
         (cache["record"] ??= new JsonObject()).AsObject()["dayClubPray"] = Num(record["dayClubPray"]);
         (club["prays"] ??= new JsonArray()).AsArray().Insert(0, new JsonObject { ["name"] = role.Data["name"]!.DeepClone(), ["pray"] = Num(row["id"]), ["point"] = Num(row["point"]), ["item"] = new JsonArray(row["item"]!.AsArray().Select(i => (JsonNode)new JsonObject { ["id"] = Num(i!["key"]), ["num"] = Num(i["num"]) }).ToArray()) });
+        return Ok(null, cache);
+    }
+
+    // The union's tasks: a member holds three clubTask ids a day (dayClubTaskList, drawn anew for
+    // clubTaskRefresh diamonds), fights one with the members it chose, at most clubTaskTimes a day; each
+    // won raises the union's count, and a clubTaskReward row whose times the count has reached gives
+    // its items once a day.
+    JsonObject ClubTaskData(Role role, bool refresh, JsonObject cache)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        var record = role.Data["record"]!.AsObject();
+        if (refresh && !Spend(role, 10001, ClubValue("clubTaskRefresh"), cache)) return Error(603, "NotEnoughItem");
+        if (refresh || record["dayClubTaskList"] == null)
+        {
+            var ids = Table("clubTask").Select(r => Num(r!["id"])).OrderBy(_ => random.Next()).Take(3);
+            record["dayClubTaskList"] = new JsonArray(ids.Select(i => (JsonNode)i).ToArray());
+        }
+        return Ok(new JsonObject { ["clubTask"] = Num(club["task"]), ["taskList"] = record["dayClubTaskList"]!.DeepClone() }, cache);
+    }
+
+    JsonObject ClubTaskStart(Role role, string id, string users)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        var record = role.Data["record"]!.AsObject();
+        if (Num(record["dayClubTask"]) >= ClubValue("clubTaskTimes")) return Error(714, "TaskTimesLimit");
+        if (!(record["dayClubTaskList"]?.AsArray().Any(t => Num(t).ToString() == id) ?? false)) return Error(715, "TaskNotExist");
+        role.Active["clubTask"] = id;
+        var helpers = (users ?? "").Split(',').Where(u => roles.TryGetValue(u, out var m) && ClubOf(m) == club && u != role.Uid);
+        return Ok(new JsonArray(helpers.Select(u => (JsonNode)roles[u].Data.DeepClone()).ToArray()));
+    }
+
+    JsonObject ClubTaskResult(Role role, JsonObject cache)
+    {
+        var club = ClubOf(role);
+        string id = (string)role.Active["clubTask"];
+        if (club == null || id == null) return Error(715, "TaskNotExist");
+        role.Active.Remove("clubTask");
+        var record = role.Data["record"]!.AsObject();
+        record["dayClubTask"] = Num(record["dayClubTask"]) + 1;
+        var list = record["dayClubTaskList"]!.AsArray();
+        list.Remove(list.First(t => Num(t).ToString() == id));
+        club["task"] = Num(club["task"]) + 1;
+        var changed = (cache["record"] ??= new JsonObject()).AsObject();
+        changed["dayClubTask"] = Num(record["dayClubTask"]);
+        return Ok(null, cache);
+    }
+
+    JsonObject ClubTaskReward(Role role, string id, JsonObject cache)
+    {
+        var club = ClubOf(role);
+        if (club == null) return Error(703, "ClubNotExist");
+        var row = Row("clubTaskReward", id);
+        if (row == null) return Error(716, "RewardNotExist");
+        if (Num(club["task"]) < Num(row["times"])) return Error(717, "TaskNotFinish");
+        var taken = (role.Data["record"]!["dayCLubTaskReward"] ??= new JsonArray()).AsArray();
+        if (taken.Any(t => Num(t) == Num(row["id"]))) return Error(718, "RewardReceived");
+        taken.Add(Num(row["id"]));
+        foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         return Ok(null, cache);
     }
 }
