@@ -200,6 +200,50 @@ public partial class Game
                 return VipDayAward(role, cache);
             // 25 chat, friends, mail
             // 26 the union
+            case "/club/Main/list":
+                return ClubList(null);
+            case "/club/Main/search":
+                return ClubList(arg("name") ?? "");
+            case "/club/Main/create":
+                return ClubCreate(role, arg("name"), arg("icon"), cache);
+            case "/club/Main/data":
+                return ClubData(role);
+            case "/club/Main/member":
+                return ClubMembers(role);
+            case "/club/Apply/applyCreate":
+                return ClubApply(role, arg("id"));
+            case "/club/Apply/applyList":
+                return ClubApplyList(role);
+            case "/club/Apply/applyRemove":
+                return ClubApplyAnswer(role, arg("userid"), arg("accept") == "1");
+            case "/club/Apply/applyClear":
+                if (!HasDuty(role, "apply")) return Error(706, "NoRight");
+                ClubOf(role)!["applies"] = new JsonArray();
+                return Ok();
+            case "/club/Manage/duty":
+                return ClubDuty(role, arg("userid"), arg("level"));
+            case "/club/Manage/resign":
+                return ClubResign(role, arg("userid"));
+            case "/club/Manage/expel":
+                return ClubExpel(role, arg("userid"));
+            case "/club/Manage/quit":
+                return ClubQuit(role);
+            case "/club/Manage/news":
+                return ClubNews(role, arg("msg"));
+            case "/club/Manage/mail":
+                return ClubMail(role, arg("title"), arg("content"));
+            case "/club/Award/pray":
+                return ClubPray(role, arg("id"), cache);
+            case "/club/Award/praylogs":
+                return Ok(ClubOf(role)?["prays"]?.DeepClone() ?? new JsonArray());
+            case "/club/Task/data":
+                return ClubTaskData(role, arg("refresh") == "1", cache);
+            case "/club/Task/start":
+                return ClubTaskStart(role, arg("id"), arg("user"));
+            case "/club/Task/result":
+                return ClubTaskResult(role, cache);
+            case "/club/Task/reward":
+                return ClubTaskReward(role, arg("id"), cache);
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield

@@ -1,0 +1,140 @@
+// The union jobs through the program's own requests against the server stand-in, with two roles:
+// the seeded veteran creates a union at its cost as its leader, a new role finds it and applies, the
+// leader approves and both see two members; a role under the level, or already in a union, is refused;
+// the leader sets the member's duty and the notice, which a member without the duty may not; a member
+// prays, paying the row's cost for its items, once a day; a member's task won counts for the union,
+// whose reward row is taken once.
+using System.Diagnostics;
+using System.Linq;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class UnionTests : IClassFixture<ServerStandIn>
+{
+    public UnionTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    static object Send(uint id, bool refused, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object reply = null, error = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => error = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && error == null && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
+        Assert.NotNull(refused ? error : reply);
+        return refused ? error : reply;
+    }
+
+    static UserDataMsg CheckIn(string name, string password, string uid = null)
+    {
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", password);
+        uid ??= ((ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid)).data[0]._id;
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", uid, "oid", token.data.oid, "token", token.data.token);
+        GameInfo.Cookie = (string)checkin.data["cookie"];
+        return checkin.data;
+    }
+
+    static string NewRole(string name)
+    {
+        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
+        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        CheckIn(name, "secret", role.data._id);
+        return role.data._id;
+    }
+
+    // The veteran's union with a new member, made once for the tests of the class.
+    static (int club, string member)? founded;
+
+    static (int club, string member) TwoMembers()
+    {
+        if (founded != null) return founded.Value;
+        var before = CheckIn("veteran", "vet1234");
+        var club = ((UnionCreateMsg)Send(317003u, false, "$id", GameInfo.Cookie, "name", "Knights", "icon", "1")).data;
+        Assert.Equal(9, club.level);
+        var leader = CheckIn("veteran", "vet1234");
+        Assert.Equal(club.id, leader.club.id);
+        Assert.Equal(100, System.Convert.ToInt32(before["zb"]) - System.Convert.ToInt32(leader["zb"]));
+
+        string squire = NewRole("squire");
+        Assert.Equal("LevelLimit", ((NetMsg)Send(317003u, true, "$id", GameInfo.Cookie, "name", "Squires")).msg);
+        var found = ((UnionListMsg)Send(317001u, false, "$id", GameInfo.Cookie, "name", "Knig")).data.Single();
+        Assert.Equal(1, found.member);
+        Send(317034u, false, "$id", GameInfo.Cookie, "id", found._id.ToString());
+
+        CheckIn("veteran", "vet1234");
+        var applies = ((UnionMemApplyMsg)Send(317031u, false, "$id", GameInfo.Cookie)).data;
+        Assert.Equal(squire, applies.Single()._id);
+        Send(317033u, false, "$id", GameInfo.Cookie, "userid", squire, "accept", "1");
+        Assert.Equal(2, ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.rows.Count);
+
+        Assert.Equal(club.id, CheckIn("squire", "secret", squire).club.id);
+        Assert.Equal(2, ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.rows.Count);
+        Assert.Equal(2, ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.member);
+        Assert.Equal("InClub", ((NetMsg)Send(317034u, true, "$id", GameInfo.Cookie, "id", found._id.ToString())).msg);
+        Assert.Equal("NoRight", ((NetMsg)Send(317033u, true, "$id", GameInfo.Cookie, "userid", squire, "accept", "1")).msg);
+        founded = (club.id, squire);
+        return founded.Value;
+    }
+
+    [Fact]
+    public void ALeaderCreatesAUnionAndApprovesARoleThatFoundIt()
+    {
+        var (club, member) = TwoMembers();
+        CheckIn("veteran", "vet1234");
+        Assert.Equal(2, ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data.rows.Count);
+    }
+
+    [Fact]
+    public void TheLeaderSetsADutyAndTheNoticeThatAMemberMayNot()
+    {
+        var (club, member) = TwoMembers();
+        CheckIn("veteran", "vet1234");
+        Send(317014u, false, "$id", GameInfo.Cookie, "userid", member, "level", "8");
+        Send(317011u, false, "$id", GameInfo.Cookie, "msg", "Raid at eight", "id", club.ToString());
+        var data = ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data;
+        Assert.Equal("Raid at eight", data.news);
+        var rows = ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie)).data.rows;
+        Assert.Equal(8, rows.Single(m => m._id == member).club.level);
+        Send(317014u, false, "$id", GameInfo.Cookie, "userid", member, "level", "0");
+        CheckIn("squire", "secret", member);
+        Assert.Equal("NoRight", ((NetMsg)Send(317011u, true, "$id", GameInfo.Cookie, "msg", "Mine")).msg);
+    }
+
+    [Fact]
+    public void AMemberPraysPayingTheRowsCostForItsItemsOnceADay()
+    {
+        var (_, member) = TwoMembers();
+        var before = CheckIn("squire", "secret", member);
+        Send(317036u, false, "$id", GameInfo.Cookie, "id", "1");
+        var after = CheckIn("squire", "secret", member);
+        Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(after["gb"]));
+        Assert.Equal(1, after.item["4"] - (before.item.ContainsKey("4") ? before.item["4"] : 0));
+        Assert.Equal("squire", ((PrayListMsg)Send(317037u, false, "$id", GameInfo.Cookie)).data[0].name);
+        Assert.Equal("PrayTimesLimit", ((NetMsg)Send(317036u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+    }
+
+    [Fact]
+    public void AUnionTaskWonGivesTheRewardRowOnce()
+    {
+        var (_, member) = TwoMembers();
+        CheckIn("squire", "secret", member);
+        Assert.Equal("TaskNotFinish", ((NetMsg)Send(317051u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+        var tasks = ((ClubTaskMsg)Send(317050u, false, "$id", GameInfo.Cookie, "refresh", "0")).data;
+        Assert.Equal("TaskNotExist", ((NetMsg)Send(317038u, true, "$id", GameInfo.Cookie, "id", "99", "user", "")).msg);
+        Send(317038u, false, "$id", GameInfo.Cookie, "id", tasks.taskList[0].ToString(), "user", "");
+        Send(317039u, false, "$id", GameInfo.Cookie);
+        var before = CheckIn("squire", "secret", member);
+        Assert.Equal(tasks.clubTask + 1, ((ClubTaskMsg)Send(317050u, false, "$id", GameInfo.Cookie, "refresh", "0")).data.clubTask);
+        Send(317051u, false, "$id", GameInfo.Cookie, "id", "1");
+        var after = CheckIn("squire", "secret", member);
+        Assert.Equal(2000, System.Convert.ToInt32(after["gb"]) - System.Convert.ToInt32(before["gb"]));
+        Assert.Equal("RewardReceived", ((NetMsg)Send(317051u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+    }
+}
