@@ -168,6 +168,8 @@ public partial class Game
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings
+            case "/data/sort":
+                return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));
             // 31 guide, tasks, achievements
             // 32 debug tools and logs
         }

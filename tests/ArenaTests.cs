@@ -1,0 +1,52 @@
+// The arena, ladder and ranking jobs through the program's own requests against the server
+// stand-in: a ranking lists the server's roles by its value, highest first, with the player's place.
+using System.Diagnostics;
+using GameCore;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class ArenaTests : IClassFixture<ServerStandIn>
+{
+    public ArenaTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    static object Send(uint id, bool refused, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
+        object reply = null, error = null;
+        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => error = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && error == null && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
+        Assert.NotNull(refused ? error : reply);
+        return refused ? error : reply;
+    }
+
+    // A new role of its own (level 1) on the veteran's server, checked in.
+    static string NewRole(string name)
+    {
+        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
+        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
+        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
+        GameInfo.Cookie = (string)checkin.data["cookie"];
+        return role.data._id;
+    }
+
+    [Fact]
+    public void RankingListsTheRolesByLevelWithThePlayersPlace()
+    {
+        var uid = NewRole("Ranked");
+        var reply = (ChallengersMsg)Send(200001u, false, "$id", GameInfo.Cookie, "key", "userlv", "start", "0", "end", "19");
+        Assert.Equal("Veteran", reply.data.rows[0].name);
+        Assert.Equal(30, reply.data.rows[0].val);
+        for (int i = 0; i < reply.data.rows.Count; i++) Assert.Equal(i, reply.data.rows[i].sort);
+        Assert.Equal(reply.data.rows.FindIndex(r => r.uid == uid), reply.data.sort);
+        Assert.True(reply.data.sort > 0);
+    }
+}
