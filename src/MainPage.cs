@@ -168,6 +168,7 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 		Single<UIHandler>.Instance.ShowPageDelay("PlayModePage", delegate(GameObject go) {
 			PlayModePage pvpPage = go.GetComponent<PlayModePage>();
 			pvpPage.PageModel = mPvpModePageModel;
+			pvpPage.RefreshView();
 		}
 		);
 		if (_battleFieldMode != null) {

@@ -1,5 +1,6 @@
 // The arena, ladder and ranking jobs through the program's own requests against the server
-// stand-in: a ranking lists the server's roles by its value, highest first, with the player's place.
+// stand-in: a ranking lists the server's roles by its value, highest first, with the player's place;
+// the arena's state is the role's own, unranked before its first fight, and its board lists the roles.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -48,5 +49,16 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         for (int i = 0; i < reply.data.rows.Count; i++) Assert.Equal(i, reply.data.rows[i].sort);
         Assert.Equal(reply.data.rows.FindIndex(r => r.uid == uid), reply.data.sort);
         Assert.True(reply.data.sort > 0);
+    }
+
+    [Fact]
+    public void ArenaStateIsTheRolesOwnAndItsBoardListsTheRoles()
+    {
+        var uid = NewRole("Arena");
+        var state = (ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(0, state.data.B11.rank);
+        Assert.Equal(0, state.data.reward);
+        var board = (ChallengersMsg)Send(200001u, false, "$id", GameInfo.Cookie, "key", "arena1", "start", "0", "end", "20");
+        Assert.Contains(board.data.rows, r => r.uid == uid && r.val == 0);
     }
 }

@@ -1,11 +1,30 @@
 // The arena, the ladder, the offline duels and the rankings. A ranking (/data/sort) lists the roles
 // of the player's server by the role value its key names (userlv the level, userap the power, cjb
-// the achievement points), highest first; sort is a 0-based place, the reply's sort the player's own.
+// the achievement points, arena1 and arena3 the arena scores), highest first; sort is a 0-based
+// place, the reply's sort the player's own. A role's arena state is its record.arena: B11 and B33
+// {rank, score} (the score kept ten times the one shown, rank 0 until it has fought), the reward
+// boxes (num, reward) counted from time.
 using System.Text.Json.Nodes;
 
 public partial class Game
 {
-    static readonly Dictionary<string, string> sortValues = new() { ["userlv"] = "lv", ["userap"] = "ap", ["cjb"] = "cjb" };
+    static readonly Dictionary<string, Func<Role, long>> sortValues = new()
+    {
+        ["userlv"] = r => Num(r.Data["lv"]), ["userap"] = r => Num(r.Data["ap"]), ["cjb"] = r => Num(r.Data["cjb"]),
+        ["arena1"] = r => Num(ArenaRecord(r)["B11"]!["score"]), ["arena3"] = r => Num(ArenaRecord(r)["B33"]!["score"]),
+    };
+
+    static JsonObject ArenaRecord(Role role)
+    {
+        var record = role.Data["record"]!.AsObject();
+        return (record["arena"] ??= new JsonObject
+        {
+            ["B11"] = new JsonObject { ["rank"] = 0, ["score"] = 0 }, ["B33"] = new JsonObject { ["rank"] = 0, ["score"] = 0 },
+            ["num"] = 0, ["reward"] = 0, ["time"] = Now,
+        }).AsObject();
+    }
+
+    JsonObject ArenaData(Role role) => Ok(ArenaRecord(role).DeepClone());
 
     IEnumerable<Role> ServerRoles(Role role) => roles.Values.Where(r => r.Sid == role.Sid);
 
@@ -20,10 +39,10 @@ public partial class Game
 
     JsonObject Ranking(Role role, string key, int start, int end)
     {
-        var value = sortValues.GetValueOrDefault(key, key);
-        var sorted = ServerRoles(role).OrderByDescending(r => Num(r.Data[value])).ToList();
+        var value = sortValues[key];
+        var sorted = ServerRoles(role).OrderByDescending(value).ToList();
         var rows = new JsonArray();
-        for (int i = Math.Max(start, 0); i <= end && i < sorted.Count; i++) rows.Add(Challenger(sorted[i], i, Num(sorted[i].Data[value])));
+        for (int i = Math.Max(start, 0); i <= end && i < sorted.Count; i++) rows.Add(Challenger(sorted[i], i, value(sorted[i])));
         return Ok(new JsonObject { ["sort"] = sorted.IndexOf(role), ["rows"] = rows });
     }
 }

@@ -170,6 +170,8 @@ public partial class Game
             // 30 arena, ladder, rankings
             case "/data/sort":
                 return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));
+            case "/arena/data":
+                return ArenaData(role);
             // 31 guide, tasks, achievements
             // 32 debug tools and logs
         }
