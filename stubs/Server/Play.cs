@@ -82,17 +82,7 @@ public partial class Game
             case "/task/list":
                 return Ok(role.Data["task"]!.DeepClone());
             case "/task/submit":
-            {
-                // A task is claimed once, when its progress has reached the row's target.
-                var task = role.Data["task"]![arg("id")];
-                var row = Row("task", arg("id"));
-                if (task == null || row == null || Num(task["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
-                var reward = role.Data["reward"]!.AsObject();
-                if (reward.ContainsKey(arg("id"))) return Error(703, "TaskClaimed");
-                reward[arg("id")] = 1;
-                foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
-                return Ok(role.Data["task"]!.DeepClone(), cache);
-            }
+                return TaskSubmit(role, arg("id"), cache);
             case "/mail/rows":
                 return Ok(new JsonObject { ["rows"] = new JsonArray(role.Mails.Select(m => (JsonNode)m.DeepClone()).ToArray()) });
             case "/mail/info":
@@ -143,8 +133,54 @@ public partial class Game
             case "/enchant/enchant":
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             // 21 runes, skills, talents, elements, ambit
+            case "/element/level":
+                return ElementLevel(role, arg("id"), cache);
+            case "/skill/level":
+                return SkillLevel(role, int.Parse(arg("pos")), int.TryParse(arg("num"), out int times) ? times : 1, cache);
+            case "/skill/fuwen":
+                return SkillFuwen(role, arg("id"), cache);
+            case "/skill/reset":
+                return SkillReset(role, cache);
+            case "/skill/data":
+                return Ok(role.Data.DeepClone());
+            case "/talent/select":
+                return TalentSelect(role, arg("id"), arg("pos"), cache);
+            case "/talent/start":
+                return TalentStart(role, arg("pos"), cache);
+            case "/rune/equip":
+                return RuneEquip(role, arg("ekey"), arg("pos"), cache);
+            case "/rune/rankUp":
+                return RuneRankUp(role, arg("ekey"), cache);
             // 22 wings, medals, honour, companions
+            case "/wing/levelup":
+                return WingLevelUp(role, cache);
+            case "/wing/select":
+                return WingSelect(role, arg("id"), cache);
+            case "/honor/attr":
+                return HonorAttr(role, arg("data"), cache);
+            case "/honor/reset":
+                return HonorReset(role, cache);
+            case "/pet/unlock":
+                return PetUnlock(role, arg("id"), cache);
+            case "/pet/levelup":
+                return PetLevelUp(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } pn ? pn : "1"))), cache);
+            case "/pet/rankup":
+                return PetRankUp(role, arg("id"), cache);
+            case "/pet/set":
+                return PetSet(role, arg("ids"), cache);
             // 23 items, shops, charging
+            case "/item/sell":
+                return ItemSell(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n3 ? n3 : "1"))), cache);
+            case "/item/use":
+                return ItemUse(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n4 ? n4 : "1"))), cache);
+            case "/market/list":
+                return Ok(MarketGoods(role, arg("id"), false).DeepClone());
+            case "/market/buy":
+                return MarketBuy(role, arg("id"), int.TryParse(arg("pos"), out int pos) ? pos : -1, arg("sign"), cache);
+            case "/market/ref":
+                return MarketRefresh(role, arg("id"), cache);
+            case "/reward/FPay":
+                return FirstPayReward(role, cache);
             // 24 activities
             case "/reward/CLogin":
                 return SignIn(role, cache);
@@ -173,6 +209,10 @@ public partial class Game
             case "/arena/data":
                 return ArenaData(role);
             // 31 guide, tasks, achievements
+            case "/daytask/submit":
+                return DayTaskSubmit(role, arg("id"), cache);
+            case "/achieve/submit":
+                return AchieveSubmit(role, arg("id"), cache);
             // 32 debug tools and logs
         }
         // What no handler above keeps: the role has none of it yet (data/empty.json gives the reply's
@@ -219,7 +259,11 @@ public partial class Game
         if (insured && row["insure"] is JsonObject insure) costs.Add(((int)Num(insure["i"]), (int)Num(insure["a"])));
         if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
         foreach (var c in costs) Spend(role, c.id, c.n, cache);
-        if (random.Next(100) < Num(row["rate"])) lv++;
+        if (random.Next(100) < Num(row["rate"]))
+        {
+            lv++;
+            Count(role, "equipLv", 1, cache);
+        }
         else if (!insured) lv = Math.Min(lv, (int)Num(row["failLv"]));
         equip["lv"] = lv;
         cache["equip_set"] = new JsonObject { [key] = equip.DeepClone() };
@@ -259,6 +303,7 @@ public partial class Game
             if (!Spend(role, 10001, (int)Num(price[0]), cache)) break;
             int amount = price.Count > 1 ? (int)Num(price[1]) : 0;
             if (gives.TryGetValue(id, out int item)) Grant(role, item, amount, cache);
+            Count(role, "buy" + id, 1, cache);
             record[counter] = Num(record[counter]) + 1;
             var changed = (cache["record"] ??= new JsonObject()).AsObject();
             changed[counter] = Num(changed[counter]) + 1;

@@ -1,0 +1,108 @@
+// The veteran's cultivation through the program's own requests against the server stand-in: the
+// wings trained, broken through and worn, and refused when the feathers run out or a wing is shut;
+// the honour points spent up to the level's points and each attribute's max, and reset for diamonds;
+// the medal group's done task claimed once and followed by the next; the companions unlocked by
+// level or by soul stones, levelled to their rank's limit, ranked up and set in the lineup.
+using System.Diagnostics;
+using NetworkFrame;
+using UnityEngine;
+using Xunit;
+
+public class CultivateTests : IClassFixture<ServerStandIn>
+{
+    private readonly string mCookie;
+
+    public CultivateTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        mCookie = (string)checkin.data["cookie"];
+    }
+
+    private static NetMsg Send(NetworkCmd id, params string[] pairs)
+    {
+        var args = new NetworkArgument();
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            args.AddParam(pairs[i], pairs[i + 1]);
+        }
+        object reply = null;
+        NetworkHandler.Instance.Request((uint)id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
+        var clock = Stopwatch.StartNew();
+        while (reply == null && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineHost.RunFrame(0.02f);
+        }
+        return (NetMsg)reply;
+    }
+
+    private NetMsg Game(NetworkCmd id, params string[] pairs)
+    {
+        var all = new string[pairs.Length + 2];
+        all[0] = "$id";
+        all[1] = mCookie;
+        pairs.CopyTo(all, 2);
+        return Send(id, all);
+    }
+
+    [Fact]
+    public void WingsTrainBreakThroughAndAreWornUntilTheFeathersRunOut()
+    {
+        var trained = Game(NetworkCmd.WINS_LEVELUP, "id", "0");
+        Assert.Equal(0, trained.code);
+        Assert.Equal(50, trained.cache.info_set.wing.exp);
+        Assert.Equal(1, trained.cache.item_sub["6"]);
+        Assert.Equal(1000, trained.cache.info_sub["gb"]);
+        Assert.Equal(1, Game(NetworkCmd.WINS_LEVELUP, "id", "0").cache.info_set.wing.lv);
+        Assert.Equal("WingNotOpen", Game(NetworkCmd.WINGS_SELECT, "id", "702").msg);
+        var broken = Game(NetworkCmd.WINS_LEVELUP, "id", "1");
+        Assert.Equal(2, broken.cache.info_set.wing.lv);
+        Assert.Equal(2, broken.cache.item_sub["6"]);
+        Assert.Equal(702, Game(NetworkCmd.WINGS_SELECT, "id", "702").cache.info_set.wing.id);
+        Assert.Equal("WingNotOpen", Game(NetworkCmd.WINGS_SELECT, "id", "703").msg);
+        Assert.Equal(0, Game(NetworkCmd.WINS_LEVELUP, "id", "2").code);
+        Assert.Equal("NotEnoughItem", Game(NetworkCmd.WINS_LEVELUP, "id", "2").msg);
+    }
+
+    [Fact]
+    public void HonourPointsAreSpentWithinTheLevelsPointsAndResetForDiamonds()
+    {
+        Assert.Equal("HonorAttrMax", Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,4").msg);
+        var spent = Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "1,2,2,3");
+        Assert.Equal(0, spent.code);
+        Assert.Equal(3, spent.cache.info_set.honorAttr["2"]);
+        Assert.Equal("HonorPointNotEnough", Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,2").msg);
+        var reset = Game(NetworkCmd.NC_MSG_HONOR_RESET);
+        Assert.Equal(100, reset.cache.info_sub["zb"]);
+        Assert.Equal(0, Game(NetworkCmd.NC_MSG_HONOR_POINT, "data", "3,1").code);
+    }
+
+    [Fact]
+    public void TheMedalTaskDoneIsClaimedOnceAndTheGroupGoesOnToTheNext()
+    {
+        var claimed = (TaskData)Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup);
+        Assert.Equal(1000, claimed.cache.info_add["gb"]);
+        Assert.Equal(302, claimed.data[MedalGroup].id);
+        Assert.Equal("TaskNotDone", Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup).msg);
+    }
+
+    private const string MedalGroup = "3";
+
+    [Fact]
+    public void CompanionsUnlockLevelRankUpAndJoinTheLineup()
+    {
+        Assert.Equal("OK", ((StringMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "1")).data);
+        Assert.Equal("already_unlocked", Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "1").msg);
+        Assert.Equal(10, Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "2").cache.item_sub["7"]);
+        var levelled = (IntMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, "id", "1", "num", "5");
+        Assert.Equal(2, levelled.data);
+        Assert.Equal(3, levelled.cache.info_set.pet["1"].lv);
+        Assert.Null(levelled.cache.item_sub);
+        Assert.Equal("NotEnoughItem", Game(NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, "id", "1").msg);
+        Assert.Equal(1, Game(NetworkCmd.NC_MSG_VALKYRJA_RANKUP, "id", "1").cache.info_set.pet["1"].rank);
+        Assert.Equal("ValkyrjaLocked", Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "1,3").msg);
+        Assert.Equal(new[] { 2, 1 }, ((IntListMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "2,1")).data);
+    }
+}
