@@ -248,6 +248,10 @@ public partial class Game
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings
+            case "/data/sort":
+                return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));
+            case "/arena/data":
+                return ArenaData(role);
             // 31 guide, tasks, achievements
             case "/daytask/submit":
                 return DayTaskSubmit(role, arg("id"), cache);
