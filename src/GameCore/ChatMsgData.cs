@@ -78,6 +78,7 @@ namespace GameCore
             info.type = (int)type;
             info.msg = msg;
             info.args = args;
+            info.time = ServerTime.Instance.ConvertToTimestamp(ServerTime.Now).ToString();
             if (ActiveChatUnt.CurChat == CHANNEL.PRIVATE)
             {
                 info.tar = ActiveChatUnt.CHANNEL_UID;

@@ -202,6 +202,8 @@ public partial class Game
             case "/active/vipDayAward/submit":
                 return VipDayAward(role, cache);
             // 25 chat, friends, mail
+            case "/chat/list":
+                return ChatList(role);
             // 26 the union
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss

@@ -59,8 +59,10 @@ public static class Push
                 else if (name == "chat" && entry.Item2 != null && ev[1] is JsonObject line)
                 {
                     // A private line (cid 5) goes to its target, any other to every player online.
-                    line["uid"] = entry.Item2;
-                    line["time"] = Game.Now.ToString();
+                    lock (game)
+                    {
+                        line = game.Said(entry.Item2, line);
+                    }
                     var to = (int)Game.Num(line["cid"]) == 5 ? new[] { (string)line["tar"] } : Online();
                     foreach (var uid in to) Send(uid, "chat", line.DeepClone());
                 }
