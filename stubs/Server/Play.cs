@@ -199,6 +199,8 @@ public partial class Game
             case "/active/vipDayAward/submit":
                 return VipDayAward(role, cache);
             // 25 chat, friends, mail
+            case "/chat/list":
+                return ChatList(role);
             // 26 the union
             case "/club/Main/list":
                 return ClubList(null);
