@@ -6,6 +6,7 @@ using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
+using static Requests;
 
 public class ArenaTests : IClassFixture<ServerStandIn>
 {
@@ -13,18 +14,6 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     {
         NetworkInitializer.LoginURL = server.Url;
         NetworkInitializer.GameURL = server.Url;
-    }
-
-    static object Send(uint id, bool refused, params string[] pairs)
-    {
-        var args = new NetworkArgument();
-        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
-        object reply = null, error = null;
-        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => error = err);
-        var clock = Stopwatch.StartNew();
-        while (reply == null && error == null && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
-        Assert.NotNull(refused ? error : reply);
-        return refused ? error : reply;
     }
 
     // A new role of its own (level 1) on the veteran's server, checked in.

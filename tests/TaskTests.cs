@@ -5,6 +5,7 @@ using System.Diagnostics;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
+using static Requests;
 
 public class TaskTests : IClassFixture<ServerStandIn>
 {
@@ -17,23 +18,6 @@ public class TaskTests : IClassFixture<ServerStandIn>
         var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
         var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
         mCookie = (string)checkin.data["cookie"];
-    }
-
-    private static NetMsg Send(NetworkCmd id, params string[] pairs)
-    {
-        var args = new NetworkArgument();
-        for (int i = 0; i < pairs.Length; i += 2)
-        {
-            args.AddParam(pairs[i], pairs[i + 1]);
-        }
-        object reply = null;
-        NetworkHandler.Instance.Request((uint)id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
-        var clock = Stopwatch.StartNew();
-        while (reply == null && clock.Elapsed.TotalSeconds < 10)
-        {
-            EngineHost.RunFrame(0.02f);
-        }
-        return (NetMsg)reply;
     }
 
     private NetMsg Game(uint id, params string[] pairs)

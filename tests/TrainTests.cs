@@ -7,6 +7,7 @@ using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
+using static Requests;
 
 public class TrainTests : IClassFixture<ServerStandIn>
 {
@@ -14,23 +15,6 @@ public class TrainTests : IClassFixture<ServerStandIn>
     {
         NetworkInitializer.LoginURL = server.Url;
         NetworkInitializer.GameURL = server.Url;
-    }
-
-    private static NetMsg Send(NetworkCmd id, params string[] pairs)
-    {
-        var args = new NetworkArgument();
-        for (int i = 0; i < pairs.Length; i += 2)
-        {
-            args.AddParam(pairs[i], pairs[i + 1]);
-        }
-        object reply = null;
-        NetworkHandler.Instance.Request((uint)id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
-        var clock = Stopwatch.StartNew();
-        while (reply == null && clock.Elapsed.TotalSeconds < 10)
-        {
-            EngineHost.RunFrame(0.02f);
-        }
-        return (NetMsg)reply;
     }
 
     // A new Warrior checked in: its cookie.
