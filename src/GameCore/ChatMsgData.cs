@@ -5,7 +5,7 @@ namespace GameCore
 {
     /// <summary>
     /// The chat lines of the session, all channels in one list (oldest first, the newest
-    /// MaxChats kept), the chat view that shows them, the friends chatted with in private (latest
+    /// MaxChats kept), the chat view that shows them (and the main screen's mini chat), the friends chatted with in private (latest
     /// first) and when the player may speak again.
     /// </summary>
     public class ChatMsgData : Single<ChatMsgData>
@@ -46,6 +46,11 @@ namespace GameCore
             if (ActiveChatUnt != null)
             {
                 ActiveChatUnt.RefreshView();
+            }
+            UnityEngine.GameObject mini = Single<UIHandler>.Instance.GetControl("MiniChatControl");
+            if (mini != null && mini.activeInHierarchy)
+            {
+                mini.GetComponent<View>().RefreshView();
             }
         }
 

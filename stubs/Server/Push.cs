@@ -58,12 +58,12 @@ public static class Push
                 }
                 else if (name == "chat" && entry.Item2 != null && ev[1] is JsonObject line)
                 {
-                    // A private line (cid 5) goes to its target, any other to every player online.
+                    // A private line (cid 5) goes to its target and back to its speaker, any other to every player online.
                     lock (game)
                     {
                         line = game.Said(entry.Item2, line);
                     }
-                    var to = (int)Game.Num(line["cid"]) == 5 ? new[] { (string)line["tar"] } : Online();
+                    var to = (int)Game.Num(line["cid"]) == 5 ? new[] { (string)line["tar"], entry.Item2 }.Distinct() : Online();
                     foreach (var uid in to) Send(uid, "chat", line.DeepClone());
                 }
             }
