@@ -29,7 +29,7 @@ public partial class Game
             case "/user/search":
             {
                 var found = roles.Values.FirstOrDefault(r => (string)r.Data["name"]! == arg("name"));
-                return found == null ? Error(501, "RoleNotExist") : Ok(FriendRow(found));
+                return Ok(found == null ? null : FriendRow(found));
             }
             case "/friend/recommend":
                 return Ok(new JsonArray(roles.Values.Where(r => r != role && r.Sid == role.Sid && !role.Friends.Contains(r.Uid)).Take(10).Select(r => (JsonNode)FriendRow(r)).ToArray()));
