@@ -1,16 +1,20 @@
-// The chat between two roles against the server stand-in: each role checks in through the program's
-// own requests and joins the message center's channel with its cookie; a world line said by one
-// reaches the other stamped with its speaker and is listed by /chat/list, a private line reaches its
-// one target and is listed to it alone.
+// The chat and friends between two roles against the server stand-in: each role checks in through
+// the program's own requests and joins the message center's channel with its cookie; a world line
+// said by one reaches the other stamped with its speaker and is listed by /chat/list, a private line
+// reaches its one target (and comes back to its speaker) and is listed to them alone; a friend
+// request, its acceptance and a removal each reach the other side at once and change both lists.
+// The main screen's mini chat shows the latest lines as they arrive.
 using System;
-using System.Diagnostics;
+using System.Linq;
 using System.Net.Http;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
+using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
+using static Requests;
 
 public class ChatTests : IClassFixture<ServerStandIn>
 {
@@ -23,25 +27,14 @@ public class ChatTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    private static object Send(uint id, params string[] pairs)
-    {
-        var args = new NetworkArgument();
-        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
-        object reply = null, error = null;
-        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => error = err);
-        var clock = Stopwatch.StartNew();
-        while (reply == null && error == null && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
-        return reply ?? error;
-    }
-
     private static (string uid, string cookie, string name) CheckIn()
     {
         string name = "chat" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
-        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
-        var created = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
+        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
+        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
+        var created = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
         return (created.data._id, (string)checkin.data["cookie"], name);
     }
 
@@ -88,7 +81,56 @@ public class ChatTests : IClassFixture<ServerStandIn>
 
         Say(wa, "42[\"chat\",{\"cid\":5,\"type\":0,\"msg\":\"just you\",\"tar\":\"" + b.uid + "\"}]");
         Assert.Contains("just you", Receive(wb, "42[\"chat\""));
+        Assert.Contains("just you", Receive(wa, "42[\"chat\",{\"cid\":5"));
         Assert.Contains("just you", List(b.cookie));
         Assert.DoesNotContain("just you", List(c.cookie));
+    }
+
+    private static FriendSimpleData[] Friends(string cookie) => ((FriendListMsg)Send(300000u, false, "$id", cookie)).data.ToArray();
+
+    [Fact]
+    public void AFriendRequestAcceptanceAndRemovalReachTheOtherSide()
+    {
+        var a = CheckIn();
+        var b = CheckIn();
+        using var wa = Join(a.cookie);
+        using var wb = Join(b.cookie);
+        Thread.Sleep(300);
+        Assert.Equal(b.uid, ((SearchFriendMsg)Send(300008u, false, "$id", a.cookie, "name", b.name)).data._id);
+        Assert.Null(((SearchFriendMsg)Send(300008u, false, "$id", a.cookie, "name", "no" + b.name)).data);
+
+        Send(300002u, false, "$id", a.cookie, "fid", b.uid);
+        Assert.Contains("\"favor\":0", Receive(wb, "42[\"friend\""));
+        var asked = Assert.Single(Friends(b.cookie));
+        Assert.Equal((a.uid, 0), (asked.uid, asked.favor));
+
+        Send(300009u, false, "$id", b.cookie, "fid", a.uid, "favor", "1");
+        Assert.Contains("\"favor\":1", Receive(wa, "42[\"friend\""));
+        Assert.Equal((b.uid, 1), Friends(a.cookie).Select(f => (f.uid, f.favor)).Single());
+        Assert.Equal((a.uid, 1), Friends(b.cookie).Select(f => (f.uid, f.favor)).Single());
+        Assert.Equal("ApplyNotExist", ((NetMsg)Send(300009u, true, "$id", b.cookie, "fid", a.uid, "favor", "1")).msg);
+
+        Send(300010u, false, "$id", a.cookie, "fid", b.uid);
+        Assert.Contains("\"favor\":2", Receive(wb, "42[\"friend\""));
+        Assert.Empty(Friends(a.cookie));
+        Assert.Empty(Friends(b.cookie));
+    }
+
+    [Fact]
+    public void TheMiniChatShowsTheLatestLinesAsTheyArrive()
+    {
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        ui.ShowControl("MiniChatControl");
+        ChatMsgData.Instance.Clear();
+        for (int i = 1; i <= 4; i++)
+        {
+            ChatMsgData.Instance.UpdateChats(new ChatInfo { cid = 1, uid = "u" + i, name = "Role" + i, msg = "line " + i });
+        }
+        var lines = ui.GetControl("MiniChatControl").GetComponentsInChildren<MiniChatNode>().Select(n => n.chatMsg.text).ToArray();
+        Assert.Equal(3, lines.Length);
+        Assert.Contains("line 2", lines[0]);
+        Assert.Contains("Role4:", lines[2]);
+        Assert.EndsWith("line 4", lines[2]);
     }
 }
