@@ -201,6 +201,12 @@ public partial class Game
             // 25 chat, friends, mail
             case "/chat/list":
                 return ChatList(role);
+            case "/active/invite/sign":
+                return InviteSign(role, arg("uid"), cache);
+            case "/active/invite/speed":
+                return InviteSpeed(role, arg("id"));
+            case "/active/invite/submit":
+                return InviteSubmit(role, arg("id"), cache);
             // 26 the union
             case "/club/Main/list":
                 return ClubList(null);
