@@ -3,7 +3,9 @@
 // said by one reaches the other stamped with its speaker and is listed by /chat/list, a private line
 // reaches its one target (and comes back to its speaker) and is listed to them alone; a friend
 // request, its acceptance and a removal each reach the other side at once and change both lists.
-// The main screen's mini chat shows the latest lines as they arrive.
+// The main screen's mini chat shows the latest lines as they arrive. A mail's attachments are taken
+// once and the mail deleted; a role signs another's invite code once, which counts for the inviter's
+// invitation rewards.
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -132,5 +134,37 @@ public class ChatTests : IClassFixture<ServerStandIn>
         Assert.Contains("line 2", lines[0]);
         Assert.Contains("Role4:", lines[2]);
         Assert.EndsWith("line 4", lines[2]);
+    }
+
+    [Fact]
+    public void AMailsAttachmentsAreTakenOnceAndTheMailDeleted()
+    {
+        var a = CheckIn();
+        var mail = Assert.Single(((MailMsg)Send(110000u, false, "$id", a.cookie)).data.rows);
+        Assert.Equal(1, ((MailInfoMsg)Send(110001u, false, "$id", a.cookie, "id", mail._id)).data.stat);
+        var claimed = (AttachmentClaimMsg)Send(110002u, false, "$id", a.cookie, "id", mail._id);
+        Assert.Equal(20, Convert.ToInt32(claimed.cache.info_add["zb"]));
+        Assert.Equal("MailClaimed", ((NetMsg)Send(110002u, true, "$id", a.cookie, "id", mail._id)).msg);
+        Send(110004u, false, "$id", a.cookie, "id", mail._id);
+        Assert.Empty(((MailMsg)Send(110000u, false, "$id", a.cookie)).data.rows);
+    }
+
+    [Fact]
+    public void ASignedInviteCodeCountsForTheInvitersRewardOnce()
+    {
+        var inviter = CheckIn();
+        var friend = CheckIn();
+        Assert.Equal(0, ((IntMsg)Send(335001u, false, "$id", inviter.cookie, "id", "1")).data);
+        Assert.Equal("InviteNotEnough", ((NetMsg)Send(335002u, true, "$id", inviter.cookie, "id", "1")).msg);
+        Assert.Equal("InviteCodeWrong", ((NetMsg)Send(335000u, true, "$id", friend.cookie, "uid", friend.uid)).msg);
+        var signed = (IntMsg)Send(335000u, false, "$id", friend.cookie, "uid", inviter.uid);
+        Assert.Equal(inviter.uid, signed.cache.info_set["invite"]);
+        Assert.Equal(50, Convert.ToInt32(signed.cache.info_add["zb"]));
+        Assert.Equal("InviteSigned", ((NetMsg)Send(335000u, true, "$id", friend.cookie, "uid", inviter.uid)).msg);
+
+        Assert.Equal(1, ((IntMsg)Send(335001u, false, "$id", inviter.cookie, "id", "1")).data);
+        Assert.Equal(20, Convert.ToInt32(((IntMsg)Send(335002u, false, "$id", inviter.cookie, "id", "1")).cache.info_add["zb"]));
+        Assert.Equal("RewardReceived", ((NetMsg)Send(335002u, true, "$id", inviter.cookie, "id", "1")).msg);
+        Assert.Equal("InviteNotEnough", ((NetMsg)Send(335002u, true, "$id", inviter.cookie, "id", "3")).msg);
     }
 }
