@@ -156,7 +156,8 @@ public class HotfixManager : Single<HotfixManager>
         return hasHotfix;
     }
 
-    // A handler that fails is logged, and the point goes on as if it had none.
+    // A handler that fails is logged as the engine logs an exception (GameLogical.HandleLog takes
+    // it), and the point goes on as if it had none.
     private static bool Call(LuaInterfaceWrapper.LuaFunction luaFunc, object[] args, ref object[] returnValues)
     {
         try
@@ -166,7 +167,7 @@ public class HotfixManager : Single<HotfixManager>
         }
         catch (System.Exception ex)
         {
-            UnityEngine.Debug.LogError("hot-fix failed: " + ex.Message);
+            UnityEngine.Debug.LogException(ex);
             return false;
         }
     }
