@@ -56,7 +56,7 @@ public class DebugToolsTests
         {
             ui.ShowPage("PageB");
             Assert.True(ui.GetPage("PageB").activeSelf);
-            Assert.Contains("failing hot-fix", CommandLineControl.Instance.output.value);
+            Assert.Contains("failing hot-fix", CommandLineControl.Instance.output.GetComponent<UILabel>().text);
             Dialog dialog = Object.FindObjectOfType<Dialog>();
             Assert.True(dialog.helpBtn.gameObject.activeSelf);
             Click(dialog.helpBtn.gameObject);
