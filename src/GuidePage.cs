@@ -1,6 +1,6 @@
 /*
- * The page that explains a game system the first time the player meets it: ShowGuide opens it
- * with the system's id, and it lists the messages of that guide group in order.
+ * The guide of a game system: its messages in one label. ShowGuide opens the help page (HelpPage)
+ * with the system's id, which lists the messages of that guide group in order.
  */
 using System.Text;
 using UnityEngine;
@@ -20,7 +20,7 @@ public class GuidePage : View
 
     public static void ShowGuide(int id)
     {
-        Single<UIHandler>.Instance.ShowPage("GuidePage&" + id);
+        Single<UIHandler>.Instance.ShowPage("HelpPage&" + id);
     }
 
     public static void ShowGuide(GuideType type)

@@ -13,7 +13,8 @@ public class HelpPage : View {
         {
             return;
         }
-        string info = "123\n456\n789";
+        int group = int.Parse(arg);
+        string info = string.Join("\n", StaticDatar.G.m_FunctionGuide_list.FindAll(step => step.group == group).ConvertAll(step => step.msg).ToArray());
         scrollHelper.Data.Clear();
         string[] infos = info.Split('\n');
         foreach (var node in infos)

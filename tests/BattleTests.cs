@@ -64,7 +64,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         while (!until() && clock.Elapsed.TotalSeconds < seconds) EngineHost.RunFrame(0.05f);
     }
 
-    static string ServerData()
+    internal static string ServerData()
     {
         string dir = System.AppContext.BaseDirectory;
         while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server"))) dir = System.IO.Path.GetDirectoryName(dir);
