@@ -1,9 +1,13 @@
 // The main page's own requests against the server stand-in: the announcements that AnnouncePage
-// lists come from the server's news rows.
+// lists come from the server's news rows, the lobby's players are the server's other roles and a
+// ping keeps a role online; a system's help lists its guide messages from the static data.
+using System;
 using System.Diagnostics;
+using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
+using static Requests;
 
 public class MainPageTests : IClassFixture<ServerStandIn>
 {
@@ -28,5 +32,44 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         var news = Assert.IsType<AnnounceData>(reply);
         Assert.Equal(new[] { "Welcome", "Mail rewards" }, news.data.ConvertAll(n => n.name));
         Assert.Equal("MailPage", news.data[1].jumpTarget);
+    }
+
+    static (string uid, string cookie) CheckIn()
+    {
+        string name = "main" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
+        Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        var created = (CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
+        return (created.data._id, (string)checkin.data["cookie"]);
+    }
+
+    [Fact]
+    public void TheLobbyListsTheServersOtherRolesTheLatestPingedFirst()
+    {
+        var (uid, cookie) = CheckIn();
+        var (other, otherCookie) = CheckIn();
+        Assert.Equal(0, Send(NetworkCmd.NC_MSG_PING, "branch", otherCookie).code);
+        Assert.Equal("AccountLogout", Send(NetworkCmd.NC_MSG_PING, "branch", "nobody").msg);
+
+        var online = (SimpleUserList)Send(NetworkCmd.NC_MSG_ONLINE_LIST, "$id", cookie, "size", "1");
+        Assert.Equal(other, Assert.Single(online.data)._id);
+        online = (SimpleUserList)Send(NetworkCmd.NC_MSG_ONLINE_LIST, "$id", cookie, "size", "100");
+        Assert.DoesNotContain(online.data, u => u._id == uid);
+    }
+
+    [Fact]
+    public void ASystemsHelpListsItsGuideMessages()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(BattleTests.ServerData(), "data"), "StaticData_*")[0]));
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        GuidePage.ShowGuide(GuideType.GemPlug);
+
+        HelpPage help = ui.GetPage("HelpPage").GetComponent<HelpPage>();
+        Assert.Equal(new object[] { "Each armour part has four gem slots, one colour each.", "A slot opens at its level; a gem of its colour goes in it." }, help.scrollHelper.Data);
+        ui.ReleaseImmediately();
     }
 }

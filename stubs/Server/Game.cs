@@ -164,6 +164,7 @@ public partial class Game
             case "/user/role": return RoleList(int.Parse(Arg("sid")), Arg("oid"));
             case "/user/register": return CreateRole(Arg("oid"), Arg("token"), Arg("name"), int.Parse(Arg("zhiye")));
             case "/user/login": return Checkin(Arg("uid"), Arg("oid"), Arg("token"));
+            case "/game/ping": return Ping(Arg("branch"));
         }
         var role = roles.Values.FirstOrDefault(r => r.Cookie != null && r.Cookie == Arg("$id"));
         // Another player's data (/data/attr) is asked for without a session.

@@ -117,6 +117,8 @@ public partial class Game
                 role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || Num(m["flag"]) >= 2));
                 return Ok();
             // 17 the main page
+            case "/game/online":
+                return OnlineList(role, int.TryParse(arg("size"), out int size) ? size : 0);
             // 18 session, relogin, notifications
             // 19 the player's own pages
             case "/reward/code":
