@@ -1,6 +1,7 @@
 // The main page's own requests against the server stand-in: the announcements that AnnouncePage
 // lists come from the server's news rows, the lobby's players are the server's other roles and a
-// ping keeps a role online; a system's help lists its guide messages from the static data.
+// ping keeps a role online; a system's help lists its guide messages from the static data, and the
+// gem page shows a new role's first armour part with its four slots, open from their levels.
 using System;
 using System.Diagnostics;
 using GameCore;
@@ -34,7 +35,7 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         Assert.Equal("MailPage", news.data[1].jumpTarget);
     }
 
-    static (string uid, string cookie) CheckIn()
+    static (string uid, string cookie, CheckinMsg checkin) CheckIn()
     {
         string name = "main" + Guid.NewGuid().ToString("N").Substring(0, 8);
         Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
@@ -42,14 +43,14 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
         var created = (CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
         var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
-        return (created.data._id, (string)checkin.data["cookie"]);
+        return (created.data._id, (string)checkin.data["cookie"], checkin);
     }
 
     [Fact]
     public void TheLobbyListsTheServersOtherRolesTheLatestPingedFirst()
     {
-        var (uid, cookie) = CheckIn();
-        var (other, otherCookie) = CheckIn();
+        var (uid, cookie, _) = CheckIn();
+        var (other, otherCookie, _) = CheckIn();
         Assert.Equal(0, Send(NetworkCmd.NC_MSG_PING, "branch", otherCookie).code);
         Assert.Equal("AccountLogout", Send(NetworkCmd.NC_MSG_PING, "branch", "nobody").msg);
 
@@ -59,13 +60,36 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         Assert.DoesNotContain(online.data, u => u._id == uid);
     }
 
-    [Fact]
-    public void ASystemsHelpListsItsGuideMessages()
+    static UIHandler LoadStaticData()
     {
         StaticDatar.Release();
         StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(BattleTests.ServerData(), "data"), "StaticData_*")[0]));
         UIHandler ui = new UIHandler();
         Single<UIHandler>.Instance = ui;
+        return ui;
+    }
+
+    [Fact]
+    public void TheGemPageShowsTheFirstPartsFourSlotsOpenFromTheirLevels()
+    {
+        UIHandler ui = LoadStaticData();
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(CheckIn().checkin);
+        if (GameMain.GetSingle() == null) ui.GetUnitInstance("GameMain", new GameObject("Boot").transform, Vector3.one);
+        ui.ShowPage("GemPlugPage");
+
+        GameObject page = ui.GetPage("GemPlugPage");
+        Assert.Equal("armorPart desc 0", page.transform.Find("PartLabel").GetComponent<UILabel>().text);
+        var slots = System.Array.ConvertAll(new[] { 1, 2, 3, 4 }, i => page.transform.Find("GemSlot" + i + "/GemSlotUnit").GetComponent<GemSlotUnit>().Data);
+        Assert.Equal(new[] { false, true, true, true }, System.Array.ConvertAll(slots, slot => slot.IsLocked));
+        Assert.Equal(new[] { 0, 10, 20, 30 }, System.Array.ConvertAll(slots, slot => slot.LimitLevel));
+        ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void ASystemsHelpListsItsGuideMessages()
+    {
+        UIHandler ui = LoadStaticData();
         GuidePage.ShowGuide(GuideType.GemPlug);
 
         HelpPage help = ui.GetPage("HelpPage").GetComponent<HelpPage>();
