@@ -145,13 +145,15 @@ static class Host
 		if (!t.gameObject.activeSelf) return;
 		string path = parent + "/" + Segment(t, siblings);
 		StringBuilder line = new StringBuilder();
+		// A widget that is turned off is not drawn: its text and its line are left out, unless it can be touched.
+		UIWidget widget = t.GetComponent<UIWidget>();
 		UILabel label = t.GetComponent<UILabel>();
-		if (label != null) line.Append(" \"").Append(label.text).Append('"');
+		if (label != null && label.enabled) line.Append(" \"").Append(label.text).Append('"');
 		if (t.GetComponent<UIButton>() != null || t.GetComponent<UIEventListener>() != null) line.Append(" [button]");
 		if (t.GetComponent<UIInput>() != null) line.Append(" [input]");
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) line.Append(toggle.value ? " [toggle on]" : " [toggle off]");
-		if (line.Length > 0 || t.GetComponent<UIWidget>() != null) Console.WriteLine(path + line);
+		if (line.Length > 0 || (widget != null && widget.enabled)) Console.WriteLine(path + line);
 		List<Transform> children = Children(t);
 		foreach (Transform c in children) Show(c, children, path);
 	}
