@@ -139,7 +139,7 @@ static class Host
 		return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
 	}
 
-	// Each active object of the UI with its path, its label text and what can be touched on it.
+	// Each active object of the UI with its path, its label text, its sprite's name and what can be touched on it.
 	static void Show(Transform t, List<Transform> siblings, string parent)
 	{
 		if (!t.gameObject.activeSelf) return;
@@ -149,6 +149,8 @@ static class Host
 		UIWidget widget = t.GetComponent<UIWidget>();
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null && label.enabled) line.Append(" \"").Append(label.text).Append('"');
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" <").Append(sprite.spriteName).Append('>');
 		if (t.GetComponent<UIButton>() != null || t.GetComponent<UIEventListener>() != null) line.Append(" [button]");
 		if (t.GetComponent<UIInput>() != null) line.Append(" [input]");
 		UIToggle toggle = t.GetComponent<UIToggle>();
