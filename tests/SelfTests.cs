@@ -1,12 +1,14 @@
 // The player's own pages against the server stand-in, shown through UIHandler from their views and
 // touched as the player touches them: the profile, the settings kept over a new log-in, a head frame
-// and a title chosen, the gift code, another player's profile and character; then the rules they
-// rest on: what the role does not own and a used or unknown code are refused.
+// and a title chosen, the gift code, another player's profile (from its chat line's name) and
+// character; then the rules they rest on: what the role does not own and a used or unknown code are
+// refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
+using static Requests;
 
 public class SelfTests : IClassFixture<ServerStandIn>
 {
@@ -29,18 +31,6 @@ public class SelfTests : IClassFixture<ServerStandIn>
         while (!until() && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.05f);
     }
 
-    // The reply to a request, or its error (a NetMsg with the server's code and text key).
-    static object Send(uint id, params string[] pairs)
-    {
-        var args = new NetworkArgument();
-        for (int i = 0; i < pairs.Length; i += 2) args.AddParam(pairs[i], pairs[i + 1]);
-        object reply = null;
-        NetworkHandler.Instance.Request(id, args, (msgId, msg) => reply = msg, (msgId, err) => reply = err);
-        Run(() => reply != null);
-        Assert.NotNull(reply);
-        return reply;
-    }
-
     static string StaticFile()
     {
         string dir = System.AppContext.BaseDirectory;
@@ -55,12 +45,12 @@ public class SelfTests : IClassFixture<ServerStandIn>
         StaticDatar.Release();
         StaticDatar.G.Init(System.IO.File.ReadAllText(StaticFile()));
         string password = name == "veteran" ? "vet1234" : "secret";
-        if (name != "veteran") Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", password);
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", password);
-        var roles = (ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        if (name != "veteran") Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", password);
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", password);
+        var roles = (ServerListMsg)Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
         string uid = roles.data.Count > 0 ? roles.data[0]._id
-            : ((CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1")).data._id;
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", uid, "oid", token.data.oid, "token", token.data.token);
+            : ((CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1")).data._id;
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", uid, "oid", token.data.oid, "token", token.data.token);
         GameInfo.UserInfo = new UserData();
         GameInfo.UserInfo.Update(checkin);
         GameInfo.UID = GameInfo.UserInfo.UID;
@@ -115,9 +105,9 @@ public class SelfTests : IClassFixture<ServerStandIn>
         Run(() => GameInfo.UserInfo.skin[0] == 0);
         Assert.Equal("head_frame_0", ui.ShowPage<SelfPage>().Frame.spriteName);
 
-        var refused = (NetMsg)Send((uint)NetworkCmd.NC_MSG_HEAD_FRAME, "$id", GameInfo.Cookie, "id", "2");
+        var refused = Send(NetworkCmd.NC_MSG_HEAD_FRAME, "$id", GameInfo.Cookie, "id", "2");
         Assert.Equal("HeadFrameLocked", refused.msg);
-        Assert.Equal(new[] { 1 }, ((IntListMsg)Send((uint)NetworkCmd.NC_MSG_HEAD_FRAME, "$id", GameInfo.Cookie, "id", "1")).data);
+        Assert.Equal(new[] { 1 }, ((IntListMsg)Send(NetworkCmd.NC_MSG_HEAD_FRAME, "$id", GameInfo.Cookie, "id", "1")).data);
         ui.ReleaseImmediately();
     }
 
@@ -137,10 +127,10 @@ public class SelfTests : IClassFixture<ServerStandIn>
         board.SetInfo(GameInfo.UserInfo);
         Assert.Contains("Veteran", board.title.text);
 
-        var refused = (NetMsg)Send(106000u, "$id", GameInfo.Cookie, "id", "40003", "pos", "0");
+        var refused = Send(NetworkCmd.NC_MSG_TITLE_ACTIVE, "$id", GameInfo.Cookie, "id", "40003", "pos", "0");
         Assert.Equal("TitleNotOwned", refused.msg);
-        Send(106000u, "$id", GameInfo.Cookie, "id", "0", "pos", "0");
-        Send(106000u, "$id", GameInfo.Cookie, "id", "0", "pos", "1");
+        Send(NetworkCmd.NC_MSG_TITLE_ACTIVE, "$id", GameInfo.Cookie, "id", "0", "pos", "0");
+        Send(NetworkCmd.NC_MSG_TITLE_ACTIVE, "$id", GameInfo.Cookie, "id", "0", "pos", "1");
         Object.Destroy(board.gameObject);
         ui.ReleaseImmediately();
     }
@@ -156,8 +146,8 @@ public class SelfTests : IClassFixture<ServerStandIn>
         Run(() => GameInfo.UserInfo.Diamond > diamonds);
         Assert.Equal(diamonds + 100, GameInfo.UserInfo.Diamond);
 
-        Assert.Equal("CodeUsed", ((NetMsg)Send(302007u, "$id", GameInfo.Cookie, "key", "WELCOME2026")).msg);
-        Assert.Equal("CodeNotExist", ((NetMsg)Send(302007u, "$id", GameInfo.Cookie, "key", "WRONG2026")).msg);
+        Assert.Equal("CodeUsed", Send(NetworkCmd.NC_MSG_REWARD_CODE, "$id", GameInfo.Cookie, "key", "WELCOME2026").msg);
+        Assert.Equal("CodeNotExist", Send(NetworkCmd.NC_MSG_REWARD_CODE, "$id", GameInfo.Cookie, "key", "WRONG2026").msg);
         ui.ReleaseImmediately();
     }
 
@@ -185,7 +175,14 @@ public class SelfTests : IClassFixture<ServerStandIn>
         // The role's model, as the boot scene's units give it to the character view.
         GameObject units = new GameObject("Units");
         ui.GetUnitInstance("AvatarBank", units.transform, Vector3.one);
-        ui.ShowPage("PlayerInfoPage&" + veteran);
+        // The veteran's world line, as the message center hands it on; its name opens the profile.
+        Single<ChatMsgData>.Instance.UpdateChats(new ChatInfo { id = "1", cid = 1, uid = veteran, name = "Veteran", msg = "hello", lv = 30, zhiye = 1, time = "0" });
+        ChatPage chat = ui.ShowPage<ChatPage>();
+        // The game loop's timers, which list the channel's lines.
+        Single<TimerMgr>.Instance.Update(0f);
+        ChatInfoNode line = null;
+        Run(() => (line = chat.GetComponentInChildren<ChatInfoNode>()) != null);
+        Click(line.playerImfo.nameLabel.gameObject);
         PlayerInfoPage info = ui.GetPage("PlayerInfoPage").GetComponent<PlayerInfoPage>();
         Run(() => info.mUserInfo != null);
         Assert.Equal("Veteran", info.name.text);
