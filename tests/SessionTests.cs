@@ -63,4 +63,37 @@ public class SessionTests
         Assert.Same(view.GetComponent<SelfPage>(), onClick.target);
         Assert.Equal("OnSwitch", onClick.methodName);
     }
+
+    static System.Collections.Generic.Dictionary<int, LocalNotification> Scheduled()
+    {
+        object services = typeof(NotificationManager).GetField("_notificationServices", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NotificationManager.Instance);
+        return (System.Collections.Generic.Dictionary<int, LocalNotification>)services.GetType().GetField("mScheduled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(services);
+    }
+
+    // Leaving for the background schedules the served CustomNotification rows under the boot
+    // scene's names; coming back cancels the full stamina one and schedules the others again.
+    [Fact]
+    public void PauseSchedulesTheCustomNotificationsAndResumeCancelsFullPower()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        GameObject core = new GameObject("GameCore");
+        core.SetActive(false);
+        HOSLocalNotificationTaskManager tasks = core.AddComponent<HOSLocalNotificationTaskManager>();
+        tasks.EventTypeNames = Resources.Load<GameObject>("Scenes/Boot").GetComponent<HOSLocalNotificationTaskManager>().EventTypeNames;
+        core.SetActive(true);
+        tasks.AddLocalNotificationEvent(9, "FullPower", LocalNotificationType.TypeExclusiveAndReplaceable, "full", "full", "full", 600, false);
+
+        EngineHost.Pause(true);
+        int fullPower = tasks.EventTypeNames.IndexOf("FullPower");
+        Assert.True(Scheduled().ContainsKey(fullPower));
+        foreach (JDCustomNotification row in StaticDatar.G.m_CustomNotification_dic.Values)
+            Assert.Equal(row.msg, Scheduled()[tasks.EventTypeNames.IndexOf(row.pusgType)].Msg);
+
+        EngineHost.Pause(false);
+        Assert.False(Scheduled().ContainsKey(fullPower));
+        Assert.True(Scheduled().ContainsKey(tasks.EventTypeNames.IndexOf("Week")));
+        Object.Destroy(core);
+        EngineHost.RunFrame(0.01f);
+    }
 }

@@ -1,8 +1,10 @@
 /*
  * Stands in for the device's local notification service: there is no device here, so the
- * scheduled notifications are only kept by request code until cancelled or cleared.
+ * scheduled notifications are only kept by request code until cancelled or cleared, and each
+ * change is written to the log as the device would show it.
  */
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace GameCore
 {
@@ -12,17 +14,19 @@ namespace GameCore
 
         public void ClearLocalNotifications()
         {
+            if (mScheduled.Count > 0) Debug.Log("[Notification] cleared " + mScheduled.Count);
             mScheduled.Clear();
         }
 
         public void ScheduleLocalNotification(LocalNotification notification)
         {
             mScheduled[notification.RequestCode] = notification;
+            Debug.Log(string.Format("[Notification] #{0} in {1:0} s: {2} - {3}", notification.RequestCode, notification.SecondsFromNow, notification.Title, notification.Msg));
         }
 
         public void Cancel(int requestCode)
         {
-            mScheduled.Remove(requestCode);
+            if (mScheduled.Remove(requestCode)) Debug.Log("[Notification] #" + requestCode + " cancelled");
         }
     }
 }
