@@ -50,8 +50,10 @@ namespace UnityEngine
 		public static bool HasUserAuthorization(UserAuthorization mode) { return false; }
 		public static void LoadLevel(string name) { PlayerLoop.LoadLevel(); }
 		public static void LoadLevel(int index) { PlayerLoop.LoadLevel(); }
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
-		public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation(); }
+		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return NextFrame(); }
+		public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return NextFrame(); }
+		// As in the engine, a level loaded in the background is in no sooner than the next frame.
+		static AsyncOperation NextFrame() { int frame = Time.frameCount; return new AsyncOperation { m_isDone = () => Time.frameCount > frame }; }
 	}
 
 
