@@ -1,7 +1,7 @@
 // The start: plays the engine's part for the boot scene. It points the engine stand-in at its
 // folders, loads the first scene (its object with GameCore.GameLogical), runs frames in real
 // time, and reads the screen and touch commands on standard input:
-//   show | click PATH | type PATH TEXT | key NAME | pause [off] | wait SECONDS | quit
+//   show | click PATH | type PATH TEXT | key NAME | pause [off] | offline [off] | wait SECONDS | quit
 // A PATH is "/A/B/C"; a name that siblings repeat is written with its place among them ("B#2").
 using System;
 using System.Collections.Concurrent;
@@ -15,6 +15,7 @@ static class Host
 {
 	static readonly ConcurrentQueue<string> s_commands = new ConcurrentQueue<string>();
 	static double s_waitUntil;
+	static string[] s_online;
 
 	static void Main(string[] args)
 	{
@@ -85,6 +86,21 @@ static class Host
 			case "pause":
 				EngineHost.Pause(parts.Length < 2 || parts[1] != "off");
 				break;
+			case "offline":
+				// The connection to the server lost, and back with `off`: the client's server addresses
+				// point at a port of this machine that nothing listens on.
+				if (parts.Length < 2 || parts[1] != "off")
+				{
+					if (s_online == null) s_online = new[] { NetworkFrame.NetworkInitializer.LoginURL, NetworkFrame.NetworkInitializer.GameURL };
+					NetworkFrame.NetworkInitializer.LoginURL = NetworkFrame.NetworkInitializer.GameURL = "http://127.0.0.1:9";
+				}
+				else if (s_online != null)
+				{
+					NetworkFrame.NetworkInitializer.LoginURL = s_online[0];
+					NetworkFrame.NetworkInitializer.GameURL = s_online[1];
+					s_online = null;
+				}
+				break;
 			case "wait":
 				s_waitUntil = now + (parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 0);
 				break;
@@ -92,7 +108,7 @@ static class Host
 				EngineHost.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, pause [off], wait SECONDS, quit");
+				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, pause [off], offline [off], wait SECONDS, quit");
 				break;
 		}
 	}

@@ -1,7 +1,7 @@
 // The network layer's jobs through the program's own NetworkHandler and GameRequest against the
 // server stand-in, started on a free loopback port: a new account logs in, a wrong password is
 // refused, the server list, a role created and listed; and the error paths: a server error code and
-// a time-out.
+// a time-out, and a request the server did not answer sent again on the player's word.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -130,6 +130,34 @@ public class NetworkTests : IClassFixture<ServerStandIn>
         Assert.Equal("Builder", checkin.data["name"]);
         Assert.Equal(1, checkin.data["lv"]);
         Assert.NotNull(checkin.data.item);
+    }
+
+    // The server out of reach: the request asks whether to try again, and the retry confirmed once
+    // the server is back brings the reply.
+    [Fact]
+    public void ARequestTheServerDoesNotAnswerIsSentAgainOnConfirm()
+    {
+        Single<UIHandler>.Instance = new UIHandler();
+        NetworkInitializer.LoginURL = NetworkInitializer.GameURL = "http://127.0.0.1:9";
+        object reply = null;
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, Args("sid", "1", "oid", "nobody"), (id, msg) => reply = msg, (id, err) => reply = err);
+        var clock = Stopwatch.StartNew();
+        Dialog dialog = null;
+        while (dialog == null && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineHost.RunFrame(0.02f);
+            dialog = UnityEngine.Object.FindObjectOfType<Dialog>();
+        }
+        Assert.Null(reply);
+        NetworkInitializer.LoginURL = NetworkInitializer.GameURL = mServer.Url;
+        Transform confirm = dialog.transform.Find("Offset/ConfirmButton");
+        UICamera.Notify(confirm.gameObject, "OnClick", null);
+        while (reply == null && clock.Elapsed.TotalSeconds < 20)
+        {
+            EngineHost.RunFrame(0.02f);
+        }
+        Assert.Equal("AccountLogout", ((NetMsg)reply).msg);
+        Single<UIHandler>.Instance.ReleaseImmediately();
     }
 
     [Fact]
