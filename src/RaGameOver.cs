@@ -24,6 +24,14 @@ public class RaGameOver : IAction
             else
                 Single<UIHandler>.Instance.ShowPage("SinPveLosePage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveLosePage>().SetInfo(_info));
         }
+        // 公会任务：胜利提交结果，回到任务页；失败直接回到任务页
+        else if (Single<FightState>.Instance.currentFightType == FightType.CLUB_TASK)
+        {
+            if (m_win)
+                FightCenter.GetSingle().QuitFight();
+            else
+                FightCenter.GetSingle().Lobby(false);
+        }
         m_finish = true;
     }
 
