@@ -49,10 +49,16 @@ public class AvatarBank : MonoBehaviour
                 go = res != null ? Instantiate(res) as GameObject : new GameObject();
             }, true);
             go.name = key;
-            // A model whose art is missing stands still in its idle clip, which the pages play, and
+            // A model whose art is missing stands still in its idle clip, its default one, which the pages play, and
             // is an avatar with no meshes to tint.
-            if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>().AddClip(new AnimationClip(), "Idle");
+            if (go.GetComponent<Animation>() == null)
+            {
+                Animation idle = go.AddComponent<Animation>();
+                idle.clip = new AnimationClip();
+                idle.AddClip(idle.clip, "Idle");
+            }
             if (go.GetComponent<AvatarUnit>() == null) go.AddComponent<AvatarUnit>();
+            go.GetComponent<AvatarUnit>().CloneInit();
         }
         go.transform.parent = null;
         go.SetActive(true);

@@ -312,6 +312,7 @@ public class GameInfo : Single<GameInfo>
 		Cookie = UserInfo.Cookie;
 
         ServerTime.Instance.Init(checkinMsg.time);
+        Single<RiskState>.Instance.Init(checkinMsg);
         Single<GuideCenter>.Instance.Init(checkinMsg.data.guide);
         Single<GuideCenter>.Instance.CheckPoint(string.Empty);
         FightServerTimer.Instance.Init(checkinMsg.time);
