@@ -272,6 +272,7 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 		Single<UIHandler>.Instance.ShowPageDelay("PVEPlayModePage", delegate(GameObject go) {
 			PVEPlayModePage pvePage = go.GetComponent<PVEPlayModePage>();
 			pvePage.PageModel = mPveModePageModel;
+			pvePage.RefreshView();
 		}
 		);
 	}
