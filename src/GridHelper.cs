@@ -30,7 +30,9 @@ public class GridHelper : MonoBehaviour
             template = transform.GetChild(0).gameObject;
         }
         template.SetActive(false);
-        for (int i = 0; i < data.Count; i++)
+        // No list (the lucky wheel's prizes before the first stop) hides every copy.
+        int count = data == null ? 0 : data.Count;
+        for (int i = 0; i < count; i++)
         {
             if (i >= mItems.Count)
             {
@@ -50,7 +52,7 @@ public class GridHelper : MonoBehaviour
                 label.color = locked ? Color.gray : Color.white;
             }
         }
-        for (int i = data.Count; i < mItems.Count; i++)
+        for (int i = count; i < mItems.Count; i++)
         {
             mItems[i].SetActive(false);
         }

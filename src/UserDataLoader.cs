@@ -1,7 +1,8 @@
 /*
  * Enters the game with the chosen role: checks in with the game server, takes the player's data
  * from the reply, remembers the server and role for the next start, loads the friend and mail
- * lists, connects the message center, loads the time-limited gift and starts the game. Release drops a check-in still on its
+ * lists, connects the message center, loads the sign-in and first-pay rewards taken and the
+ * time-limited gift and starts the game. Release drops a check-in still on its
  * way.
  */
 using GameCore;
@@ -47,6 +48,10 @@ public class UserDataLoader
             Single<MailPageData>.Instance.AddRange((reply as MailMsg).data.rows);
         });
         MessageCenter.GetSingle().StartConnect();
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_DATA, arg, (uint msgId, object reply) =>
+        {
+            Single<SignInfo>.Instance.RewardData = (reply as RewardData).data;
+        });
         // The main page shows the time-limited gift's button from this reply, so the game starts
         // once it is in.
         NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_LIMIT_GIFT, arg, (uint msgId, object reply) =>

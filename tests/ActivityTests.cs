@@ -1,6 +1,6 @@
 // The rewards and activities through the program's own requests and reply classes against the
-// server stand-in: a new role's day sign-in, the online reward of the hour, a dynamic activity's
-// milestone, the VIP daily gift, a carnival task and step and a story wish, each given once and refused when claimed
+// server stand-in: a new role's day sign-in (and the day it is kept as), the online reward of the hour, a dynamic activity's
+// milestone, the VIP daily gift, a spin of the lucky wheel, a carnival task and step and a story wish, each given once and refused when claimed
 // again or before its condition.
 using System;
 using System.Diagnostics;
@@ -48,12 +48,15 @@ public class ActivityTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TheDaysSignInGivesTheFirstDaysDrawOnce()
     {
+        Assert.Equal(0, ((RewardData)Send(310000, "$id", mCookie)).data.CLogin);
         var sign = (SignMsg)Send(310005, "$id", mCookie, "id", "1");
         Assert.Equal(0, sign.code);
         AwardItem drawn = Assert.Single(sign.data);
         Assert.Contains(drawn.id, new[] { 10002, 1 });
         Assert.NotNull(sign.cache);
         Assert.Equal("SignInToday", Refused(310005, "id", "1"));
+        DateTime today = DateTime.UtcNow.AddHours(8);
+        Assert.Equal(today.Year * 10000 + today.Month * 100 + today.Day, ((RewardData)Send(310000, "$id", mCookie)).data.CLogin);
     }
 
     [Fact]
@@ -96,6 +99,16 @@ public class ActivityTests : IClassFixture<ServerStandIn>
     public void AStoryWishWaitsForItsStage()
     {
         Assert.Equal("WishNotReach", Refused(112007, "id", "1"));
+    }
+
+    [Fact]
+    public void ASpinPaysItsDiamondsAndGivesWhereItLands()
+    {
+        var spun = (TuranTableMsg)Send(337000, "$id", mCookie, "num", "1");
+        Assert.Equal(0, spun.code);
+        Assert.InRange(Assert.Single(spun.data), 0, 11);
+        Assert.NotNull(spun.cache);
+        Assert.Equal("NotEnoughItem", Refused(337000, "num", "10"));
     }
 
     [Fact]

@@ -255,6 +255,11 @@ namespace NetworkFrame
         public List<AwardItem> data;
     }
 
+    public class RewardData : NetMsg
+    {
+        public RewardInfo data;
+    }
+
     public class FBInviteData : NetMsg
     {
         public FBInviteNum data;

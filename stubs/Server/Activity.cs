@@ -6,7 +6,8 @@
 // count reached) and its steps (carnivalStep, claimed once as many tasks are claimed). What the role
 // took and when stays in Role.Active. The VIP daily gift (active_vipDayAward of the role's VIP
 // level) is claimed once a day, kept as the level plus one in record.vipDayAward. A story wish (storyWish) is given once the role has passed its
-// limit stage (step[0]) and kept in the role's story.<story>.wish.
+// limit stage (step[0]) and kept in the role's story.<story>.wish. The lucky wheel (SpinWin, SpinWinCost) is
+// paid and spun; /reward/data tells the day of the last sign-in and whether the first pay was taken.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -52,6 +53,19 @@ public partial class Game
             Grant(role, (int)same.Key, (int)(Num(same.First()!["num"]) * (n + Num(rows[n - 1]!["gift"]))), cache);
         }
         return Ok(drawn, cache);
+    }
+
+    // The rewards taken: the day of the last sign-in as the client indexes days (yyyyMMdd in the
+    // server's zone, 0 before the first) and whether the first-pay reward is taken.
+    JsonObject RewardData(Role role)
+    {
+        long day = Num(role.Active["clogin"]);
+        var date = DateTime.UnixEpoch.AddDays(day);
+        return Ok(new JsonObject
+        {
+            ["CLogin"] = day == 0 ? 0 : date.Year * 10000 + date.Month * 100 + date.Day,
+            ["FPay"] = role.Data["reward"]!.AsObject().ContainsKey("FPay") ? 1 : 0,
+        });
     }
 
     // The online reward of a row whose hours [time[0], time[1]) hold the server's hour, once a day.
@@ -160,5 +174,34 @@ public partial class Game
         record["vipDayAward"] = Num(role.Data["vip"]) + 1;
         foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         return Ok(null, cache);
+    }
+
+    // The lucky wheel: a SpinWinCost row (its id the number of spins) is paid in diamonds (num) and
+    // gives its items; each spin lands on a SpinWin row drawn by its chance, gives its item and adds
+    // its pval to the role's luck (spin), and with a luck of 100 lands on the first tagged row for
+    // 100 of it. The answer is the places landed on.
+    JsonObject Spin(Role role, string id, JsonObject cache)
+    {
+        var cost = Row("SpinWinCost", id);
+        if (cost == null) return Error(1601, "SpinNotExist");
+        if (!Spend(role, 10001, (int)Num(cost["num"]), cache)) return Error(603, "NotEnoughItem");
+        foreach (var item in cost["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        var rows = Table("SpinWin").ToList();
+        var landed = new JsonArray();
+        for (int n = 0; n < Num(cost["id"]); n++)
+        {
+            int at = rows.FindIndex(r => Num(r!["tag"]) > 0);
+            if (Num(role.Data["spin"]) >= 100 && at >= 0) role.Data["spin"] = Num(role.Data["spin"]) - 100;
+            else
+            {
+                long draw = random.NextInt64(rows.Sum(r => Num(r!["chance"])));
+                for (at = 0; draw >= Num(rows[at]!["chance"]); at++) draw -= Num(rows[at]!["chance"]);
+            }
+            foreach (var item in rows[at]!["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+            role.Data["spin"] = Num(role.Data["spin"]) + Num(rows[at]!["pval"]);
+            landed.Add(at);
+        }
+        InfoSet(role, cache, "spin");
+        return Ok(landed, cache);
     }
 }

@@ -182,6 +182,8 @@ public partial class Game
             case "/reward/FPay":
                 return FirstPayReward(role, cache);
             // 24 activities
+            case "/reward/data":
+                return RewardData(role);
             case "/reward/CLogin":
                 return SignIn(role, cache);
             case "/reward/online":
@@ -198,6 +200,8 @@ public partial class Game
                 return StoryWish(role, arg("id"), cache);
             case "/active/vipDayAward/submit":
                 return VipDayAward(role, cache);
+            case "/active/spin/submit":
+                return Spin(role, arg("num"), cache);
             // 25 chat, friends, mail
             case "/chat/list":
                 return ChatList(role);
