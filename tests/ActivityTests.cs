@@ -1,6 +1,6 @@
 // The rewards and activities through the program's own requests and reply classes against the
 // server stand-in: a new role's day sign-in (and the day it is kept as), the online reward of the hour, a dynamic activity's
-// milestone, the VIP daily gift, a spin of the lucky wheel, a carnival task and step and a story wish, each given once and refused when claimed
+// milestone, a gold mine draw, the VIP daily gift, a spin of the lucky wheel, a carnival task and step and a story wish, each given once and refused when claimed
 // again or before its condition.
 using System;
 using System.Diagnostics;
@@ -74,13 +74,13 @@ public class ActivityTests : IClassFixture<ServerStandIn>
     public void ADynamicMilestoneIsGivenOnceWhenReachedAndRefusedBefore()
     {
         var rows = (DynamicDataMsg)Send(310008, "$id", mCookie);
-        DynamicInfo login = Assert.Single(rows.data);
+        DynamicInfo login = rows.data.Single(d => d._id == "login7");
         Assert.Equal(3, login.item.Count);
         Assert.Empty(login._val);
         Assert.Equal(0, ((NetMsg)Send(310009, "$id", mCookie, "id", login._id, "k", "1")).code);
         Assert.Equal("ActiveReceived", Refused(310009, "id", login._id, "k", "1"));
         Assert.Equal("ActiveNotReach", Refused(310009, "id", login._id, "k", "2"));
-        Assert.Equal(1, ((DynamicDataMsg)Send(310008, "$id", mCookie)).data[0]._val["1"]);
+        Assert.Equal(1, ((DynamicDataMsg)Send(310008, "$id", mCookie)).data.Single(d => d._id == "login7")._val["1"]);
     }
 
     [Fact]
@@ -99,6 +99,16 @@ public class ActivityTests : IClassFixture<ServerStandIn>
     public void AStoryWishWaitsForItsStage()
     {
         Assert.Equal("WishNotReach", Refused(112007, "id", "1"));
+    }
+
+    [Fact]
+    public void AGoldMineDrawPaysAndDigsOnceAndTheNextWaitsForItsVip()
+    {
+        var dug = (NetMsg)Send(310009, "$id", mCookie, "id", "goldmine", "k", "1");
+        Assert.Equal(0, dug.code);
+        Assert.Equal(150L, Convert.ToInt64(((System.Collections.Generic.Dictionary<string, object>)dug.cache.info_add)["zb"]));
+        Assert.Equal("ActiveReceived", Refused(310009, "id", "goldmine", "k", "1"));
+        Assert.Equal("ActiveNotReach", Refused(310009, "id", "goldmine", "k", "2"));
     }
 
     [Fact]

@@ -94,11 +94,12 @@ public partial class Game
         return Ok(rows);
     }
 
-    // The role's value that an activity counts: achieve.<type> (keyed by AVal when it is above 0)
-    // or record.<name>.
+    // The role's value that an activity counts: achieve.<type> (keyed by AVal when it is above 0),
+    // record.<name>, or a value of the role's own (vip, the gold mine's draws).
     long ActiveValue(Role role, JsonNode row)
     {
         var key = ((string)row["AKey"]!).Split('.');
+        if (key.Length == 1) return Num(role.Data[key[0]]);
         if (key[0] == "achieve") return Num(role.Data["achieve"]![role.Uid + "-" + key[1] + (Num(row["AVal"]) > 0 ? "-" + Num(row["AVal"]) : "")]);
         return Num(role.Data["record"]![key[1]]);
     }
