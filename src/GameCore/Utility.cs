@@ -356,9 +356,10 @@ namespace GameCore
             return time.ToString("yyyy-MM-dd HH:mm");
         }
 
-        public static string GetDetailTimeDes(long seconds)
+        // A timestamp in milliseconds, shown in the server's time as ServerTime.Now runs.
+        public static string GetDetailTimeDes(long timestamp)
         {
-            return GetDetailTimeDes(FromUnix(seconds));
+            return GetDetailTimeDes(ServerTime.Instance.ConvertFromTimestamp(timestamp));
         }
 
         /// <summary>
@@ -372,9 +373,9 @@ namespace GameCore
                                : string.Format("{0:D2}:{1:D2}:{2:D2}", ts.Hours, ts.Minutes, ts.Seconds);
         }
 
-        public static string GetFormatRemainTime(long seconds)
+        public static string GetFormatRemainTime(long timestamp)
         {
-            return GetFormatRemainTime(FromUnix(seconds));
+            return GetFormatRemainTime(ServerTime.Instance.ConvertFromTimestamp(timestamp));
         }
 
         public static string GetRemainTime(DateTime end)

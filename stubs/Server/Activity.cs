@@ -7,7 +7,8 @@
 // took and when stays in Role.Active. The VIP daily gift (active_vipDayAward of the role's VIP
 // level) is claimed once a day, kept as the level plus one in record.vipDayAward. A story wish (storyWish) is given once the role has passed its
 // limit stage (step[0]) and kept in the role's story.<story>.wish. The lucky wheel (SpinWin, SpinWinCost) is
-// paid and spun; /reward/data tells the day of the last sign-in and whether the first pay was taken.
+// paid and spun; /reward/data tells the day of the last sign-in and whether the first pay was taken;
+// a trial reward tier (RaytheonTest) is given once its achievement count is reached.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -204,5 +205,20 @@ public partial class Game
         }
         InfoSet(role, cache, "spin");
         return Ok(landed, cache);
+    }
+
+    // A trial reward tier (RaytheonTest, its id the place of its flag in the role's arenaKing) is
+    // given once the role's count of its achievement reaches tar.
+    JsonObject TrialReward(Role role, string k, JsonObject cache)
+    {
+        var row = Row("RaytheonTest", k);
+        var flags = role.Data["arenaKing"]!.AsArray();
+        int at = (int)Num(row?["id"]);
+        if (row == null || at >= flags.Count) return Error(1201, "ActiveNotExist");
+        if (Num(role.Data["achieve"]![role.Uid + "-" + Num(row["achieve_id"])]) < Num(row["tar"])) return Error(1202, "ActiveNotReach");
+        if (Num(flags[at]) > 0) return Error(1203, "ActiveReceived");
+        flags[at] = 1;
+        foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        return Ok(null, cache);
     }
 }

@@ -204,6 +204,8 @@ public partial class Game
                 return VipDayAward(role, cache);
             case "/active/spin/submit":
                 return Spin(role, arg("num"), cache);
+            case "/active/arenaKing/submit":
+                return TrialReward(role, arg("k"), cache);
             // 25 chat, friends, mail
             case "/chat/list":
                 return ChatList(role);
