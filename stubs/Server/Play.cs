@@ -184,6 +184,8 @@ public partial class Game
             case "/reward/FPay":
                 return FirstPayReward(role, cache);
             // 24 activities
+            case "/reward/data":
+                return RewardData(role);
             case "/reward/CLogin":
                 return SignIn(role, cache);
             case "/reward/online":
@@ -200,6 +202,10 @@ public partial class Game
                 return StoryWish(role, arg("id"), cache);
             case "/active/vipDayAward/submit":
                 return VipDayAward(role, cache);
+            case "/active/spin/submit":
+                return Spin(role, arg("num"), cache);
+            case "/active/arenaKing/submit":
+                return TrialReward(role, arg("k"), cache);
             // 25 chat, friends, mail
             case "/chat/list":
                 return ChatList(role);
