@@ -50,7 +50,7 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "stubs", "Server", "data", "StaticData_us_1")));
         var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "veteran", "password", "vet1234");
         var roles = (ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", roles.data[0]._id, "oid", token.data.oid, "token", token.data.token);
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
         GameInfo.UserInfo = new UserData();
         GameInfo.UserInfo.Update(checkin);
         GameInfo.UID = GameInfo.UserInfo.UID;

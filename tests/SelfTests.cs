@@ -48,7 +48,7 @@ public class SelfTests : IClassFixture<ServerStandIn>
         if (name != "veteran") Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", password);
         var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", password);
         var roles = (ServerListMsg)Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
-        string uid = roles.data.Count > 0 ? roles.data[0]._id
+        string uid = roles.data.Count > 0 ? token.data.login?.uid ?? roles.data[0]._id
             : ((CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1")).data._id;
         var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", uid, "oid", token.data.oid, "token", token.data.token);
         GameInfo.UserInfo = new UserData();
