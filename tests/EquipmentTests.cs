@@ -1,7 +1,8 @@
 // The equipment jobs through the program's own requests against the server stand-in, as the
 // seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
 // raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
-// and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; what the role does not own or cannot pay is refused.
+// and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; a gem goes
+// from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -90,5 +91,23 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         var role = CheckIn();
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(606, ((NetMsg)Send(326000u, true, "$id", GameInfo.Cookie, "pos", "9", "zb", "0")).code);
+    }
+
+    [Fact]
+    public void EmbeddingAGemTakesItFromTheItemsAndRemovingGivesItBack()
+    {
+        var before = CheckIn();
+        Send(304000u, false, "$id", GameInfo.Cookie, "id", "3", "pos", "5");
+        var role = CheckIn();
+        Assert.Equal(3, role.GPos[5]);
+        Assert.Equal(1, before.item["3"] - role.item["3"]);
+        Assert.Equal("GemTypeWrong", ((NetMsg)Send(304000u, true, "$id", GameInfo.Cookie, "id", "3", "pos", "6")).msg);
+        Send(304000u, false, "$id", GameInfo.Cookie, "id", "3", "pos", "9");
+        Send(304000u, false, "$id", GameInfo.Cookie, "pos", "9");
+        Send(304002u, false, "$id", GameInfo.Cookie, "equ", "1");
+        role = CheckIn();
+        Assert.Equal(0, role.GPos[5] + role.GPos[9]);
+        Assert.Equal(before.item["3"], role.item["3"]);
+        Assert.Equal(609, ((NetMsg)Send(304002u, true, "$id", GameInfo.Cookie, "equ", "1")).code);
     }
 }

@@ -134,6 +134,10 @@ public partial class Game
                 return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
             case "/enchant/enchant":
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
+            case "/gem/embed":
+                return GemEmbed(role, arg("id"), arg("pos"), cache);
+            case "/gem/remove":
+                return GemRemove(role, arg("equ"), cache);
             // 21 runes, skills, talents, elements, ambit
             case "/element/level":
                 return ElementLevel(role, arg("id"), cache);
