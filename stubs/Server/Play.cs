@@ -132,6 +132,8 @@ public partial class Game
                 return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
             case "/equip/evolve":
                 return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
+            case "/equip/sell":
+                return Sell(role, arg("ekey") ?? "", cache);
             case "/enchant/enchant":
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             case "/gem/embed":
