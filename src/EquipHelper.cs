@@ -20,7 +20,7 @@ public static class EquipHelper
 	static EquipHelper()
 	{
 		// The evolve tab is added first and the level-up tab second, and level-up starts selected;
-		// both route clicks to SwitchTab.
+		// they and the power-up, inherit and random attribute tabs route clicks to SwitchTab.
 		TabModelList.Add(new TabMenuNodeModel()
 		{
 			ID = 4,			
@@ -39,6 +39,9 @@ public static class EquipHelper
 			IsSelected = true,		
 			OnClickCallback = new EventDelegate(SwitchTab)}
 		);
+		TabModelList.Add(new TabMenuNodeModel() { ID = (int)EnhanceMenuItemType.PowerUp, TabName = Localization.Get("EquipPowerUp"), openid = 23, OnClickCallback = new EventDelegate(SwitchTab) });
+		TabModelList.Add(new TabMenuNodeModel() { ID = (int)EnhanceMenuItemType.Inhert, TabName = Localization.Get("EquipInhert"), openid = 26, OnClickCallback = new EventDelegate(SwitchTab) });
+		TabModelList.Add(new TabMenuNodeModel() { ID = (int)EnhanceMenuItemType.RandAttr, TabName = Localization.Get("EquipRandAttr"), openid = 24, OnClickCallback = new EventDelegate(SwitchTab) });
 		// Set to -1 so MinEquipBuffLevel and MaxEquipBuffLevel read the table on first access.
 		minEquipBuffLevel = -1;
 		maxEquipBuffLevel = -1;

@@ -1,8 +1,8 @@
 // The equipment jobs through the program's own requests against the server stand-in, as the
 // seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
 // raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
-// and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; a gem goes
-// from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
+// and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; inheriting hands a
+// level on; a gem goes from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -123,5 +123,17 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         var role = CheckIn("seller", "secret");
         Assert.Empty(role.equip);
         Assert.Equal(500, System.Convert.ToInt32(role["gb"]) - System.Convert.ToInt32(before["gb"]));
+    }
+
+    [Fact]
+    public void InheritingPaysGoldAndHandsTheLevelOnToAPieceOfTheSamePart()
+    {
+        var before = CheckIn();
+        Send(111005u, false, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1");
+        var role = CheckIn();
+        Assert.Equal(4, role.EPos[1].lv);
+        Assert.Equal(0, role.equip["e5"].lv);
+        Assert.Equal(2000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
+        Assert.Equal("EquipCantInherit", ((NetMsg)Send(111005u, true, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1")).msg);
     }
 }

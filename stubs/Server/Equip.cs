@@ -84,4 +84,23 @@ public partial class Game
         cache["equip_del"] = new JsonArray(sold.Select(k => (JsonNode)k).ToArray());
         return Ok(null, cache);
     }
+
+    // Hands the level of the piece sekey on to the piece tekey of the same part and a lower level,
+    // for the equipInherit row 1's cost; the source is left at level 0.
+    JsonObject Inherit(Role role, string sourceKey, string targetKey, JsonObject cache)
+    {
+        var (source, sourceCache, sourceName) = Piece(role, sourceKey);
+        var (target, targetCache, targetName) = Piece(role, targetKey);
+        if (source == null || target == null || source == target) return Error(601, "EquipNotExist");
+        var part = (JsonObject e) => Num(Row("equipList", Num(e["id"]).ToString())?["armorL"]);
+        if (part(source) != part(target) || Num(source["lv"]) <= Num(target["lv"])) return Error(611, "EquipCantInherit");
+        var costs = (Row("equipInherit", "1")?["cost"]?.AsArray() ?? new JsonArray()).Select(c => (id: (int)Num(c!["i"]), n: (int)Num(c["a"]))).ToList();
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        target["lv"] = Num(source["lv"]);
+        source["lv"] = 0;
+        ((cache[sourceCache] ??= new JsonObject()).AsObject())[sourceName] = source.DeepClone();
+        ((cache[targetCache] ??= new JsonObject()).AsObject())[targetName] = target.DeepClone();
+        return Ok(null, cache);
+    }
 }

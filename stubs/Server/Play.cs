@@ -132,6 +132,8 @@ public partial class Game
                 return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
             case "/equip/evolve":
                 return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
+            case "/equip/inhert":
+                return Inherit(role, arg("sekey"), arg("tekey"), cache);
             case "/equip/sell":
                 return Sell(role, arg("ekey") ?? "", cache);
             case "/enchant/enchant":
