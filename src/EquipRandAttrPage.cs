@@ -591,8 +591,8 @@ public class EquipRandAttrPage : View
 
     private void OnConfirmResponse(uint id, object msg)
     {
-        // 添加随机属性
-        mEquipData.RandAttr.Add(GameInfo.UserInfo.LastRandAttrState.attrId);
+        // 替换随机属性
+        mEquipData.RandAttr[0] = GameInfo.UserInfo.LastRandAttrState.attrId;
 
         // 处理完以后清空数据
         GameInfo.UserInfo.LastRandAttrState.Clear();

@@ -2,7 +2,7 @@
 // seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
 // raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
 // and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; inheriting hands a
-// level on; a gem goes from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
+// level on; a random attribute is drawn and confirmed; a gem goes from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -135,5 +135,20 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(0, role.equip["e5"].lv);
         Assert.Equal(2000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal("EquipCantInherit", ((NetMsg)Send(111005u, true, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1")).msg);
+    }
+
+    [Fact]
+    public void ARandomAttributeIsPaidDrawnAndPutInPlaceOnlyWhenConfirmed()
+    {
+        var before = CheckIn();
+        var drawn = ((EquipRandAttrMsg)Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "0")).data;
+        Assert.Contains(drawn.attrId, new[] { 1, 2, 3 }); // the sword row's randAttr
+        Assert.Equal(drawn.attrId, ((EquipRandAttrMsg)Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "3")).data.attrId);
+        Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1");
+        var role = CheckIn();
+        Assert.Equal(new[] { drawn.attrId }, role.equip["e4"].RandAttr);
+        Assert.Equal(100, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
+        Assert.Equal(1, before.item["3"] - role.item["3"]);
+        Assert.Equal(612, ((NetMsg)Send(111004u, true, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1")).code);
     }
 }

@@ -103,4 +103,46 @@ public partial class Game
         ((cache[targetCache] ??= new JsonObject()).AsObject())[targetName] = target.DeepClone();
         return Ok(null, cache);
     }
+
+    // A piece's random attribute (RandAttr[0], an attrSet id), by wid: 0 draws a new one from the
+    // equipList row's randAttr for the randAttr row of its quality (items and gold growing with
+    // record.randAttr, the gold by the equipGbCost bracket of its equipLv) and keeps it pending;
+    // 1 puts the pending one in place of the piece's, 2 drops it, 3 answers it.
+    JsonObject RandAttr(Role role, string key, string wid, JsonObject cache)
+    {
+        var pending = role.Data["randAttrLast"] as JsonObject;
+        if (wid == "3") return Ok(pending?.DeepClone(), cache);
+        if (wid == "2")
+        {
+            role.Data.Remove("randAttrLast");
+            return Ok(null, cache);
+        }
+        var (equip, cacheKey, name) = Piece(role, key);
+        if (equip == null || equip["RandAttr"] is not JsonArray attrs || attrs.Count == 0) return Error(601, "EquipNotExist");
+        if (wid == "1")
+        {
+            if (pending == null || (string)pending["equipId"]! != key) return Error(612, "RandAttrNotExist");
+            attrs[0] = Num(pending["attrId"]);
+            role.Data.Remove("randAttrLast");
+            cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
+            return Ok(null, cache);
+        }
+        var info = Row("equipList", Num(equip["id"]).ToString())!;
+        var row = Row("randAttr", Num(info["quality"]).ToString());
+        if (row == null) return Error(601, "EquipNotExist");
+        var record = role.Data["record"]!.AsObject();
+        long times = Num(record["randAttr"]);
+        long Grow(JsonNode c) => Math.Min(Num(c["init"]) + Num(c["inc"]) * times, Num(c["max"]));
+        var bracket = Table("equipGbCost").LastOrDefault(r => Num(r!["id"]) <= Num(info["equipLv"])) ?? Table("equipGbCost").FirstOrDefault();
+        var costs = row["cost"]!.AsArray().Select(c => (id: (int)Num(c!["item"]), n: (int)Grow(c))).ToList();
+        costs.Add((10002, (int)(Grow(row["gbCost"]!) * Num(bracket?["randAttr"] ?? 100) / 100)));
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        record["randAttr"] = times + 1;
+        ((cache["record"] ??= new JsonObject()).AsObject())["randAttr"] = 1;
+        var pool = info["randAttr"]!.AsArray();
+        var drawn = new JsonObject { ["equipId"] = key, ["attrId"] = Num(pool[random.Next(pool.Count)]) };
+        role.Data["randAttrLast"] = drawn;
+        return Ok(drawn.DeepClone(), cache);
+    }
 }

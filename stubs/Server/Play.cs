@@ -134,6 +134,8 @@ public partial class Game
                 return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
             case "/equip/inhert":
                 return Inherit(role, arg("sekey"), arg("tekey"), cache);
+            case "/equip/randAttr":
+                return RandAttr(role, arg("ekey"), arg("wid"), cache);
             case "/equip/sell":
                 return Sell(role, arg("ekey") ?? "", cache);
             case "/enchant/enchant":
