@@ -132,6 +132,42 @@ public class EquipPowerUpPage : View
     }
     public override void RefreshView()
     {
+        base.RefreshView();
+        PageInfo pageInfo = Single<UIHandler>.Instance.GetPageInfo("EquipPowerUpPage");
+        string[] args = string.IsNullOrEmpty(pageInfo.arg) ? new string[] { } : pageInfo.arg.Split('&');
+        mEquipData = GameInfo.UserInfo.GetEquipData(args.Length >= 1 ? args[0] : string.Empty);
+        mEquipSelector.RefreshView();
+
+        bool empty = mEquipData.IsEmpty;
+        mEmptyContentObject.SetActive(empty);
+        mPutOnContentObject.SetActive(!empty);
+        mHintObj.SetActive(empty || mEquipData.IsMaxSubAttr);
+        mCurEquipItemUnit.gameObject.SetActive(!empty);
+        mLevelLabelObj.SetActive(!empty);
+        for (int i = 0; i < mConsumeItemViews.Count; ++i)
+        {
+            mConsumeItemViews[i].transform.parent.gameObject.SetActive(false);
+        }
+        ResourceCostModel resourceCostModel = new ResourceCostModel();
+        if (!empty)
+        {
+            ItemModel curModel = new ItemModel();
+            curModel.SetInfo(mEquipData, false);
+            mCurEquipItemUnit.Initialize(curModel);
+            mLvPointsLabel.text = mEquipData.jg.ToString();
+            if (!mEquipData.IsMaxSubAttr)
+            {
+                resourceCostModel.HeadMsg = Localization.Get("EquipCostHead");
+                resourceCostModel.Price = Mathf.FloorToInt(StaticDatar.G.m_equipJG_dic.GetElement(mEquipData.jg).gbCost * EquipHelper.PowerUpGoldCostFactor(mEquipData) * 0.01f) * mAddNum;
+                resourceCostModel.ResourceId = UserData.UserInfoMap["gb"];
+                mResourceCostView.Initialize(resourceCostModel);
+            }
+        }
+        mHintLabel.SyncLabel(empty ? mPutOnMsg : mMaxLimitMsg);
+        mResourceCostObject.SetActive(!empty && !mEquipData.IsMaxSubAttr);
+        mPowerBtnModel.IsEnabled = mEquipData.CanPowerUp(mAddNum) && resourceCostModel.IsEnough;
+        mPowerUpBtn.Initialize(mPowerBtnModel);
+        EquipHelper.SetupEquipEnhanceScene();
     }
     private void OnPower()
     {

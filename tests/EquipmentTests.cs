@@ -2,7 +2,8 @@
 // seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
 // raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
 // and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; inheriting hands a
-// level on; a random attribute is drawn and confirmed; a gem goes from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
+// level on; a power-up pays
+// gold; a random attribute is drawn and confirmed; a gem goes from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -150,5 +151,16 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(100, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(1, before.item["3"] - role.item["3"]);
         Assert.Equal(612, ((NetMsg)Send(111004u, true, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1")).code);
+    }
+
+    [Fact]
+    public void PoweringUpPaysTheRowsGoldForEachTimeUntilTheRowsEnd()
+    {
+        var before = CheckIn();
+        Send(111002u, false, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5");
+        var role = CheckIn();
+        Assert.Equal(5, role.equip["e5"].jg);
+        Assert.Equal(500, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"])); // row 0's 100, five times
+        Assert.Equal(613, ((NetMsg)Send(111002u, true, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5")).code);
     }
 }

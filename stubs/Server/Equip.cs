@@ -145,4 +145,20 @@ public partial class Game
         role.Data["randAttrLast"] = drawn;
         return Ok(drawn.DeepClone(), cache);
     }
+
+    // Powers a piece up num times (jg), each an equipJG row still open, for the gbCost of the row
+    // of its jg by the equipGbCost bracket of its equipLv (jg percent) for each.
+    JsonObject PowerUp(Role role, string key, int num, JsonObject cache)
+    {
+        var (equip, cacheKey, name) = Piece(role, key);
+        if (equip == null) return Error(601, "EquipNotExist");
+        long jg = Num(equip["jg"]);
+        if (Enumerable.Range(0, num).Any(i => Row("equipJG", (jg + i).ToString()) == null)) return Error(613, "EquipMaxPowerUp");
+        var info = Row("equipList", Num(equip["id"]).ToString());
+        var bracket = Table("equipGbCost").LastOrDefault(r => Num(r!["id"]) <= Num(info?["equipLv"])) ?? Table("equipGbCost").FirstOrDefault();
+        if (!Spend(role, 10002, (int)(Num(Row("equipJG", jg.ToString())!["gbCost"]) * Num(bracket?["jg"] ?? 100) / 100) * num, cache)) return Error(603, "NotEnoughItem");
+        equip["jg"] = jg + num;
+        cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
+        return Ok(null, cache);
+    }
 }

@@ -136,6 +136,8 @@ public partial class Game
                 return Inherit(role, arg("sekey"), arg("tekey"), cache);
             case "/equip/randAttr":
                 return RandAttr(role, arg("ekey"), arg("wid"), cache);
+            case "/equip/powerup":
+                return PowerUp(role, arg("ekey"), Math.Max(1, int.TryParse(arg("num"), out int jgNum) ? jgNum : 1), cache);
             case "/equip/sell":
                 return Sell(role, arg("ekey") ?? "", cache);
             case "/enchant/enchant":
