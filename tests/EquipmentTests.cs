@@ -1,9 +1,11 @@
 // The equipment jobs through the program's own requests against the server stand-in, as the
-// seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
-// raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
-// and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; inheriting hands a
-// level on; a power-up pays
-// gold; a random attribute is drawn and confirmed; a gem goes from the items into a slot of its colour and back; what the role does not own or cannot pay is refused.
+// seeded veteran (a sword e1 and an armour e2 in its bag, a +5 sword e4 and a +4 helmet e5 beside
+// them): a level-up pays its stones and gold and raises the level; wearing moves a piece from the
+// bag to its part's slot and back; evolving pays and turns the piece into its row's evolve.id;
+// enchanting pays and fills a part's slot; inheriting hands a level on; a power-up pays gold; a
+// random attribute is drawn and confirmed; a sale pays the price; a gem goes from the items into a
+// slot of its colour and back, and three make one a level up; what the role does not own or cannot
+// pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -162,5 +164,18 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(5, role.equip["e5"].jg);
         Assert.Equal(500, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"])); // row 0's 100, five times
         Assert.Equal(613, ((NetMsg)Send(111002u, true, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5")).code);
+    }
+
+    [Fact]
+    public void CombiningGemsTakesTheRowsSubAndGivesOneALevelUp()
+    {
+        var before = CheckIn();
+        Send(304001u, false, "$id", GameInfo.Cookie, "id", "2401");
+        var role = CheckIn();
+        Assert.Equal(3, before.item["2401"] - role.item["2401"]);
+        Assert.Equal(1, role.item["2402"]);
+        Assert.Equal("GemMaxLevel", ((NetMsg)Send(304001u, true, "$id", GameInfo.Cookie, "id", "2402")).msg);
+        Send(304001u, false, "$id", GameInfo.Cookie, "id", "2401");
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send(304001u, true, "$id", GameInfo.Cookie, "id", "2401")).msg);
     }
 }

@@ -1,6 +1,7 @@
 // The gems: a role's GPos holds the gem item id set in each gemPos slot (0 for none). A slot opens
 // at its row's ulv and takes gems of its type (type 0 takes any); the gems come from and go back
-// to the role's items. The client sets GPos itself; the cache carries the items.
+// to the role's items. The client sets GPos itself; the cache carries the items. The sub gems of
+// a level make one of the same colour a level up.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -42,6 +43,18 @@ public partial class Game
             Grant(role, (int)Num(slots[at]), 1, cache);
             slots[at] = 0;
         }
+        return Ok(null, cache);
+    }
+
+    // Makes one gem of the colour of id and a level up from its row's sub gems of id.
+    JsonObject GemMake(Role role, string id, JsonObject cache)
+    {
+        var gem = Row("gem", id);
+        if (gem == null) return Error(609, "GemNotExist");
+        var next = Table("gem").FirstOrDefault(g => Num(g!["type"]) == Num(gem["type"]) && Num(g["lv"]) == Num(gem["lv"]) + 1);
+        if (next == null || Num(gem["sub"]) <= 0) return Error(614, "GemMaxLevel");
+        if (!Spend(role, int.Parse(id), (int)Num(gem["sub"]), cache)) return Error(603, "NotEnoughItem");
+        Grant(role, (int)Num(next["id"]), 1, cache);
         return Ok(null, cache);
     }
 }

@@ -144,6 +144,8 @@ public partial class Game
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             case "/gem/embed":
                 return GemEmbed(role, arg("id"), arg("pos"), cache);
+            case "/gem/make":
+                return GemMake(role, arg("id"), cache);
             case "/gem/remove":
                 return GemRemove(role, arg("equ"), cache);
             // 21 runes, skills, talents, elements, ambit
