@@ -1,7 +1,11 @@
 // The equipment jobs through the program's own requests against the server stand-in, as the
-// seeded veteran (a sword e1 and an armour e2 in its bag): a level-up pays its stones and gold and
-// raises the level; wearing moves a piece from the bag to its part's slot and back; evolving pays
-// and turns the piece into its row's evolve.id; enchanting pays and fills a part's slot; what the role does not own or cannot pay is refused.
+// seeded veteran (a sword e1 and an armour e2 in its bag, a +5 sword e4 and a +4 helmet e5 beside
+// them): a level-up pays its stones and gold and raises the level; wearing moves a piece from the
+// bag to its part's slot and back; evolving pays and turns the piece into its row's evolve.id;
+// enchanting pays and fills a part's slot; inheriting hands a level on; a power-up pays gold; a
+// random attribute is drawn and confirmed; a sale pays the price; a gem goes from the items into a
+// slot of its colour and back, and three make one a level up; what the role does not own or cannot
+// pay is refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -17,10 +21,11 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    // The veteran checked in as the login does: its data, and the cookie its requests carry.
-    static UserDataMsg CheckIn()
+    // The veteran (or a role of the test's own) checked in as the login does: its data, and the
+    // cookie its requests carry.
+    static UserDataMsg CheckIn(string name = "veteran", string password = "vet1234")
     {
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "veteran", "password", "vet1234");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", password);
         var roles = (ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
         var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
         GameInfo.Cookie = (string)checkin.data["cookie"];
@@ -32,6 +37,7 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
     {
         Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
         var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
+        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
         var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
         var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
         GameInfo.Cookie = (string)checkin.data["cookie"];
@@ -90,5 +96,86 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         var role = CheckIn();
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(606, ((NetMsg)Send(326000u, true, "$id", GameInfo.Cookie, "pos", "9", "zb", "0")).code);
+    }
+
+    [Fact]
+    public void EmbeddingAGemTakesItFromTheItemsAndRemovingGivesItBack()
+    {
+        var before = CheckIn();
+        Send(304000u, false, "$id", GameInfo.Cookie, "id", "3", "pos", "5");
+        var role = CheckIn();
+        Assert.Equal(3, role.GPos[5]);
+        Assert.Equal(1, before.item["3"] - role.item["3"]);
+        Assert.Equal("GemTypeWrong", ((NetMsg)Send(304000u, true, "$id", GameInfo.Cookie, "id", "3", "pos", "6")).msg);
+        Send(304000u, false, "$id", GameInfo.Cookie, "id", "3", "pos", "9");
+        Send(304000u, false, "$id", GameInfo.Cookie, "pos", "9");
+        Send(304002u, false, "$id", GameInfo.Cookie, "equ", "1");
+        role = CheckIn();
+        Assert.Equal(0, role.GPos[5] + role.GPos[9]);
+        Assert.Equal(before.item["3"], role.item["3"]);
+        Assert.Equal(609, ((NetMsg)Send(304002u, true, "$id", GameInfo.Cookie, "equ", "1")).code);
+    }
+
+    [Fact]
+    public void SellingABagPieceGivesItsPriceAndAWornOneIsRefused()
+    {
+        NewRole("seller");
+        var before = CheckIn("seller", "secret");
+        Assert.Equal(601, ((NetMsg)Send(111006u, true, "$id", GameInfo.Cookie, "ekey", "e1,e9")).code);
+        Send(111006u, false, "$id", GameInfo.Cookie, "ekey", "e1");
+        var role = CheckIn("seller", "secret");
+        Assert.Empty(role.equip);
+        Assert.Equal(500, System.Convert.ToInt32(role["gb"]) - System.Convert.ToInt32(before["gb"]));
+    }
+
+    [Fact]
+    public void InheritingPaysGoldAndHandsTheLevelOnToAPieceOfTheSamePart()
+    {
+        var before = CheckIn();
+        Send(111005u, false, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1");
+        var role = CheckIn();
+        Assert.Equal(4, role.EPos[1].lv);
+        Assert.Equal(0, role.equip["e5"].lv);
+        Assert.Equal(2000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
+        Assert.Equal("EquipCantInherit", ((NetMsg)Send(111005u, true, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1")).msg);
+    }
+
+    [Fact]
+    public void ARandomAttributeIsPaidDrawnAndPutInPlaceOnlyWhenConfirmed()
+    {
+        var before = CheckIn();
+        var drawn = ((EquipRandAttrMsg)Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "0")).data;
+        Assert.Contains(drawn.attrId, new[] { 1, 2, 3 }); // the sword row's randAttr
+        Assert.Equal(drawn.attrId, ((EquipRandAttrMsg)Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "3")).data.attrId);
+        Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1");
+        var role = CheckIn();
+        Assert.Equal(new[] { drawn.attrId }, role.equip["e4"].RandAttr);
+        Assert.Equal(100, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
+        Assert.Equal(1, before.item["3"] - role.item["3"]);
+        Assert.Equal(612, ((NetMsg)Send(111004u, true, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1")).code);
+    }
+
+    [Fact]
+    public void PoweringUpPaysTheRowsGoldForEachTimeUntilTheRowsEnd()
+    {
+        var before = CheckIn();
+        Send(111002u, false, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5");
+        var role = CheckIn();
+        Assert.Equal(5, role.equip["e5"].jg);
+        Assert.Equal(500, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"])); // row 0's 100, five times
+        Assert.Equal(613, ((NetMsg)Send(111002u, true, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5")).code);
+    }
+
+    [Fact]
+    public void CombiningGemsTakesTheRowsSubAndGivesOneALevelUp()
+    {
+        var before = CheckIn();
+        Send(304001u, false, "$id", GameInfo.Cookie, "id", "2401");
+        var role = CheckIn();
+        Assert.Equal(3, before.item["2401"] - role.item["2401"]);
+        Assert.Equal(1, role.item["2402"]);
+        Assert.Equal("GemMaxLevel", ((NetMsg)Send(304001u, true, "$id", GameInfo.Cookie, "id", "2402")).msg);
+        Send(304001u, false, "$id", GameInfo.Cookie, "id", "2401");
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send(304001u, true, "$id", GameInfo.Cookie, "id", "2401")).msg);
     }
 }

@@ -67,4 +67,98 @@ public partial class Game
         cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
         return Ok(equip.DeepClone(), cache);
     }
+
+    // Sells the bag pieces of the keys (comma-separated) for their equipList rows' sell; a key not
+    // in the bag refuses the whole sale.
+    JsonObject Sell(Role role, string keys, JsonObject cache)
+    {
+        var bag = role.Data["equip"]!.AsObject();
+        var sold = keys.Split(',', StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
+        if (sold.Count == 0 || sold.Any(k => bag[k] == null)) return Error(601, "EquipNotExist");
+        foreach (var k in sold)
+        {
+            var sell = Row("equipList", Num(bag[k]!["id"]).ToString())?["sell"];
+            if (sell != null) Grant(role, (int)Num(sell["i"]), (int)Num(sell["a"]), cache);
+            bag.Remove(k);
+        }
+        cache["equip_del"] = new JsonArray(sold.Select(k => (JsonNode)k).ToArray());
+        return Ok(null, cache);
+    }
+
+    // Hands the level of the piece sekey on to the piece tekey of the same part and a lower level,
+    // for the equipInherit row 1's cost; the source is left at level 0.
+    JsonObject Inherit(Role role, string sourceKey, string targetKey, JsonObject cache)
+    {
+        var (source, sourceCache, sourceName) = Piece(role, sourceKey);
+        var (target, targetCache, targetName) = Piece(role, targetKey);
+        if (source == null || target == null || source == target) return Error(601, "EquipNotExist");
+        var part = (JsonObject e) => Num(Row("equipList", Num(e["id"]).ToString())?["armorL"]);
+        if (part(source) != part(target) || Num(source["lv"]) <= Num(target["lv"])) return Error(611, "EquipCantInherit");
+        var costs = (Row("equipInherit", "1")?["cost"]?.AsArray() ?? new JsonArray()).Select(c => (id: (int)Num(c!["i"]), n: (int)Num(c["a"]))).ToList();
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        target["lv"] = Num(source["lv"]);
+        source["lv"] = 0;
+        ((cache[sourceCache] ??= new JsonObject()).AsObject())[sourceName] = source.DeepClone();
+        ((cache[targetCache] ??= new JsonObject()).AsObject())[targetName] = target.DeepClone();
+        return Ok(null, cache);
+    }
+
+    // A piece's random attribute (RandAttr[0], an attrSet id), by wid: 0 draws a new one from the
+    // equipList row's randAttr for the randAttr row of its quality (items and gold growing with
+    // record.randAttr, the gold by the equipGbCost bracket of its equipLv) and keeps it pending;
+    // 1 puts the pending one in place of the piece's, 2 drops it, 3 answers it.
+    JsonObject RandAttr(Role role, string key, string wid, JsonObject cache)
+    {
+        var pending = role.Data["randAttrLast"] as JsonObject;
+        if (wid == "3") return Ok(pending?.DeepClone(), cache);
+        if (wid == "2")
+        {
+            role.Data.Remove("randAttrLast");
+            return Ok(null, cache);
+        }
+        var (equip, cacheKey, name) = Piece(role, key);
+        if (equip == null || equip["RandAttr"] is not JsonArray attrs || attrs.Count == 0) return Error(601, "EquipNotExist");
+        if (wid == "1")
+        {
+            if (pending == null || (string)pending["equipId"]! != key) return Error(612, "RandAttrNotExist");
+            attrs[0] = Num(pending["attrId"]);
+            role.Data.Remove("randAttrLast");
+            cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
+            return Ok(null, cache);
+        }
+        var info = Row("equipList", Num(equip["id"]).ToString())!;
+        var row = Row("randAttr", Num(info["quality"]).ToString());
+        if (row == null) return Error(601, "EquipNotExist");
+        var record = role.Data["record"]!.AsObject();
+        long times = Num(record["randAttr"]);
+        long Grow(JsonNode c) => Math.Min(Num(c["init"]) + Num(c["inc"]) * times, Num(c["max"]));
+        var bracket = Table("equipGbCost").LastOrDefault(r => Num(r!["id"]) <= Num(info["equipLv"])) ?? Table("equipGbCost").FirstOrDefault();
+        var costs = row["cost"]!.AsArray().Select(c => (id: (int)Num(c!["item"]), n: (int)Grow(c))).ToList();
+        costs.Add((10002, (int)(Grow(row["gbCost"]!) * Num(bracket?["randAttr"] ?? 100) / 100)));
+        if (costs.Any(c => Owned(role, c.id) < c.n)) return Error(603, "NotEnoughItem");
+        foreach (var c in costs) Spend(role, c.id, c.n, cache);
+        record["randAttr"] = times + 1;
+        ((cache["record"] ??= new JsonObject()).AsObject())["randAttr"] = 1;
+        var pool = info["randAttr"]!.AsArray();
+        var drawn = new JsonObject { ["equipId"] = key, ["attrId"] = Num(pool[random.Next(pool.Count)]) };
+        role.Data["randAttrLast"] = drawn;
+        return Ok(drawn.DeepClone(), cache);
+    }
+
+    // Powers a piece up num times (jg), each an equipJG row still open, for the gbCost of the row
+    // of its jg by the equipGbCost bracket of its equipLv (jg percent) for each.
+    JsonObject PowerUp(Role role, string key, int num, JsonObject cache)
+    {
+        var (equip, cacheKey, name) = Piece(role, key);
+        if (equip == null) return Error(601, "EquipNotExist");
+        long jg = Num(equip["jg"]);
+        if (Enumerable.Range(0, num).Any(i => Row("equipJG", (jg + i).ToString()) == null)) return Error(613, "EquipMaxPowerUp");
+        var info = Row("equipList", Num(equip["id"]).ToString());
+        var bracket = Table("equipGbCost").LastOrDefault(r => Num(r!["id"]) <= Num(info?["equipLv"])) ?? Table("equipGbCost").FirstOrDefault();
+        if (!Spend(role, 10002, (int)(Num(Row("equipJG", jg.ToString())!["gbCost"]) * Num(bracket?["jg"] ?? 100) / 100) * num, cache)) return Error(603, "NotEnoughItem");
+        equip["jg"] = jg + num;
+        cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
+        return Ok(null, cache);
+    }
 }
