@@ -334,8 +334,8 @@ namespace GameCore
             Action<View> step = (v) =>
             {
                 if (v.UISound) SoundMgr.GetSingle().play_se("ui_sheetopen");
-                Refresh(v);
                 if (callback != null) callback(v.gameObject);
+                Refresh(v);
             };
             if (!Single<HotfixManager>.Instance.TryDoHotfix(HotfixPoint.ShowPageCallback, info.name, step, view))
             {

@@ -181,6 +181,12 @@ public partial class Game
                 return MarketRefresh(role, arg("id"), cache);
             case "/reward/FPay":
                 return FirstPayReward(role, cache);
+            case "/shop/list":
+                return ShopList();
+            case "/shop/buy":
+                return ShopBuy(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n5 ? n5 : "1"))), cache);
+            case "/shop/yueka":
+                return MonthCardReceive(role, arg("id"), cache);
             // 24 activities
             case "/reward/CLogin":
                 return SignIn(role, cache);
