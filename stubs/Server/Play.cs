@@ -187,6 +187,12 @@ public partial class Game
                 return ShopBuy(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n5 ? n5 : "1"))), cache);
             case "/shop/yueka":
                 return MonthCardReceive(role, arg("id"), cache);
+            case "/fund/buy":
+                return FundBuy(role, cache);
+            case "/fund/repay":
+                return FundRepay(role, arg("id"), cache);
+            case "/reward/vipExp":
+                return VipExpReward(role, cache);
             // 24 activities
             case "/reward/CLogin":
                 return SignIn(role, cache);

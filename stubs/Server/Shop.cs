@@ -38,3 +38,49 @@ public partial class Game
         return Ok(null, cache);
     }
 }
+
+public partial class Game
+{
+    // The growth fund: bought once for the base row FundPrice diamonds from VIP FundVipLimit (the
+    // role's fundbuy its time); each rewardFund row (id the level it needs) is then claimed once.
+    JsonObject FundBuy(Role role, JsonObject cache)
+    {
+        if (Num(role.Data["fundbuy"]) > 0) return Error(1009, "FundBought");
+        if (Num(role.Data["vip"]) < Num(Row("base", "FundVipLimit")?["val"])) return Error(608, "VipLimit");
+        if (!Spend(role, 10001, (int)Num(Row("base", "FundPrice")?["val"]), cache)) return Error(603, "NotEnoughItem");
+        SetValue(role, "fundbuy", Now, cache);
+        return Ok(null, cache);
+    }
+
+    JsonObject FundRepay(Role role, string id, JsonObject cache)
+    {
+        var row = Row("rewardFund", id);
+        var log = (role.Data["fundlog"] ??= new JsonArray()).AsArray();
+        if (row == null) return Error(1103, "RewardNotExist");
+        if (Num(role.Data["fundbuy"]) == 0 || Num(role.Data["lv"]) < Num(row["id"])) return Error(1104, "RewardNotTime");
+        if (log.Any(l => Num(l) == Num(row["id"]))) return Error(1105, "RewardReceived");
+        log.Add(Num(row["id"]));
+        foreach (var item in row["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        return Ok(null, cache);
+    }
+
+    // The day's VIP points: the rewardVipExp row of the continuous login (the last past them), up to
+    // the base row VIPPointsLimit in all beside the diamonds bought (achievement 1002), raise vipExp and with it the VIP level its vip row reaches.
+    JsonObject VipExpReward(Role role, JsonObject cache)
+    {
+        var record = role.Data["record"]!.AsObject();
+        if (Num(record["dayVipExp"]) > 0) return Error(1105, "RewardReceived");
+        var rows = Table("rewardVipExp");
+        var achieve = role.Data["achieve"]!;
+        long login = Math.Clamp(Num(achieve[role.Uid + "-1004"]), 1, rows.Count);
+        long earned = Num(role.Data["vipExp"]) - Num(achieve[role.Uid + "-1002"]);
+        long points = Math.Max(0, Math.Min(Num(Row("rewardVipExp", login.ToString())?["val"]), Num(Row("base", "VIPPointsLimit")?["val"]) - earned));
+        record["dayVipExp"] = 1;
+        role.Data["vipExp"] = Num(role.Data["vipExp"]) + points;
+        var add = (cache["info_add"] ??= new JsonObject()).AsObject();
+        add["vipExp"] = points;
+        long vip = Table("vip").Where(r => Num(r!["rmb"]) <= Num(role.Data["vipExp"])).Select(r => Num(r!["id"])).DefaultIfEmpty(0).Max();
+        if (vip > Num(role.Data["vip"])) SetValue(role, "vip", vip, cache);
+        return Ok(null, cache);
+    }
+}
