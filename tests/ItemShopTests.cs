@@ -124,5 +124,47 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Assert.Equal(diamonds, GameInfo.GetCount(10001));
         Assert.False(GameInfo.UserInfo.payment.ContainsKey("2"));
         Assert.Equal("FirstPayNotCharged", ((NetMsg)Send(310001, true, "$id", GameInfo.Cookie)).msg);
+        Assert.Equal("MonthCardNotBuy", ((NetMsg)Send(302004, true, "$id", GameInfo.Cookie, "id", "101")).msg);
+    }
+
+    [Fact]
+    public void GiftPacksAreListedAndBoughtWithinTheirLimits()
+    {
+        bool listed = false;
+        Single<MarketData>.Instance.Release();
+        Single<MarketData>.Instance.SyncData(() => listed = true);
+        Run(() => listed);
+        Assert.Contains(Single<MarketData>.Instance.giftData.data, g => g._id == "g1" && g.price == 60 && g.LDay == 3);
+        long diamonds = GameInfo.GetCount(10001), packs = GameInfo.GetCount(2302);
+
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(302002, false, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).cache);
+        Assert.Equal(diamonds - 120, GameInfo.GetCount(10001));
+        Assert.Equal(packs + 4, GameInfo.GetCount(2302));
+        Assert.Equal("ShopBuyLimit", ((NetMsg)Send(302002, true, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).msg);
+        Assert.Equal("VipLimit", ((NetMsg)Send(302002, true, "$id", GameInfo.Cookie, "id", "v5", "num", "1")).msg);
+    }
+
+    [Fact]
+    public void TheFundIsBoughtOnceAndRepaidByLevel()
+    {
+        long diamonds = GameInfo.GetCount(10001);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310010, false, "$id", GameInfo.Cookie)).cache);
+        Assert.True(Single<DynamicData>.Instance.isBuyFund);
+        Assert.Equal(diamonds - 1000, GameInfo.GetCount(10001));
+        Assert.Equal("FundBought", ((NetMsg)Send(310010, true, "$id", GameInfo.Cookie)).msg);
+
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310011, false, "$id", GameInfo.Cookie, "id", "10")).cache);
+        Assert.Equal(diamonds - 800, GameInfo.GetCount(10001));
+        Assert.Equal("RewardReceived", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "10")).msg);
+        Assert.Equal("RewardNotTime", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "40")).msg);
+    }
+
+    [Fact]
+    public void TheDayVipPointsAreClaimedOnce()
+    {
+        int before = GameInfo.UserInfo.vipExp;
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310012, false, "$id", GameInfo.Cookie)).cache);
+        Assert.Equal(before + 40, GameInfo.UserInfo.vipExp);
+        Assert.Equal("RewardReceived", ((NetMsg)Send(310012, true, "$id", GameInfo.Cookie)).msg);
     }
 }
