@@ -193,6 +193,8 @@ public partial class Game
                 return FundRepay(role, arg("id"), cache);
             case "/reward/vipExp":
                 return VipExpReward(role, cache);
+            case "/shop/draw":
+                return Draw(role, arg("id"), cache);
             // 24 activities
             case "/reward/CLogin":
                 return SignIn(role, cache);

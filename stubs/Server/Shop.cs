@@ -84,3 +84,37 @@ public partial class Game
         return Ok(null, cache);
     }
 }
+
+public partial class Game
+{
+    // The treasure draws: a drawGroup row pays its gold (gbCost) or diamonds (zbCost), or nothing when
+    // its type's drawBase row still has a free draw and its cd minutes have passed since the last
+    // one, and draws sureItem num picks from the DrawGroupView pool of its treasure (types 1-2
+    // gold, 3-4 diamond).
+    JsonObject Draw(Role role, string id, JsonObject cache)
+    {
+        var row = Row("drawGroup", id);
+        if (row == null) return Error(1201, "DrawNotExist");
+        var type = Num(row["type"]).ToString();
+        var drawBase = Row("drawBase", type);
+        var last = (role.Data["freeDraw"] ??= new JsonObject()).AsObject();
+        var used = (role.Data["record"]!["freeDraw"] ??= new JsonObject()).AsObject();
+        bool free = drawBase != null && Num(used[type]) < Num(drawBase["free"]) && Now >= Num(last[type]) + Num(drawBase["cd"]) * 60000;
+        if (free)
+        {
+            last[type] = Now;
+            used[type] = Num(used[type]) + 1;
+        }
+        else if (!Spend(role, Num(row["gbCost"]) > 0 ? 10002 : 10001, (int)Math.Max(Num(row["gbCost"]), Num(row["zbCost"])), cache)) return Error(603, "NotEnoughItem");
+        var pool = Row("DrawGroupView", ((Num(row["type"]) + 1) / 2).ToString())!["Coll"]!.AsArray();
+        var reward = new JsonArray();
+        for (int i = 0; i < Num(row["sureItem"]![0]!["num"]); i++)
+        {
+            var pick = pool[random.Next(pool.Count)]!;
+            Grant(role, (int)Num(pick["key"]), (int)Num(pick["count"]), cache);
+            reward.Add(new JsonObject { ["id"] = Num(pick["key"]), ["num"] = Num(pick["count"]) });
+        }
+        // The client reads the time as a double, so it goes with a decimal point.
+        return Ok(new JsonObject { ["free"] = free, ["time"] = JsonNode.Parse(Num(last[type]) + ".0"), ["reward"] = reward }, cache);
+    }
+}
