@@ -2,6 +2,7 @@
 // bag's item page uses and sells, the black market lists, sells and refreshes its goods, a charge
 // stays unpaid; and the refusals when the role lacks what an action takes.
 using System.Diagnostics;
+using System.Linq;
 using GameCore;
 using NetworkFrame;
 using UnityEngine;
@@ -157,6 +158,22 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Assert.Equal(diamonds - 800, GameInfo.GetCount(10001));
         Assert.Equal("RewardReceived", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "10")).msg);
         Assert.Equal("RewardNotTime", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "40")).msg);
+    }
+
+    [Fact]
+    public void ATreasureDrawIsFreeWhileItsRowAllowsThenPaid()
+    {
+        long gold = GameInfo.GetCount(10002);
+        var free = (DrawCardMsg)Send(324000, false, "$id", GameInfo.Cookie, "id", "1");
+        Assert.True(free.data.free);
+        Assert.Single(free.data.reward);
+        long diamonds = GameInfo.GetCount(10001);
+        var ten = (DrawCardMsg)Send(324000, false, "$id", GameInfo.Cookie, "id", "7");
+        GameInfo.SyncUserDataAndGetResult(ten.cache);
+        Assert.False(ten.data.free);
+        Assert.Equal(10, ten.data.reward.Count);
+        Assert.Equal(diamonds - 900 + ten.data.reward.Where(r => r.id == 10001).Sum(r => r.num), GameInfo.GetCount(10001));
+        Assert.True(GameInfo.GetCount(10002) >= gold);
     }
 
     [Fact]

@@ -102,7 +102,8 @@ public partial class Game
         bool free = drawBase != null && Num(used[type]) < Num(drawBase["free"]) && Now >= Num(last[type]) + Num(drawBase["cd"]) * 60000;
         if (free)
         {
-            last[type] = Now;
+            // The client reads these times as doubles, so they keep a decimal point.
+            last[type] = JsonNode.Parse(Now + ".0");
             used[type] = Num(used[type]) + 1;
         }
         else if (!Spend(role, Num(row["gbCost"]) > 0 ? 10002 : 10001, (int)Math.Max(Num(row["gbCost"]), Num(row["zbCost"])), cache)) return Error(603, "NotEnoughItem");
@@ -114,7 +115,6 @@ public partial class Game
             Grant(role, (int)Num(pick["key"]), (int)Num(pick["count"]), cache);
             reward.Add(new JsonObject { ["id"] = Num(pick["key"]), ["num"] = Num(pick["count"]) });
         }
-        // The client reads the time as a double, so it goes with a decimal point.
-        return Ok(new JsonObject { ["free"] = free, ["time"] = JsonNode.Parse(Num(last[type]) + ".0"), ["reward"] = reward }, cache);
+        return Ok(new JsonObject { ["free"] = free, ["time"] = last[type]?.DeepClone() ?? JsonNode.Parse("0.0"), ["reward"] = reward }, cache);
     }
 }
