@@ -177,6 +177,16 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void RecycledEquipmentIsSoldForItsPrice()
+    {
+        long gold = GameInfo.GetCount(10002);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(111006, false, "$id", GameInfo.Cookie, "ekey", "e1,e2")).cache);
+        Assert.Equal(gold + 1000, GameInfo.GetCount(10002));
+        Assert.Empty(GameInfo.UserInfo.equip);
+        Assert.Equal("EquipNotExist", ((NetMsg)Send(111006, true, "$id", GameInfo.Cookie, "ekey", "e1")).msg);
+    }
+
+    [Fact]
     public void TheDayVipPointsAreClaimedOnce()
     {
         int before = GameInfo.UserInfo.vipExp;
