@@ -334,6 +334,7 @@ namespace GameCore
             Action<View> step = (v) =>
             {
                 if (v.UISound) SoundMgr.GetSingle().play_se("ui_sheetopen");
+                // The callback hands the page its data (SetInfo) before it draws.
                 if (callback != null) callback(v.gameObject);
                 Refresh(v);
             };

@@ -29,7 +29,7 @@ public partial class Game
             case "/user/search":
             {
                 var found = roles.Values.FirstOrDefault(r => (string)r.Data["name"]! == arg("name"));
-                return found == null ? Error(501, "RoleNotExist") : Ok(FriendRow(found));
+                return Ok(found == null ? null : FriendRow(found));
             }
             case "/friend/recommend":
                 return Ok(new JsonArray(roles.Values.Where(r => r != role && r.Sid == role.Sid && !role.Friends.Contains(r.Uid)).Take(10).Select(r => (JsonNode)FriendRow(r)).ToArray()));
@@ -117,6 +117,8 @@ public partial class Game
                 role.Mails.RemoveAll(m => (arg("id") == "all" || (string)m["_id"]! == arg("id")) && (!HasAttachment(m) || Num(m["flag"]) >= 2));
                 return Ok();
             // 17 the main page
+            case "/game/online":
+                return OnlineList(role, int.TryParse(arg("size"), out int size) ? size : 0);
             // 18 session, relogin, notifications
             // 19 the player's own pages
             case "/reward/code":
@@ -198,6 +200,8 @@ public partial class Game
             case "/equip/sell":
                 return EquipSell(role, arg("ekey"), cache);
             // 24 activities
+            case "/reward/data":
+                return RewardData(role);
             case "/reward/CLogin":
                 return SignIn(role, cache);
             case "/reward/online":
@@ -214,9 +218,19 @@ public partial class Game
                 return StoryWish(role, arg("id"), cache);
             case "/active/vipDayAward/submit":
                 return VipDayAward(role, cache);
+            case "/active/spin/submit":
+                return Spin(role, arg("num"), cache);
+            case "/active/arenaKing/submit":
+                return TrialReward(role, arg("k"), cache);
             // 25 chat, friends, mail
             case "/chat/list":
                 return ChatList(role);
+            case "/active/invite/sign":
+                return InviteSign(role, arg("uid"), cache);
+            case "/active/invite/speed":
+                return InviteSpeed(role, arg("id"));
+            case "/active/invite/submit":
+                return InviteSubmit(role, arg("id"), cache);
             // 26 the union
             case "/club/Main/list":
                 return ClubList(null);
