@@ -2,6 +2,7 @@
 // bag's item page uses and sells, the black market lists, sells and refreshes its goods, a charge
 // stays unpaid; and the refusals when the role lacks what an action takes.
 using System.Diagnostics;
+using System.Linq;
 using GameCore;
 using NetworkFrame;
 using UnityEngine;
@@ -124,5 +125,73 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Assert.Equal(diamonds, GameInfo.GetCount(10001));
         Assert.False(GameInfo.UserInfo.payment.ContainsKey("2"));
         Assert.Equal("FirstPayNotCharged", ((NetMsg)Send(310001, true, "$id", GameInfo.Cookie)).msg);
+        Assert.Equal("MonthCardNotBuy", ((NetMsg)Send(302004, true, "$id", GameInfo.Cookie, "id", "101")).msg);
+    }
+
+    [Fact]
+    public void GiftPacksAreListedAndBoughtWithinTheirLimits()
+    {
+        bool listed = false;
+        Single<MarketData>.Instance.Release();
+        Single<MarketData>.Instance.SyncData(() => listed = true);
+        Run(() => listed);
+        Assert.Contains(Single<MarketData>.Instance.giftData.data, g => g._id == "g1" && g.price == 60 && g.LDay == 3);
+        long diamonds = GameInfo.GetCount(10001), packs = GameInfo.GetCount(2302);
+
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(302002, false, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).cache);
+        Assert.Equal(diamonds - 120, GameInfo.GetCount(10001));
+        Assert.Equal(packs + 4, GameInfo.GetCount(2302));
+        Assert.Equal("ShopBuyLimit", ((NetMsg)Send(302002, true, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).msg);
+        Assert.Equal("VipLimit", ((NetMsg)Send(302002, true, "$id", GameInfo.Cookie, "id", "v5", "num", "1")).msg);
+    }
+
+    [Fact]
+    public void TheFundIsBoughtOnceAndRepaidByLevel()
+    {
+        long diamonds = GameInfo.GetCount(10001);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310010, false, "$id", GameInfo.Cookie)).cache);
+        Assert.True(Single<DynamicData>.Instance.isBuyFund);
+        Assert.Equal(diamonds - 1000, GameInfo.GetCount(10001));
+        Assert.Equal("FundBought", ((NetMsg)Send(310010, true, "$id", GameInfo.Cookie)).msg);
+
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310011, false, "$id", GameInfo.Cookie, "id", "10")).cache);
+        Assert.Equal(diamonds - 800, GameInfo.GetCount(10001));
+        Assert.Equal("RewardReceived", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "10")).msg);
+        Assert.Equal("RewardNotTime", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "40")).msg);
+    }
+
+    [Fact]
+    public void ATreasureDrawIsFreeWhileItsRowAllowsThenPaid()
+    {
+        long gold = GameInfo.GetCount(10002);
+        var free = (DrawCardMsg)Send(324000, false, "$id", GameInfo.Cookie, "id", "1");
+        Assert.True(free.data.free);
+        Assert.Single(free.data.reward);
+        long diamonds = GameInfo.GetCount(10001);
+        var ten = (DrawCardMsg)Send(324000, false, "$id", GameInfo.Cookie, "id", "7");
+        GameInfo.SyncUserDataAndGetResult(ten.cache);
+        Assert.False(ten.data.free);
+        Assert.Equal(10, ten.data.reward.Count);
+        Assert.Equal(diamonds - 900 + ten.data.reward.Where(r => r.id == 10001).Sum(r => r.num), GameInfo.GetCount(10001));
+        Assert.True(GameInfo.GetCount(10002) >= gold);
+    }
+
+    [Fact]
+    public void RecycledEquipmentIsSoldForItsPrice()
+    {
+        long gold = GameInfo.GetCount(10002);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(111006, false, "$id", GameInfo.Cookie, "ekey", "e1,e2")).cache);
+        Assert.Equal(gold + 1000, GameInfo.GetCount(10002));
+        Assert.Empty(GameInfo.UserInfo.equip);
+        Assert.Equal("EquipNotExist", ((NetMsg)Send(111006, true, "$id", GameInfo.Cookie, "ekey", "e1")).msg);
+    }
+
+    [Fact]
+    public void TheDayVipPointsAreClaimedOnce()
+    {
+        int before = GameInfo.UserInfo.vipExp;
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310012, false, "$id", GameInfo.Cookie)).cache);
+        Assert.Equal(before + 40, GameInfo.UserInfo.vipExp);
+        Assert.Equal("RewardReceived", ((NetMsg)Send(310012, true, "$id", GameInfo.Cookie)).msg);
     }
 }

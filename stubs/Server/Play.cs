@@ -197,6 +197,22 @@ public partial class Game
                 return MarketRefresh(role, arg("id"), cache);
             case "/reward/FPay":
                 return FirstPayReward(role, cache);
+            case "/shop/list":
+                return ShopList();
+            case "/shop/buy":
+                return ShopBuy(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n5 ? n5 : "1"))), cache);
+            case "/shop/yueka":
+                return MonthCardReceive(role, arg("id"), cache);
+            case "/fund/buy":
+                return FundBuy(role, cache);
+            case "/fund/repay":
+                return FundRepay(role, arg("id"), cache);
+            case "/reward/vipExp":
+                return VipExpReward(role, cache);
+            case "/shop/draw":
+                return Draw(role, arg("id"), cache);
+            case "/equip/sell":
+                return EquipSell(role, arg("ekey"), cache);
             // 24 activities
             case "/reward/data":
                 return RewardData(role);
