@@ -51,6 +51,8 @@ public partial class Game
                 foreach (var (key, value) in r["data"]?.AsObject() ?? new JsonObject()) role.Data[key] = value!.DeepClone();
                 // The client counts an achievement under "<uid>-<type>..."; the seed writes it from the "-".
                 role.Data["achieve"] = new JsonObject(role.Data["achieve"]!.AsObject().Select(a => KeyValuePair.Create(a.Key.StartsWith("-") ? role.Uid + a.Key : a.Key, a.Value?.DeepClone())));
+                // The account last played its first seeded role.
+                if (account.LastUid != null) continue;
                 account.LastSid = role.Sid;
                 account.LastUid = role.Uid;
             }
