@@ -1,7 +1,7 @@
 // The chat between two roles against the server stand-in: each role checks in through the program's
 // own requests and joins the message center's channel with its cookie; a world line said by one
 // reaches the other stamped with its speaker and is listed by /chat/list, a private line reaches its
-// one target and is listed to it alone.
+// one target and is listed to it alone; a role logged in again elsewhere is told to log out.
 using System;
 using System.Diagnostics;
 using System.Net.Http;
@@ -34,7 +34,7 @@ public class ChatTests : IClassFixture<ServerStandIn>
         return reply ?? error;
     }
 
-    private static (string uid, string cookie, string name) CheckIn()
+    private static (string uid, string cookie, string name, ServerToken token) CheckIn()
     {
         string name = "chat" + Guid.NewGuid().ToString("N").Substring(0, 8);
         Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
@@ -42,7 +42,7 @@ public class ChatTests : IClassFixture<ServerStandIn>
         Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
         var created = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
         var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
-        return (created.data._id, (string)checkin.data["cookie"], name);
+        return (created.data._id, (string)checkin.data["cookie"], name, token);
     }
 
     private ClientWebSocket Join(string cookie)
@@ -70,6 +70,18 @@ public class ChatTests : IClassFixture<ServerStandIn>
     }
 
     private string List(string cookie) => new HttpClient().PostAsync(mServer.Url + "/chat/list", new StringContent("%24id=" + cookie)).Result.Content.ReadAsStringAsync().Result;
+
+    // The role logged in again elsewhere: the channel that held it hears AccountLogout (code 203),
+    // which the message center answers with the forced relogin.
+    [Fact]
+    public void ARoleLoggedInElsewhereIsToldToLogOut()
+    {
+        var a = CheckIn();
+        using var wa = Join(a.cookie);
+        Thread.Sleep(200);
+        Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", a.uid, "oid", a.token.data.oid, "token", a.token.data.token);
+        Assert.Contains("\"code\":203", Receive(wa, "42[\"usrError\""));
+    }
 
     [Fact]
     public void WorldAndPrivateLinesReachTheOtherRole()

@@ -276,6 +276,8 @@ public partial class Game
         {
             return Error(203, "AccountLogout");
         }
+        // The role logged in elsewhere: the program that held it is told on its message channel.
+        if (role.Cookie != null) Push.Send(role.Uid, "usrError", new JsonObject { ["code"] = 203, ["msg"] = "AccountLogout" });
         role.Cookie = NewId("c");
         role.Online = Now;
         CountLogin(role);
