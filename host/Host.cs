@@ -155,19 +155,23 @@ static class Host
 		return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
 	}
 
-	// Each active object of the UI with its path, its label text and what can be touched on it.
+	// Each active object of the UI with its path, its label text, its sprite's name and what can be touched on it.
 	static void Show(Transform t, List<Transform> siblings, string parent)
 	{
 		if (!t.gameObject.activeSelf) return;
 		string path = parent + "/" + Segment(t, siblings);
 		StringBuilder line = new StringBuilder();
+		// A widget that is turned off is not drawn: its text and its line are left out, unless it can be touched.
+		UIWidget widget = t.GetComponent<UIWidget>();
 		UILabel label = t.GetComponent<UILabel>();
-		if (label != null) line.Append(" \"").Append(label.text).Append('"');
+		if (label != null && label.enabled) line.Append(" \"").Append(label.text).Append('"');
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" <").Append(sprite.spriteName).Append('>');
 		if (t.GetComponent<UIButton>() != null || t.GetComponent<UIEventListener>() != null) line.Append(" [button]");
 		if (t.GetComponent<UIInput>() != null) line.Append(" [input]");
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) line.Append(toggle.value ? " [toggle on]" : " [toggle off]");
-		if (line.Length > 0 || t.GetComponent<UIWidget>() != null) Console.WriteLine(path + line);
+		if (line.Length > 0 || (widget != null && widget.enabled)) Console.WriteLine(path + line);
 		List<Transform> children = Children(t);
 		foreach (Transform c in children) Show(c, children, path);
 	}
