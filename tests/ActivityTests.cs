@@ -1,6 +1,6 @@
 // The rewards and activities through the program's own requests and reply classes against the
 // server stand-in: a new role's day sign-in (and the day it is kept as), the online reward of the hour, a dynamic activity's
-// milestone, a gold mine draw, a trial reward tier, the VIP daily gift, a spin of the lucky wheel, a carnival task and step and a story wish, each given once and refused when claimed
+// milestone, a gold mine draw, an exchange, a trial reward tier, the VIP daily gift, a spin of the lucky wheel, a carnival task and step and a story wish, each given once and refused when claimed
 // again or before its condition.
 using System;
 using System.Diagnostics;
@@ -109,6 +109,14 @@ public class ActivityTests : IClassFixture<ServerStandIn>
         Assert.Equal(150L, Convert.ToInt64(((System.Collections.Generic.Dictionary<string, object>)dug.cache.info_add)["zb"]));
         Assert.Equal("ActiveReceived", Refused(310009, "id", "goldmine", "k", "1"));
         Assert.Equal("ActiveNotReach", Refused(310009, "id", "goldmine", "k", "2"));
+    }
+
+    [Fact]
+    public void AnExchangeWithNoLimitIsMadeWhileItsPriceIsPaid()
+    {
+        Assert.Equal(0, ((NetMsg)Send(310009, "$id", mCookie, "id", "exchange", "k", "2")).code);
+        Assert.Equal("NotEnoughItem", Refused(310009, "id", "exchange", "k", "2"));
+        Assert.Equal("NotEnoughItem", Refused(310009, "id", "exchange", "k", "1"));
     }
 
     [Fact]

@@ -105,8 +105,9 @@ public partial class Game
         return Num(role.Data["record"]![key[1]]);
     }
 
-    // A milestone k of activity id: reached, claimed fewer than num times, its sub paid (a
-    // skin 2 exchange), then its add given; sub and add are triples (kind, item, count).
+    // A milestone k of activity id: reached, claimed fewer than num times (any number of times
+    // with num 0), its sub paid (a gold mine draw, an exchange), then its add given; sub and add
+    // are triples (kind, item, count).
     JsonObject ActiveFetch(Role role, string id, string k, JsonObject cache)
     {
         var row = Actives().FirstOrDefault(r => (string)r!["_id"]! == id);
@@ -114,7 +115,7 @@ public partial class Game
         if (item == null) return Error(1201, "ActiveNotExist");
         if (ActiveValue(role, row!) < Num(item["val"])) return Error(1202, "ActiveNotReach");
         var claims = Claims(role, id);
-        if (Num(claims[k]) >= Num(item["num"])) return Error(1203, "ActiveReceived");
+        if (Num(item["num"]) > 0 && Num(claims[k]) >= Num(item["num"])) return Error(1203, "ActiveReceived");
         static IEnumerable<(int id, int n)> Triples(JsonNode s) => ((string)s ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Chunk(3).Where(t => t.Length == 3).Select(t => (int.Parse(t[1]), int.Parse(t[2])));
         var pay = Triples(item["sub"]).ToList();
         if (pay.Any(p => Owned(role, p.id) < p.n)) return Error(603, "NotEnoughItem");
