@@ -1,7 +1,7 @@
 // The start: plays the engine's part for the boot scene. It points the engine stand-in at its
 // folders, loads the first scene (its object with GameCore.GameLogical), runs frames in real
 // time, and reads the screen and touch commands on standard input:
-//   show | click PATH | type PATH TEXT | key NAME | pause [off] | wait SECONDS | quit
+//   show | click PATH | type PATH TEXT | key NAME | pause [off] | offline [off] | wait SECONDS | quit
 // A PATH is "/A/B/C"; a name that siblings repeat is written with its place among them ("B#2").
 using System;
 using System.Collections.Concurrent;
@@ -15,6 +15,7 @@ static class Host
 {
 	static readonly ConcurrentQueue<string> s_commands = new ConcurrentQueue<string>();
 	static double s_waitUntil;
+	static string[] s_online;
 
 	static void Main(string[] args)
 	{
@@ -85,6 +86,21 @@ static class Host
 			case "pause":
 				EngineHost.Pause(parts.Length < 2 || parts[1] != "off");
 				break;
+			case "offline":
+				// The connection to the server lost, and back with `off`: the client's server addresses
+				// point at a port of this machine that nothing listens on.
+				if (parts.Length < 2 || parts[1] != "off")
+				{
+					if (s_online == null) s_online = new[] { NetworkFrame.NetworkInitializer.LoginURL, NetworkFrame.NetworkInitializer.GameURL };
+					NetworkFrame.NetworkInitializer.LoginURL = NetworkFrame.NetworkInitializer.GameURL = "http://127.0.0.1:9";
+				}
+				else if (s_online != null)
+				{
+					NetworkFrame.NetworkInitializer.LoginURL = s_online[0];
+					NetworkFrame.NetworkInitializer.GameURL = s_online[1];
+					s_online = null;
+				}
+				break;
 			case "wait":
 				s_waitUntil = now + (parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 0);
 				break;
@@ -92,7 +108,7 @@ static class Host
 				EngineHost.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, pause [off], wait SECONDS, quit");
+				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, pause [off], offline [off], wait SECONDS, quit");
 				break;
 		}
 	}
@@ -139,19 +155,23 @@ static class Host
 		return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
 	}
 
-	// Each active object of the UI with its path, its label text and what can be touched on it.
+	// Each active object of the UI with its path, its label text, its sprite's name and what can be touched on it.
 	static void Show(Transform t, List<Transform> siblings, string parent)
 	{
 		if (!t.gameObject.activeSelf) return;
 		string path = parent + "/" + Segment(t, siblings);
 		StringBuilder line = new StringBuilder();
+		// A widget that is turned off is not drawn: its text and its line are left out, unless it can be touched.
+		UIWidget widget = t.GetComponent<UIWidget>();
 		UILabel label = t.GetComponent<UILabel>();
-		if (label != null) line.Append(" \"").Append(label.text).Append('"');
+		if (label != null && label.enabled) line.Append(" \"").Append(label.text).Append('"');
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" <").Append(sprite.spriteName).Append('>');
 		if (t.GetComponent<UIButton>() != null || t.GetComponent<UIEventListener>() != null) line.Append(" [button]");
 		if (t.GetComponent<UIInput>() != null) line.Append(" [input]");
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) line.Append(toggle.value ? " [toggle on]" : " [toggle off]");
-		if (line.Length > 0 || t.GetComponent<UIWidget>() != null) Console.WriteLine(path + line);
+		if (line.Length > 0 || (widget != null && widget.enabled)) Console.WriteLine(path + line);
 		List<Transform> children = Children(t);
 		foreach (Transform c in children) Show(c, children, path);
 	}

@@ -29,7 +29,7 @@ public partial class Game
             case "/user/search":
             {
                 var found = roles.Values.FirstOrDefault(r => (string)r.Data["name"]! == arg("name"));
-                return found == null ? Error(501, "RoleNotExist") : Ok(FriendRow(found));
+                return Ok(found == null ? null : FriendRow(found));
             }
             case "/friend/recommend":
                 return Ok(new JsonArray(roles.Values.Where(r => r != role && r.Sid == role.Sid && !role.Friends.Contains(r.Uid)).Take(10).Select(r => (JsonNode)FriendRow(r)).ToArray()));
@@ -209,6 +209,12 @@ public partial class Game
             // 25 chat, friends, mail
             case "/chat/list":
                 return ChatList(role);
+            case "/active/invite/sign":
+                return InviteSign(role, arg("uid"), cache);
+            case "/active/invite/speed":
+                return InviteSpeed(role, arg("id"));
+            case "/active/invite/submit":
+                return InviteSubmit(role, arg("id"), cache);
             // 26 the union
             case "/club/Main/list":
                 return ClubList(null);
