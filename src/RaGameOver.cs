@@ -60,6 +60,8 @@ public class RaGameOver : IAction
         vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
         NetworkHandler.Instance.Request(112004, vin, (uint _id, object _msg) =>
         {
+            // 首次通关：这一关高于此前的最高通关
+            Single<RiskState>.Instance.isFirstChallenge = Single<RiskState>.Instance.CurrentStageID > Single<RiskState>.Instance.TopPassStageID;
             _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, true, false, true);
             // 记一次打关，星级过关后前进到下一关
             Single<RiskState>.Instance.TakeNumCost();

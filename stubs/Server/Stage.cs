@@ -1,6 +1,7 @@
 // The story stages (stage rows of the static data): a challenge costs the stage's power (power[0])
 // while the day's runs (dnum) last; the result counts the run in record.stage ([id, runs, resets])
-// and gives the stage's gold (gb), experience (exp) and items.
+// and gives the stage's gold (gb), experience (exp) and items; a stage won beyond the top passed one
+// raises it.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -37,6 +38,13 @@ public partial class Game
         Grant(role, 10003, (int)Num(stage["exp"]), cache);
         foreach (var item in stage["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         Count(role, "stageWin", 1, cache);
+        // A story stage won beyond the role's top passed stage (step[0]) becomes its new top.
+        var step = role.Data["step"]!.AsArray();
+        if (Num(step[0]) < long.Parse(id))
+        {
+            step[0] = long.Parse(id);
+            InfoSet(role, cache, "step");
+        }
         return Ok(null, cache);
     }
 }

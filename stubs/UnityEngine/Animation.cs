@@ -67,13 +67,23 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> m_states = new List<AnimationState>();
+		// the clips that a view gives the component, each under its name
+		[SerializeField] AnimationClip[] m_Animations = new AnimationClip[0];
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		public AnimationCullingType cullingType { get; set; }
 		// nothing plays: every animation has finished at once
 		public bool isPlaying { get { return false; } }
 		public bool IsPlaying(string name) { return false; }
-		public AnimationState this[string name] { get { return m_states.Find(s => s.name == name); } }
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationClip given = Array.Find(m_Animations, c => c != null && c.name == name);
+				if (given != null && !m_states.Exists(s => s.name == name)) AddClip(given, name);
+				return m_states.Find(s => s.name == name);
+			}
+		}
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
