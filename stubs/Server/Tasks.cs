@@ -24,6 +24,8 @@ public partial class Game
             }
             var weekly = (role.Data["weekly"] ??= new JsonObject()).AsObject();
             weekly[deed] = Num(weekly[deed]) + n;
+            var weeklyChanged = (cache["weekly_add"] ??= new JsonObject()).AsObject();
+            weeklyChanged[deed] = Num(weeklyChanged[deed]) + n;
         }
         var types = Table("dayTaskType").Where(t => (string)t!["val"]! == deed).Select(t => Num(t!["id"])).ToList();
         foreach (var (group, task) in role.Data["task"]!.AsObject())
