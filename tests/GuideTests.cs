@@ -26,6 +26,7 @@ public class GuideTests : IClassFixture<ServerStandIn>
         StaticDatar.G.Init(DataStaticTests.ServedData());
         UIHandler ui = new UIHandler();
         Single<UIHandler>.Instance = ui;
+        GuideCenter guide = Single<GuideCenter>.Instance;
         Single<GuideCenter>.Instance = new GuideCenter();
         GameObject boot = new GameObject("Boot");
         boot.SetActive(false);
@@ -77,6 +78,7 @@ public class GuideTests : IClassFixture<ServerStandIn>
         Assert.Equal("5-4", kept);
         ui.ReleaseImmediately();
         bootLogic.SetValue(null, null);
+        Single<GuideCenter>.Instance = guide;
         UnityEngine.Object.Destroy(boot);
         EngineHost.RunFrame(0.01f);
     }
