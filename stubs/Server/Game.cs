@@ -51,6 +51,8 @@ public partial class Game
                 foreach (var (key, value) in r["data"]?.AsObject() ?? new JsonObject()) role.Data[key] = value!.DeepClone();
                 // The client counts an achievement under "<uid>-<type>..."; the seed writes it from the "-".
                 role.Data["achieve"] = new JsonObject(role.Data["achieve"]!.AsObject().Select(a => KeyValuePair.Create(a.Key.StartsWith("-") ? role.Uid + a.Key : a.Key, a.Value?.DeepClone())));
+                // The account last played its first seeded role.
+                if (account.LastUid != null) continue;
                 account.LastSid = role.Sid;
                 account.LastUid = role.Uid;
             }
@@ -275,6 +277,8 @@ public partial class Game
         {
             return Error(203, "AccountLogout");
         }
+        // The role logged in elsewhere: the program that held it is told on its message channel.
+        if (role.Cookie != null) Push.Send(role.Uid, "usrError", new JsonObject { ["code"] = 203, ["msg"] = "AccountLogout" });
         role.Cookie = NewId("c");
         role.Online = Now;
         CountLogin(role);

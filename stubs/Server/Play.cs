@@ -132,8 +132,22 @@ public partial class Game
                 return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
             case "/equip/evolve":
                 return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
+            case "/equip/inhert":
+                return Inherit(role, arg("sekey"), arg("tekey"), cache);
+            case "/equip/randAttr":
+                return RandAttr(role, arg("ekey"), arg("wid"), cache);
+            case "/equip/powerup":
+                return PowerUp(role, arg("ekey"), Math.Max(1, int.TryParse(arg("num"), out int jgNum) ? jgNum : 1), cache);
+            case "/equip/sell":
+                return Sell(role, arg("ekey") ?? "", cache);
             case "/enchant/enchant":
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
+            case "/gem/embed":
+                return GemEmbed(role, arg("id"), arg("pos"), cache);
+            case "/gem/make":
+                return GemMake(role, arg("id"), cache);
+            case "/gem/remove":
+                return GemRemove(role, arg("equ"), cache);
             // 21 runes, skills, talents, elements, ambit
             case "/element/level":
                 return ElementLevel(role, arg("id"), cache);
@@ -197,8 +211,6 @@ public partial class Game
                 return VipExpReward(role, cache);
             case "/shop/draw":
                 return Draw(role, arg("id"), cache);
-            case "/equip/sell":
-                return EquipSell(role, arg("ekey"), cache);
             // 24 activities
             case "/reward/data":
                 return RewardData(role);
