@@ -2,7 +2,8 @@
 // wings trained, broken through and worn, and refused when the feathers run out or a wing is shut;
 // the honour points spent up to the level's points and each attribute's max, and reset for diamonds;
 // the medal group's done task claimed once and followed by the next; the companions unlocked by
-// level or by soul stones, levelled to their rank's limit, ranked up and set in the lineup.
+// level or by soul stones, levelled to their rank's limit, ranked up for soul stones and gold and set
+// in the lineup.
 using System.Diagnostics;
 using NetworkFrame;
 using UnityEngine;
@@ -85,7 +86,10 @@ public class CultivateTests : IClassFixture<ServerStandIn>
         Assert.Equal(3, levelled.cache.info_set.pet["1"].lv);
         Assert.Null(levelled.cache.item_sub);
         Assert.Equal("NotEnoughItem", Game(NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, "id", "1").msg);
-        Assert.Equal(1, Game(NetworkCmd.NC_MSG_VALKYRJA_RANKUP, "id", "1").cache.info_set.pet["1"].rank);
+        var ranked = Game(NetworkCmd.NC_MSG_VALKYRJA_RANKUP, "id", "1").cache;
+        Assert.Equal(1, ranked.info_set.pet["1"].rank);
+        Assert.Equal(2, ranked.item_sub["7"]);
+        Assert.Equal(1000L, System.Convert.ToInt64(ranked.info_sub["gb"]));
         Assert.Equal("ValkyrjaLocked", Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "1,3").msg);
         Assert.Equal(new[] { 2, 1 }, ((IntListMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "2,1")).data);
     }

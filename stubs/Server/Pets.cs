@@ -1,7 +1,8 @@
 // The companions (petBase and petRank rows of the static data; a rank row is keyed pet*1000+rank):
 // one unlocks when a condition of its row holds (1 another companion's level, 2 vip, 3 the role's
 // level) or by paying the item of a type 5 condition; a level costs the rank row's items and
-// gbCost gold up to the row's lvlimit and the companion's maxLv; a rank costs the row's first item;
+// gbCost gold up to the row's lvlimit and the companion's maxLv; a rank costs the row's first item
+// and its gbCost gold, as the companion's page shows and checks them;
 // the lineup (PUse) holds unlocked companions only.
 using System.Text.Json.Nodes;
 
@@ -56,7 +57,9 @@ public partial class Game
         var rank = Row("petRank", key.ToString());
         if (rank == null || Num(pet["rank"]) >= Num(Row("petBase", id)?["maxRank"]) || Row("petRank", (key + 1).ToString()) == null) return Error(1304, "ValkyrjaReachTopRank");
         var cost = rank["cost"]![0]!;
-        if (!Spend(role, (int)Num(cost["i"]), (int)Num(cost["a"]), cache)) return Error(603, "NotEnoughItem");
+        if (Owned(role, (int)Num(cost["i"])) < Num(cost["a"]) || Owned(role, 10002) < Num(rank["gbCost"])) return Error(603, "NotEnoughItem");
+        Spend(role, (int)Num(cost["i"]), (int)Num(cost["a"]), cache);
+        Spend(role, 10002, (int)Num(rank["gbCost"]), cache);
         pet["rank"] = Num(pet["rank"]) + 1;
         SetValue(role, "pet", role.Data["pet"]!.DeepClone(), cache);
         return Ok(1, cache);
