@@ -5,7 +5,7 @@
 // request, its acceptance and a removal each reach the other side at once and change both lists.
 // The main screen's mini chat shows the latest lines as they arrive. A mail's attachments are taken
 // once and the mail deleted; a role signs another's invite code once, which counts for the inviter's
-// invitation rewards.
+// invitation rewards. A role logged in again elsewhere is told to log out.
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -29,7 +29,7 @@ public class ChatTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    private static (string uid, string cookie, string name) CheckIn()
+    private static (string uid, string cookie, string name, ServerToken token) CheckIn()
     {
         string name = "chat" + Guid.NewGuid().ToString("N").Substring(0, 8);
         Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
@@ -37,7 +37,7 @@ public class ChatTests : IClassFixture<ServerStandIn>
         Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
         var created = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
         var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
-        return (created.data._id, (string)checkin.data["cookie"], name);
+        return (created.data._id, (string)checkin.data["cookie"], name, token);
     }
 
     private ClientWebSocket Join(string cookie)
@@ -65,6 +65,18 @@ public class ChatTests : IClassFixture<ServerStandIn>
     }
 
     private string List(string cookie) => new HttpClient().PostAsync(mServer.Url + "/chat/list", new StringContent("%24id=" + cookie)).Result.Content.ReadAsStringAsync().Result;
+
+    // The role logged in again elsewhere: the channel that held it hears AccountLogout (code 203),
+    // which the message center answers with the forced relogin.
+    [Fact]
+    public void ARoleLoggedInElsewhereIsToldToLogOut()
+    {
+        var a = CheckIn();
+        using var wa = Join(a.cookie);
+        Thread.Sleep(200);
+        Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", a.uid, "oid", a.token.data.oid, "token", a.token.data.token);
+        Assert.Contains("\"code\":203", Receive(wa, "42[\"usrError\""));
+    }
 
     [Fact]
     public void WorldAndPrivateLinesReachTheOtherRole()

@@ -132,8 +132,22 @@ public partial class Game
                 return Wear(role, arg("ekey"), arg("exchange") == "1", cache);
             case "/equip/evolve":
                 return Evolve(role, arg("ekey"), arg("cekey") ?? "", cache);
+            case "/equip/inhert":
+                return Inherit(role, arg("sekey"), arg("tekey"), cache);
+            case "/equip/randAttr":
+                return RandAttr(role, arg("ekey"), arg("wid"), cache);
+            case "/equip/powerup":
+                return PowerUp(role, arg("ekey"), Math.Max(1, int.TryParse(arg("num"), out int jgNum) ? jgNum : 1), cache);
+            case "/equip/sell":
+                return Sell(role, arg("ekey") ?? "", cache);
             case "/enchant/enchant":
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
+            case "/gem/embed":
+                return GemEmbed(role, arg("id"), arg("pos"), cache);
+            case "/gem/make":
+                return GemMake(role, arg("id"), cache);
+            case "/gem/remove":
+                return GemRemove(role, arg("equ"), cache);
             // 21 runes, skills, talents, elements, ambit
             case "/element/level":
                 return ElementLevel(role, arg("id"), cache);
@@ -183,6 +197,20 @@ public partial class Game
                 return MarketRefresh(role, arg("id"), cache);
             case "/reward/FPay":
                 return FirstPayReward(role, cache);
+            case "/shop/list":
+                return ShopList();
+            case "/shop/buy":
+                return ShopBuy(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n5 ? n5 : "1"))), cache);
+            case "/shop/yueka":
+                return MonthCardReceive(role, arg("id"), cache);
+            case "/fund/buy":
+                return FundBuy(role, cache);
+            case "/fund/repay":
+                return FundRepay(role, arg("id"), cache);
+            case "/reward/vipExp":
+                return VipExpReward(role, cache);
+            case "/shop/draw":
+                return Draw(role, arg("id"), cache);
             // 24 activities
             case "/reward/data":
                 return RewardData(role);
