@@ -3,9 +3,9 @@
 // them): a level-up pays its stones and gold and raises the level; wearing moves a piece from the
 // bag to its part's slot and back; evolving pays and turns the piece into its row's evolve.id;
 // enchanting pays and fills a part's slot; inheriting hands a level on; a power-up pays gold; a
-// random attribute is drawn and confirmed; a sale pays the price; a gem goes from the items into a
-// slot of its colour and back, and three make one a level up; what the role does not own or cannot
-// pay is refused.
+// random attribute is drawn and confirmed; a gem goes from the items into a slot of its
+// colour and back, and three make one a level up; what the role does not own or cannot pay is
+// refused.
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -21,11 +21,10 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    // The veteran (or a role of the test's own) checked in as the login does: its data, and the
-    // cookie its requests carry.
-    static UserDataMsg CheckIn(string name = "veteran", string password = "vet1234")
+    // The veteran checked in as the login does: its data, and the cookie its requests carry.
+    static UserDataMsg CheckIn()
     {
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", password);
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "veteran", "password", "vet1234");
         var roles = (ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
         var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
         GameInfo.Cookie = (string)checkin.data["cookie"];
@@ -37,7 +36,6 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
     {
         Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
         var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
-        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
         var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
         var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
         GameInfo.Cookie = (string)checkin.data["cookie"];
@@ -114,18 +112,6 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(0, role.GPos[5] + role.GPos[9]);
         Assert.Equal(before.item["3"], role.item["3"]);
         Assert.Equal(609, ((NetMsg)Send(304002u, true, "$id", GameInfo.Cookie, "equ", "1")).code);
-    }
-
-    [Fact]
-    public void SellingABagPieceGivesItsPriceAndAWornOneIsRefused()
-    {
-        NewRole("seller");
-        var before = CheckIn("seller", "secret");
-        Assert.Equal(601, ((NetMsg)Send(111006u, true, "$id", GameInfo.Cookie, "ekey", "e1,e9")).code);
-        Send(111006u, false, "$id", GameInfo.Cookie, "ekey", "e1");
-        var role = CheckIn("seller", "secret");
-        Assert.Empty(role.equip);
-        Assert.Equal(500, System.Convert.ToInt32(role["gb"]) - System.Convert.ToInt32(before["gb"]));
     }
 
     [Fact]

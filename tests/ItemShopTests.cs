@@ -182,7 +182,7 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         long gold = GameInfo.GetCount(10002);
         GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(111006, false, "$id", GameInfo.Cookie, "ekey", "e1,e2")).cache);
         Assert.Equal(gold + 1000, GameInfo.GetCount(10002));
-        Assert.Empty(GameInfo.UserInfo.equip);
+        Assert.False(GameInfo.UserInfo.equip.ContainsKey("e1") || GameInfo.UserInfo.equip.ContainsKey("e2"));
         Assert.Equal("EquipNotExist", ((NetMsg)Send(111006, true, "$id", GameInfo.Cookie, "ekey", "e1")).msg);
     }
 

@@ -68,23 +68,6 @@ public partial class Game
         return Ok(equip.DeepClone(), cache);
     }
 
-    // Sells the bag pieces of the keys (comma-separated) for their equipList rows' sell; a key not
-    // in the bag refuses the whole sale.
-    JsonObject Sell(Role role, string keys, JsonObject cache)
-    {
-        var bag = role.Data["equip"]!.AsObject();
-        var sold = keys.Split(',', StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
-        if (sold.Count == 0 || sold.Any(k => bag[k] == null)) return Error(601, "EquipNotExist");
-        foreach (var k in sold)
-        {
-            var sell = Row("equipList", Num(bag[k]!["id"]).ToString())?["sell"];
-            if (sell != null) Grant(role, (int)Num(sell["i"]), (int)Num(sell["a"]), cache);
-            bag.Remove(k);
-        }
-        cache["equip_del"] = new JsonArray(sold.Select(k => (JsonNode)k).ToArray());
-        return Ok(null, cache);
-    }
-
     // Hands the level of the piece sekey on to the piece tekey of the same part and a lower level,
     // for the equipInherit row 1's cost; the source is left at level 0.
     JsonObject Inherit(Role role, string sourceKey, string targetKey, JsonObject cache)

@@ -138,8 +138,6 @@ public partial class Game
                 return RandAttr(role, arg("ekey"), arg("wid"), cache);
             case "/equip/powerup":
                 return PowerUp(role, arg("ekey"), Math.Max(1, int.TryParse(arg("num"), out int jgNum) ? jgNum : 1), cache);
-            case "/equip/sell":
-                return Sell(role, arg("ekey") ?? "", cache);
             case "/enchant/enchant":
                 return Enchant(role, arg("pos"), arg("zb") == "1", cache);
             case "/gem/embed":
