@@ -17,6 +17,24 @@ public partial class Game
         return Ok(null, cache);
     }
 
+    // A batch recycle sells the bag's pieces (ekey, keys joined by commas) for their equipList rows
+    // sell price; none is sold when one is not in the bag.
+    JsonObject EquipSell(Role role, string keys, JsonObject cache)
+    {
+        var bag = role.Data["equip"]!.AsObject();
+        var sold = keys.Split(',', StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
+        if (sold.Count == 0 || sold.Any(k => !bag.ContainsKey(k))) return Error(601, "EquipNotExist");
+        var deleted = (cache["equip_del"] ??= new JsonArray()).AsArray();
+        foreach (var key in sold)
+        {
+            var sell = Row("equipList", Num(bag[key]!["id"]).ToString())?["sell"];
+            if (sell != null) Grant(role, (int)Num(sell["i"]), (int)Num(sell["a"]), cache);
+            bag.Remove(key);
+            deleted.Add(key);
+        }
+        return Ok(null, cache);
+    }
+
     // A use takes the item and its useSubItem (useSubNum each) and gives the pack's contents: all of
     // them (mode 2, GetAll) or one of them at random.
     JsonObject ItemUse(Role role, string id, int num, JsonObject cache)

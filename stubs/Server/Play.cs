@@ -209,6 +209,8 @@ public partial class Game
                 return VipExpReward(role, cache);
             case "/shop/draw":
                 return Draw(role, arg("id"), cache);
+            case "/equip/sell":
+                return EquipSell(role, arg("ekey"), cache);
             // 24 activities
             case "/reward/data":
                 return RewardData(role);
