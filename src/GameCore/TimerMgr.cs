@@ -3,7 +3,8 @@
  * it every interval until removed. A key names a timer so that Has and Remove can find it, and a
  * new timer under a key replaces the old one. Clear, called when the game resets, drops the plain
  * timers; Global timers survive it, and Static ones also survive it and count real time, so they
- * keep running while the game time is stopped.
+ * keep running while the game time is stopped. A timer set by an object of the engine, such as a page,
+ * ends with it: once that object is destroyed, the timer is dropped unrun.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -70,6 +71,8 @@ namespace GameCore
             foreach (Timer t in mTimers.ToArray())
             {
                 if (!mTimers.Contains(t)) continue;
+                Object owner = t.callback == null ? null : t.callback.Target as Object;
+                if (!ReferenceEquals(owner, null) && owner == null) { mTimers.Remove(t); continue; }
                 t.left -= t.realTime ? realDelta : deltaTime;
                 if (t.left > 0) continue;
                 if (t.loop) t.left += Mathf.Max(t.interval, 0.0001f);
