@@ -1,7 +1,8 @@
 // The main page's own requests against the server stand-in: the announcements that AnnouncePage
 // lists come from the server's news rows, the lobby's players are the server's other roles and a
 // ping keeps a role online; a system's help lists its guide messages from the static data, and the
-// gem page shows a new role's first armour part with its four slots, open from their levels.
+// gem page shows a new role's first armour part with its four slots, open from their levels; won
+// stages raise a new role to level 2, which the client counts for its level-up page.
 using System;
 using System.Diagnostics;
 using GameCore;
@@ -95,5 +96,22 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         HelpPage help = ui.GetPage("HelpPage").GetComponent<HelpPage>();
         Assert.Equal(new object[] { "Each armour part has four gem slots, one colour each.", "A slot opens at its level; a gem of its colour goes in it." }, help.scrollHelper.Data);
         ui.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void StagesWonRaiseTheLevelWhenTheExperienceReachesTheNextLevelsRow()
+    {
+        LoadStaticData();
+        var (_, cookie, checkin) = CheckIn();
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(checkin);
+        GameInfo.Cookie = cookie;
+        int gained = Single<GuideCenter>.Instance.cacheLevelUp;
+        GameInfo.UserInfo.Update(((NetMsg)Send(112004, false, "$id", cookie, "id", "101")).cache);
+        GameInfo.UserInfo.Update(((NetMsg)Send(112004, false, "$id", cookie, "id", "102")).cache);
+        Assert.Equal(1, GameInfo.UserInfo.Level);
+        GameInfo.UserInfo.Update(((NetMsg)Send(112004, false, "$id", cookie, "id", "103")).cache);
+        Assert.Equal(2, GameInfo.UserInfo.Level);
+        Assert.Equal(gained + 1, Single<GuideCenter>.Instance.cacheLevelUp);
     }
 }

@@ -386,10 +386,12 @@ public partial class Game
     }
 
     // Adds count of an item to the role: a currency or value named in the static data's cmaps table
-    // goes to the role's value of that name (cache info_add), anything else to its items (item_add).
+    // goes to the role's value of that name (cache info_add), anything else to its items (item_add);
+    // experience may raise the role's level.
     public void Grant(Role role, int id, int count, JsonObject cache)
     {
         Change(role, id, count, cache, "info_add", "item_add");
+        if (ValueName(id) == "exp") LevelUp(role, cache);
     }
 
     // Takes count of an item from the role, false (and nothing taken) when it has less.
