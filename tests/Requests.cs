@@ -25,6 +25,14 @@ static class Requests
         return (NetMsg)reply;
     }
 
+    // The seeded veteran checked in as the login does (the role it entered last): its cookie.
+    public static string VeteranCookie()
+    {
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        return (string)checkin.data["cookie"];
+    }
+
     // The reply, or with refused the refusal, which must have come.
     public static object Send(uint id, bool refused, params string[] pairs)
     {

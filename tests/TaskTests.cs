@@ -15,9 +15,7 @@ public class TaskTests : IClassFixture<ServerStandIn>
     {
         NetworkInitializer.LoginURL = server.Url;
         NetworkInitializer.GameURL = server.Url;
-        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
-        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
-        mCookie = (string)checkin.data["cookie"];
+        mCookie = VeteranCookie();
     }
 
     private NetMsg Game(uint id, params string[] pairs)

@@ -28,18 +28,10 @@ public class TrainTests : IClassFixture<ServerStandIn>
         return (string)checkin.data["cookie"];
     }
 
-    // The seeded veteran (level 30, 20 skill points, 20000 diamonds) checked in: its cookie.
-    private static string Veteran()
-    {
-        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
-        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
-        return (string)checkin.data["cookie"];
-    }
-
     [Fact]
     public void SkillLevelFuwenAndResetFollowTheirRows()
     {
-        string cookie = Veteran();
+        string cookie = VeteranCookie();
         var raised = Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", cookie, "pos", "2", "num", "1");
         Assert.Equal(2, raised.cache.info_set.SPos[2]);
         Assert.Equal(1000, (int)raised.cache.info_sub["gb"]);
@@ -56,7 +48,7 @@ public class TrainTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TalentIsChosenInAnActivatedGroupForItsGold()
     {
-        string cookie = Veteran();
+        string cookie = VeteranCookie();
         var chosen = (TalentMsg)Send(NetworkCmd.NC_MSG_ACTIVE_TALENT, "$id", cookie, "id", "1102", "pos", "1");
         Assert.Equal(1102, chosen.data[1]);
         Assert.Equal(100, (int)chosen.cache.info_sub["gb"]);
@@ -70,7 +62,7 @@ public class TrainTests : IClassFixture<ServerStandIn>
     [Fact]
     public void RuneGoesIntoASlotOfItsTypeAndRanksUpForGold()
     {
-        string cookie = Veteran();
+        string cookie = VeteranCookie();
         Assert.Equal("RuneNotExist", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r2", "pos", "0").msg);
         Assert.Equal("RuneSlotLocked", Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "5").msg);
         Assert.Equal(0, Send(NetworkCmd.NC_MSG_RUNE_EQUIP, "$id", cookie, "ekey", "r1", "pos", "0").code);
