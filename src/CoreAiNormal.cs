@@ -23,12 +23,11 @@ public class CoreAiNormal : CoreAiBase
     public CoreHater Hater;
     private CoreAiBaseMember m_member;
     private BehaviorTree m_tree;
+    private bool m_tree_bound;
 
     public CoreAiNormal(CoreSprite _owner, int _ai_id, List<CoreSkill> _skill_list) : base(_owner)
     {
         Hater = new CoreHater(_owner);
-        m_tree = God.GetSingle().GetBehaviorTree(_owner.GetID(), _ai_id);
-        // The tree's tasks read this member through their shared "AiMember" variable.
         m_member = new CoreAiBaseMember();
         m_member.AiId = _ai_id;
         m_member.Owner = _owner;
@@ -36,13 +35,22 @@ public class CoreAiNormal : CoreAiBase
         m_member.Hater = Hater;
         m_member.SkillList = _skill_list;
         m_member.Mode = Mode.SKILL;
-        m_member.ResetAiStatus();
-        if (m_tree != null && m_tree.GetVariable("AiMember") != null)
-            m_tree.GetVariable("AiMember").SetValue(m_member);
     }
 
+    // 行为树在战斗引擎就位后才取(主角的自动战斗树向 God 的引擎找精灵)；树的任务通过共享变量
+    // "AiMember" 读这个成员，绑定后树才启动
     public BehaviorTree GetAi()
     {
+        if (!m_tree_bound)
+        {
+            m_tree_bound = true;
+            m_tree = God.GetSingle().GetBehaviorTree(m_owner.GetID(), m_member.AiId);
+            m_member.ResetAiStatus();
+            if (m_tree != null && m_tree.GetVariable("AiMember") != null)
+                m_tree.GetVariable("AiMember").SetValue(m_member);
+            if (m_tree != null)
+                m_tree.EnableBehavior();
+        }
         return m_tree;
     }
 
@@ -65,6 +73,7 @@ public class CoreAiNormal : CoreAiBase
     {
         if (!CheckAiAlive())
             return;
+        GetAi();
         m_member.CoreEngine = m_core_engine;
         if (m_member.Lover == null)
             m_member.Lover = new CoreLover(m_owner, m_core_engine);

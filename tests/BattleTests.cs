@@ -72,14 +72,14 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     }
 
     // A role of its own, checked in as the login does.
-    static void CheckIn(string name)
+    static void CheckIn(string name, string zhiye = "1")
     {
         StaticDatar.Release();
         StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
         Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
         var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
         Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
-        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
+        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", zhiye);
         var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
         // What GameInfo.SetInfo keeps of it, short of the guide (which waits for the boot's GameLogical).
         GameInfo.UserInfo = new UserData();
@@ -91,9 +91,9 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
 
     // Checks in, loads the boot scene (and what its GameRouter.LoadGame sets up beside it), and
     // challenges stage 101 from its page; runs frames until God's engine begins the fight.
-    void StartStage(string name)
+    void StartStage(string name, string zhiye = "1")
     {
-        CheckIn(name);
+        CheckIn(name, zhiye);
         if (mBoot.Boot == null)
         {
             Single<UIHandler>.Instance = mBoot.UI = new UIHandler();
@@ -115,9 +115,9 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     }
 
     // A stage's fight around the body; the fight is left and the static data released after it.
-    void InStage(string name, System.Action body)
+    void InStage(string name, System.Action body, string zhiye = "1")
     {
-        StartStage(name);
+        StartStage(name, zhiye);
         try
         {
             body();
@@ -138,6 +138,9 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.Equal(FightType.STORY, Single<FightState>.Instance.currentFightType);
             Assert.True(Single<UIHandler>.Instance.GetPage("FightPage").activeSelf);
             long gold = GameInfo.UserInfo.Gold;
+            // A Mage's hero fights on auto by its class's tree (AutoFightAI5), with its own skills.
+            Assert.Equal(5, Fighter(true).GetRawInfo().sid);
+            Assert.All(Fighter(true).GetSkillList(), skill => Assert.Equal(5, skill.GetId() / 10000));
 
             God.GetSingle().GetEngine().Clienter.GetFightPage().GuideAuto();
             Run(() => Single<UIHandler>.Instance.GetPage("SinPveWinPage") != null || Single<UIHandler>.Instance.GetPage("SinPveLosePage") != null, 60);
@@ -151,7 +154,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.Equal(gold + StaticDatar.G.m_stage_dic[101].gb, GameInfo.UserInfo.Gold);
             Assert.Contains(GameInfo.UserInfo.record.stage, run => run[0] == 101 && run[1] == 1);
             Assert.Equal(101, Single<RiskState>.Instance.LastFightStageID);
-        });
+        }, "5");
     }
 
     [Fact]

@@ -49,16 +49,77 @@ namespace BehaviorDesigner.Runtime
 		}
 	}
 
-	// A tree made in the editor and kept as an asset.
-	public class ExternalBehavior
+	// A tree made in the editor and kept as an asset. The stand-in's asset (an .asset file) writes its
+	// tasks in Tasks as type names, a parent's children in brackets and a task's field values in
+	// braces: Selector(Sequence(CheckMode{Mode=MOVE}, MoveAction), SkillAction). Each tree that runs
+	// it gets tasks of its own, whose shared variable fields are the tree's variables of their name.
+	public class ExternalBehavior : ScriptableObject
 	{
 		public BehaviorSource BehaviorSource;
+		public string Tasks;
+
+		internal BehaviorSource Deserialize()
+		{
+			var source = new BehaviorSource();
+			int at = 0;
+			source.RootTask = Read(source, ref at);
+			source.HasSerialized = true;
+			return source;
+		}
+
+		private Task Read(BehaviorSource source, ref int at)
+		{
+			string name = Word(ref at);
+			Type type = null;
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+				type = type ?? assembly.GetType(name) ?? assembly.GetType("BehaviorDesigner.Runtime.Tasks." + name);
+			var task = (Task)Activator.CreateInstance(type);
+			foreach (var field in type.GetFields())
+				if (typeof(SharedVariable).IsAssignableFrom(field.FieldType))
+				{
+					if (source.GetVariable(field.Name) == null)
+						source.SetVariable(field.Name, (SharedVariable)Activator.CreateInstance(field.FieldType));
+					field.SetValue(task, source.GetVariable(field.Name));
+				}
+			if (at < Tasks.Length && Tasks[at] == '{')
+			{
+				int end = Tasks.IndexOf('}', at);
+				foreach (string pair in Tasks.Substring(at + 1, end - at - 1).Split(';'))
+				{
+					var field = type.GetField(pair.Split('=')[0].Trim());
+					string value = pair.Split('=')[1].Trim();
+					field.SetValue(task, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType));
+				}
+				at = end + 1;
+			}
+			if (at < Tasks.Length && Tasks[at] == '(')
+			{
+				var parent = (ParentTask)task;
+				do
+				{
+					at++;
+					parent.AddChild(Read(source, ref at), parent.Children == null ? 0 : parent.Children.Count);
+				}
+				while (Tasks[at] == ',');
+				at++;
+			}
+			while (at < Tasks.Length && Tasks[at] == ' ') at++;
+			return task;
+		}
+
+		private string Word(ref int at)
+		{
+			int start = at;
+			while (at < Tasks.Length && "({,)".IndexOf(Tasks[at]) < 0) at++;
+			return Tasks.Substring(start, at - start).Trim();
+		}
 	}
 
 	public class BehaviorTree : MonoBehaviour
 	{
 		public bool StartWhenEnabled = true;
 		public bool RestartWhenComplete;
+		public ExternalBehavior ExternalBehavior;
 
 		private BehaviorSource m_source;
 		private List<Task> m_tasks;
@@ -70,12 +131,26 @@ namespace BehaviorDesigner.Runtime
 
 		public SharedVariable GetVariable(string name)
 		{
+			ReadExternal();
 			return m_source == null ? null : m_source.GetVariable(name);
 		}
 
-		// A tree on an inactive object starts when the object becomes active (OnEnable).
+		// An external tree's tasks are read as the tree is first asked for them.
+		private void ReadExternal()
+		{
+			if (m_source != null || ExternalBehavior == null)
+				return;
+			m_source = ExternalBehavior.Deserialize();
+			m_source.Owner = this;
+		}
+
+		// A tree on an inactive object starts when the object becomes active (OnEnable). A running tree
+		// that outlives a level's manager is ticked by the next one.
 		public void EnableBehavior()
 		{
+			ReadExternal();
+			if (m_tasks != null)
+				BehaviorManager.instance.Add(this);
 			if (m_tasks != null || m_source == null || m_source.RootTask == null || !enabled || !gameObject.activeInHierarchy)
 				return;
 			m_tasks = new List<Task>();
