@@ -52,6 +52,8 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(1, before.item["4"] - role.item["4"]);
         Assert.Equal(601, ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e9", "insured", "0")).code);
+        Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e3", "equiped", "1", "insured", "0");
+        Assert.Equal(role.EPos[1].lv + 1, CheckIn().EPos[1].lv); // a worn piece too
         NewRole("smith");
         Assert.Equal("NotEnoughItem", ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).msg);
     }

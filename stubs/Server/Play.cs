@@ -335,7 +335,7 @@ public partial class Game
     // else the level falls to failLv unless insured.
     JsonObject EquipLevelUp(Role role, string key, bool insured, JsonObject cache)
     {
-        var equip = role.Data["equip"]?[key]?.AsObject();
+        var (equip, cacheKey, name) = Piece(role, key);
         if (equip == null) return Error(601, "EquipNotExist");
         var info = Row("equipList", Num(equip["id"]).ToString());
         var lv = (int)Num(equip["lv"]);
@@ -354,7 +354,7 @@ public partial class Game
         }
         else if (!insured) lv = Math.Min(lv, (int)Num(row["failLv"]));
         equip["lv"] = lv;
-        cache["equip_set"] = new JsonObject { [key] = equip.DeepClone() };
+        cache[cacheKey] = new JsonObject { [name] = equip.DeepClone() };
         return Ok(lv, cache);
     }
 
