@@ -32,6 +32,11 @@ public class RaGameOver : IAction
             else
                 FightCenter.GetSingle().Lobby(false);
         }
+        // 境界、天赋：回到各自的页面
+        else if (Single<FightState>.Instance.currentFightType == FightType.AMBIT || Single<FightState>.Instance.currentFightType == FightType.TALENT)
+        {
+            FightCenter.GetSingle().QuitFight();
+        }
         m_finish = true;
     }
 
