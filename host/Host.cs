@@ -167,7 +167,8 @@ static class Host
 		if (label != null && label.enabled) line.Append(" \"").Append(label.text).Append('"');
 		UISprite sprite = t.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" <").Append(sprite.spriteName).Append('>');
-		if (t.GetComponent<UIButton>() != null || t.GetComponent<UIEventListener>() != null) line.Append(" [button]");
+		UIButton button = t.GetComponent<UIButton>();
+		if (button != null || t.GetComponent<UIEventListener>() != null) line.Append(button != null && !button.isEnabled ? " [button off]" : " [button]");
 		if (t.GetComponent<UIInput>() != null) line.Append(" [input]");
 		UIToggle toggle = t.GetComponent<UIToggle>();
 		if (toggle != null) line.Append(toggle.value ? " [toggle on]" : " [toggle off]");
