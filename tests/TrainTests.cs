@@ -39,6 +39,16 @@ public class TrainTests : IClassFixture<ServerStandIn>
         var fuwen = (StringMsg)Send(NetworkCmd.NC_MSG_SKILL_RUNE, "$id", cookie, "id", "100021");
         Assert.Equal("ok", fuwen.data);
         Assert.Equal(100021, fuwen.cache.info_set.skill["10002"]);
+        // The hero that the next fight builds from the role casts the skill's fuwen (its Coll entry).
+        string dir = AppContext.BaseDirectory;
+        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server"))) dir = System.IO.Path.GetDirectoryName(dir);
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "stubs", "Server", "data", "StaticData_us_1")));
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update((CheckinMsg)Send(NetworkCmd.NC_MSG_SKILL_DATA, "$id", cookie));
+        var cleave = R3Def.BuildSelfHeroInfo().skill_list.Find(skill => skill.id == 10002);
+        Assert.Equal("Cleave (fire)", StaticDatar.G.m_NSkill_dic[10002].Coll[StaticDatar.G.m_NSkillFw_dic[(int)cleave.fw].pos].n);
+        StaticDatar.Release();
         var reset = Send(NetworkCmd.NC_MSG_SKILL_RESET, "$id", cookie);
         Assert.Equal(100, (int)reset.cache.info_sub["zb"]);
         Assert.All(reset.cache.info_set.SPos, lv => Assert.Equal(1, lv));
