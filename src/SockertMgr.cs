@@ -29,7 +29,6 @@ public class SockertMgr
     private TcpClient m_client;
     private NetworkStream m_stream;
     private string m_address;
-    private SocketSucDel m_del;
     private bool m_beat;
     private float m_beat_sent = -1f;
     private int m_session;
@@ -52,7 +51,6 @@ public class SockertMgr
     {
         Close();
         m_address = address;
-        m_del = del;
         m_beat = beat;
         int session = m_session;
         string[] parts = address.Split(':');
@@ -198,11 +196,14 @@ public class SockertMgr
     }
 
     /// <summary>
-    /// Connects again to the last address and tells the last connect callback again.
+    /// The fight's quick reconnect: ReLinkPage shows while OnlineMgr joins the last fight room again
+    /// as a reconnect; the fight's reset that follows its answer closes the page (DmResetFight).
     /// </summary>
     public void QuckReconnect()
     {
-        TryConnect(m_address, m_del, m_beat);
+        Single<FightState>.Instance.NeedQuickReconnect = true;
+        Single<GameCore.UIHandler>.Instance.ShowPage("ReLinkPage");
+        OnlineMgr.GetSingle().QuickRecJoinFight(null);
     }
 
     public void Close()

@@ -1,4 +1,6 @@
 // The program's own session handling in GameLogical: the back key and the quit dialog.
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using GameCore;
 using NetworkFrame;
@@ -94,6 +96,60 @@ public class SessionTests
         Assert.False(Scheduled().ContainsKey(fullPower));
         Assert.True(Scheduled().ContainsKey(tasks.EventTypeNames.IndexOf("Week")));
         Object.Destroy(core);
+        EngineHost.RunFrame(0.01f);
+    }
+
+    // One battle frame: [length][type][status] as big-endian ints, then the message's bytes.
+    static int[] ReadFrame(NetworkStream s)
+    {
+        for (int i = 0; i < 500 && !s.DataAvailable; i++) EngineHost.RunFrame(0.02f);
+        byte[] head = new byte[12];
+        for (int n = 0; n < 12;) n += s.Read(head, n, 12 - n);
+        int[] v = new int[3];
+        for (int i = 0; i < 3; i++) v[i] = (head[i * 4] << 24) | (head[i * 4 + 1] << 16) | (head[i * 4 + 2] << 8) | head[i * 4 + 3];
+        byte[] body = new byte[v[0] - 8];
+        for (int n = 0; n < body.Length;) n += s.Read(body, n, body.Length - n);
+        return v;
+    }
+
+    static NetworkStream Accept(TcpListener battle)
+    {
+        System.Threading.Tasks.Task<TcpClient> client = battle.AcceptTcpClientAsync();
+        for (int i = 0; i < 500 && !client.IsCompleted; i++) EngineHost.RunFrame(0.02f);
+        return client.Result.GetStream();
+    }
+
+    // A fight's quick reconnect (too many refused moves) shows ReLinkPage and joins the fight room
+    // again as a reconnect; the room's yes marks the fight for the reset that closes the page.
+    [Fact]
+    public void QuickReconnectShowsReLinkPageAndRejoinsTheRoomAsAReconnect()
+    {
+        TcpListener battle = new TcpListener(IPAddress.Loopback, 0);
+        battle.Start();
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        GameObject main = new GameObject("GameMain");
+        main.AddComponent<OnlineMgr>();
+        main.AddComponent<MessageCenter>();
+        EngineHost.RunFrame(0.02f);
+        Single<FightState>.Instance.currentFightType = FightType.ARENA;
+        OnlineMgr.GetSingle().JoinFightRoom("room1", "127.0.0.1", ((IPEndPoint)battle.LocalEndpoint).Port.ToString());
+        Assert.Equal((int)SocketMsgType.JOIN_FIGHT_REQ, ReadFrame(Accept(battle))[1]);
+
+        SockertMgr.GetSingle().QuckReconnect();
+        Assert.Equal("ReLinkPage", ui.CurrentPageName);
+        NetworkStream again = Accept(battle);
+        Assert.Equal((int)SocketMsgType.RECONNECT_FIGHT_REQ, ReadFrame(again)[1]);
+        again.Write(new byte[] { 0, 0, 0, 8, 0, 0, 0x27, 0x1d, 0, 0, 0, 1 });
+        for (int i = 0; i < 500 && !Single<FightState>.Instance.FightDitry; i++) EngineHost.RunFrame(0.02f);
+        Assert.False(Single<FightState>.Instance.NeedQuickReconnect);
+        Assert.Equal((int)SocketMsgType.SYS_FIGHT_REQ, ReadFrame(again)[1]);
+
+        Single<FightState>.Instance.FightDitry = false;
+        SockertMgr.GetSingle().Close();
+        battle.Stop();
+        ui.ReleaseImmediately();
+        Object.Destroy(main);
         EngineHost.RunFrame(0.01f);
     }
 }
