@@ -132,6 +132,7 @@ public class SessionTests
         main.AddComponent<OnlineMgr>();
         main.AddComponent<MessageCenter>();
         EngineHost.RunFrame(0.02f);
+        FightType before = Single<FightState>.Instance.currentFightType;
         Single<FightState>.Instance.currentFightType = FightType.ARENA;
         OnlineMgr.GetSingle().JoinFightRoom("room1", "127.0.0.1", ((IPEndPoint)battle.LocalEndpoint).Port.ToString());
         Assert.Equal((int)SocketMsgType.JOIN_FIGHT_REQ, ReadFrame(Accept(battle))[1]);
@@ -146,6 +147,7 @@ public class SessionTests
         Assert.Equal((int)SocketMsgType.SYS_FIGHT_REQ, ReadFrame(again)[1]);
 
         Single<FightState>.Instance.FightDitry = false;
+        Single<FightState>.Instance.currentFightType = before;
         SockertMgr.GetSingle().Close();
         battle.Stop();
         ui.ReleaseImmediately();
