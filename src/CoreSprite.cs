@@ -369,6 +369,10 @@ public class CoreSprite
         if (m_girl_god == null || !m_girl_god.CanUse()) return;
         m_pos = _pos;
         SetFoward(_forward);
+        // The valkyrie in turn casts her rank's skill from the hero's place, then the next one waits.
+        int skill_id = m_girl_god.GetCurrentSkillId();
+        _core.TakeSkill(this, _core.GetSprite(_target_id), new CoreSkill(skill_id, StaticDatar.G.m_NSkill_dic[skill_id].Coll[0], this), 0, _list, true);
+        _list.Add(new RaUseSkill(m_id, skill_id, _target_id, _pos, _forward));
         m_girl_god.Use();
     }
 }

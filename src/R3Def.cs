@@ -59,6 +59,17 @@ public static class R3Def
         }
         hero.wing = user.wing;
         hero.jx = EquipHelper.EquipBuffLevel(user.EPos);
+        if (user.PUse != null && user.pet != null)
+        {
+            foreach (int id in user.PUse)
+            {
+                ValkyrjaInfo pet;
+                if (user.pet.TryGetValue(id.ToString(), out pet))
+                {
+                    hero.god_list.Add(new R3GirlGodInfo { id = id, lv = pet.lv, rank = pet.rank });
+                }
+            }
+        }
         return hero;
     }
 

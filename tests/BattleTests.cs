@@ -71,16 +71,26 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         return System.IO.Path.Combine(dir, "stubs", "Server");
     }
 
-    // A role of its own, checked in as the login does.
+    // A role of its own, or the seeded veteran's, checked in as the login does.
     static void CheckIn(string name)
     {
         StaticDatar.Release();
         StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
-        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
-        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
-        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
+        ServerToken token;
+        string uid;
+        if (name == "veteran")
+        {
+            token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "vet1234");
+            uid = token.data.login.uid;
+        }
+        else
+        {
+            Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
+            token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
+            Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+            uid = ((CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1")).data._id;
+        }
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, "uid", uid, "oid", token.data.oid, "token", token.data.token);
         // What GameInfo.SetInfo keeps of it, short of the guide (which waits for the boot's GameLogical).
         GameInfo.UserInfo = new UserData();
         GameInfo.UserInfo.Update(checkin);
@@ -91,9 +101,10 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
 
     // Checks in, loads the boot scene (and what its GameRouter.LoadGame sets up beside it), and
     // challenges stage 101 from its page; runs frames until God's engine begins the fight.
-    void StartStage(string name)
+    void StartStage(string name, System.Action ready = null)
     {
         CheckIn(name);
+        if (ready != null) ready();
         if (mBoot.Boot == null)
         {
             Single<UIHandler>.Instance = mBoot.UI = new UIHandler();
@@ -115,9 +126,9 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     }
 
     // A stage's fight around the body; the fight is left and the static data released after it.
-    void InStage(string name, System.Action body)
+    void InStage(string name, System.Action body, System.Action ready = null)
     {
-        StartStage(name);
+        StartStage(name, ready);
         try
         {
             body();
@@ -209,6 +220,29 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             int over = actions.FindAll(a => a is RaGameOver).Count;
             core.HpChange(monster.GetID(), -10, 0, AttackState.NORMAL, hero.GetID(), actions, Vector3.zero, true, false);
             Assert.Equal(over, actions.FindAll(a => a is RaGameOver).Count);
+        });
+    }
+
+    [Fact]
+    public void ACompanionInTheLineupFightsBesideTheHeroOnce()
+    {
+        InStage("veteran", () =>
+        {
+            CoreSprite hero = Fighter(true), monster = Fighter(false);
+            CoreGirlGod god = hero.GetGirlGod();
+            Assert.Equal(1000, god.GetCurrentGodId());
+            // Once the monster is at hand the hero, off auto, calls its valkyrie, whose rank's skill strikes.
+            Run(() => hero.GetHp() < hero.GetMaxHp(), 30);
+            hero.UseGod(God.GetSingle().GetEngine().Core, new List<IAction>(), hero.GetPos(), hero.GetFowrad(), monster.GetID());
+            Run(() => monster.GetHp() < monster.GetMaxHp(), 5);
+            Assert.True(monster.GetHp() < monster.GetMaxHp());
+            Assert.True(god.IsFinish());
+            FightCenter.GetSingle().QuitFight();
+            Run(() => Single<FightState>.Instance.currentFightType == FightType.IDLE, 10);
+        }, () =>
+        {
+            Send(323000u, "$id", GameInfo.Cookie, "id", "1");
+            Send(323003u, "$id", GameInfo.Cookie, "ids", "1");
         });
     }
 

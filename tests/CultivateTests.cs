@@ -3,7 +3,7 @@
 // the honour points spent up to the level's points and each attribute's max, and reset for diamonds;
 // the medal group's done task claimed once and followed by the next; the companions unlocked by
 // level or by soul stones, levelled to their rank's limit, ranked up for soul stones and gold and set
-// in the lineup.
+// in the lineup; the soul book filled with a monster's soul pieces up to its max.
 using System.Diagnostics;
 using NetworkFrame;
 using UnityEngine;
@@ -90,5 +90,15 @@ public class CultivateTests : IClassFixture<ServerStandIn>
         Assert.Equal(1000L, System.Convert.ToInt64(ranked.info_sub["gb"]));
         Assert.Equal("ValkyrjaLocked", Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "1,3").msg);
         Assert.Equal(new[] { 2, 1 }, ((IntListMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_SET, "ids", "2,1")).data);
+    }
+
+    [Fact]
+    public void SoulPiecesFillTheBookUpToTheMonstersMax()
+    {
+        var filled = (IntMsg)Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "1", "num", "3");
+        Assert.Equal(3, filled.data);
+        Assert.Equal(3, filled.cache.item_sub["2501"]);
+        Assert.Equal("SoulReachMax", Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "1", "num", "4").msg);
+        Assert.Equal("NotEnoughItem", Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "2", "num", "3").msg);
     }
 }

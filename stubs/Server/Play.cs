@@ -182,6 +182,8 @@ public partial class Game
                 return PetRankUp(role, arg("id"), cache);
             case "/pet/set":
                 return PetSet(role, arg("ids"), cache);
+            case "/soul/collect":
+                return SoulCollect(role, arg("id"), int.TryParse(arg("num"), out int souls) ? souls : 0, cache);
             // 23 items, shops, charging
             case "/item/sell":
                 return ItemSell(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n3 ? n3 : "1"))), cache);
