@@ -1,6 +1,6 @@
 // The honour (honor and honorAttr rows of the static data): the role's honour level row gives it
 // point attribute points to spend on the honorAttr rows, each up to its max; a reset pays the base
-// row honorReset in diamonds and gives every point back.
+// row honorReset in diamonds and gives every point back. Points spent count as the deed honorAttr.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -22,6 +22,7 @@ public partial class Game
         }
         if (free < 0) return Error(1203, "HonorPointNotEnough");
         SetValue(role, "honorAttr", added, cache);
+        Count(role, "honorAttr", 1, cache);
         return Ok(0, cache);
     }
 

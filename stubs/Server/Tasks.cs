@@ -53,7 +53,16 @@ public partial class Game
         var reward = role.Data["reward"]!.AsObject();
         var id = Num(row["id"]).ToString();
         if (reward.ContainsKey(id)) return Error(703, "TaskClaimed");
-        if (Num(task!["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
+        // A medal task of a higher medal than the task before it is that medal's gate: the medal
+        // page's upgrade claims it once the tasks before it are done, raising the role's medal to theirs.
+        var before = Table("task").Where(t => Num(t!["group"]) == Num(row["group"]) && Num(t["id"]) < Num(row["id"])).OrderBy(t => Num(t!["id"])).LastOrDefault();
+        bool gate = before != null && Num(row["medal"]) > Num(before["medal"]);
+        if (!gate && Num(task!["val"]) < Num(row["tar"])) return Error(702, "TaskNotDone");
+        if (gate && Num(before!["medal"]) > Num(role.Data["medal"]))
+        {
+            (cache["info_add"] ??= new JsonObject()).AsObject()["medal"] = Num(before["medal"]) - Num(role.Data["medal"]);
+            role.Data["medal"] = Num(before["medal"]);
+        }
         reward[id] = 1;
         foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         var next = Table("task").Where(t => Num(t!["group"]) == Num(row["group"]) && Num(t["id"]) > Num(row["id"])).OrderBy(t => Num(t!["id"])).FirstOrDefault();
@@ -62,12 +71,6 @@ public partial class Game
             // The group's count goes on where the next task counts the same deed.
             task["id"] = Num(next["id"]);
             if (Num(next["type"]) != Num(row["type"])) task["val"] = 0;
-            // A medal task whose next is of the next medal raises the role's medal to the task's.
-            if (Num(next["medal"]) > Num(row["medal"]) && Num(row["medal"]) > Num(role.Data["medal"]))
-            {
-                (cache["info_add"] ??= new JsonObject()).AsObject()["medal"] = Num(row["medal"]) - Num(role.Data["medal"]);
-                role.Data["medal"] = Num(row["medal"]);
-            }
         }
         return Ok(role.Data["task"]!.DeepClone(), cache);
     }

@@ -1,7 +1,8 @@
 // The wings (wingList and wingLv rows of the static data): a training pays the cost of the wing's
 // level row and adds its inc to the experience, a level reached when the next row's exp is; where
 // the next row is of a higher rank the cost is a breakthrough to it. A wing is worn when it is
-// open: open 0 always, 1 from the rank param, 2 while the role owns the item param.
+// open: open 0 always, 1 from the rank param, 2 while the role owns the item param. Each training
+// or breakthrough counts as the deed wingLv (the medal task that asks for one).
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -43,6 +44,7 @@ public partial class Game
         wing["lv"] = lv;
         wing["exp"] = exp;
         SetValue(role, "wing", wing, cache);
+        Count(role, "wingLv", 1, cache);
         return Ok(0, cache);
     }
 
