@@ -1,9 +1,9 @@
 // The veteran's cultivation through the program's own requests against the server stand-in: the
 // wings trained, broken through and worn, and refused when the feathers run out or a wing is shut;
 // the honour points spent up to the level's points and each attribute's max, and reset for diamonds;
-// the medal group's done task claimed once and followed by the next; the companions unlocked by
-// level or by soul stones, levelled to their rank's limit, ranked up for soul stones and gold and set
-// in the lineup; the soul book filled with a monster's soul pieces up to its max.
+// the companions unlocked by level or by soul stones, levelled to their rank's limit, ranked up for
+// soul stones and gold and set in the lineup; the soul book filled with a monster's soul pieces up to
+// its max.
 using System.Diagnostics;
 using NetworkFrame;
 using UnityEngine;
@@ -16,9 +16,15 @@ public class CultivateTests : IClassFixture<ServerStandIn>
 
     public CultivateTests(ServerStandIn server)
     {
+        mCookie = CheckIn(server);
+    }
+
+    // The veteran checked in on the class's server: its cookie.
+    internal static string CheckIn(ServerStandIn server)
+    {
         NetworkInitializer.LoginURL = server.Url;
         NetworkInitializer.GameURL = server.Url;
-        mCookie = VeteranCookie();
+        return VeteranCookie();
     }
 
     private NetMsg Game(NetworkCmd id, params string[] pairs)
@@ -63,17 +69,6 @@ public class CultivateTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
-    public void TheMedalTaskDoneIsClaimedOnceAndTheGroupGoesOnToTheNext()
-    {
-        var claimed = (TaskData)Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup);
-        Assert.Equal(1000, claimed.cache.info_add["gb"]);
-        Assert.Equal(302, claimed.data[MedalGroup].id);
-        Assert.Equal("TaskNotDone", Game(NetworkCmd.NC_MSG_TASK_RECEIVE, "id", MedalGroup).msg);
-    }
-
-    private const string MedalGroup = "3";
-
-    [Fact]
     public void CompanionsUnlockLevelRankUpAndJoinTheLineup()
     {
         Assert.Equal("OK", ((StringMsg)Game(NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "id", "1")).data);
@@ -101,4 +96,34 @@ public class CultivateTests : IClassFixture<ServerStandIn>
         Assert.Equal("SoulReachMax", Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "1", "num", "4").msg);
         Assert.Equal("NotEnoughItem", Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "2", "num", "3").msg);
     }
+}
+
+// The medal group with a veteran of its own (the cultivation above spends the feathers that its
+// wings task asks for): each task claimed once when its deed is done, and a higher medal's gate
+// claimed as the medal page's upgrade, which raises the medal.
+public class MedalTests : IClassFixture<ServerStandIn>
+{
+    private readonly string mCookie;
+
+    public MedalTests(ServerStandIn server)
+    {
+        mCookie = CultivateTests.CheckIn(server);
+    }
+
+    [Fact]
+    public void MedalTasksAreClaimedOnceDoneAndTheUpgradeRaisesTheMedal()
+    {
+        var claimed = (TaskData)Send(NetworkCmd.NC_MSG_TASK_RECEIVE, "$id", mCookie, "id", MedalGroup);
+        Assert.Equal(1000, claimed.cache.info_add["gb"]);
+        Assert.Equal(302, claimed.data[MedalGroup].id);
+        Assert.Equal("TaskNotDone", Send(NetworkCmd.NC_MSG_TASK_RECEIVE, "$id", mCookie, "id", MedalGroup).msg);
+        Assert.Equal(1, Send(NetworkCmd.WINS_LEVELUP, "$id", mCookie, "id", "0").cache.task[MedalGroup]);
+        Assert.Equal(303, ((TaskData)Send(NetworkCmd.NC_MSG_TASK_RECEIVE, "$id", mCookie, "id", MedalGroup)).data[MedalGroup].id);
+        var upgraded = (TaskData)Send(NetworkCmd.NC_MSG_TASK_RECEIVE, "$id", mCookie, "id", MedalGroup);
+        Assert.Equal(1, upgraded.cache.info_add["medal"]);
+        Assert.Equal(304, upgraded.data[MedalGroup].id);
+        Assert.Equal("TaskNotDone", Send(NetworkCmd.NC_MSG_TASK_RECEIVE, "$id", mCookie, "id", MedalGroup).msg);
+    }
+
+    private const string MedalGroup = "3";
 }
