@@ -180,7 +180,11 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
     public void RecycledEquipmentIsSoldForItsPrice()
     {
         long gold = GameInfo.GetCount(10002);
-        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(111006, false, "$id", GameInfo.Cookie, "ekey", "e1,e2")).cache);
+        Single<UIHandler>.Instance.ShowPage("RecycleDialogPage&sell&1000&10002&e1,e2", go => go.GetComponent<RecycleDialogPage>().SetDefaultTemplate());
+        Transform page = Single<UIHandler>.Instance.GetPage("RecycleDialogPage").transform;
+        Assert.False(page.Find("Resource2/CountLabel2").gameObject.activeInHierarchy);
+        Click(page.Find("ConfirmButton").gameObject);
+        Run(() => GameInfo.GetCount(10002) > gold);
         Assert.Equal(gold + 1000, GameInfo.GetCount(10002));
         Assert.False(GameInfo.UserInfo.equip.ContainsKey("e1") || GameInfo.UserInfo.equip.ContainsKey("e2"));
         Assert.Equal("EquipNotExist", ((NetMsg)Send(111006, true, "$id", GameInfo.Cookie, "ekey", "e1")).msg);
