@@ -125,18 +125,18 @@ public class DataSystemOpenTests
         {
             GameCore.UIHandler ui = Single<GameCore.UIHandler>.Instance;
             // the main page's fold and cultivate menus, its play modes, the tab menus' ids
-            foreach (int id in new[] { 56, 36, 50, 71, 73, 69, 55, 62, 29, 64, 51, 22, 1, 3, 4, 7, 10, 30, 33, 34, 35, 15, 17, 19, 72, 25 })
+            foreach (int id in new[] { 56, 36, 50, 71, 73, 69, 55, 62, 29, 64, 51, 1, 3, 4, 7, 10, 30, 33, 34, 35, 15, 17, 19, 72, 25 })
             {
                 Assert.StartsWith("true&" + id + "&", ui.PageCheckIn(id));
             }
-            // the hero stages, 3v3 arena, guild raid and wish open later
-            foreach (int id in new[] { 2, KeyWords.KeyWord_Atn33, 57, 63 })
+            // the equipment, hero stages, 3v3 arena, guild raid and wish open later
+            foreach (int id in new[] { 22, 2, KeyWords.KeyWord_Atn33, 57, 63 })
             {
                 Assert.StartsWith("false&" + id + "&", ui.PageCheckIn(id));
             }
             foreach (string page in new[] { "TimeGiftPage", "FirstPayPage", "ScoreboardPage", "SoulChapterBookPage", "UnderPage", "ValkyrjaTreasurePage",
                 "WingsPage", "ZhanChangPage&3", "AmbitPage", "EnchantPage", "HonorPage", "ElementPage", "RunePlugPage", "RuneLevelUpPage", "GemPlugPage",
-                "GemCombinePage", "ValkyrjaPage", "WorldTreePage", "SkillPage", "TalentPage", "EquipLevelUpPage", "EquipPowerUpPage", "EquipEvolvePage",
+                "GemCombinePage", "ValkyrjaPage", "WorldTreePage", "SkillPage", "TalentPage", "EquipPowerUpPage", "EquipEvolvePage",
                 "EquipRandAttrPage", "EquipInhertPage", "ShopPage&3", "OfflinePvpPage", "ArenaRootPage", "RiskPage", "TreasureCavePage",
                 "AdventureKinDetailPage", "AdventureEvilPage", "UnionPage", "MedalPage", "TeamBoardPage", "CharacterPage" })
             {

@@ -1,6 +1,7 @@
 // A new role's guide on the served static data: its first stage won is the pass that opens the
 // wish, whose plot is told line by line and skipped; the forced guide's last step keeps the guide's
-// end through /user/guide, so that the next check-in starts past the guide.
+// end through /user/guide, so that the next check-in starts at the next system's guide. Level 2
+// opens the equipment, whose guide tells its plot and points at its button, and is kept done.
 using System;
 using System.Diagnostics;
 using GameCore;
@@ -20,7 +21,7 @@ public class GuideTests : IClassFixture<ServerStandIn>
     private const uint StageStart = 112003, StageResult = 112004;
 
     [Fact]
-    public void AFirstStageWonOpensTheWishWhosePlotIsSkippedAndTheGuidesEndIsKept()
+    public void AFirstStageWonOpensTheWishAndLevelTwoTheEquipmentsGuideEachPlotSkippedAndEachGuidesEndKept()
     {
         StaticDatar.Release();
         StaticDatar.G.Init(DataStaticTests.ServedData());
@@ -64,10 +65,12 @@ public class GuideTests : IClassFixture<ServerStandIn>
         Assert.True(ended);
         Assert.False(plot.activeSelf);
 
-        // back on the main page the forced guide ends, and the next check-in starts past it
+        // back on the main page the forced guide ends, and the next check-in starts at the guide of
+        // the next system, which waits for its level
         Single<GuideCenter>.Instance.SetStep(3);
         Single<GuideCenter>.Instance.NextStep();
-        Assert.False(Single<GuideCenter>.Instance.IsInGuide);
+        Assert.False(Single<GuideCenter>.Instance.IsInForceGuide);
+        Assert.Equal(5, Single<GuideCenter>.Instance.curStep);
         var clock = Stopwatch.StartNew();
         string kept = null;
         while (kept != "5-4" && clock.Elapsed.TotalSeconds < 10)
@@ -76,6 +79,40 @@ public class GuideTests : IClassFixture<ServerStandIn>
             kept = checkIn().data.guide;
         }
         Assert.Equal("5-4", kept);
+
+        // the first task's experience brings level 2, which opens the equipment: its guide starts as
+        // the main page's animations end, tells its plot (skipped), then points at the button it names
+        Transform uiRoot = (GameObject.Find("UI Root") ?? new GameObject("UI Root")).transform;
+        GameObject mainPage = new GameObject("MainPage");
+        mainPage.transform.parent = uiRoot;
+        GameObject button = new GameObject("MenuNodeQiangHua");
+        button.transform.parent = new GameObject("CultivateBoard").transform;
+        button.transform.parent.parent = mainPage.transform;
+        bool opened = false;
+        EventDelegate.Set(button.AddComponent<UIButton>().onClick, () => opened = true);
+        GameInfo.Cookie = (string)checkIn().data["cookie"];
+        GameInfo.SyncUserDataAndGetResult(Send(NetworkCmd.NC_MSG_TASK_RECEIVE, "$id", GameInfo.Cookie, "id", "1").cache, true, false, false);
+        Assert.Equal(2, GameInfo.UserInfo.Level);
+        Single<GuideCenter>.Instance.CheckLevelUp();
+        Assert.Contains(22, Single<GuideCenter>.Instance.openid);
+        Assert.Equal("LevelUpPage", ui.CurrentPageName);
+        ui.HidePage("LevelUpPage");
+        Single<GuideCenter>.Instance.CheckPoint("EndAni");
+        Assert.Equal(StaticDatar.G.m_guidePlot_list.Find(p => p.id == 22001).chat, plot.transform.Find("ChatLabel").GetComponent<UILabel>().text);
+        UIEventListener.Get(plot.transform.Find("SkipButton").gameObject).onClick(null);
+        UIButton pointer = GuideControl.Instance.root.GetComponentInChildren<UIButton>();
+        Assert.Equal("Your equipment can be levelled up here.", GuideControl.Instance.dialog.transform.Find("Label").GetComponent<UILabel>().text);
+        EventDelegate.Execute(pointer.onClick);
+        Assert.True(opened);
+        Assert.False(Single<GuideCenter>.Instance.IsInGuide);
+        clock.Restart();
+        while (kept != "8-7" && clock.Elapsed.TotalSeconds < 10)
+        {
+            EngineHost.RunFrame(0.02f);
+            kept = checkIn().data.guide;
+        }
+        Assert.Equal("8-7", kept);
+        UnityEngine.Object.Destroy(mainPage);
         ui.ReleaseImmediately();
         bootLogic.SetValue(null, null);
         Single<GuideCenter>.Instance = guide;
