@@ -242,6 +242,8 @@ public class GuideControl : View
             {
                 UIPoolListNode.s_current = trans.GetComponent<UIPoolListNode>();
                 events.AddRange(trans.GetComponent<UIPoolListNode>().m_onClick);
+                // the copy runs the node's handlers through OnBtnClick, not its own copies of them
+                node.m_onClick.Clear();
                 UIButton btn = node.gameObject.GetComponent<UIButton>();
                 if (btn == null)
                 {
