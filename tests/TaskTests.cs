@@ -47,7 +47,11 @@ public class TaskTests : IClassFixture<ServerStandIn>
 
         Assert.Equal(0, Game(DayTaskSubmit, "id", "1").code);
         Assert.Equal("TaskClaimed", Game(DayTaskSubmit, "id", "1").msg);
-        Assert.Equal(0, Game(AchieveSubmit, "id", "101").code);
+        // the week's battle is counted in the weekly record, and kept claimed there
+        Assert.Equal("TaskNotDone", Game(DayTaskSubmit, "id", "4").msg);
+        Assert.Equal(0, Game(DayTaskSubmit, "id", "5").code);
+        Assert.Equal("TaskClaimed", Game(DayTaskSubmit, "id", "5").msg);
+        Assert.Equal(1, Game(AchieveSubmit, "id", "101").cache.info_set.reward["101"]);
         Assert.Equal("AchieveClaimed", Game(AchieveSubmit, "id", "101").msg);
     }
 }

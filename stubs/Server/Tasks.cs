@@ -101,6 +101,8 @@ public partial class Game
         if (rank ? num <= 0 || num > Num(row["tar"]) : num < Num(row["tar"])) return Error(707, "AchieveNotDone");
         reward[id] = 1;
         foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        // the client reads the claim from the role's reward table
+        InfoSet(role, cache, "reward");
         return Ok(null, cache);
     }
 }
