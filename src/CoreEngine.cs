@@ -67,10 +67,10 @@ public class CoreEngine
         m_sprite_list.Add(_cs);
         m_sprite_dic.Add(_cs.GetID(), _cs);
         R3HeroInfo info = _cs.GetRawInfo();
-        // 主角由自动战斗 AI(int.MaxValue)出招
+        // 主角与 AI 操控的英雄(机器人)由自动战斗 AI(int.MaxValue)出招
         if (info.ai_control || info.IsMonster() || info.m_type == SpriteType.SELF)
         {
-            int ai_id = info.monster != null ? info.monster.ai_id : info.m_type == SpriteType.SELF ? int.MaxValue : 0;
+            int ai_id = info.monster != null ? info.monster.ai_id : int.MaxValue;
             CoreAiNormal ai = new CoreAiNormal(_cs, ai_id, _cs.GetSkillList());
             ai.BoundCoreEngine(this);
             m_ai_brain.AddAi(ai);

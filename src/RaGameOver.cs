@@ -32,6 +32,11 @@ public class RaGameOver : IAction
             else
                 FightCenter.GetSingle().Lobby(false);
         }
+        // 竞技场机器人：提交胜负，积分变化回来后显示胜负页
+        else if (Single<FightState>.Instance.currentFightType == FightType.ARENA_ROBOT)
+        {
+            CommitArenaRobot(m_win);
+        }
         m_finish = true;
     }
 
@@ -76,6 +81,50 @@ public class RaGameOver : IAction
             Single<RiskState>.Instance.UpdateStage(_info.star);
             Single<UIHandler>.Instance.ShowPage("SinPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveWinPage>().SetInfo(_info));
         });
+    }
+
+    static void CommitArenaRobot(bool _win)
+    {
+        Single<FightState>.Instance.MyIsWin = _win;
+        NetworkArgument vin = new NetworkArgument();
+        vin.AddParam("$id", GameInfo.Cookie);
+        RiskCommitInfo pp = new RiskCommitInfo()
+        {
+            time = (int)Single<FightState>.Instance.UsedTime,
+            star = _win ? 1 : 0,
+            report = FightReport.MakeReport(God.GetSingle().GetEngine().Core)
+        };
+        vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
+        NetworkHandler.Instance.Request(311005, vin, (uint _id, object _msg) =>
+        {
+            ArenaMsgReportRoot _root = _msg as ArenaMsgReportRoot;
+            GameInfo.SyncUserDataAndGetResult(_root.cache, false, false, true);
+            JjcResultInfo _info = new JjcResultInfo();
+            _info.left_hero_list = new List<ArenaOverLineInfo> { ArenaRobotLine(Single<FightState>.Instance.LeftHeroList[0], _root.data.team[0][0]) };
+            _info.right_hero_list = new List<ArenaOverLineInfo> { ArenaRobotLine(Single<FightState>.Instance.RightHeroList[0], _root.data.team[1][0]) };
+            _info.score = _info.left_hero_list[0].score;
+            _info.change = _info.left_hero_list[0].change;
+            Single<UIHandler>.Instance.ShowPage(_win ? "JjcWinPage" : "JjcLosePage", (UnityEngine.GameObject _go) =>
+            {
+                if (_win)
+                    _go.GetComponent<JjcWinPage>().SetInfo(_info);
+                else
+                    _go.GetComponent<JjcLosePage>().SetInfo(_info);
+                God.GetSingle().GetEngine().Clienter.OverShow(_win);
+            });
+        });
+    }
+
+    static ArenaOverLineInfo ArenaRobotLine(R3HeroInfo _hero, ArenaMsgReportPlayer _player)
+    {
+        ArenaOverLineInfo _line = new ArenaOverLineInfo();
+        _line.name = _hero.name;
+        _line.level = _hero.level;
+        _line.zhiye = _hero.jd.id;
+        _line.head_frame = _hero.head_frame;
+        _line.score = _player.rate;
+        _line.change = _player.result - _player.rate;
+        return _line;
     }
 
     /// 公会副本(世界BOSS)的结算信息：胜负与掉落的物品

@@ -24,7 +24,35 @@ public partial class Game
         }).AsObject();
     }
 
-    JsonObject ArenaData(Role role) => Ok(ArenaRecord(role).DeepClone());
+    // The role's record with its place: 1 + the roles of its server with a higher score, once it has fought.
+    JsonObject ArenaData(Role role)
+    {
+        var b11 = ArenaRecord(role)["B11"]!;
+        if (Num(b11["rank"]) > 0) b11["rank"] = 1 + ServerRoles(role).Count(r => Num(ArenaRecord(r)["B11"]!["score"]) > Num(b11["score"]));
+        return Ok(ArenaRecord(role).DeepClone());
+    }
+
+    // A fight against an arena robot of the role's own score (the client builds it from that score):
+    // the client's star says who won; a win takes ArenaScoreStep points (shown scale) and a loss gives
+    // them up, never below 0. The report's lines are the role and the robot, rate before, result after.
+    const int ArenaScoreStep = 16;
+
+    JsonObject ArenaRobot(Role role, string logs)
+    {
+        bool win = Num(JsonNode.Parse(logs)?["star"]) > 0;
+        var b11 = ArenaRecord(role)["B11"]!;
+        long rate = Num(b11["score"]) / 10, result = Math.Max(0, rate + (win ? ArenaScoreStep : -ArenaScoreStep));
+        b11["score"] = result * 10;
+        b11["rank"] = 1;
+        var robot = rate + rate - result;
+        return Ok(new JsonObject
+        {
+            ["stat"] = win ? 0 : 1,
+            ["team"] = new JsonArray(
+                new JsonArray(new JsonObject { ["uid"] = role.Uid, ["rate"] = rate, ["result"] = result }),
+                new JsonArray(new JsonObject { ["uid"] = "robot", ["rate"] = rate, ["result"] = robot })),
+        });
+    }
 
     IEnumerable<Role> ServerRoles(Role role) => roles.Values.Where(r => r.Sid == role.Sid);
 

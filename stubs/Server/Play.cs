@@ -296,6 +296,8 @@ public partial class Game
                 return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));
             case "/arena/data":
                 return ArenaData(role);
+            case "/arena/robot":
+                return ArenaRobot(role, arg("logs"));
             // 31 guide, tasks, achievements
             case "/daytask/submit":
                 return DayTaskSubmit(role, arg("id"), cache);
