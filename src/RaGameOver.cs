@@ -37,6 +37,11 @@ public class RaGameOver : IAction
         {
             CommitArenaRobot(m_win);
         }
+        // 战神殿(天梯)：提交胜负，胜过排名在前的对手则换到他的名次
+        else if (Single<FightState>.Instance.currentFightType == FightType.OFFLINE_PVP)
+        {
+            CommitLadder(m_win);
+        }
         m_finish = true;
     }
 
@@ -124,6 +129,55 @@ public class RaGameOver : IAction
         _line.head_frame = _hero.head_frame;
         _line.score = _player.rate;
         _line.change = _player.result - _player.rate;
+        return _line;
+    }
+
+    static void CommitLadder(bool _win)
+    {
+        Single<FightState>.Instance.CanOver = false;
+        NetworkArgument vin = new NetworkArgument();
+        vin.AddParam("$id", GameInfo.Cookie);
+        RiskCommitInfo pp = new RiskCommitInfo()
+        {
+            time = (int)Single<FightState>.Instance.UsedTime,
+            star = _win ? 1 : 0,
+            report = FightReport.MakeReport(God.GetSingle().GetEngine().Core)
+        };
+        vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
+        OfflinePvpState _state = OfflinePvpController.Instance.LastState;
+        bool _up = _win && _state.targetSort < _state.baseSort;
+        ZsdJieSuanInfo _info = new ZsdJieSuanInfo();
+        _info.win = _win;
+        _info.zhiye = (int)GameInfo.UserInfo.Occupation;
+        _info.lv_record = GameInfo.UserInfo.Level;
+        _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
+        _info.paiming = (_up ? _state.targetSort : _state.baseSort) + 1;
+        _info.left = LadderLine(Single<FightState>.Instance.LeftHeroList[0], _state.baseSort, _up ? _state.targetSort : _state.baseSort, _win);
+        _info.right = LadderLine(Single<FightState>.Instance.RightHeroList[0], _state.targetSort, _up ? _state.baseSort : _state.targetSort, !_win);
+        NetworkHandler.Instance.Request(303003, vin, (uint _id, object _msg) =>
+        {
+            _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, false, false, true);
+            Single<UIHandler>.Instance.ShowPage(_win ? "ZsdWinPage" : "ZsdLosePage", (UnityEngine.GameObject _go) =>
+            {
+                if (_win)
+                    _go.GetComponent<ZsdWinPage>().SetInfo(_info);
+                else
+                    _go.GetComponent<ZsdLosePage>().SetInfo(_info);
+                God.GetSingle().GetEngine().Clienter.OverShow(_win);
+            });
+        });
+    }
+
+    static ZsdJieSuanPlayer LadderLine(R3HeroInfo _hero, int _from, int _to, bool _win)
+    {
+        ZsdJieSuanPlayer _line = new ZsdJieSuanPlayer();
+        _line.name = _hero.name;
+        _line.lv = _hero.level;
+        _line.zhiye = _hero.jd.id;
+        _line.head_frame = _hero.head_frame;
+        _line.paiming = _to + 1;
+        _line.change = _to - _from;
+        _line.win = _win;
         return _line;
     }
 

@@ -65,4 +65,23 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         Assert.Equal(won.data.team[0][0].result * 10, state.data.B11.score);
         Assert.Equal(1, state.data.B11.rank);
     }
+
+    // The ladder: a new role stands below the older roles; a won challenge takes the place of the one
+    // above, and with the day's one challenge used the next is refused.
+    [Fact]
+    public void LadderWinTakesThePlaceAboveAndChallengesAreCountedAndRefused()
+    {
+        var uid = NewRole("Climber");
+        var state = (OfflinePvpStateMsg)Send(303000u, false, "$id", GameInfo.Cookie);
+        var target = state.data.player[state.data.player.Count - 1];
+        Assert.True(target.sort < state.data.baseSort);
+        var start = (NetMsg)Send(303002u, false, "$id", GameInfo.Cookie, "userid", target.uid);
+        Assert.Equal(1, start.cache.record["dayladder"]);
+        Send(303003u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        var after = (OfflinePvpStateMsg)Send(303000u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(target.sort, after.data.baseSort);
+        Assert.Equal(1, after.data.logs[0].win);
+        var refused = (NetMsg)Send(303002u, true, "$id", GameInfo.Cookie, "userid", after.data.player[0].uid);
+        Assert.Equal("ChallangeTimesReachTop", refused.msg);
+    }
 }

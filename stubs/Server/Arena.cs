@@ -74,3 +74,98 @@ public partial class Game
         return Ok(new JsonObject { ["sort"] = sorted.IndexOf(role), ["rows"] = rows });
     }
 }
+
+// The ladder: each server's roles in one order (a role not on it yet joins at its end, the strongest
+// first); a role challenges one of the three just above it (below, at the top), as many times a day
+// as its vip row's ladder and the challenges it bought (marketMoney's ladder[2]) allow. The fight
+// started is kept in the role's battle ("ladder|uid|name") until its result: a win over a role above
+// takes that role's place, a loss starts the cool-down (laddcd), which ladderDelCD diamonds clear.
+public partial class Game
+{
+    readonly Dictionary<int, List<string>> ladders = new();
+    readonly Dictionary<string, List<JsonObject>> ladderLogs = new();
+    const long LadderCoolDown = 10 * 60 * 1000;
+
+    List<string> Ladder(Role role)
+    {
+        if (!ladders.TryGetValue(role.Sid, out var ladder)) ladders[role.Sid] = ladder = new List<string>();
+        ladder.AddRange(ServerRoles(role).Where(r => !ladder.Contains(r.Uid)).OrderByDescending(r => Num(r.Data["ap"])).Select(r => r.Uid).ToList());
+        return ladder;
+    }
+
+    JsonObject LadderData(Role role)
+    {
+        var ladder = Ladder(role);
+        int place = ladder.IndexOf(role.Uid);
+        var above = Enumerable.Range(Math.Max(0, place - 3), Math.Min(3, place)).ToList();
+        var players = new JsonArray((above.Count > 0 ? above : Enumerable.Range(place + 1, Math.Min(3, ladder.Count - place - 1)))
+            .Select(i => (JsonNode)Challenger(roles[ladder[i]], i, Num(roles[ladder[i]].Data["ap"]))).ToArray());
+        var logs = new JsonArray((ladderLogs.GetValueOrDefault(role.Uid) ?? new()).Select(l => (JsonNode)l.DeepClone()).ToArray());
+        return Ok(new JsonObject
+        {
+            ["baseSort"] = place, ["targetSort"] = place, ["player"] = players, ["logs"] = logs,
+            ["zhiyeSort"] = ladder.Take(place).Count(u => Num(roles[u].Data["zhiye"]) == Num(role.Data["zhiye"])),
+        });
+    }
+
+    long LadderChallenges(Role role)
+    {
+        var bought = Num(role.Data["record"]!["buyladder"]);
+        var rows = Table("marketMoney");
+        long added = bought > 0 && rows.Count > 0 ? Num(rows[(int)Math.Min(bought - 1, rows.Count - 1)]!["ladder"]![2]) : 0;
+        return Num(Row("vip", Num(role.Data["vip"]).ToString())?["ladder"]) + added - Num(role.Data["record"]!["dayladder"]);
+    }
+
+    JsonObject LadderStart(Role role, string userid, JsonObject cache)
+    {
+        if (!roles.TryGetValue(userid, out var target) || !Ladder(role).Contains(userid) || target == role) return Error(501, "RoleNotExist");
+        if (LadderChallenges(role) <= 0) return Error(802, "ChallangeTimesReachTop");
+        if (Num(role.Data["laddcd"]) > Now) return Error(803, "OfflinePvpClearCdMsg");
+        var record = role.Data["record"]!.AsObject();
+        record["dayladder"] = Num(record["dayladder"]) + 1;
+        ((cache["record"] ??= new JsonObject()).AsObject())["dayladder"] = 1;
+        role.Data["battle"] = "ladder|" + userid + "|" + (string)target.Data["name"]!;
+        InfoSet(role, cache, "battle");
+        return Ok(null, cache);
+    }
+
+    JsonObject LadderResult(Role role, string logs, JsonObject cache)
+    {
+        var battle = ((string)role.Data["battle"] ?? "").Split('|');
+        if (battle[0] != "ladder" || !roles.TryGetValue(battle[1], out var target)) return Error(804, "OfflinePvpChallengeFail");
+        bool win = Num(JsonNode.Parse(logs)?["star"]) > 0;
+        var ladder = Ladder(role);
+        int place = ladder.IndexOf(role.Uid), other = ladder.IndexOf(target.Uid);
+        if (win && other < place)
+        {
+            ladder[other] = role.Uid;
+            ladder[place] = target.Uid;
+        }
+        int now = ladder.IndexOf(role.Uid), theirs = ladder.IndexOf(target.Uid);
+        LadderLog(role, target, win, place, now);
+        LadderLog(target, role, !win, other, theirs);
+        role.Data["battle"] = "";
+        role.Data["laddcd"] = win ? Num(role.Data["laddcd"]) : Now + LadderCoolDown;
+        role.Data["ladder"] = Math.Min(Num(role.Data["ladder"]), now + 1);
+        InfoSet(role, cache, "battle", "laddcd", "ladder");
+        return Ok(null, cache);
+    }
+
+    void LadderLog(Role role, Role other, bool win, int from, int to)
+    {
+        if (!ladderLogs.TryGetValue(role.Uid, out var list)) ladderLogs[role.Uid] = list = new List<JsonObject>();
+        list.Insert(0, new JsonObject
+        {
+            ["uid"] = other.Uid, ["name"] = other.Data["name"]!.DeepClone(), ["zhiye"] = other.Data["zhiye"]!.DeepClone(),
+            ["lv"] = other.Data["lv"]!.DeepClone(), ["win"] = win ? 1 : 0, ["time"] = Now, ["sort"] = new JsonArray(from, to),
+        });
+    }
+
+    JsonObject LadderClearCd(Role role, JsonObject cache)
+    {
+        if (!Spend(role, 10001, (int)Num(Row("ladderBase", "ladderDelCD")?["val"]), cache)) return Error(603, "NotEnoughItem");
+        role.Data["laddcd"] = 0;
+        InfoSet(role, cache, "laddcd");
+        return Ok(null, cache);
+    }
+}

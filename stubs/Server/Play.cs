@@ -298,6 +298,14 @@ public partial class Game
                 return ArenaData(role);
             case "/arena/robot":
                 return ArenaRobot(role, arg("logs"));
+            case "/ladder/data":
+                return LadderData(role);
+            case "/ladder/start":
+                return LadderStart(role, arg("userid"), cache);
+            case "/ladder/result":
+                return LadderResult(role, arg("logs"), cache);
+            case "/ladder/clearcd":
+                return LadderClearCd(role, cache);
             // 31 guide, tasks, achievements
             case "/daytask/submit":
                 return DayTaskSubmit(role, arg("id"), cache);
