@@ -88,9 +88,9 @@ public class RaGameOver : IAction
         });
     }
 
-    static void CommitArenaRobot(bool _win)
+    /// 对战结果：胜负(星级 1 或 0)、用时与战报
+    static NetworkArgument ResultArgs(bool _win)
     {
-        Single<FightState>.Instance.MyIsWin = _win;
         NetworkArgument vin = new NetworkArgument();
         vin.AddParam("$id", GameInfo.Cookie);
         RiskCommitInfo pp = new RiskCommitInfo()
@@ -100,7 +100,13 @@ public class RaGameOver : IAction
             report = FightReport.MakeReport(God.GetSingle().GetEngine().Core)
         };
         vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
-        NetworkHandler.Instance.Request(311005, vin, (uint _id, object _msg) =>
+        return vin;
+    }
+
+    static void CommitArenaRobot(bool _win)
+    {
+        Single<FightState>.Instance.MyIsWin = _win;
+        NetworkHandler.Instance.Request(311005, ResultArgs(_win), (uint _id, object _msg) =>
         {
             ArenaMsgReportRoot _root = _msg as ArenaMsgReportRoot;
             GameInfo.SyncUserDataAndGetResult(_root.cache, false, false, true);
@@ -135,15 +141,6 @@ public class RaGameOver : IAction
     static void CommitLadder(bool _win)
     {
         Single<FightState>.Instance.CanOver = false;
-        NetworkArgument vin = new NetworkArgument();
-        vin.AddParam("$id", GameInfo.Cookie);
-        RiskCommitInfo pp = new RiskCommitInfo()
-        {
-            time = (int)Single<FightState>.Instance.UsedTime,
-            star = _win ? 1 : 0,
-            report = FightReport.MakeReport(God.GetSingle().GetEngine().Core)
-        };
-        vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
         OfflinePvpState _state = OfflinePvpController.Instance.LastState;
         bool _up = _win && _state.targetSort < _state.baseSort;
         ZsdJieSuanInfo _info = new ZsdJieSuanInfo();
@@ -154,7 +151,7 @@ public class RaGameOver : IAction
         _info.paiming = (_up ? _state.targetSort : _state.baseSort) + 1;
         _info.left = LadderLine(Single<FightState>.Instance.LeftHeroList[0], _state.baseSort, _up ? _state.targetSort : _state.baseSort, _win);
         _info.right = LadderLine(Single<FightState>.Instance.RightHeroList[0], _state.targetSort, _up ? _state.baseSort : _state.targetSort, !_win);
-        NetworkHandler.Instance.Request(303003, vin, (uint _id, object _msg) =>
+        NetworkHandler.Instance.Request(303003, ResultArgs(_win), (uint _id, object _msg) =>
         {
             _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, false, false, true);
             Single<UIHandler>.Instance.ShowPage(_win ? "ZsdWinPage" : "ZsdLosePage", (UnityEngine.GameObject _go) =>
