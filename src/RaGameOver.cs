@@ -42,6 +42,11 @@ public class RaGameOver : IAction
         {
             CommitLadder(m_win);
         }
+        // 角斗之王：提交胜负，胜则进入下一轮，显示结算页
+        else if (Single<FightState>.Instance.currentFightType == FightType.JUEDOU)
+        {
+            CommitJueDou(m_win);
+        }
         m_finish = true;
     }
 
@@ -162,6 +167,29 @@ public class RaGameOver : IAction
                     _go.GetComponent<ZsdLosePage>().SetInfo(_info);
                 God.GetSingle().GetEngine().Clienter.OverShow(_win);
             });
+        });
+    }
+
+    static void CommitJueDou(bool _win)
+    {
+        Single<FightState>.Instance.CanOver = false;
+        SinPveResultInfo _info = new SinPveResultInfo();
+        _info.win = _win;
+        _info.star = _win ? 3 : 0;
+        _info.stage_name = Single<AdventureKinData>.Instance.JueDouName;
+        _info.time_list = Single<FightState>.Instance.starList;
+        _info.lv_record = GameInfo.UserInfo.Level;
+        _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
+        NetworkHandler.Instance.Request(314005, ResultArgs(_win), (uint _id, object _msg) =>
+        {
+            JDResult _root = _msg as JDResult;
+            GameInfo.UserInfo.record.jdBuff = _root.data.jdBuff;
+            GameInfo.UserInfo.record.jdOgre = _root.data.jdOgre;
+            _info.item_list = GameInfo.SyncUserDataAndGetResult(_root.cache, true, false, true);
+            if (_win)
+                Single<UIHandler>.Instance.ShowPage("SinPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveWinPage>().SetInfo(_info));
+            else
+                Single<UIHandler>.Instance.ShowPage("SinPveLosePage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveLosePage>().SetInfo(_info));
         });
     }
 

@@ -1,6 +1,8 @@
 // The arena, ladder and ranking jobs through the program's own requests against the server
 // stand-in: a ranking lists the server's roles by its value, highest first, with the player's place;
-// the arena's state is the role's own, unranked before its first fight, and its board lists the roles.
+// the arena's state is the role's own, unranked before its first fight, and its board lists the roles;
+// a fight's result moves the arena score, the ladder place and the duel's round.
+using System.Collections.Generic;
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -83,5 +85,23 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         Assert.Equal(1, after.data.logs[0].win);
         var refused = (NetMsg)Send(303002u, true, "$id", GameInfo.Cookie, "userid", after.data.player[0].uid);
         Assert.Equal("ChallangeTimesReachTop", refused.msg);
+    }
+
+    // The duels: a round's opponents are its Monster row; a buff is paid once; a round won grants
+    // its gold and opens the next round.
+    [Fact]
+    public void DuelRoundWonGrantsItsItemsAndOpensTheNextRound()
+    {
+        NewRole("Gladiator");
+        var ogre = (JDPlayerMsg)Send(314001u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(new List<int> { 1 }, ogre.data);
+        var buff = (NetMsg)Send(314003u, false, "$id", GameInfo.Cookie, "i", "0");
+        Assert.Equal(10, System.Convert.ToInt32(buff.cache.info_sub["zb"]));
+        Assert.Equal("4052", ((NetMsg)Send(314003u, true, "$id", GameInfo.Cookie, "i", "0")).msg);
+        var won = (JDResult)Send(314005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        Assert.Equal(1, won.data.jdNum);
+        Assert.Empty(won.data.jdBuff);
+        Assert.Equal(new List<int> { 2 }, won.data.jdOgre);
+        Assert.Equal(1000, System.Convert.ToInt32(won.cache.info_add["gb"]));
     }
 }

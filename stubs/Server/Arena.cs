@@ -169,3 +169,77 @@ public partial class Game
         return Ok(null, cache);
     }
 }
+
+// The duels (juedou): the role climbs the rounds of the juedou rows (id 100 + round), each round's
+// opponents the Monster row of its number; a round won grants its row's items and its monsters'
+// bossLoot, and a row with an rbox leaves that itemBox to open once. The buffs bought for a round
+// (its row's buff i, paid in item and num) last until it is won.
+public partial class Game
+{
+    static JsonObject Record(Role role) => role.Data["record"]!.AsObject();
+
+    JsonObject JueDouRow(Role role) => Row("juedou", (101 + Num(Record(role)["jdNum"])).ToString());
+
+    JsonArray JueDouOgre(Role role)
+    {
+        var record = Record(role);
+        if (record["jdOgre"] is not JsonArray ogre || ogre.Count == 0)
+        {
+            var rows = Table("Monster");
+            record["jdOgre"] = ogre = JueDouRow(role) == null || rows.Count == 0 ? new JsonArray()
+                : new JsonArray(Num(rows[(int)(Num(record["jdNum"]) % rows.Count)]!["id"]));
+        }
+        return ogre;
+    }
+
+    JsonObject JueDouRecord(Role role) => new JsonObject
+    {
+        ["jdBuff"] = (Record(role)["jdBuff"] ??= new JsonArray()).DeepClone(), ["jdNum"] = Num(Record(role)["jdNum"]),
+        ["jdOgre"] = JueDouOgre(role).DeepClone(),
+    };
+
+    JsonObject JueDouBuff(Role role, int i, JsonObject cache)
+    {
+        var buff = JueDouRow(role)?["buff"]?[i];
+        var bought = (Record(role)["jdBuff"] ??= new JsonArray()).AsArray();
+        if (buff == null || bought.Any(b => Num(b) == i)) return Error(805, "4052");
+        if (!Spend(role, (int)Num(buff["item"]), (int)Num(buff["num"]), cache)) return Error(603, "NotEnoughItem");
+        bought.Add(i);
+        return Ok(null, cache);
+    }
+
+    JsonObject JueDouStart(Role role) => JueDouRow(role) == null ? Error(806, "ChallangeTimesReachTop") : Ok(JueDouRecord(role));
+
+    JsonObject JueDouResult(Role role, string logs, JsonObject cache)
+    {
+        var row = JueDouRow(role);
+        if (row != null && Num(JsonNode.Parse(logs)?["star"]) > 0)
+        {
+            var record = Record(role);
+            var items = row["item"]!.AsArray().Concat(JueDouOgre(role).SelectMany(m => Row("bossLoot", Num(m).ToString())?["item"]?.AsArray() ?? new JsonArray()));
+            foreach (var item in items.ToList()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+            var changed = (cache["record"] ??= new JsonObject()).AsObject();
+            record["jdNum"] = Num(record["jdNum"]) + 1;
+            changed["jdNum"] = 1;
+            if (Num(row["rbox"]) > 0)
+            {
+                record["jdBox"] = Num(row["rbox"]);
+                changed["jdBox"] = Num(row["rbox"]);
+            }
+            record["jdBuff"] = new JsonArray();
+            record["jdOgre"] = null;
+        }
+        return Ok(JueDouRecord(role), cache);
+    }
+
+    JsonObject JueDouBox(Role role, JsonObject cache)
+    {
+        var record = Record(role);
+        var box = Row("itemBox", Num(record["jdBox"]).ToString());
+        if (box == null) return Error(807, "4052");
+        foreach (var item in box["item"]!.AsArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        ((cache["record"] ??= new JsonObject()).AsObject())["jdBox"] = -Num(record["jdBox"]);
+        record["jdBox"] = 0;
+        return Ok(null, cache);
+    }
+}

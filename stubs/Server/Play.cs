@@ -306,6 +306,16 @@ public partial class Game
                 return LadderResult(role, arg("logs"), cache);
             case "/ladder/clearcd":
                 return LadderClearCd(role, cache);
+            case "/juedou/player":
+                return Ok(JueDouOgre(role).DeepClone());
+            case "/juedou/buff":
+                return JueDouBuff(role, int.Parse(arg("i")), cache);
+            case "/juedou/start":
+                return JueDouStart(role);
+            case "/juedou/result":
+                return JueDouResult(role, arg("logs"), cache);
+            case "/juedou/rbox":
+                return JueDouBox(role, cache);
             // 31 guide, tasks, achievements
             case "/daytask/submit":
                 return DayTaskSubmit(role, arg("id"), cache);
