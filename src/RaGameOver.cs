@@ -37,6 +37,21 @@ public class RaGameOver : IAction
         {
             FightCenter.GetSingle().QuitFight();
         }
+        // 竞技场机器人：提交胜负，积分变化回来后显示胜负页
+        else if (Single<FightState>.Instance.currentFightType == FightType.ARENA_ROBOT)
+        {
+            CommitArenaRobot(m_win);
+        }
+        // 战神殿(天梯)：提交胜负，胜过排名在前的对手则换到他的名次
+        else if (Single<FightState>.Instance.currentFightType == FightType.OFFLINE_PVP)
+        {
+            CommitLadder(m_win);
+        }
+        // 角斗之王：提交胜负，胜则进入下一轮，显示结算页
+        else if (Single<FightState>.Instance.currentFightType == FightType.JUEDOU)
+        {
+            CommitJueDou(m_win);
+        }
         m_finish = true;
     }
 
@@ -81,6 +96,119 @@ public class RaGameOver : IAction
             Single<RiskState>.Instance.UpdateStage(_info.star);
             Single<UIHandler>.Instance.ShowPage("SinPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveWinPage>().SetInfo(_info));
         });
+    }
+
+    /// 对战结果：胜负(星级 1 或 0)、用时与战报
+    static NetworkArgument ResultArgs(bool _win)
+    {
+        NetworkArgument vin = new NetworkArgument();
+        vin.AddParam("$id", GameInfo.Cookie);
+        RiskCommitInfo pp = new RiskCommitInfo()
+        {
+            time = (int)Single<FightState>.Instance.UsedTime,
+            star = _win ? 1 : 0,
+            report = FightReport.MakeReport(God.GetSingle().GetEngine().Core)
+        };
+        vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
+        return vin;
+    }
+
+    static void CommitArenaRobot(bool _win)
+    {
+        Single<FightState>.Instance.MyIsWin = _win;
+        NetworkHandler.Instance.Request(311005, ResultArgs(_win), (uint _id, object _msg) =>
+        {
+            ArenaMsgReportRoot _root = _msg as ArenaMsgReportRoot;
+            GameInfo.SyncUserDataAndGetResult(_root.cache, false, false, true);
+            JjcResultInfo _info = new JjcResultInfo();
+            _info.left_hero_list = new List<ArenaOverLineInfo> { ArenaRobotLine(Single<FightState>.Instance.LeftHeroList[0], _root.data.team[0][0]) };
+            _info.right_hero_list = new List<ArenaOverLineInfo> { ArenaRobotLine(Single<FightState>.Instance.RightHeroList[0], _root.data.team[1][0]) };
+            _info.score = _info.left_hero_list[0].score;
+            _info.change = _info.left_hero_list[0].change;
+            Single<UIHandler>.Instance.ShowPage(_win ? "JjcWinPage" : "JjcLosePage", (UnityEngine.GameObject _go) =>
+            {
+                if (_win)
+                    _go.GetComponent<JjcWinPage>().SetInfo(_info);
+                else
+                    _go.GetComponent<JjcLosePage>().SetInfo(_info);
+                God.GetSingle().GetEngine().Clienter.OverShow(_win);
+            });
+        });
+    }
+
+    static ArenaOverLineInfo ArenaRobotLine(R3HeroInfo _hero, ArenaMsgReportPlayer _player)
+    {
+        ArenaOverLineInfo _line = new ArenaOverLineInfo();
+        _line.name = _hero.name;
+        _line.level = _hero.level;
+        _line.zhiye = _hero.jd.id;
+        _line.head_frame = _hero.head_frame;
+        _line.score = _player.rate;
+        _line.change = _player.result - _player.rate;
+        return _line;
+    }
+
+    static void CommitLadder(bool _win)
+    {
+        Single<FightState>.Instance.CanOver = false;
+        OfflinePvpState _state = OfflinePvpController.Instance.LastState;
+        bool _up = _win && _state.targetSort < _state.baseSort;
+        ZsdJieSuanInfo _info = new ZsdJieSuanInfo();
+        _info.win = _win;
+        _info.zhiye = (int)GameInfo.UserInfo.Occupation;
+        _info.lv_record = GameInfo.UserInfo.Level;
+        _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
+        _info.paiming = (_up ? _state.targetSort : _state.baseSort) + 1;
+        _info.left = LadderLine(Single<FightState>.Instance.LeftHeroList[0], _state.baseSort, _up ? _state.targetSort : _state.baseSort, _win);
+        _info.right = LadderLine(Single<FightState>.Instance.RightHeroList[0], _state.targetSort, _up ? _state.baseSort : _state.targetSort, !_win);
+        NetworkHandler.Instance.Request(303003, ResultArgs(_win), (uint _id, object _msg) =>
+        {
+            _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, false, false, true);
+            Single<UIHandler>.Instance.ShowPage(_win ? "ZsdWinPage" : "ZsdLosePage", (UnityEngine.GameObject _go) =>
+            {
+                if (_win)
+                    _go.GetComponent<ZsdWinPage>().SetInfo(_info);
+                else
+                    _go.GetComponent<ZsdLosePage>().SetInfo(_info);
+                God.GetSingle().GetEngine().Clienter.OverShow(_win);
+            });
+        });
+    }
+
+    static void CommitJueDou(bool _win)
+    {
+        Single<FightState>.Instance.CanOver = false;
+        SinPveResultInfo _info = new SinPveResultInfo();
+        _info.win = _win;
+        _info.star = _win ? 3 : 0;
+        _info.stage_name = Single<AdventureKinData>.Instance.JueDouName;
+        _info.time_list = Single<FightState>.Instance.starList;
+        _info.lv_record = GameInfo.UserInfo.Level;
+        _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
+        NetworkHandler.Instance.Request(314005, ResultArgs(_win), (uint _id, object _msg) =>
+        {
+            JDResult _root = _msg as JDResult;
+            GameInfo.UserInfo.record.jdBuff = _root.data.jdBuff;
+            GameInfo.UserInfo.record.jdOgre = _root.data.jdOgre;
+            _info.item_list = GameInfo.SyncUserDataAndGetResult(_root.cache, true, false, true);
+            if (_win)
+                Single<UIHandler>.Instance.ShowPage("SinPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveWinPage>().SetInfo(_info));
+            else
+                Single<UIHandler>.Instance.ShowPage("SinPveLosePage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveLosePage>().SetInfo(_info));
+        });
+    }
+
+    static ZsdJieSuanPlayer LadderLine(R3HeroInfo _hero, int _from, int _to, bool _win)
+    {
+        ZsdJieSuanPlayer _line = new ZsdJieSuanPlayer();
+        _line.name = _hero.name;
+        _line.lv = _hero.level;
+        _line.zhiye = _hero.jd.id;
+        _line.head_frame = _hero.head_frame;
+        _line.paiming = _to + 1;
+        _line.change = _to - _from;
+        _line.win = _win;
+        return _line;
     }
 
     /// 公会副本(世界BOSS)的结算信息：胜负与掉落的物品

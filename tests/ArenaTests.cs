@@ -1,6 +1,8 @@
 // The arena, ladder and ranking jobs through the program's own requests against the server
 // stand-in: a ranking lists the server's roles by its value, highest first, with the player's place;
-// the arena's state is the role's own, unranked before its first fight, and its board lists the roles.
+// the arena's state is the role's own, unranked before its first fight, and its board lists the roles;
+// a fight's result moves the arena score, the ladder place and the duel's round.
+using System.Collections.Generic;
 using System.Diagnostics;
 using GameCore;
 using NetworkFrame;
@@ -49,5 +51,57 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         Assert.Equal(0, state.data.reward);
         var board = (ChallengersMsg)Send(200001u, false, "$id", GameInfo.Cookie, "key", "arena1", "start", "0", "end", "20");
         Assert.Contains(board.data.rows, r => r.uid == uid && r.val == 0);
+    }
+
+    [Fact]
+    public void ArenaRobotFightMovesTheScoreAndRankByItsResult()
+    {
+        var uid = NewRole("Fighter");
+        var lost = (ArenaMsgReportRoot)Send(311005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":0,\"time\":30}");
+        Assert.Equal(0, lost.data.team[0][0].result);
+        var won = (ArenaMsgReportRoot)Send(311005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1,\"time\":30}");
+        Assert.Equal(uid, won.data.team[0][0].uid);
+        Assert.True(won.data.team[0][0].result > won.data.team[0][0].rate);
+        Assert.True(won.data.team[1][0].result < won.data.team[1][0].rate);
+        var state = (ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(won.data.team[0][0].result * 10, state.data.B11.score);
+        Assert.Equal(1, state.data.B11.rank);
+    }
+
+    // The ladder: a new role stands below the older roles; a won challenge takes the place of the one
+    // above, and with the day's one challenge used the next is refused.
+    [Fact]
+    public void LadderWinTakesThePlaceAboveAndChallengesAreCountedAndRefused()
+    {
+        var uid = NewRole("Climber");
+        var state = (OfflinePvpStateMsg)Send(303000u, false, "$id", GameInfo.Cookie);
+        var target = state.data.player[state.data.player.Count - 1];
+        Assert.True(target.sort < state.data.baseSort);
+        var start = (NetMsg)Send(303002u, false, "$id", GameInfo.Cookie, "userid", target.uid);
+        Assert.Equal(1, start.cache.record["dayladder"]);
+        Send(303003u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        var after = (OfflinePvpStateMsg)Send(303000u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(target.sort, after.data.baseSort);
+        Assert.Equal(1, after.data.logs[0].win);
+        var refused = (NetMsg)Send(303002u, true, "$id", GameInfo.Cookie, "userid", after.data.player[0].uid);
+        Assert.Equal("ChallangeTimesReachTop", refused.msg);
+    }
+
+    // The duels: a round's opponents are its Monster row; a buff is paid once; a round won grants
+    // its gold and opens the next round.
+    [Fact]
+    public void DuelRoundWonGrantsItsItemsAndOpensTheNextRound()
+    {
+        NewRole("Gladiator");
+        var ogre = (JDPlayerMsg)Send(314001u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(new List<int> { 1 }, ogre.data);
+        var buff = (NetMsg)Send(314003u, false, "$id", GameInfo.Cookie, "i", "0");
+        Assert.Equal(10, System.Convert.ToInt32(buff.cache.info_sub["zb"]));
+        Assert.Equal("4052", ((NetMsg)Send(314003u, true, "$id", GameInfo.Cookie, "i", "0")).msg);
+        var won = (JDResult)Send(314005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        Assert.Equal(1, won.data.jdNum);
+        Assert.Empty(won.data.jdBuff);
+        Assert.Equal(new List<int> { 2 }, won.data.jdOgre);
+        Assert.Equal(1000, System.Convert.ToInt32(won.cache.info_add["gb"]));
     }
 }

@@ -298,6 +298,26 @@ public partial class Game
                 return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));
             case "/arena/data":
                 return ArenaData(role);
+            case "/arena/robot":
+                return ArenaRobot(role, arg("logs"));
+            case "/ladder/data":
+                return LadderData(role);
+            case "/ladder/start":
+                return LadderStart(role, arg("userid"), cache);
+            case "/ladder/result":
+                return LadderResult(role, arg("logs"), cache);
+            case "/ladder/clearcd":
+                return LadderClearCd(role, cache);
+            case "/juedou/player":
+                return Ok(JueDouOgre(role).DeepClone());
+            case "/juedou/buff":
+                return JueDouBuff(role, int.Parse(arg("i")), cache);
+            case "/juedou/start":
+                return JueDouStart(role);
+            case "/juedou/result":
+                return JueDouResult(role, arg("logs"), cache);
+            case "/juedou/rbox":
+                return JueDouBox(role, cache);
             // 31 guide, tasks, achievements
             case "/daytask/submit":
                 return DayTaskSubmit(role, arg("id"), cache);
