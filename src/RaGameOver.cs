@@ -71,7 +71,8 @@ public class RaGameOver : IAction
             // 首次通关：这一关高于此前的最高通关
             Single<RiskState>.Instance.isFirstChallenge = Single<RiskState>.Instance.CurrentStageID > Single<RiskState>.Instance.TopPassStageID;
             _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, true, false, true);
-            // 记一次打关，星级过关后前进到下一关
+            // 记一次打关，星级过关后前进到下一关；这一章的星级与开启的关卡下次打开时重新取
+            Single<RiskState>.Instance.StroyInfos.Remove(StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.CurrentStageID].story);
             Single<RiskState>.Instance.TakeNumCost();
             Single<RiskState>.Instance.UpdateStage(_info.star);
             Single<UIHandler>.Instance.ShowPage("SinPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveWinPage>().SetInfo(_info));

@@ -367,7 +367,7 @@ public class SinPveWinPage : View
     public void OkB()
     {
         if (Single<FightState>.Instance.currentFightType == FightType.STORY
-            && StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.CurrentStageID].lots > 0)
+            && StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.LastFightStageID].lots > 0)
         {
             Single<UIHandler>.Instance.ShowDirectionalPage("FightExternPage", null);
 

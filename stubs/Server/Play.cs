@@ -61,7 +61,7 @@ public partial class Game
             case "/stage/start":
                 return StageStart(role, arg("id"), cache);
             case "/stage/result":
-                return StageResult(role, arg("id"), cache);
+                return StageResult(role, arg("id"), arg("logs"), cache);
             case "/equip/levelup":
                 return EquipLevelUp(role, arg("ekey"), arg("insured") == "1", cache);
             case "/market/arena":
@@ -290,6 +290,14 @@ public partial class Game
                 return ClubTaskReward(role, arg("id"), cache);
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss
+            case "/stage/info":
+                return StageInfo(role, arg("id"));
+            case "/stage/award":
+                return StageAward(role, arg("id"), arg("star"), cache);
+            case "/stage/fast":
+                return StageFast(role, arg("id"), Math.Max(1, int.Parse(arg("num") is { Length: > 0 } fastNum ? fastNum : "1")), cache);
+            case "/stage/reset":
+                return StageReset(role, arg("id"), cache);
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings
             case "/data/sort":

@@ -1,0 +1,67 @@
+// The story stages' requests against the server stand-in: a story's stars as its stages are won,
+// its star rewards claimed once, a stage won with three stars swept within the day's runs, and a
+// reset that pays for more runs; each refused with the client's key when the role lacks what it takes.
+using NetworkFrame;
+using Xunit;
+using static Requests;
+
+public class StageTests : IClassFixture<ServerStandIn>
+{
+    public StageTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    static string NewRole(string name)
+    {
+        Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", name, "password", "secret");
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", name, "password", "secret");
+        Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        var created = (CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "3");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
+        return (string)checkin.data["cookie"];
+    }
+
+    [Fact]
+    public void AStoryCountsTheStarsWonAndItsRewardIsClaimedOnce()
+    {
+        string cookie = NewRole("starry");
+        var info = (RiskMsgGetInfo)Send(NetworkCmd.NC_MSG_RISK_STAGE_INFO, "$id", cookie, "id", "1");
+        Assert.Equal(new[] { 101, 102, 103 }, info.data.stage.ConvertAll(s => s.k));
+        Assert.All(info.data.stage, s => Assert.Equal(0, s.v));
+        Assert.Equal("StageAwardStarLimit", Send(NetworkCmd.NC_MSG_RISK_STAGE_AWARD, "$id", cookie, "id", "1", "star", "3").msg);
+
+        Send(NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, "$id", cookie, "id", "101");
+        Send(NetworkCmd.NC_MSG_RISK_STAGE_FINISH, "$id", cookie, "id", "101", "logs", "{\"time\":20,\"star\":3}");
+        info = (RiskMsgGetInfo)Send(NetworkCmd.NC_MSG_RISK_STAGE_INFO, "$id", cookie, "id", "1");
+        Assert.Equal(3, info.data.stage.Find(s => s.k == 101).v);
+        Assert.Equal(3, info.data.Star);
+        Assert.Equal(3, info.data.story.star);
+
+        var claimed = Send(NetworkCmd.NC_MSG_RISK_STAGE_AWARD, "$id", cookie, "id", "1", "star", "3");
+        Assert.Equal(100, (int)claimed.cache.info_add["gb"]);
+        Assert.Equal("RewardReceived", Send(NetworkCmd.NC_MSG_RISK_STAGE_AWARD, "$id", cookie, "id", "1", "star", "3").msg);
+        Assert.Equal("StageAwardStarLimit", Send(NetworkCmd.NC_MSG_RISK_STAGE_AWARD, "$id", cookie, "id", "1", "star", "6").msg);
+        Assert.Equal(new System.Collections.Generic.List<int> { 3 }, ((RiskMsgGetInfo)Send(NetworkCmd.NC_MSG_RISK_STAGE_INFO, "$id", cookie, "id", "1")).data.story.award);
+    }
+
+    [Fact]
+    public void AStageWonWithThreeStarsIsSweptWithinTheDaysRunsThatAResetClears()
+    {
+        string cookie = VeteranCookie();
+        var swept = (RiskMsgStageFast)Send(NetworkCmd.NC_MSG_RISK_STAGE_FAST, "$id", cookie, "id", "102", "num", "1");
+        Assert.Single(swept.data);
+        Assert.Equal(1, swept.data[0].gb);
+        Assert.Equal(1, (int)swept.cache.info_sub["power"]);
+        Assert.Equal("StageNumLimit", Send(NetworkCmd.NC_MSG_RISK_STAGE_FAST, "$id", cookie, "id", "102", "num", "1").msg);
+        // Stage 103 was won with two stars only.
+        Assert.Equal("StageFastStarLimit", Send(NetworkCmd.NC_MSG_RISK_STAGE_FAST, "$id", cookie, "id", "103", "num", "1").msg);
+
+        var reset = Send(NetworkCmd.NC_MSG_RISK_STAGE_RESET, "$id", cookie, "id", "102");
+        Assert.Equal(1, (int)reset.cache.info_sub["zb"]);
+        Assert.Single(((RiskMsgStageFast)Send(NetworkCmd.NC_MSG_RISK_STAGE_FAST, "$id", cookie, "id", "102", "num", "1")).data);
+        // The veteran's VIP row allows one reset a day.
+        Assert.Equal("StageResetNumMax", Send(NetworkCmd.NC_MSG_RISK_STAGE_RESET, "$id", cookie, "id", "102").msg);
+    }
+}
