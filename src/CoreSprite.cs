@@ -304,7 +304,19 @@ public class CoreSprite
     public void SetReborn(int _tick) { m_reborn_tick = _tick; }
     public int GetMayZbNum() { return m_may_zb_num; }
     public void AddMayZbNum() { m_may_zb_num++; }
-    public void AddTjDamage(int _skill_id, int _tid, int _gid, int _v, bool _crit) { m_tj_damage[_skill_id] = (m_tj_damage.ContainsKey(_skill_id) ? m_tj_damage[_skill_id] : 0) + _v; }
+    // 伤害统计，同时记入战报：每个技能对每个目标的命中、暴击、最高与总伤害
+    public void AddTjDamage(int _skill_id, int _tid, int _gid, int _v, bool _crit)
+    {
+        m_tj_damage[_skill_id] = (m_tj_damage.ContainsKey(_skill_id) ? m_tj_damage[_skill_id] : 0) + _v;
+        FrSkillInfo skill = m_fr_info.skill_list.Find(s => s.id == _skill_id);
+        if (skill == null) m_fr_info.skill_list.Add(skill = new FrSkillInfo { id = _skill_id });
+        FsDamageInfo hurt = skill.damage_list.Find(d => d.id == _tid);
+        if (hurt == null) skill.damage_list.Add(hurt = new FsDamageInfo { id = _tid, sid = _gid.ToString() });
+        hurt.hit++;
+        if (_crit) hurt.crit++;
+        hurt.top_damage = Mathf.Max(hurt.top_damage, _v);
+        hurt.damage += _v;
+    }
     public void AddTjZhiliao(int _skill_id, int _tid, int _gid, int _v, bool _crit) { m_tj_zhiliao[_skill_id] = (m_tj_zhiliao.ContainsKey(_skill_id) ? m_tj_zhiliao[_skill_id] : 0) + _v; }
 
     public FightTongjiInfo GetTongjiInfo()

@@ -289,6 +289,22 @@ public partial class Game
             case "/club/Task/reward":
                 return ClubTaskReward(role, arg("id"), cache);
             // 27 union raids, auction, point war
+            case "/club/Raid/open":
+                return RaidOpen(role, arg("cid"));
+            case "/club/Raid/start":
+                return RaidStart(role, arg("gkid"));
+            case "/club/Raid/result":
+                return RaidResult(role, arg("gkid"), arg("logs"), cache);
+            case "/club/Raid/record":
+                return RaidRecord(arg("gkid"));
+            case "/club/Raid/lootData":
+                return LootData(role);
+            case "/club/Raid/lootLog":
+                return LootLog(role, arg("page"));
+            case "/club/Raid/lootRaise":
+                return LootRaise(role, arg("key"), arg("value"));
+            case "/club/Raid/dkpInfo":
+                return Ok(Num(role.Data["dkp"]));
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings

@@ -59,9 +59,9 @@ public partial class Game
         return Ok(new JsonObject
         {
             ["id"] = club["id"]!.DeepClone(), ["name"] = club["name"]!.DeepClone(), ["icon"] = club["icon"]!.DeepClone(), ["ap"] = club["ap"]!.DeepClone(),
-            ["point"] = club["point"]!.DeepClone(), ["news"] = club["news"]!.DeepClone(), ["raidRec"] = 0, ["member"] = club["members"]!.AsObject().Count,
+            ["point"] = club["point"]!.DeepClone(), ["news"] = club["news"]!.DeepClone(), ["raidRec"] = Num(club["raidRec"]), ["member"] = club["members"]!.AsObject().Count,
             ["boss"] = new JsonObject { ["uid"] = boss.Uid, ["name"] = boss.Data["name"]!.DeepClone(), ["vip"] = boss.Data["vip"]!.DeepClone() },
-            ["raid"] = new JsonObject(),
+            ["raid"] = club["raid"]?.DeepClone() ?? new JsonObject(),
         });
     }
 

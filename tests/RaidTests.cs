@@ -1,0 +1,112 @@
+// The union's raids through the program's own requests against the server stand-in: the leader opens a
+// chapter for its union points, which a member may not; a fight's report takes its damage off the
+// boss, a boss killed moves the raid on and puts the stage's items into the union's loot, and the
+// damage record names the union; a bid on the loot is paid in DKP and must pass the last bid.
+using System.Collections.Generic;
+using System.Linq;
+using GameCore;
+using NetworkFrame;
+using Xunit;
+using static Requests;
+
+public class RaidTests : IClassFixture<ServerStandIn>
+{
+    public RaidTests(ServerStandIn server)
+    {
+        NetworkInitializer.LoginURL = server.Url;
+        NetworkInitializer.GameURL = server.Url;
+    }
+
+    static UserDataMsg CheckIn(string name, string password, string uid = null)
+    {
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", password);
+        uid ??= token.data.login?.uid ?? ((ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid)).data[0]._id;
+        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", uid, "oid", token.data.oid, "token", token.data.token);
+        GameInfo.Cookie = (string)checkin.data["cookie"];
+        return checkin.data;
+    }
+
+    static string member;
+
+    // The veteran's union with a member, its first chapter opened by the veteran.
+    static string Opened()
+    {
+        if (member != null) return member;
+        CheckIn("veteran", "vet1234");
+        int club = ((UnionCreateMsg)Send(317003u, false, "$id", GameInfo.Cookie, "name", "Raiders", "icon", "1")).data.id;
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send(317041u, true, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).msg);
+        Send(317036u, false, "$id", GameInfo.Cookie, "id", "3");
+        var raid = ((RaidOpenMsg)Send(317041u, false, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).data;
+        Assert.Equal((1, 60), (raid.gkid, raid.hp));
+        Assert.Equal(0, ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data.point);
+
+        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", "raider", "password", "secret");
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "raider", "password", "secret");
+        string uid = ((CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", "raider", "zhiye", "1")).data._id;
+        CheckIn("raider", "secret", uid);
+        Send(317034u, false, "$id", GameInfo.Cookie, "id", club.ToString());
+        CheckIn("veteran", "vet1234");
+        Send(317033u, false, "$id", GameInfo.Cookie, "userid", uid, "accept", "1");
+        return member = uid;
+    }
+
+    // A solo fight of the stage as FightCenter.QuitFight reports it, with the damage of one skill.
+    static RaidResultData Fight(int gkid, int damage)
+    {
+        Send(317042u, false, "$id", GameInfo.Cookie, "gkid", gkid.ToString(), "multi", "0");
+        var hurt = new FsDamageInfo { id = 2, damage = damage };
+        var report = new FightReport { player_list = { new FrPlayerInfo { skill_list = { new FrSkillInfo { damage_list = { hurt } } } } } };
+        var logs = ValneLix.JsonMapper.Instance.ToJson(new RiskCommitInfo { time = 30, report = report });
+        return ((RaidResultMsg)Send(317043u, false, "$id", GameInfo.Cookie, "gkid", gkid.ToString(), "logs", logs)).data;
+    }
+
+    [Fact]
+    public void TheLeaderOpensAChapterForTheUnionsPointsAndAMemberMayNot()
+    {
+        CheckIn("raider", "secret", Opened());
+        Assert.Equal("NoRight", ((NetMsg)Send(317041u, true, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).msg);
+    }
+
+    static List<RaidItem> loot;
+
+    static List<RaidItem> Killed()
+    {
+        if (loot != null) return loot;
+        CheckIn("veteran", "vet1234");
+        Opened();
+        var first = Fight(1, 25);
+        Assert.Equal((1, 35), (first.raid.gkid, first.raid.hp));
+        Assert.Empty(first.loot);
+        Assert.Equal("RaidTimesLimit", ((NetMsg)Send(317042u, true, "$id", GameInfo.Cookie, "gkid", "1", "multi", "0")).msg);
+        CheckIn("raider", "secret", member);
+        var kill = Fight(1, 500);
+        Assert.Equal((2, 60), (kill.raid.gkid, kill.raid.hp));
+        return loot = kill.loot;
+    }
+
+    [Fact]
+    public void AFightTakesItsDamageOffTheBossAndAKillGivesTheStagesLoot()
+    {
+        Assert.Equal(3, Killed().Single().item);
+        var record = ((RaidRecordMsg)Send(317044u, false, "$id", GameInfo.Cookie, "gkid", "1")).data;
+        Assert.Equal(("Raiders", 35), (record.first.name, record.first.dmg));
+        Assert.Equal(35, record.most.dmg);
+        Assert.Equal(2, ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie)).data.raid["1"].gkid);
+    }
+
+    [Fact]
+    public void ABidIsPaidInDkpAndMustPassTheLastBid()
+    {
+        string key = Killed().Single()._id;
+        CheckIn("raider", "secret", member);
+        Assert.Equal("BidTooLow", ((NetMsg)Send(317046u, true, "$id", GameInfo.Cookie, "key", key, "value", "5")).msg);
+        Send(317046u, false, "$id", GameInfo.Cookie, "key", key, "value", "20");
+        Assert.Equal(15, ((IntMsg)Send(317049u, false, "$id", GameInfo.Cookie)).data);
+        CheckIn("veteran", "vet1234");
+        Assert.Equal("BidTooLow", ((NetMsg)Send(317046u, true, "$id", GameInfo.Cookie, "key", key, "value", "20")).msg);
+        Send(317046u, false, "$id", GameInfo.Cookie, "key", key, "value", "25");
+        var lot = ((LootMsg)Send(317045u, false, "$id", GameInfo.Cookie)).data.Single();
+        Assert.Equal((25, 2, "Veteran", 25), (lot.auction.my, lot.auction.all, lot.dealer.name, lot.dealer.price));
+        Assert.Equal("Veteran", ((LootLogMsg)Send(317047u, false, "$id", GameInfo.Cookie, "page", "1")).data.rows.Single().dealer.name);
+    }
+}
