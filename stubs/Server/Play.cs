@@ -291,6 +291,15 @@ public partial class Game
             // 27 union raids, auction, point war
             // 28 adventure stages, world tree, world boss
             // 29 team rooms, battlefield
+            case "/room/page":
+                return RoomPage(int.Parse(arg("page")), int.Parse(arg("size")), arg("type"), arg("gkid"));
+            case "/room/add":
+                return RoomAdd(role, arg("room"), int.Parse(arg("type")), int.Parse(arg("gkid")), int.Parse(arg("num")));
+            case "/room/check":
+                return RoomCheck(arg("tuid"));
+            case "/room/delete":
+                boardRooms.Remove(role.Uid);
+                return Ok();
             // 30 arena, ladder, rankings
             case "/data/sort":
                 return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));
