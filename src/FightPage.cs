@@ -16,6 +16,7 @@ public class FightPage : View
     public FightRedScreen m_red_screen;
     public FightZcUI m_zc_ui;
     public GameObject m_valkyrja_effect;
+    public AutoLine m_auto_line;
 
     public void SetInfo(ClientEngine _client, ClientSprite _hero, List<ClientSprite> _list, InputDriver _driver, Action _begin, DateTime _btime)
     {
@@ -28,6 +29,7 @@ public class FightPage : View
             m_zc_ui.SetInfo(_list);
         if (m_time_board != null)
             m_time_board.Begin();
+        ShowAuto();
         if (_begin != null)
             _begin();
     }
@@ -56,6 +58,21 @@ public class FightPage : View
     public void GuideAuto()
     {
         Single<FightState>.Instance.IsAutoFight = true;
+        ShowAuto();
+    }
+
+    /// 自动战斗按钮：开关自动战斗，玩家重新交出操作
+    public void OnAuto()
+    {
+        Single<FightState>.Instance.IsAutoFight = !Single<FightState>.Instance.IsAutoFight;
+        Single<FightState>.Instance.IsPlayerControl = false;
+        ShowAuto();
+    }
+
+    void ShowAuto()
+    {
+        m_auto_line.gameObject.SetActive(Single<FightState>.Instance.IsAutoFight);
+        m_auto_line.SetInfo();
     }
 
     public void ShowRoot(bool _show)
