@@ -64,4 +64,16 @@ public class StageTests : IClassFixture<ServerStandIn>
         // The veteran's VIP row allows one reset a day.
         Assert.Equal("StageResetNumMax", Send(NetworkCmd.NC_MSG_RISK_STAGE_RESET, "$id", cookie, "id", "102").msg);
     }
+
+    [Fact]
+    public void AWorldTreeStageOpensAfterTheOnePassedAndItsWinPassesIt()
+    {
+        string cookie = NewRole("climber");
+        Assert.Equal("StageFrontLimit", Send(NetworkCmd.NC_MSG_WORLD_TREE_START, "$id", cookie, "id", "2", "level", "1").msg);
+        var start = Send(NetworkCmd.NC_MSG_WORLD_TREE_START, "$id", cookie, "id", "1", "level", "1");
+        Assert.Equal(1, (int)start.cache.info_sub["power"]);
+        var won = Send(NetworkCmd.NC_MSG_WORLD_TREE_RESULT, "$id", cookie, "id", "1", "level", "1", "logs", "{}");
+        Assert.Equal(1L, System.Convert.ToInt64(won.cache.info_set["wtree"]));
+        Assert.Equal(0, Send(NetworkCmd.NC_MSG_WORLD_TREE_START, "$id", cookie, "id", "2", "level", "1").code);
+    }
 }

@@ -298,6 +298,10 @@ public partial class Game
                 return StageFast(role, arg("id"), Math.Max(1, int.Parse(arg("num") is { Length: > 0 } fastNum ? fastNum : "1")), cache);
             case "/stage/reset":
                 return StageReset(role, arg("id"), cache);
+            case "/wtree/start":
+                return WtreeStart(role, arg("id"), arg("level"), cache);
+            case "/wtree/result":
+                return WtreeResult(role, arg("id"), arg("level"), cache);
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings
             case "/data/sort":

@@ -129,4 +129,28 @@ public partial class Game
         run[2] = done + 1;
         return Ok(null, cache);
     }
+
+    // A world tree stage (wtree rows keyed level * 10000 + id) opens after the one the role passed
+    // (its wtree) from the row's level, for its AP in power; a win passes it and gives its items.
+    JsonObject WtreeStart(Role role, string id, string level, JsonObject cache)
+    {
+        var row = Row("wtree", (long.Parse(level) * 10000 + long.Parse(id)).ToString());
+        if (row == null) return Error(901, "StageNotExist");
+        if (long.Parse(id) > Num(role.Data["wtree"]) + 1 || Num(role.Data["lv"]) < Num(row["lv_limit"])) return Error(907, "StageFrontLimit");
+        if (!Spend(role, 10004, (int)Num(row["AP"]), cache)) return Error(603, "NotEnoughItem");
+        return Ok(null, cache);
+    }
+
+    JsonObject WtreeResult(Role role, string id, string level, JsonObject cache)
+    {
+        var row = Row("wtree", (long.Parse(level) * 10000 + long.Parse(id)).ToString());
+        if (row == null) return Error(901, "StageNotExist");
+        foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        if (long.Parse(id) > Num(role.Data["wtree"]))
+        {
+            role.Data["wtree"] = long.Parse(id);
+            InfoSet(role, cache, "wtree");
+        }
+        return Ok(null, cache);
+    }
 }
