@@ -76,4 +76,15 @@ public class StageTests : IClassFixture<ServerStandIn>
         Assert.Equal(1L, System.Convert.ToInt64(won.cache.info_set["wtree"]));
         Assert.Equal(0, Send(NetworkCmd.NC_MSG_WORLD_TREE_START, "$id", cookie, "id", "2", "level", "1").code);
     }
+
+    [Fact]
+    public void TheWorldBossOfAnEventHasItsRankingAndAnUnknownBossIsRefused()
+    {
+        string cookie = NewRole("hunter");
+        var boss = (WorldBossData)Send(NetworkCmd.NC_MSG_WORD_BOSS_DATA, "$id", cookie, "id", "9");
+        Assert.Equal(0, boss.data.boss);
+        Assert.Empty(boss.data.top);
+        Assert.Null(boss.data.my);
+        Assert.Equal("StageNotExist", Send(NetworkCmd.NC_MSG_WORD_BOSS_DATA, "$id", cookie, "id", "99").msg);
+    }
 }

@@ -302,6 +302,8 @@ public partial class Game
                 return WtreeStart(role, arg("id"), arg("level"), cache);
             case "/wtree/result":
                 return WtreeResult(role, arg("id"), arg("level"), cache);
+            case "/worldBoss/data":
+                return WorldBossData(role, arg("id"));
             // 29 team rooms, battlefield
             // 30 arena, ladder, rankings
             case "/data/sort":

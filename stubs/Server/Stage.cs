@@ -153,4 +153,20 @@ public partial class Game
         }
         return Ok(null, cache);
     }
+
+    // The world boss of a bossMap row: the damage done to it (by the roles' recorded fights, kept
+    // per boss) and its ranking, the role's own row beside the top ten.
+    readonly Dictionary<string, Dictionary<string, long>> bossDamage = new();
+
+    JsonObject WorldBossData(Role role, string id)
+    {
+        if (Row("bossMap", id) == null) return Error(901, "StageNotExist");
+        var damage = bossDamage.TryGetValue(id, out var d) ? d : new Dictionary<string, long>();
+        var ranked = damage.OrderByDescending(p => p.Value).Select((p, i) => (JsonNode)new JsonObject
+        {
+            ["uid"] = p.Key, ["name"] = roles[p.Key].Data["name"]!.DeepClone(), ["lv"] = roles[p.Key].Data["lv"]!.DeepClone(), ["sort"] = i + 1, ["val"] = p.Value,
+        }).ToList();
+        var my = ranked.FirstOrDefault(r => (string)r!["uid"]! == role.Uid)?.DeepClone();
+        return Ok(new JsonObject { ["boss"] = damage.Values.Sum(), ["boss_lv"] = 0, ["my"] = my, ["top"] = new JsonArray(ranked.Take(10).Select(r => r!.DeepClone()).ToArray()) });
+    }
 }
