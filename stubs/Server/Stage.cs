@@ -129,4 +129,44 @@ public partial class Game
         run[2] = done + 1;
         return Ok(null, cache);
     }
+
+    // A world tree stage (wtree rows keyed level * 10000 + id) opens after the one the role passed
+    // (its wtree) from the row's level, for its AP in power; a win passes it and gives its items.
+    JsonObject WtreeStart(Role role, string id, string level, JsonObject cache)
+    {
+        var row = Row("wtree", (long.Parse(level) * 10000 + long.Parse(id)).ToString());
+        if (row == null) return Error(901, "StageNotExist");
+        if (long.Parse(id) > Num(role.Data["wtree"]) + 1 || Num(role.Data["lv"]) < Num(row["lv_limit"])) return Error(907, "StageFrontLimit");
+        if (!Spend(role, 10004, (int)Num(row["AP"]), cache)) return Error(603, "NotEnoughItem");
+        return Ok(null, cache);
+    }
+
+    JsonObject WtreeResult(Role role, string id, string level, JsonObject cache)
+    {
+        var row = Row("wtree", (long.Parse(level) * 10000 + long.Parse(id)).ToString());
+        if (row == null) return Error(901, "StageNotExist");
+        foreach (var item in row["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        if (long.Parse(id) > Num(role.Data["wtree"]))
+        {
+            role.Data["wtree"] = long.Parse(id);
+            InfoSet(role, cache, "wtree");
+        }
+        return Ok(null, cache);
+    }
+
+    // The world boss of a bossMap row: the damage done to it (by the roles' recorded fights, kept
+    // per boss) and its ranking, the role's own row beside the top ten.
+    readonly Dictionary<string, Dictionary<string, long>> bossDamage = new();
+
+    JsonObject WorldBossData(Role role, string id)
+    {
+        if (Row("bossMap", id) == null) return Error(901, "StageNotExist");
+        var damage = bossDamage.TryGetValue(id, out var d) ? d : new Dictionary<string, long>();
+        var ranked = damage.OrderByDescending(p => p.Value).Select((p, i) => (JsonNode)new JsonObject
+        {
+            ["uid"] = p.Key, ["name"] = roles[p.Key].Data["name"]!.DeepClone(), ["lv"] = roles[p.Key].Data["lv"]!.DeepClone(), ["sort"] = i + 1, ["val"] = p.Value,
+        }).ToList();
+        var my = ranked.FirstOrDefault(r => (string)r!["uid"]! == role.Uid)?.DeepClone();
+        return Ok(new JsonObject { ["boss"] = damage.Values.Sum(), ["boss_lv"] = 0, ["my"] = my, ["top"] = new JsonArray(ranked.Take(10).Select(r => r!.DeepClone()).ToArray()) });
+    }
 }
