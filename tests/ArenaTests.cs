@@ -83,6 +83,9 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         var after = (OfflinePvpStateMsg)Send(303000u, false, "$id", GameInfo.Cookie);
         Assert.Equal(target.sort, after.data.baseSort);
         Assert.Equal(1, after.data.logs[0].win);
+        var board = (ChallengersMsg)Send(200001u, false, "$id", GameInfo.Cookie, "key", "ladder0", "start", "0", "end", "19");
+        Assert.Equal(after.data.baseSort, board.data.sort);
+        Assert.Equal(uid, board.data.rows[board.data.sort].uid);
         var refused = (NetMsg)Send(303002u, true, "$id", GameInfo.Cookie, "userid", after.data.player[0].uid);
         Assert.Equal("ChallangeTimesReachTop", refused.msg);
     }
@@ -103,5 +106,17 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         Assert.Empty(won.data.jdBuff);
         Assert.Equal(new List<int> { 2 }, won.data.jdOgre);
         Assert.Equal(1000, System.Convert.ToInt32(won.cache.info_add["gb"]));
+    }
+
+    // The arena's reward boxes: the veteran's (counted since its creation) are claimed once.
+    [Fact]
+    public void ArenaRewardBoxesAreClaimedOnce()
+    {
+        GameInfo.Cookie = VeteranCookie();
+        var state = (ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(5, state.data.reward);
+        var claim = (NetMsg)Send(311002u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(500, System.Convert.ToInt32(claim.cache.info_add["gb"]));
+        Assert.Equal("4052", ((NetMsg)Send(311002u, true, "$id", GameInfo.Cookie)).msg);
     }
 }

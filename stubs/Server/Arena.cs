@@ -1,9 +1,10 @@
 // The arena, the ladder, the offline duels and the rankings. A ranking (/data/sort) lists the roles
 // of the player's server by the role value its key names (userlv the level, userap the power, cjb
 // the achievement points, arena1 and arena3 the arena scores), highest first; sort is a 0-based
-// place, the reply's sort the player's own. A role's arena state is its record.arena: B11 and B33
-// {rank, score} (the score kept ten times the one shown, rank 0 until it has fought), the reward
-// boxes (num, reward) counted from time.
+// place, the reply's sort the player's own. A role's arena state is kept beside its data (the client
+// reads the role's record as numbers): B11 and B33 {rank, score} (the score kept ten times the one
+// shown, rank 0 until it has fought), the reward boxes (num, reward) counted from time, at first the
+// role's arenaTime (the seed's veteran has one) or its creation.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -14,22 +15,46 @@ public partial class Game
         ["arena1"] = r => Num(ArenaRecord(r)["B11"]!["score"]), ["arena3"] = r => Num(ArenaRecord(r)["B33"]!["score"]),
     };
 
+    static readonly Dictionary<string, JsonObject> arenas = new();
+
     static JsonObject ArenaRecord(Role role)
     {
-        var record = role.Data["record"]!.AsObject();
-        return (record["arena"] ??= new JsonObject
+        if (!arenas.TryGetValue(role.Uid, out var record)) arenas[role.Uid] = record = new JsonObject
         {
             ["B11"] = new JsonObject { ["rank"] = 0, ["score"] = 0 }, ["B33"] = new JsonObject { ["rank"] = 0, ["score"] = 0 },
-            ["num"] = 0, ["reward"] = 0, ["time"] = Now,
-        }).AsObject();
+            ["num"] = 0, ["reward"] = 0, ["time"] = Num(role.Data["arenaTime"] ?? role.Data["time"]),
+        };
+        return record;
     }
 
-    // The role's record with its place: 1 + the roles of its server with a higher score, once it has fought.
+    // The role's record with its place: 1 + the roles of its server with a higher score, once it has fought;
+    // and its reward boxes, one each arenaRewardTime hours since time, at most arenaRewardMax, all to claim.
     JsonObject ArenaData(Role role)
     {
-        var b11 = ArenaRecord(role)["B11"]!;
+        var record = ArenaRecord(role);
+        long interval = Num(Row("arenaBase", "arenaRewardTime")?["val"]) * 3600 * 1000, boxes = (Now - Num(record["time"])) / interval;
+        if (boxes > 0)
+        {
+            record["num"] = Math.Min(Num(record["num"]) + boxes, Num(Row("arenaBase", "arenaRewardMax")?["val"]));
+            record["time"] = Num(record["time"]) + boxes * interval;
+        }
+        record["reward"] = Num(record["num"]);
+        var b11 = record["B11"]!;
         if (Num(b11["rank"]) > 0) b11["rank"] = 1 + ServerRoles(role).Count(r => Num(ArenaRecord(r)["B11"]!["score"]) > Num(b11["score"]));
         return Ok(ArenaRecord(role).DeepClone());
+    }
+
+    // The boxes claimed, each the dailyReward item group's items, once.
+    JsonObject ArenaReward(Role role, JsonObject cache)
+    {
+        ArenaData(role);
+        var record = ArenaRecord(role);
+        if (Num(record["reward"]) == 0) return Error(808, "4052");
+        var group = Row("itemGroup", Num(Row("arenaBase", "dailyReward")?["val"]).ToString());
+        foreach (var item in group?["Coll"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)(Num(item["num"]) * Num(record["reward"])), cache);
+        record["num"] = 0;
+        record["reward"] = 0;
+        return Ok(null, cache);
     }
 
     // A fight against an arena robot of the role's own score (the client builds it from that score):
@@ -65,13 +90,33 @@ public partial class Game
         ["wing"] = role.Data["wing"]?.DeepClone(), ["EPos"] = role.Data["EPos"]?.DeepClone(),
     };
 
+    // The ladder's lists (ladder0 all, ladder<n> the class n) keep the ladder's order, val the place.
     JsonObject Ranking(Role role, string key, int start, int end)
     {
-        var value = sortValues[key];
-        var sorted = ServerRoles(role).OrderByDescending(value).ToList();
+        bool ladder = key.StartsWith("ladder");
+        var value = ladder ? r => 1 + Ladder(role).IndexOf(r.Uid) : sortValues[key];
+        var sorted = ladder ? Ladder(role).Select(u => roles[u]).Where(r => key == "ladder0" || "ladder" + Num(r.Data["zhiye"]) == key).ToList()
+            : ServerRoles(role).OrderByDescending(value).ToList();
         var rows = new JsonArray();
         for (int i = Math.Max(start, 0); i <= end && i < sorted.Count; i++) rows.Add(Challenger(sorted[i], i, value(sorted[i])));
         return Ok(new JsonObject { ["sort"] = sorted.IndexOf(role), ["rows"] = rows });
+    }
+
+    // The unions by their members' power (clubapSort): a row each, its uid the union's id, the
+    // player's place that of its union.
+    JsonObject ClubRanking(Role role, int start, int end)
+    {
+        var sorted = clubs.Values.OrderByDescending(c => Members(c).Sum(m => Num(m.Data["ap"]))).ToList();
+        var rows = new JsonArray();
+        for (int i = Math.Max(start, 0); i <= end && i < sorted.Count; i++)
+        {
+            var leader = Members(sorted[i]).OrderByDescending(m => Num(sorted[i]["members"]![m.Uid])).First();
+            var row = Challenger(leader, i, Members(sorted[i]).Sum(m => Num(m.Data["ap"])));
+            row["uid"] = sorted[i]["id"]!.ToString();
+            row["club"] = sorted[i]["name"]!.DeepClone();
+            rows.Add(row);
+        }
+        return Ok(new JsonObject { ["sort"] = ClubOf(role) == null ? -1 : sorted.IndexOf(ClubOf(role)!), ["rows"] = rows });
     }
 }
 

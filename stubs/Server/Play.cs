@@ -294,8 +294,12 @@ public partial class Game
             // 30 arena, ladder, rankings
             case "/data/sort":
                 return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));
+            case "/data/clubapSort":
+                return ClubRanking(role, int.Parse(arg("start")), int.Parse(arg("end")));
             case "/arena/data":
                 return ArenaData(role);
+            case "/arena/reward":
+                return ArenaReward(role, cache);
             case "/arena/robot":
                 return ArenaRobot(role, arg("logs"));
             case "/ladder/data":
