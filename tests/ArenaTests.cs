@@ -59,10 +59,10 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         var uid = NewRole("Fighter");
         var lost = (ArenaMsgReportRoot)Send(311005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":0,\"time\":30}");
         Assert.Equal(0, lost.data.team[0][0].result);
+        Assert.True(lost.data.team[1][0].result > lost.data.team[1][0].rate);
         var won = (ArenaMsgReportRoot)Send(311005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1,\"time\":30}");
         Assert.Equal(uid, won.data.team[0][0].uid);
         Assert.True(won.data.team[0][0].result > won.data.team[0][0].rate);
-        Assert.True(won.data.team[1][0].result < won.data.team[1][0].rate);
         var state = (ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie);
         Assert.Equal(won.data.team[0][0].result * 10, state.data.B11.score);
         Assert.Equal(1, state.data.B11.rank);

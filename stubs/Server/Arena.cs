@@ -59,7 +59,8 @@ public partial class Game
 
     // A fight against an arena robot of the role's own score (the client builds it from that score):
     // the client's star says who won; a win takes ArenaScoreStep points (shown scale) and a loss gives
-    // them up, never below 0. The report's lines are the role and the robot, rate before, result after.
+    // them up, never below 0, and the robot the other way. The report's lines are the role and the
+    // robot, rate before, result after.
     const int ArenaScoreStep = 16;
 
     JsonObject ArenaRobot(Role role, string logs)
@@ -69,7 +70,7 @@ public partial class Game
         long rate = Num(b11["score"]) / 10, result = Math.Max(0, rate + (win ? ArenaScoreStep : -ArenaScoreStep));
         b11["score"] = result * 10;
         b11["rank"] = 1;
-        var robot = rate + rate - result;
+        var robot = Math.Max(0, rate + (win ? -ArenaScoreStep : ArenaScoreStep));
         return Ok(new JsonObject
         {
             ["stat"] = win ? 0 : 1,
