@@ -32,8 +32,9 @@ public class RaGameOver : IAction
             else
                 FightCenter.GetSingle().Lobby(false);
         }
-        // 境界、天赋：回到各自的页面
-        else if (Single<FightState>.Instance.currentFightType == FightType.AMBIT || Single<FightState>.Instance.currentFightType == FightType.TALENT)
+        // 境界、天赋：回到各自的页面；单人公会副本：胜负都提交伤害，回到副本页
+        else if (Single<FightState>.Instance.currentFightType == FightType.AMBIT || Single<FightState>.Instance.currentFightType == FightType.TALENT
+            || (Single<FightState>.Instance.currentFightType == FightType.CLUB_FUBEN && !Single<FightState>.Instance.NeedSocket()))
         {
             FightCenter.GetSingle().QuitFight();
         }
