@@ -4,6 +4,7 @@
 // result, damage and death end the fight, and the server refuses runs past the day's.
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using GameCore;
 using NetworkFrame;
 using UnityEngine;
@@ -150,6 +151,10 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.True(Single<UIHandler>.Instance.GetPage("SinPveWinPage").activeSelf);
             Assert.Contains(sprites, s => !s.GetTeam() && s.GetHp() == 0);
             Assert.Contains(sprites, s => s.GetTeam() && s.GetHp() > 0 && s.GetHp() < s.GetMaxHp());
+            // The fight's report carries the damage that the hero's side dealt, skill by skill.
+            int dealt = Single<FightState>.Instance.FightReport.player_list.SelectMany(p => p.skill_list).SelectMany(k => k.damage_list).Sum(d => d.damage);
+            Assert.True(dealt > 0);
+            Assert.Equal(Single<FightState>.Instance.tongji_list.Sum(t => (int)t.hurt), dealt);
             // The result went to the server: the stage's gold came back, the run is counted.
             Assert.Equal(gold + StaticDatar.G.m_stage_dic[101].gb, GameInfo.UserInfo.Gold);
             Assert.Contains(GameInfo.UserInfo.record.stage, run => run[0] == 101 && run[1] == 1);
