@@ -70,6 +70,8 @@ static class Host
 				UICamera.Notify(go, "OnClick", null);
 				break;
 			case "type":
+				UIPopupList popup = go != null ? go.GetComponent<UIPopupList>() : null;
+				if (popup != null) { popup.value = parts.Length > 2 ? parts[2] : string.Empty; break; }
 				UIInput input = go != null ? go.GetComponent<UIInput>() : null;
 				if (input == null) { Console.WriteLine("no input at " + (parts.Length > 1 ? parts[1] : string.Empty)); break; }
 				input.value = parts.Length > 2 ? parts[2] : string.Empty;
