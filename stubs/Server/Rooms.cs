@@ -1,6 +1,7 @@
 // Team rooms over the battle connection: a JOIN_ROOM_REQ of type 0 opens a room (its sender the
 // first player, who leads it; status 1), any other type joins the room of its roomid (status 2;
-// refused with 5 when the room is gone, 3 when it fights, 4 when its three places are taken). The
+// refused with 5 when the room is gone, 3 when it fights, 4 when its places are taken: three, or a
+// battlefield's (its gkid the battleMap row's id * 100 + its battleMatch row's) its row's type). The
 // other members hear each change on ROOM_NOTIFIER_RESP (status 1, the room), a member kicked by the
 // leader status 4; a member whose connection closes leaves the room, which ends with its last.
 using ProtoBuf;
@@ -54,9 +55,11 @@ class KickRoomReq
 
 public partial class Battle
 {
-    const int JoinRoom = 20000, RoomNotifier = 20008, KickRoom = 20014, RoomPlaces = 3;
+    const int JoinRoom = 20000, RoomNotifier = 20008, KickRoom = 20014;
     static readonly Dictionary<uint, BattleRoom> rooms = new();
     static uint nextRoom = 1000;
+
+    int Places(uint gkid) => gkid >= 100 && game.Row("battleMap", (gkid / 100).ToString()) is { } map ? (int)Game.Num(map["type"]) : 3;
 
     static byte[] Bytes(object msg)
     {
@@ -97,7 +100,7 @@ public partial class Battle
                     }
                     if (!rooms.TryGetValue(req.roomid, out var room)) Tell(stream, JoinRoom + 1, 5, new byte[0]);
                     else if (room.status != 0) Tell(stream, JoinRoom + 1, 3, new byte[0]);
-                    else if (room.players.Count >= RoomPlaces) Tell(stream, JoinRoom + 1, 4, new byte[0]);
+                    else if (room.players.Count >= Places(room.gkid)) Tell(stream, JoinRoom + 1, 4, new byte[0]);
                     else
                     {
                         room.players.Add(req.player);
