@@ -100,15 +100,19 @@ public class SessionTests
     }
 
     // One battle frame: [length][type][status] as big-endian ints, then the message's bytes.
+    // The next frame that is not a beat (type 0), which the connection sends on its own clock.
     static int[] ReadFrame(NetworkStream s)
     {
-        for (int i = 0; i < 500 && !s.DataAvailable; i++) EngineHost.RunFrame(0.02f);
-        byte[] head = new byte[12];
-        for (int n = 0; n < 12;) n += s.Read(head, n, 12 - n);
         int[] v = new int[3];
-        for (int i = 0; i < 3; i++) v[i] = (head[i * 4] << 24) | (head[i * 4 + 1] << 16) | (head[i * 4 + 2] << 8) | head[i * 4 + 3];
-        byte[] body = new byte[v[0] - 8];
-        for (int n = 0; n < body.Length;) n += s.Read(body, n, body.Length - n);
+        do
+        {
+            for (int i = 0; i < 500 && !s.DataAvailable; i++) EngineHost.RunFrame(0.02f);
+            byte[] head = new byte[12];
+            for (int n = 0; n < 12;) n += s.Read(head, n, 12 - n);
+            for (int i = 0; i < 3; i++) v[i] = (head[i * 4] << 24) | (head[i * 4 + 1] << 16) | (head[i * 4 + 2] << 8) | head[i * 4 + 3];
+            byte[] body = new byte[v[0] - 8];
+            for (int n = 0; n < body.Length;) n += s.Read(body, n, body.Length - n);
+        } while (v[1] == 0);
         return v;
     }
 
