@@ -45,6 +45,15 @@ public class CoreAiNormal : CoreAiBase
         {
             m_tree_bound = true;
             m_tree = God.GetSingle().GetBehaviorTree(m_owner.GetID(), m_member.AiId);
+            // 职业的自动战斗树只有一棵，归主角；AI 操控的英雄(机器人)用同一棵树的自己一份
+            if (m_tree != null && m_member.AiId == int.MaxValue && m_owner.GetRawInfo().m_type != SpriteType.SELF)
+            {
+                BehaviorTree own = new UnityEngine.GameObject("AutoFightAI_" + m_owner.GetID()).AddComponent<BehaviorTree>();
+                own.transform.parent = God.GetSingle().transform;
+                own.RestartWhenComplete = true;
+                own.ExternalBehavior = m_tree.ExternalBehavior;
+                m_tree = own;
+            }
             m_member.ResetAiStatus();
             if (m_tree != null && m_tree.GetVariable("AiMember") != null)
                 m_tree.GetVariable("AiMember").SetValue(m_member);
