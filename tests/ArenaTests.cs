@@ -18,18 +18,6 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    // A new role of its own (level 1) on the veteran's server, checked in.
-    static string NewRole(string name)
-    {
-        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
-        Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid);
-        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
-        GameInfo.Cookie = (string)checkin.data["cookie"];
-        return role.data._id;
-    }
-
     [Fact]
     public void RankingListsTheRolesByLevelWithThePlayersPlace()
     {

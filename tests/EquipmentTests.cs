@@ -31,16 +31,6 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         return checkin.data;
     }
 
-    // A new role of its own (the seed's template: a sword, no stones), checked in.
-    static void NewRole(string name)
-    {
-        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
-        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", role.data._id, "oid", token.data.oid, "token", token.data.token);
-        GameInfo.Cookie = (string)checkin.data["cookie"];
-    }
-
     [Fact]
     public void LevelUpPaysStonesAndGoldAndRaisesTheLevel()
     {

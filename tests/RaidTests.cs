@@ -17,15 +17,6 @@ public class RaidTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    static UserDataMsg CheckIn(string name, string password, string uid = null)
-    {
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", password);
-        uid ??= token.data.login?.uid ?? ((ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid)).data[0]._id;
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", uid, "oid", token.data.oid, "token", token.data.token);
-        GameInfo.Cookie = (string)checkin.data["cookie"];
-        return checkin.data;
-    }
-
     static string member;
 
     // The veteran's union with a member, its first chapter opened by the veteran.

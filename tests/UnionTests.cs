@@ -20,24 +20,6 @@ public class UnionTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    static UserDataMsg CheckIn(string name, string password, string uid = null)
-    {
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", password);
-        uid ??= token.data.login?.uid ?? ((ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid)).data[0]._id;
-        var checkin = (CheckinMsg)Send((uint)NetworkCmd.NC_MSG_CHECKIN, false, "uid", uid, "oid", token.data.oid, "token", token.data.token);
-        GameInfo.Cookie = (string)checkin.data["cookie"];
-        return checkin.data;
-    }
-
-    static string NewRole(string name)
-    {
-        Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", name, "password", "secret");
-        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", name, "password", "secret");
-        var role = (CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", name, "zhiye", "1");
-        CheckIn(name, "secret", role.data._id);
-        return role.data._id;
-    }
-
     // The veteran's union with a new member, made once for the tests of the class.
     static (int club, string member)? founded;
 
