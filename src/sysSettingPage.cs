@@ -181,7 +181,7 @@ public class SysSettingPage : View
         //App singleaccount support
         bool IsMultipleLogin = bool.Parse(GetStatic ("open-switch-account", "false"));
 
-        clearBtn.gameObject.SetActive(false);
+        clearBtn.gameObject.SetActive(IsMultipleLogin);
 	}
 
 	public void OnSystemButton(SystemButton name)

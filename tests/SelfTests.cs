@@ -96,6 +96,17 @@ public class SelfTests : IClassFixture<ServerStandIn>
         ui.ReleaseImmediately();
     }
 
+    // The served base row open-switch-account shows the settings page's log-out (clear data) button.
+    [Fact]
+    public void TheSettingsPageOffersLogOutWhenAccountSwitchingIsOpen()
+    {
+        UIHandler ui = CheckIn("veteran");
+        SysSettingPage page = ui.ShowPage<SysSettingPage>();
+        Assert.True(page.clearBtn.gameObject.activeSelf);
+        Assert.Equal("ClearLocalData", page.clearBtn.onClick[0].methodName);
+        ui.ReleaseImmediately();
+    }
+
     [Fact]
     public void AHeadFrameChosenIsWornOnTheProfileAndALockedOneIsRefused()
     {
