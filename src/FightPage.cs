@@ -28,7 +28,11 @@ public class FightPage : View
         if (m_zc_ui != null)
             m_zc_ui.SetInfo(_list);
         if (m_time_board != null)
+        {
+            // 限时的模式倒计时，不限时的正计时；剧情关卡按用时显示星级
+            m_time_board.SetInfo(Single<FightState>.Instance.LimitTime < 0, Single<FightState>.Instance.currentFightType == FightType.STORY);
             m_time_board.Begin();
+        }
         ShowAuto();
         if (_begin != null)
             _begin();
