@@ -157,7 +157,7 @@ static class Host
 		return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
 	}
 
-	// Each active object of the UI with its path, its label text, its sprite's name and what can be touched on it.
+	// Each active object of the UI with its path, its label text, its sprite's or texture's name and what can be touched on it.
 	static void Show(Transform t, List<Transform> siblings, string parent)
 	{
 		if (!t.gameObject.activeSelf) return;
@@ -169,6 +169,8 @@ static class Host
 		if (label != null && label.enabled) line.Append(" \"").Append(label.text).Append('"');
 		UISprite sprite = t.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) line.Append(" <").Append(sprite.spriteName).Append('>');
+		UITexture texture = t.GetComponent<UITexture>();
+		if (texture != null && texture.enabled && texture.mainTexture != null) line.Append(" <").Append(texture.mainTexture.name).Append('>');
 		UIButton button = t.GetComponent<UIButton>();
 		if (button != null || t.GetComponent<UIEventListener>() != null) line.Append(button != null && !button.isEnabled ? " [button off]" : " [button]");
 		if (t.GetComponent<UIInput>() != null) line.Append(" [input]");
