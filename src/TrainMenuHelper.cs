@@ -31,6 +31,17 @@ public static class TrainMenuHelper
 
                                                                                         new TabMenuNodeModel 
                                                                                         { 
+                                                                                            ID = (int)TrainMenuItemType.Ambit, 
+                                                                                            TabName = Localization.Get("Limit"), 
+                                                                                            IconSpriteName = "JingJie",
+                                                                                            openid = 16,
+                                                                                            IsSelected = false,
+                                                                                            RelatedPageName = "AmbitPage",
+                                                                                            OnClickCallback = new EventDelegate(SwitchTab),
+                                                                                        },
+
+                                                                                        new TabMenuNodeModel 
+                                                                                        { 
                                                                                             ID = (int)TrainMenuItemType.TopLevel, 
                                                                                             TabName = Localization.Get("MainPageHonor"), 
                                                                                             IconSpriteName = "DianFeng",

@@ -85,6 +85,19 @@ public class TrainTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void AmbitIsFilledWithBlessingStonesAndBrokenThroughWhenFull()
+    {
+        string cookie = VeteranCookie();
+        Assert.Equal("NotEnoughItem", Send(NetworkCmd.NC_MSG_AMBIT_START, "$id", cookie).msg);
+        var filled = (AmbitMsg)Send(NetworkCmd.NC_MSG_AMBIT_BLESSING, "$id", cookie, "num", "2");
+        Assert.Equal(new[] { 0, 20 }, filled.data);
+        Assert.Equal(2, filled.cache.item_sub["8"]);
+        Assert.Equal(new[] { 1, 0 }, Send(NetworkCmd.NC_MSG_AMBIT_START, "$id", cookie).cache.info_set.ambit);
+        Assert.Equal("NotEnoughItem", Send(NetworkCmd.NC_MSG_AMBIT_BLESSING, "$id", cookie, "num", "5").msg);
+        Assert.Equal(new[] { 1, 30 }, ((AmbitMsg)Send(NetworkCmd.NC_MSG_AMBIT_BLESSING, "$id", cookie, "num", "4")).data);
+    }
+
+    [Fact]
     public void ElementLevelPaysItsRowUntilTheGoldRunsOut()
     {
         string cookie = NewWarrior("Elemental");

@@ -147,4 +147,33 @@ public partial class Game
         rune["lv"] = Num(rune["lv"]) + 1;
         return Ok(rune.DeepClone(), cache);
     }
+
+    // Fills the ambit's blessing (ambit: floor, blessing) with num of the AmbitExp item, each worth
+    // its points, up to the floor's NAmbit exp; the answer is the ambit.
+    JsonObject AmbitZhufu(Role role, int num, JsonObject cache)
+    {
+        var ambit = role.Data["ambit"]!.AsArray();
+        var row = Row("NAmbit", Num(ambit[0]).ToString());
+        var blessing = ((string)Row("base", "AmbitExp")!["val"]!).Split('&').Select(int.Parse).ToArray();
+        if (row == null || Row("NAmbit", (Num(ambit[0]) + 1).ToString()) == null) return Error(1401, "AmbitTopFloor");
+        if (num < 1 || !Spend(role, blessing[0], num, cache)) return Error(603, "NotEnoughItem");
+        ambit[1] = Math.Min(Num(row["exp"]), Num(ambit[1]) + num * blessing[1]);
+        InfoSet(role, cache);
+        return Ok(ambit.DeepClone(), cache);
+    }
+
+    // Breaks through a floor whose blessing is full, from its row's role level: the next floor,
+    // its blessing empty, as the floor's fight (the row's battle stage) begins.
+    JsonObject AmbitStart(Role role, JsonObject cache)
+    {
+        var ambit = role.Data["ambit"]!.AsArray();
+        var row = Row("NAmbit", Num(ambit[0]).ToString());
+        if (row == null || Row("NAmbit", (Num(ambit[0]) + 1).ToString()) == null) return Error(1401, "AmbitTopFloor");
+        if (Num(ambit[1]) < Num(row["exp"])) return Error(603, "NotEnoughItem");
+        if (Num(role.Data["lv"]) < Num(row["ulv"])) return Error(1402, "LevelLimit");
+        ambit[0] = Num(ambit[0]) + 1;
+        ambit[1] = 0;
+        InfoSet(role, cache);
+        return Ok(null, cache);
+    }
 }

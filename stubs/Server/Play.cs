@@ -165,6 +165,10 @@ public partial class Game
                 return RuneEquip(role, arg("ekey"), arg("pos"), cache);
             case "/rune/rankUp":
                 return RuneRankUp(role, arg("ekey"), cache);
+            case "/ambit/zhufu":
+                return AmbitZhufu(role, int.TryParse(arg("num"), out int blessings) ? blessings : 0, cache);
+            case "/ambit/start":
+                return AmbitStart(role, cache);
             // 22 wings, medals, honour, companions
             case "/wing/levelup":
                 return WingLevelUp(role, cache);
