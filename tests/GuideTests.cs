@@ -119,4 +119,27 @@ public class GuideTests : IClassFixture<ServerStandIn>
         UnityEngine.Object.Destroy(boot);
         EngineHost.RunFrame(0.01f);
     }
+
+    [Fact]
+    public void TheOpeningBattlesEndTellsTheServedGuideStoryLineByLineThenGoesOn()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        bool ended = false;
+        // as FirstBattleController.Finished shows it, its call back leading to the role's creation
+        ui.ShowControl("StoryControl&0", go => go.GetComponent<StoryControl>().SetCallBack(() => ended = true));
+        GameObject story = ui.GetControl("StoryControl");
+        UILabel line = story.transform.Find("InfoLabel").GetComponent<UILabel>();
+        Assert.Equal("Welcome, hero.", line.text);
+        UIEventListener.Get(story).onClick(null);
+        Assert.Equal("The land needs you.", line.text);
+        UIEventListener.Get(story).onClick(null);
+        Assert.False(ended);
+        UIEventListener.Get(story).onClick(null);
+        Assert.True(ended);
+        Assert.False(story.activeSelf);
+        ui.ReleaseImmediately();
+    }
 }
