@@ -185,6 +185,7 @@ public class FightCenter : MonoBehaviour {
 		Single<FightState>.Instance.CurrentFocus = null;
 		Single<FightState>.Instance.GetBaoXiangList.Clear();
 		Single<FightState>.Instance.roll_award_list = null;
+		Single<FightState>.Instance.BossDmg = 0;
 	
 		// The resource list is kept at three entries or more: if it holds fewer than three, three
 		// zeros are appended; otherwise every existing entry is zeroed in place.

@@ -147,8 +147,8 @@ public class FightExternPage : View {
     }
     public void QuitB()
     {
-        FightCenter.GetSingle().Lobby(true);
         MainCamera.GetSingle().gameObject.SetActive(true);
+        FightCenter.GetSingle().Lobby(true);
     }
     private void LoadFinish()
     {

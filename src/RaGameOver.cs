@@ -43,6 +43,11 @@ public class RaGameOver : IAction
         {
             CommitArenaRobot(m_win);
         }
+        // 世界BOSS：胜负都提交伤害，伤害与掉落回来后显示结算页
+        else if (Single<FightState>.Instance.currentFightType == FightType.WORLDBOSS)
+        {
+            CommitWorldBoss(m_win);
+        }
         // 战神殿(天梯)：提交胜负，胜过排名在前的对手则换到他的名次
         else if (Single<FightState>.Instance.currentFightType == FightType.OFFLINE_PVP)
         {
@@ -91,6 +96,9 @@ public class RaGameOver : IAction
         {
             // 首次通关：这一关高于此前的最高通关
             Single<RiskState>.Instance.isFirstChallenge = Single<RiskState>.Instance.CurrentStageID > Single<RiskState>.Instance.TopPassStageID;
+            // 有抽签的关卡：胜利带回这次抽签的奖励，结算后的抽签页从中逐个抽取
+            RiskMsgFinish _finish = _msg as RiskMsgFinish;
+            Single<FightState>.Instance.roll_award_list = _finish.data != null ? _finish.data.lots : null;
             _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, true, false, true);
             // 记一次打关，星级过关后前进到下一关；这一章的星级与开启的关卡下次打开时重新取
             Single<RiskState>.Instance.StroyInfos.Remove(StaticDatar.G.m_stage_dic[Single<RiskState>.Instance.CurrentStageID].story);
@@ -172,6 +180,29 @@ public class RaGameOver : IAction
                     _go.GetComponent<ZsdWinPage>().SetInfo(_info);
                 else
                     _go.GetComponent<ZsdLosePage>().SetInfo(_info);
+                God.GetSingle().GetEngine().Clienter.OverShow(_win);
+            });
+        });
+    }
+
+    static void CommitWorldBoss(bool _win)
+    {
+        Single<FightState>.Instance.CanOver = false;
+        SinPveResultInfo _info = new SinPveResultInfo();
+        _info.win = _win;
+        _info.stage_name = Single<AdventureEvilData>.Instance.curBoss.name;
+        _info.lv_record = GameInfo.UserInfo.Level;
+        _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
+        NetworkArgument vin = ResultArgs(_win);
+        vin.AddParam("id", Single<AdventureEvilData>.Instance.curBossMap.id);
+        NetworkHandler.Instance.Request(316001, vin, (uint _id, object _msg) =>
+        {
+            WorldBossResult _root = _msg as WorldBossResult;
+            GameInfo.UserInfo.record.worldBoss.time = _root.data;
+            _info.item_list = GameInfo.SyncUserDataAndGetResult(_root.cache, false, false, true);
+            Single<UIHandler>.Instance.ShowDirectionalPage("WorldBossResultPage", (UnityEngine.GameObject _go) =>
+            {
+                _go.GetComponent<WorldBossResultPage>().SetInfo(_info);
                 God.GetSingle().GetEngine().Clienter.OverShow(_win);
             });
         });

@@ -57,6 +57,7 @@ namespace NetworkFrame
 
     public class RiskMsgFinish : NetMsg
     {
+        public RiskFastReward data;
     }
 
     public class AdvEventRecord : Dictionary<string, int>

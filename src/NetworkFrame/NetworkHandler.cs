@@ -134,7 +134,7 @@ namespace NetworkFrame
                 routine.CurState = ROUTINE_STATE.IDLE;
                 if (routine.mErrorCallback != null)
                 {
-                    routine.mErrorCallback(command.mId, new NetMsg() { code = -1, msg = "NetTimeOut" });
+                    routine.mErrorCallback(command.mId, new CommonMsg() { code = -1, msg = "NetTimeOut" });
                 }
             }
             if (session == mSession)
@@ -161,7 +161,7 @@ namespace NetworkFrame
             {
                 if (routine.mErrorCallback != null)
                 {
-                    routine.mErrorCallback(command.mId, head);
+                    routine.mErrorCallback(command.mId, JsonMapper.Instance.ToObject<CommonMsg>(text));
                 }
                 else if (!command.isBackGround)
                 {

@@ -322,6 +322,14 @@ public partial class Game
                 return WtreeResult(role, arg("id"), arg("level"), cache);
             case "/worldBoss/data":
                 return WorldBossData(role, arg("id"));
+            case "/worldBoss/start":
+                return WorldBossStart(role, arg("id"), arg("reborn") == "1", cache);
+            case "/worldBoss/result":
+                return WorldBossResult(role, arg("id"), arg("logs"), cache);
+            case "/worldBoss/buff":
+                return WorldBossBuff(role, cache);
+            case "/stage/lots":
+                return StageLots(role, cache);
             // 29 team rooms, battlefield
             case "/room/page":
                 return RoomPage(int.Parse(arg("page")), int.Parse(arg("size")), arg("type"), arg("gkid"));

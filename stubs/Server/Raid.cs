@@ -12,9 +12,11 @@ public partial class Game
 {
     readonly Dictionary<string, JsonObject> raidFirst = new(), raidMost = new();
 
-    int BossHp(JsonObject stage)
+    int BossHp(JsonObject stage) => MonsterHp(Num(stage["boss_list"]![0]));
+
+    int MonsterHp(long id)
     {
-        var boss = Row("Monster", Num(stage["boss_list"]![0]).ToString())!;
+        var boss = Row("Monster", id.ToString())!;
         var hp = boss["initAttr"]![0]!;
         double Value(string key) => double.Parse(hp[key]!.ToString(), CultureInfo.InvariantCulture);
         return (int)Math.Ceiling((Value("initValue") + Value("grow") * Num(boss["level"])) * 30);
@@ -66,6 +68,9 @@ public partial class Game
     };
 
     // The fight's damage is the sum of the report's damage rows (FsDamageInfo) of the role's side.
+    static long ReportDamage(string logs) => (JsonNode.Parse(logs is { Length: > 0 } ? logs : "{}")?["report"]?["player_list"]?.AsArray() ?? new JsonArray())
+        .SelectMany(p => p!["skill_list"]!.AsArray()).SelectMany(s => s!["damage_list"]!.AsArray()).Sum(d => Num(d!["damage"]));
+
     JsonObject RaidResult(Role role, string gkid, string logs, JsonObject cache)
     {
         var club = ClubOf(role);
@@ -73,9 +78,7 @@ public partial class Game
         role.Active.Remove("clubRaid");
         var stage = Row("clubRaidStage", gkid)!;
         var raid = club["raid"]![Num(stage["story"]).ToString()]!.AsObject();
-        var report = JsonNode.Parse(logs ?? "{}")?["report"];
-        long dmg = (report?["player_list"]?.AsArray() ?? new JsonArray())
-            .SelectMany(p => p!["skill_list"]!.AsArray()).SelectMany(s => s!["damage_list"]!.AsArray()).Sum(d => Num(d!["damage"]));
+        long dmg = ReportDamage(logs);
         if (Num(raid["gkid"]) != Num(stage["id"])) dmg = 0;
         dmg = Math.Min(dmg, Num(raid["hp"]));
         raid["hp"] = Num(raid["hp"]) - dmg;

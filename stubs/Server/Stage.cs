@@ -5,6 +5,9 @@
 // the star rewards claimed of each story (story rows' award) in storyAward ({story: [star...]}); a
 // stage won with three stars is swept for its power (power[1]) and rewards, within the day's runs,
 // which a reset (stageReset rows' sub diamonds by resets done, up to the VIP row's stage0) clears.
+// A stage whose row has lots ends its win at a lottery: one prize drawn from the stage's items for
+// each stageLots row (ids from 0, the roll they price), the first given with the win (and with each
+// sweep) and each next one by a roll that pays its row's sub diamonds from its row's VIP level on.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -44,6 +47,14 @@ public partial class Game
         var stars = RoleMap(role, "stageStar");
         if (star > Num(stars[id])) stars[id] = star;
         Count(role, "stageWin", 1, cache);
+        JsonObject data = null;
+        if (Num(stage["lots"]) > 0)
+        {
+            var board = new JsonArray(Table("stageLots").Select(_ => (JsonNode)LotsPrize(stage)).ToArray());
+            role.Active["lots"] = new JsonObject { ["board"] = board, ["rolls"] = 1 };
+            Grant(role, (int)Num(board[0]![0]), (int)Num(board[0]![1]), cache);
+            data = new JsonObject { ["lots"] = board.DeepClone() };
+        }
         // A story stage won beyond the role's top passed stage (step[0]) becomes its new top.
         var step = role.Data["step"]!.AsArray();
         if (Num(step[0]) < long.Parse(id))
@@ -51,6 +62,29 @@ public partial class Game
             step[0] = long.Parse(id);
             InfoSet(role, cache, "step");
         }
+        return Ok(data, cache);
+    }
+
+    // One of the stage's items, drawn by their weights (val).
+    static JsonArray LotsPrize(JsonObject stage)
+    {
+        var items = stage["item"]!.AsArray();
+        long pick = random.NextInt64(items.Sum(i => Math.Max(1, Num(i!["val"]))));
+        var item = items.First(i => (pick -= Math.Max(1, Num(i!["val"]))) < 0)!;
+        return new JsonArray(Num(item["key"]), Num(item["num"]));
+    }
+
+    // The next prize of the lottery of the last stage won, for its stageLots row's diamonds.
+    JsonObject StageLots(Role role, JsonObject cache)
+    {
+        if (role.Active["lots"] is not JsonObject lots || Num(lots["rolls"]) >= lots["board"]!.AsArray().Count) return Error(901, "StageNotExist");
+        int roll = (int)Num(lots["rolls"]);
+        var row = Row("stageLots", roll.ToString())!;
+        if (Num(role.Data["vip"]) < Num(row["vip"])) return Error(908, "NeedVip");
+        if (!Spend(role, 10001, (int)Num(row["sub"]), cache)) return Error(603, "ZuanShiBuZu");
+        var prize = lots["board"]![roll]!;
+        Grant(role, (int)Num(prize[0]), (int)Num(prize[1]), cache);
+        lots["rolls"] = roll + 1;
         return Ok(null, cache);
     }
 
@@ -109,7 +143,9 @@ public partial class Game
         {
             StageRewards(role, stage, cache);
             var items = new JsonArray((stage["item"]?.AsArray() ?? new JsonArray()).Select(item => (JsonNode)new JsonArray(Num(item!["key"]), Num(item["num"]))).ToArray());
-            runs.Add(new JsonObject { ["exp"] = Num(stage["exp"]), ["gb"] = Num(stage["gb"]), ["item"] = items, ["boss"] = new JsonArray() });
+            var lots = Num(stage["lots"]) > 0 ? new JsonArray(LotsPrize(stage)) : null;
+            if (lots != null) Grant(role, (int)Num(lots[0]![0]), (int)Num(lots[0]![1]), cache);
+            runs.Add(new JsonObject { ["exp"] = Num(stage["exp"]), ["gb"] = Num(stage["gb"]), ["item"] = items, ["boss"] = new JsonArray(), ["lots"] = lots });
         }
         Count(role, "stageWin", num, cache);
         return Ok(runs, cache);
@@ -158,15 +194,87 @@ public partial class Game
     // per boss) and its ranking, the role's own row beside the top ten.
     readonly Dictionary<string, Dictionary<string, long>> bossDamage = new();
 
+    Dictionary<string, long> BossDamage(string id) => bossDamage.TryGetValue(id, out var d) ? d : bossDamage[id] = new Dictionary<string, long>();
+
+    JsonArray BossRanking(string id) => new JsonArray(BossDamage(id).OrderByDescending(p => p.Value).Select((p, i) => (JsonNode)new JsonObject
+    {
+        ["uid"] = p.Key, ["name"] = roles[p.Key].Data["name"]!.DeepClone(), ["lv"] = roles[p.Key].Data["lv"]!.DeepClone(), ["sort"] = i + 1, ["val"] = p.Value,
+    }).ToArray());
+
     JsonObject WorldBossData(Role role, string id)
     {
         if (Row("bossMap", id) == null) return Error(901, "StageNotExist");
-        var damage = bossDamage.TryGetValue(id, out var d) ? d : new Dictionary<string, long>();
-        var ranked = damage.OrderByDescending(p => p.Value).Select((p, i) => (JsonNode)new JsonObject
-        {
-            ["uid"] = p.Key, ["name"] = roles[p.Key].Data["name"]!.DeepClone(), ["lv"] = roles[p.Key].Data["lv"]!.DeepClone(), ["sort"] = i + 1, ["val"] = p.Value,
-        }).ToList();
+        var ranked = BossRanking(id);
         var my = ranked.FirstOrDefault(r => (string)r!["uid"]! == role.Uid)?.DeepClone();
-        return Ok(new JsonObject { ["boss"] = damage.Values.Sum(), ["boss_lv"] = 0, ["my"] = my, ["top"] = new JsonArray(ranked.Take(10).Select(r => r!.DeepClone()).ToArray()) });
+        return Ok(new JsonObject { ["boss"] = BossDamage(id).Values.Sum(), ["boss_lv"] = 0, ["my"] = my, ["top"] = new JsonArray(ranked.Take(10).Select(r => r!.DeepClone()).ToArray()) });
+    }
+
+    // The role's world boss record (record.worldBoss): the boss it fights today, the buffs bought,
+    // the revivals paid and when its last fight ended.
+    static JsonObject BossRecord(Role role) =>
+        (role.Data["record"]!["worldBoss"] ??= new JsonObject { ["id"] = 0, ["buff"] = 0, ["reborn"] = 0, ["time"] = 0 }).AsObject();
+
+    // A fight against a living boss while its event (the event row of the same id) is open, within
+    // the event's day runs (record.events), on the role's boss of the day; before the bossMap row's
+    // rebornTime has passed since the last fight, only with reborn for the bossExtra row's revival cost.
+    JsonObject WorldBossStart(Role role, string id, bool reborn, JsonObject cache)
+    {
+        var map = Row("bossMap", id);
+        var ev = Row("event", id);
+        if (map == null || ev == null) return Error(901, "StageNotExist");
+        var record = BossRecord(role);
+        var events = (role.Data["record"]!["events"] ??= new JsonObject()).AsObject();
+        if (Num(record["id"]) != 0 && Num(record["id"]) != long.Parse(id)) return Error(909, "AdvEventPeriodLimitHint");
+        if (Num(events[id]) >= Num(ev["dnum"])) return Error(910, "AdvEventChallengeTimesLimitHint");
+        if (BossDamage(id).Values.Sum() >= MonsterHp(Num(map["boss_id1"]))) return Error(911, "4192");
+        if (Now < Num(record["time"]) + Num(map["rebornTime"]))
+        {
+            if (!reborn) return Error(912, "4536");
+            var extra = Table("bossExtra");
+            if (!Spend(role, 10001, (int)Num(extra[(int)Math.Min(Num(record["reborn"]), extra.Count - 1)]!["rebornCost"]), cache)) return Error(603, "NotEnoughItem");
+            record["reborn"] = Num(record["reborn"]) + 1;
+        }
+        record["id"] = long.Parse(id);
+        events[id] = Num(events[id]) + 1;
+        role.Active["worldBoss"] = id;
+        return Ok(record.DeepClone(), cache);
+    }
+
+    // The damage of the fight's report comes off the boss (up to its health left) and counts for the
+    // role's ranking; the fight's end starts the revival time. The fight that fells the boss gives
+    // each ranked role its rank's reward (the bossRankAward row's first entry of sort at least its rank).
+    JsonObject WorldBossResult(Role role, string id, string logs, JsonObject cache)
+    {
+        var map = Row("bossMap", id);
+        if (map == null || (string)role.Active["worldBoss"] != id) return Error(901, "StageNotExist");
+        role.Active.Remove("worldBoss");
+        var damage = BossDamage(id);
+        long hp = MonsterHp(Num(map["boss_id1"])), dmg = Math.Min(ReportDamage(logs), hp - damage.Values.Sum());
+        damage[role.Uid] = damage.GetValueOrDefault(role.Uid) + dmg;
+        var record = BossRecord(role);
+        record["time"] = Now;
+        if (dmg > 0 && damage.Values.Sum() >= hp)
+        {
+            foreach (var rank in BossRanking(id))
+            {
+                var award = Row("bossRankAward", id)?["Coll"]?.AsArray().FirstOrDefault(c => Num(c!["sort"]) >= Num(rank!["sort"]));
+                var ranked = roles[(string)rank!["uid"]!];
+                foreach (var item in award?["item"]?.AsArray() ?? new JsonArray())
+                    Grant(ranked, (int)Num(item!["key"]), (int)Num(item["num"]), ranked == role ? cache : new JsonObject());
+            }
+        }
+        return Ok(Num(record["time"]), cache);
+    }
+
+    // One more damage buff (bossExtra row by buffs bought) for its cost in diamonds, up to the base's
+    // worldBossBuff.
+    JsonObject WorldBossBuff(Role role, JsonObject cache)
+    {
+        var record = BossRecord(role);
+        var extra = Table("bossExtra");
+        if (Num(record["buff"]) >= Num(Row("base", "worldBossBuff")?["val"])) return Error(913, "4518");
+        if (!Spend(role, 10001, (int)Num(extra[(int)Math.Min(Num(record["buff"]), extra.Count - 1)]!["cost"]), cache)) return Error(603, "NotEnoughItem");
+        record["buff"] = Num(record["buff"]) + 1;
+        return Ok(null, cache);
     }
 }
