@@ -1,7 +1,8 @@
 // The battle: a story stage challenged from its page against the server stand-in, fought on the
-// engine stand-in's frames with the program's own auto-fight until its win page, the result sent to
-// the server; then the rules it rests on: the hero off auto does not strike, quitting reports the
-// result, damage and death end the fight, and the server refuses runs past the day's.
+// engine stand-in's frames with the program's own auto-fight until its win page (by a hero of each
+// class), the result sent to the server; then the rules it rests on: the hero off auto does not
+// strike, quitting reports the result, damage and death end the fight, and the server refuses runs
+// past the day's.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -171,6 +172,24 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.Contains(GameInfo.UserInfo.record.stage, run => run[0] == 101 && run[1] == 1);
             Assert.Equal(101, Single<RiskState>.Instance.LastFightStageID);
         }, "5");
+    }
+
+    [Fact]
+    public void AHeroOfEachClassWinsAStoryStageOnAutoWithItsOwnSkills()
+    {
+        for (int zhiye = 1; zhiye <= 6; zhiye++)
+        {
+            InStage("class" + zhiye, () =>
+            {
+                Assert.False(Single<UIHandler>.Instance.GetPage("SinPveWinPage") is GameObject shown && shown.activeSelf);
+                Assert.Equal(zhiye, Fighter(true).GetRawInfo().sid);
+                Assert.All(Fighter(true).GetSkillList(), skill => Assert.Equal(zhiye, skill.GetId() / 10000));
+                God.GetSingle().GetEngine().Clienter.GetFightPage().GuideAuto();
+                Run(() => Single<UIHandler>.Instance.GetPage("SinPveWinPage") is GameObject win && win.activeSelf, 60);
+                Assert.True(Single<FightState>.Instance.WinTeam);
+                Assert.DoesNotContain(God.GetSingle().GetEngine().Core.GetSpriteList(), s => !s.GetTeam() && s.GetHp() > 0);
+            }, zhiye.ToString());
+        }
     }
 
     [Fact]

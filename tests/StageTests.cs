@@ -1,6 +1,7 @@
 // The story stages' requests against the server stand-in: a story's stars as its stages are won,
-// its star rewards claimed once, a stage won with three stars swept within the day's runs, and a
-// reset that pays for more runs; each refused with the client's key when the role lacks what it takes.
+// its star rewards claimed once, a stage won with three stars swept within the day's runs, a reset
+// that pays for more runs, a win's lottery, the world tree and the world boss; each refused with the
+// client's key when the role lacks what it takes.
 using NetworkFrame;
 using Xunit;
 using static Requests;
@@ -78,13 +79,59 @@ public class StageTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
-    public void TheWorldBossOfAnEventHasItsRankingAndAnUnknownBossIsRefused()
+    public void AStageWithLotsEndsItsWinAtALotteryWhoseRollsPayTheirRowsDiamonds()
+    {
+        string cookie = VeteranCookie();
+        Send(NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, "$id", cookie, "id", "201");
+        var won = (RiskMsgFinish)Send(NetworkCmd.NC_MSG_RISK_STAGE_FINISH, "$id", cookie, "id", "201", "logs", "{\"time\":20,\"star\":3}");
+        // One prize of the stage's items for each stageLots row; the first comes with the win.
+        Assert.Equal(6, won.data.lots.Count);
+        Assert.All(won.data.lots, prize => Assert.Contains(prize[0], new[] { 1, 10002 }));
+        Assert.Equal(1 + 50 + (won.data.lots[0][0] == 10002 ? won.data.lots[0][1] : 0), (int)won.cache.info_add["gb"]);
+
+        var rolled = Send(NetworkCmd.NC_MSG_RISK_ROLL, "$id", cookie);
+        Assert.Equal(1, (int)rolled.cache.info_sub["zb"]);
+        var prize = won.data.lots[1];
+        Assert.Equal(prize[1], prize[0] == 10002 ? (int)rolled.cache.info_add["gb"] : rolled.cache.item_add[prize[0].ToString()]);
+        for (int roll = 2; roll < 6; roll++) Assert.Equal(0, Send(NetworkCmd.NC_MSG_RISK_ROLL, "$id", cookie).code);
+        Assert.Equal("StageNotExist", Send(NetworkCmd.NC_MSG_RISK_ROLL, "$id", cookie).msg);
+
+        // A role below the rows' VIP level draws the free prize only.
+        string newcomer = NewRole("gambler");
+        Send(NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, "$id", newcomer, "id", "103");
+        Send(NetworkCmd.NC_MSG_RISK_STAGE_FINISH, "$id", newcomer, "id", "103", "logs", "{\"time\":20,\"star\":1}");
+        Assert.Equal("NeedVip", Send(NetworkCmd.NC_MSG_RISK_ROLL, "$id", newcomer).msg);
+    }
+
+    [Fact]
+    public void TheWorldBossTakesEachFightsDamageUntilItFallsAndRewardsItsRanking()
     {
         string cookie = NewRole("hunter");
         var boss = (WorldBossData)Send(NetworkCmd.NC_MSG_WORD_BOSS_DATA, "$id", cookie, "id", "9");
         Assert.Equal(0, boss.data.boss);
         Assert.Empty(boss.data.top);
-        Assert.Null(boss.data.my);
         Assert.Equal("StageNotExist", Send(NetworkCmd.NC_MSG_WORD_BOSS_DATA, "$id", cookie, "id", "99").msg);
+
+        var start = (WorldBossBegin)Send(NetworkCmd.NC_MSG_WORD_BOSS_START, "$id", cookie, "id", "9", "reborn", "0");
+        Assert.Equal(9, start.data.id);
+        Send(NetworkCmd.NC_MSG_WORD_BOSS_RESULT, "$id", cookie, "id", "9", "logs", Damage(20));
+        boss = (WorldBossData)Send(NetworkCmd.NC_MSG_WORD_BOSS_DATA, "$id", cookie, "id", "9");
+        Assert.Equal(20, boss.data.boss);
+        Assert.Equal(1, boss.data.my.sort);
+        Assert.Equal("hunter", boss.data.top[0].name);
+
+        // Within the boss's revival time a fight takes the revival's diamonds; the refusal reaches the
+        // page as the CommonMsg its error callback reads.
+        Assert.IsType<CommonMsg>(Send(NetworkCmd.NC_MSG_WORD_BOSS_START, "$id", cookie, "id", "9", "reborn", "0"));
+        var reborn = (WorldBossBegin)Send(NetworkCmd.NC_MSG_WORD_BOSS_START, "$id", cookie, "id", "9", "reborn", "1");
+        Assert.Equal(1, reborn.data.reborn);
+        Assert.Equal(1, (int)reborn.cache.info_sub["zb"]);
+        // The boss has 60 health: the felling fight counts 40 and gives the first rank its reward.
+        var felled = Send(NetworkCmd.NC_MSG_WORD_BOSS_RESULT, "$id", cookie, "id", "9", "logs", Damage(100));
+        Assert.Equal(1000, (int)felled.cache.info_add["gb"]);
+        Assert.Equal(60, ((WorldBossData)Send(NetworkCmd.NC_MSG_WORD_BOSS_DATA, "$id", cookie, "id", "9")).data.boss);
+        Assert.Equal("4192", Send(NetworkCmd.NC_MSG_WORD_BOSS_START, "$id", cookie, "id", "9", "reborn", "1").msg);
     }
+
+    static string Damage(int damage) => "{\"time\":30,\"report\":{\"player_list\":[{\"skill_list\":[{\"damage_list\":[{\"damage\":" + damage + "}]}]}]}}";
 }
