@@ -81,6 +81,34 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void AnItemPageCombinesItsItemFromItsMakeRow()
+    {
+        long gold = GameInfo.GetCount(10002), rubies = GameInfo.GetCount(3), stones = GameInfo.GetCount(4);
+        Single<UIHandler>.Instance.ShowPage("ItemInfoPage&4&" + stones + "&&&showBtnSources&&haveCombineBtn");
+        Transform page = Single<UIHandler>.Instance.GetPage("ItemInfoPage").transform;
+        Click(page.Find("ItemOffset/ButtonLayout2/BtnGrid/LowerButton").gameObject);
+        Click(page.Find("ItemCombineUnit/IncreaseButton").gameObject);
+        Click(page.Find("ItemCombineUnit/CombineButton").gameObject);
+        Run(() => GameInfo.GetCount(3) < rubies);
+        Assert.Equal(rubies - 4, GameInfo.GetCount(3));
+        Assert.Equal(stones + 2, GameInfo.GetCount(4));
+        Assert.Equal(gold - 1000, GameInfo.GetCount(10002));
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send(333000, true, "$id", GameInfo.Cookie, "id", "4", "num", "50")).msg);
+        Single<UIHandler>.Instance.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void TheWorldBossAwardPreviewListsItsRanks()
+    {
+        // the boss page's map of the day's boss event (the page's scene does not load here), then its award button's page
+        Single<AdventureEvilData>.Instance.curBossMap = StaticDatar.G.m_bossMap_dic.GetElement(Single<AdvEventMgr>.Instance.GetNearWordBossEvent().id);
+        Single<UIHandler>.Instance.ShowPage("AwardPreviewPage");
+        var preview = Single<UIHandler>.Instance.GetPage("AwardPreviewPage").GetComponent<AwardPreviewPage>();
+        Assert.Equal(new[] { 1, 2, 3, 10, 50 }, preview.viewHelpper.Data.Cast<JDbossRankAwardSub>().Select(r => r.sort));
+        Single<UIHandler>.Instance.ReleaseImmediately();
+    }
+
+    [Fact]
     public void AnItemIsRefusedWhatTheRoleLacks()
     {
         Assert.Equal("NotEnoughItem", ((NetMsg)Send(103001, true, "$id", GameInfo.Cookie, "id", "2304", "num", "50")).msg);

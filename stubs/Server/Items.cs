@@ -1,6 +1,7 @@
 // The bag and the shops: an item sold for its row's sell price, a usable item (a gift pack, itemBox
-// row) opened for its contents, and the refreshing markets, whose goods are drawn from the
-// marketGoods rows of their shop (type) and kept for each role until the next refresh.
+// row) opened for its contents, an item combined from its itemMakeList row's cost, and the
+// refreshing markets, whose goods are drawn from the marketGoods rows of their shop (type) and kept
+// for each role until the next refresh.
 using System.Text.Json.Nodes;
 
 public partial class Game
@@ -55,6 +56,18 @@ public partial class Game
             foreach (var item in Num(box["mode"]) == 2 ? items : new JsonArray(items[random.Next(items.Count)]!.DeepClone()))
                 Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
         }
+        return Ok(null, cache);
+    }
+
+    // A combine makes num of an itemMakeList row's item from its cost (items and gold, each times
+    // num); nothing is taken when one is short.
+    JsonObject ItemMake(Role role, string id, int num, JsonObject cache)
+    {
+        var cost = Row("itemMakeList", id)?["cost"]?.AsArray();
+        if (cost == null) return Error(1008, "ItemCannotMake");
+        if (cost.Any(c => Owned(role, (int)Num(c!["i"])) < Num(c["a"]) * num)) return Error(603, "NotEnoughItem");
+        foreach (var c in cost) Spend(role, (int)Num(c!["i"]), (int)Num(c["a"]) * num, cache);
+        Grant(role, int.Parse(id), num, cache);
         return Ok(null, cache);
     }
 

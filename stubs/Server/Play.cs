@@ -213,6 +213,8 @@ public partial class Game
                 return Draw(role, arg("id"), cache);
             case "/equip/sell":
                 return EquipSell(role, arg("ekey"), cache);
+            case "/market/make":
+                return ItemMake(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n6 ? n6 : "1"))), cache);
             // 24 activities
             case "/reward/data":
                 return RewardData(role);
