@@ -61,24 +61,106 @@ public class TeamTests : IClassFixture<ServerStandIn>
     static NetworkStream Connect()
     {
         var server = ((ServerMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_LIST, false)).data.rows[0].pve_queue.Split(':');
-        return new TcpClient(server[0], int.Parse(server[1])).GetStream();
+        return Open(server[0], server[1]);
     }
 
-    static void Join(NetworkStream s, uint type, uint roomid, string name)
+    static NetworkStream Open(string host, string port)
+    {
+        var s = new TcpClient(host, int.Parse(port)).GetStream();
+        s.ReadTimeout = 10000;
+        return s;
+    }
+
+    static void Write(NetworkStream s, SocketMsgType type, ProtoBuf.IExtensible msg = null)
+    {
+        var body = msg == null ? new byte[0] : ProtobufUtility.Serialize(msg).ToArray();
+        var frame = new[] { body.Length + 8, (int)type, 0 }.SelectMany(v => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
+        s.Write(frame.Concat(body).ToArray());
+    }
+
+    static void Join(NetworkStream s, uint type, uint roomid, string name, uint gkid = 2)
     {
         var player = new Player { playerid = name, name = name, lv = 30, zhiye = 1 };
-        var body = ProtobufUtility.Serialize(new Message_JOIN_ROOM_REQ { roomid = roomid, type = type, gkid = 2, player = player }).ToArray();
-        var frame = new[] { body.Length + 8, (int)SocketMsgType.JOIN_ROOM_REQ, 0 }.SelectMany(v => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
-        s.Write(frame.Concat(body).ToArray());
+        Write(s, SocketMsgType.JOIN_ROOM_REQ, new Message_JOIN_ROOM_REQ { roomid = roomid, type = type, gkid = gkid, player = player });
+    }
+
+    // The next frame: its type, status and body.
+    static (int, int, MemoryStream) Frame(NetworkStream s)
+    {
+        var reader = new BinaryReader(s);
+        int[] head = Enumerable.Range(0, 3).Select(_ => reader.ReadBytes(4)).Select(b => (b[0] << 24) | (b[1] << 16) | (b[2] << 8) | b[3]).ToArray();
+        return (head[1], head[2], new MemoryStream(reader.ReadBytes(head[0] - 8)));
     }
 
     // The next frame: its type, status and room.
     static (int, int, Room) Read(NetworkStream s)
     {
-        var reader = new BinaryReader(s);
-        int[] head = Enumerable.Range(0, 3).Select(_ => reader.ReadBytes(4)).Select(b => (b[0] << 24) | (b[1] << 16) | (b[2] << 8) | b[3]).ToArray();
-        var body = new MemoryStream(reader.ReadBytes(head[0] - 8));
-        return (head[1], head[2], body.Length == 0 ? null : ((Message_ROOM_NOTIFIER_RESP)ProtobufUtility.Deserialize<Message_ROOM_NOTIFIER_RESP>(body)).room);
+        var (type, status, body) = Frame(s);
+        return (type, status, body.Length == 0 ? null : Notice(body).room);
+    }
+
+    static Message_ROOM_NOTIFIER_RESP Notice(MemoryStream body) => (Message_ROOM_NOTIFIER_RESP)ProtobufUtility.Deserialize<Message_ROOM_NOTIFIER_RESP>(body);
+
+    // The frames up to the next of this type and status: that one's body.
+    static MemoryStream Until(NetworkStream s, SocketMsgType type, int status)
+    {
+        while (true)
+        {
+            var (t, st, body) = Frame(s);
+            if (t == (int)type && st == status) return body;
+        }
+    }
+
+    // Each player joins the fight told it, all hear its players (the fight's state, by its notifier), report their loading and start.
+    static (NetworkStream, NetworkStream, EFight.Room) Fight(Message_ROOM_NOTIFIER_RESP told, string a, string b)
+    {
+        NetworkStream fa = Open(told.fhost, told.fport), fb = Open(told.fhost, told.fport);
+        Write(fa, SocketMsgType.JOIN_FIGHT_REQ, new EFight.Message_JOIN_FIGHT_REQ { roomid = told.fightid, player = new EFight.Player { playerid = a } });
+        Assert.Equal(1, Frame(fa).Item2);
+        Write(fb, SocketMsgType.JOIN_FIGHT_REQ, new EFight.Message_JOIN_FIGHT_REQ { roomid = told.fightid, player = new EFight.Player { playerid = b } });
+        Assert.Equal(2, Frame(fb).Item2);
+        var room = ((EFight.Message_FIGHT_NOTIFIER_RESP)ProtobufUtility.Deserialize<EFight.Message_FIGHT_NOTIFIER_RESP>(Until(fa, SocketMsgType.FIGHT_MOTIFIER_RESP, FightMotiType.OTHER))).room;
+        foreach (var f in new[] { fa, fb }) Write(f, SocketMsgType.READY_FIGHT_REQ, new EFight.Message_READY_FIGHT_REQ { process = 100 });
+        foreach (var f in new[] { fa, fb }) Until(f, SocketMsgType.FIGHT_MOTIFIER_RESP, FightMotiType.START_FIGHT);
+        return (fa, fb, room);
+    }
+
+    [Fact]
+    public void TheLeaderStartsTheTeamDungeonWhoseMembersFightTogetherHearingEachOthersMessagesToTheEnd()
+    {
+        string ua = NewRole("dungeonA"), ub = NewRole("dungeonB");
+        using NetworkStream a = Connect(), b = Connect();
+        Join(a, 0, 0, ua);
+        Join(b, 1, Read(a).Item3.roomid, ub);
+        Read(b);
+        Read(a);
+        Write(b, SocketMsgType.START_QUEUE_REQ);
+        Assert.Equal(((int)SocketMsgType.START_QUEUE_RESP, 0), (Frame(b) is var (t, st, _) ? (t, st) : default));
+        Write(a, SocketMsgType.START_QUEUE_REQ);
+        var told = Notice(Until(b, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
+        Assert.Equal(told.fightid, Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2)).fightid);
+        var (fa, fb, room) = Fight(told, ua, ub);
+        Assert.Equal((ua, "dungeonA", 1), (room.owner, room.players[0].base_info.name, room.players[1].base_info.zhiye));
+        Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = "9|1|2" });
+        Assert.Equal("9|1|2", ((EFight.Message_FIGHT_NOTIFIER_RESP)ProtobufUtility.Deserialize<EFight.Message_FIGHT_NOTIFIER_RESP>(Until(fb, SocketMsgType.FIGHT_MOTIFIER_RESP, FightMotiType.MSG))).msg);
+        Write(fb, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });
+        Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
+        Until(fb, SocketMsgType.PROCESS_FIGHT_RESP, 1);
+    }
+
+    [Fact]
+    public void TwoPlayersQueuedForABattlefieldOfOneASideAreMatchedOnOppositeSides()
+    {
+        string ua = NewRole("fieldA"), ub = NewRole("fieldB");
+        using NetworkStream a = Connect(), b = Connect();
+        foreach (var (s, u) in new[] { (a, ua), (b, ub) })
+        {
+            Write(s, SocketMsgType.SINGLE_QUEUE_REQ, new Message_SINGLE_QUEUE_REQ { gkid = 201, player = new Player { playerid = u, name = u } });
+            Assert.Equal(((int)SocketMsgType.SINGLE_QUEUE_RESP, 2), (Frame(s) is var (t, st, _) ? (t, st) : default));
+        }
+        var told = Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
+        var (_, _, room) = Fight(told, ua, ub);
+        Assert.Equal("0,1", string.Join(",", room.players.Select(p => p.team)));
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 // One battle connection. Frames are [length][type][status] as big-endian ints, then the message's
 // protocol-buffer bytes (length counts what follows it). A beat (type 0) is echoed.
-// The team rooms (Rooms.cs) are kept; no queue or fight can be formed yet: each other request is
-// answered with its reply type (request + 1) and status 0, which the client reads as refused.
+// The team rooms (Rooms.cs), queues and fights (Fights.cs) are kept; each other request is answered
+// with its reply type (request + 1) and status 0, which the client reads as refused.
 using System.Net.Sockets;
 
 public partial class Battle
@@ -49,7 +49,7 @@ public partial class Battle
                         if (r <= 0) throw new EndOfStreamException();
                         n += r;
                     }
-                    if (!Rooms(stream, type, body)) Tell(stream, type == 0 ? 0 : type + 1, 0, new byte[0]);
+                    if (!Rooms(stream, type, body) && !Fights(stream, type, body)) Tell(stream, type == 0 ? 0 : type + 1, 0, new byte[0]);
                 }
             }
             catch (IOException)

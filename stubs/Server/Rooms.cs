@@ -45,6 +45,9 @@ class JoinRoomReq
 class RoomReply
 {
     [ProtoMember(1, IsRequired = true)] public BattleRoom room;
+    [ProtoMember(2)] public string fightid;
+    [ProtoMember(3)] public string fhost;
+    [ProtoMember(4)] public string fport;
 }
 
 [ProtoContract]
@@ -138,6 +141,7 @@ public partial class Battle
     {
         lock (rooms)
         {
+            foreach (var queue in queues.Values) queue.RemoveAll(t => t.stream == stream);
             foreach (var room in rooms.Values.Where(r => r.members.Contains(stream)).ToList())
             {
                 int at = room.members.IndexOf(stream);

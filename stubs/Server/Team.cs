@@ -8,6 +8,14 @@ public partial class Game
 {
     readonly Dictionary<string, JsonObject> boardRooms = new();
 
+    // A role's data for its fight (its class's attributes as the attribute query gives them); null for no role.
+    public JsonObject RoleData(string uid)
+    {
+        if (!roles.TryGetValue(uid, out var role)) return null;
+        role.Data["attr"] = ClassAttr(role);
+        return role.Data;
+    }
+
     int RoomMax(int type, int gkid) => type == 9 ? (int)Num(Row("battleMap", gkid.ToString())?["type"]) : 3;
 
     bool RoomStage(int type, int gkid) => type switch
