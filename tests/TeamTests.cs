@@ -128,7 +128,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TheLeaderStartsTheTeamDungeonWhoseMembersFightTogetherHearingEachOthersMessagesToTheEnd()
     {
-        string ua = NewRole("dungeonA"), ub = NewRole("dungeonB");
+        string ua = ((ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "veteran", "password", "vet1234")).data.login.uid, ub = NewRole("dungeonB");
         using NetworkStream a = Connect(), b = Connect();
         Join(a, 0, 0, ua);
         Join(b, 1, Read(a).Item3.roomid, ub);
@@ -140,7 +140,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
         var told = Notice(Until(b, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
         Assert.Equal(told.fightid, Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2)).fightid);
         var (fa, fb, room) = Fight(told, ua, ub);
-        Assert.Equal((ua, "dungeonA", 1), (room.owner, room.players[0].base_info.name, room.players[1].base_info.zhiye));
+        Assert.Equal((ua, "Veteran", 20002, 1), (room.owner, room.players[0].base_info.name, room.players[0].base_info.epos[1], room.players[1].base_info.zhiye));
         Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = "9|1|2" });
         Assert.Equal("9|1|2", ((EFight.Message_FIGHT_NOTIFIER_RESP)ProtobufUtility.Deserialize<EFight.Message_FIGHT_NOTIFIER_RESP>(Until(fb, SocketMsgType.FIGHT_MOTIFIER_RESP, FightMotiType.MSG))).msg);
         Write(fb, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });

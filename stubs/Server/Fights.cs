@@ -129,9 +129,8 @@ public partial class Battle
         b.spos.AddRange(d["SPos"]!.AsArray().Select(n => (int)Game.Num(n)));
         b.talent.AddRange(d["talent"]!.AsArray().Select(n => (int)Game.Num(n)));
         b.skin.AddRange(d["skin"]!.AsArray().Select(n => (int)Game.Num(n)));
-        foreach (var key in d["EPos"]!.AsArray())
+        foreach (var e in d["EPos"]!.AsArray())
         {
-            var e = key == null ? null : d["equip"]?[(string)key!];
             b.epos.Add((int)Game.Num(e?["id"]));
             b.epos_lv.Add((int)Game.Num(e?["lv"]));
         }
