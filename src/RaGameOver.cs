@@ -53,6 +53,13 @@ public class RaGameOver : IAction
         {
             CommitJueDou(m_win);
         }
+        // 地下城：记下胜负，战斗服务器结束房间(ProcessDel)后显示结算页
+        else if (Single<FightState>.Instance.currentFightType == FightType.UNDER)
+        {
+            Single<UnderState>.Instance.fail = !m_win;
+            Single<UnderState>.Instance.UnderBossReady = true;
+            Single<UnderState>.Instance.TryUnderFinish();
+        }
         m_finish = true;
     }
 

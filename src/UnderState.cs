@@ -42,8 +42,8 @@ public class UnderState : Single<UnderState>
     }
 
     /// <summary>
-    /// Ends the run once both the fight and the fight server are done with it, back to the
-    /// dungeon page.
+    /// Ends the run once both the fight and the fight server are done with it: the win or lose
+    /// page, whose ok button leads back to the dungeon page.
     /// </summary>
     public void TryUnderFinish()
     {
@@ -53,6 +53,21 @@ public class UnderState : Single<UnderState>
         }
         UnderBossReady = false;
         UnderBossNetReady = false;
-        FightCenter.GetSingle().Lobby(true);
+        MulPveResultInfo _info = new MulPveResultInfo();
+        _info.win = !fail;
+        _info.stage_name = name;
+        _info.gold = gb;
+        _info.exp = exp;
+        _info.item_list = items;
+        _info.lv_record = GameInfo.UserInfo.Level;
+        _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
+        if (_info.win)
+        {
+            Single<UIHandler>.Instance.ShowPage("MulPveWinPage", (UnityEngine.GameObject _go) => _go.GetComponent<MulPveWinPage>().SetInfo(_info));
+        }
+        else
+        {
+            Single<UIHandler>.Instance.ShowPage("MulPveLosePage", (UnityEngine.GameObject _go) => _go.GetComponent<MulPveLosePage>().SetInfo(_info));
+        }
     }
 }
