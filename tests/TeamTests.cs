@@ -2,7 +2,9 @@
 // its raid room, a new role of its server lists it by type and stage and checks it before joining, and
 // the room taken down is gone; a room of no room type or stage is refused, a full one fails its check.
 // Over the battle connection, a room opened by one player is joined by others as its members hear,
-// until its three places are taken; a member whose connection closes leaves it.
+// until its three places are taken; a member whose connection closes leaves it. A raid room's leader
+// (not a member) starts its fight, whose members hear each other's messages to its end; two players
+// queued for a battlefield are matched on opposite sides, and each one's result is rewarded once.
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -149,7 +151,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
-    public void TwoPlayersQueuedForABattlefieldOfOneASideAreMatchedOnOppositeSides()
+    public void TwoPlayersQueuedForABattlefieldOfOneASideAreMatchedOnOppositeSidesAndEachResultRewardedOnce()
     {
         string ua = NewRole("fieldA"), ub = NewRole("fieldB");
         using NetworkStream a = Connect(), b = Connect();
@@ -159,8 +161,14 @@ public class TeamTests : IClassFixture<ServerStandIn>
             Assert.Equal(((int)SocketMsgType.SINGLE_QUEUE_RESP, 2), (Frame(s) is var (t, st, _) ? (t, st) : default));
         }
         var told = Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
-        var (_, _, room) = Fight(told, ua, ub);
+        var (fa, _, room) = Fight(told, ua, ub);
         Assert.Equal("0,1", string.Join(",", room.players.Select(p => p.team)));
+        CheckIn("fieldA", "secret", ua);
+        Assert.Equal("OpError", ((NetMsg)Send(311004u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });
+        Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
+        Assert.Equal(20, ((ZhanChangReportRoot)Send(311004u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data);
+        Assert.Equal("OpError", ((NetMsg)Send(311004u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
     }
 
     [Fact]

@@ -51,6 +51,7 @@ public class FightRoom
     [ProtoMember(6)] public string owner;
     public Dictionary<string, Stream> members = new();
     public bool over;
+    public uint gkid;
 }
 
 [ProtoContract]
@@ -153,7 +154,7 @@ public partial class Battle
     // A fight for these players (team 0 the first side), told to each of them.
     void Form(List<(RoomPlayer player, Stream stream, uint team)> side, BattleRoom room)
     {
-        var fight = new FightRoom { roomid = "f" + ++nextFight, owner = side[0].player.playerid };
+        var fight = new FightRoom { roomid = "f" + ++nextFight, owner = side[0].player.playerid, gkid = room.gkid };
         foreach (var (p, _, team) in side) fight.players.Add(new FightPlayer { playerid = p.playerid, team = team, base_info = Base(p.playerid) });
         fights[fight.roomid] = fight;
         room.status = 2;
@@ -173,6 +174,12 @@ public partial class Battle
         room.players.AddRange(taken.Select(t => t.player));
         Form(taken.Select((t, i) => (t.player, t.stream, (uint)(i < side ? 0 : 1))).ToList(), room);
         foreach (var r in taken.Select(t => t.room).Where(r => r != null).Distinct()) rooms.Remove(r.roomid);
+    }
+
+    // The stage of a fight that has ended, for one of its players; 0 for none.
+    public static uint FightGkid(string id, string uid)
+    {
+        lock (fights) return fights.TryGetValue(id ?? "", out var f) && f.over && f.players.Any(p => p.playerid == uid) ? f.gkid : 0;
     }
 
     bool Fights(Stream stream, int type, byte[] body)

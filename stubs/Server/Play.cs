@@ -332,6 +332,8 @@ public partial class Game
             case "/room/delete":
                 boardRooms.Remove(role.Uid);
                 return Ok();
+            case "/battleField/battleResult":
+                return FieldResult(role, arg("key"), arg("logs"), cache);
             // 30 arena, ladder, rankings
             case "/data/sort":
                 return Ranking(role, arg("key"), int.Parse(arg("start")), int.Parse(arg("end")));

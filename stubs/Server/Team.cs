@@ -7,6 +7,7 @@ using System.Text.Json.Nodes;
 public partial class Game
 {
     readonly Dictionary<string, JsonObject> boardRooms = new();
+    readonly HashSet<string> fieldResults = new();
 
     // A role's data for its fight (its class's attributes as the attribute query gives them); null for no role.
     public JsonObject RoleData(string uid)
@@ -51,4 +52,16 @@ public partial class Game
 
     JsonObject RoomCheck(string tuid) =>
         Ok(boardRooms.TryGetValue(tuid ?? "", out var r) && Num(r["num"]) < RoomMax((int)Num(r["type"]), (int)Num(r["gkid"])) ? "true" : "false");
+
+    // A battlefield fight's result (/battleField/battleResult), once a role and fight: its battleMap
+    // row's honour for a win (the star the client posts) or a loss.
+    JsonObject FieldResult(Role role, string key, string logs, JsonObject cache)
+    {
+        var map = Row("battleMap", (Battle.FightGkid(key, role.Uid) / 100).ToString());
+        if (map == null || !fieldResults.Add(key + "|" + role.Uid)) return Error(806, "OpError");
+        int honor = (int)Num(map[Num(JsonNode.Parse(logs)?["star"]) > 0 ? "winHonor" : "loseHonor"]);
+        role.Data["honor"] = Num(role.Data["honor"]) + honor;
+        InfoSet(role, cache, "honor");
+        return Ok(honor);
+    }
 }
