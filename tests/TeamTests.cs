@@ -94,6 +94,12 @@ public class TeamTests : IClassFixture<ServerStandIn>
         return (head[1], head[2], new MemoryStream(reader.ReadBytes(head[0] - 8)));
     }
 
+    static (int, int) Head(NetworkStream s)
+    {
+        var (type, status, _) = Frame(s);
+        return (type, status);
+    }
+
     // The next frame: its type, status and room.
     static (int, int, Room) Read(NetworkStream s)
     {
@@ -137,7 +143,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
         Read(b);
         Read(a);
         Write(b, SocketMsgType.START_QUEUE_REQ);
-        Assert.Equal(((int)SocketMsgType.START_QUEUE_RESP, 0), (Frame(b) is var (t, st, _) ? (t, st) : default));
+        Assert.Equal(((int)SocketMsgType.START_QUEUE_RESP, 0), Head(b));
         Write(a, SocketMsgType.START_QUEUE_REQ);
         var told = Notice(Until(b, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
         Assert.Equal(told.fightid, Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2)).fightid);
@@ -148,6 +154,8 @@ public class TeamTests : IClassFixture<ServerStandIn>
         Write(fb, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });
         Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
         Until(fb, SocketMsgType.PROCESS_FIGHT_RESP, 1);
+        Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|0" });
+        Assert.Equal(((int)SocketMsgType.SYS_FIGHT_RESP, 1), Head(fa));
     }
 
     [Fact]
@@ -158,7 +166,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
         foreach (var (s, u) in new[] { (a, ua), (b, ub) })
         {
             Write(s, SocketMsgType.SINGLE_QUEUE_REQ, new Message_SINGLE_QUEUE_REQ { gkid = 201, player = new Player { playerid = u, name = u } });
-            Assert.Equal(((int)SocketMsgType.SINGLE_QUEUE_RESP, 2), (Frame(s) is var (t, st, _) ? (t, st) : default));
+            Assert.Equal(((int)SocketMsgType.SINGLE_QUEUE_RESP, 2), Head(s));
         }
         var told = Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
         var (fa, _, room) = Fight(told, ua, ub);

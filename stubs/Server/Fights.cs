@@ -283,9 +283,11 @@ public partial class Battle
                 case SysMainFight:
                 {
                     var fight = fights.Values.FirstOrDefault(f => f.members.ContainsValue(stream));
-                    if (fight == null || fight.over) return false;
+                    if (fight == null) return false;
                     var req = Serializer.Deserialize<FightSys>(new MemoryStream(body));
                     Tell(stream, type + 1, 1, new byte[0]);
+                    // After its end a fight takes what its players still send, and carries nothing.
+                    if (fight.over) return true;
                     Note(fight, Msg, new FightNote { msg = req.msg, owner = fight.owner }, stream);
                     if (req.msg?.Split('|')[0] != GameOver.ToString()) return true;
                     fight.over = true;
