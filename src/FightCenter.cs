@@ -1103,8 +1103,8 @@ public class FightCenter : MonoBehaviour {
 	
 	/// <summary>
 	/// Server reply for every commit request in QuitFight. It copies world boss time or duel buffs
-	/// into the user record, syncs any cached user data carried in a NetMsg reply and then returns
-	/// to the menus without clearing the save.
+	/// into the user record, hands a club raid's result to UnionInfo, syncs any cached user data
+	/// carried in a NetMsg reply and then returns to the menus without clearing the save.
 	/// </summary>
 	private void MsgRespone(uint id, object msg) {
         m_temp_fight_type = Single<FightState>.Instance.currentFightType;
@@ -1117,6 +1117,9 @@ public class FightCenter : MonoBehaviour {
 				NetworkFrame.JDResult result1 = msg as NetworkFrame.JDResult;
 				GameInfo.UserInfo.record.jdBuff = result1.data.jdBuff;
 				GameInfo.UserInfo.record.jdOgre = result1.data.jdOgre;
+				break;
+			case FightType.CLUB_FUBEN:
+				Single<UnionInfo>.Instance.ClubCopyFightOver(msg as NetworkFrame.RaidResultMsg);
 				break;
 			default:
 				break;
