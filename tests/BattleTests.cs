@@ -106,6 +106,16 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     {
         CheckIn(name, zhiye);
         if (ready != null) ready();
+        Boot();
+        var page = Single<UIHandler>.Instance.ShowPage<RiskDetailPage>();
+        page.SetInfo(StaticDatar.G.m_stage_dic[101], 0);
+        page.Chanllenge();
+        Single<FightState>.Instance.IsAutoFight = false;
+        Run(() => Single<FightState>.Instance.InFight, 30);
+    }
+
+    void Boot()
+    {
         if (mBoot.Boot == null)
         {
             Single<UIHandler>.Instance = mBoot.UI = new UIHandler();
@@ -113,11 +123,6 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             foreach (string unit in new[] { "GameMain", "AvatarBank", "SkillHelpMo" })
                 Single<UIHandler>.Instance.GetUnitInstance(unit, mBoot.Boot.transform, Vector3.one);
         }
-        var page = Single<UIHandler>.Instance.ShowPage<RiskDetailPage>();
-        page.SetInfo(StaticDatar.G.m_stage_dic[101], 0);
-        page.Chanllenge();
-        Single<FightState>.Instance.IsAutoFight = false;
-        Run(() => Single<FightState>.Instance.InFight, 30);
     }
 
     // The fight's first sprite on the player's side (true) or the other.
@@ -189,6 +194,37 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.True(Single<UIHandler>.Instance.GetPage("SinPveLosePage").activeSelf);
             Assert.Equal(gold, GameInfo.UserInfo.Gold);
         });
+    }
+
+    // A union raid's solo fight from its detail page: the result's reply, not the HP read before the
+    // fight, is the raid that the page shows after it.
+    [Fact]
+    public void ASoloRaidFightsResultReplacesTheRaidReadBeforeIt()
+    {
+        CheckIn("veteran");
+        Send(317003u, "$id", GameInfo.Cookie, "name", "Fighters", "icon", "1");
+        Send(317036u, "$id", GameInfo.Cookie, "id", "3");
+        Send(317041u, "$id", GameInfo.Cookie, "cid", "1", "reset", "0");
+        Single<UnionInfo>.Instance.union = ((UnionMainMsg)Send(317004u, "$id", GameInfo.Cookie)).data;
+        Boot();
+        try
+        {
+            ClubCopyDetailPage page = null;
+            Single<UIHandler>.Instance.ShowPage("ClubCopyDetailPage&1", go => page = go.GetComponent<ClubCopyDetailPage>());
+            Run(() => page != null, 10);
+            page.OnChallenge();
+            Run(() => Single<FightState>.Instance.InFight, 30);
+            Single<UnionInfo>.Instance.union.raid["1"].hp = 999;
+            FightCenter.GetSingle().QuitFight();
+            Run(() => Single<FightState>.Instance.currentFightType == FightType.IDLE, 10);
+            Assert.Equal((1, 60), (Single<UnionInfo>.Instance.union.raid["1"].gkid, Single<UnionInfo>.Instance.union.raid["1"].hp));
+        }
+        finally
+        {
+            if (Single<FightState>.Instance.InFight) FightCenter.GetSingle().Lobby(false);
+            Single<UnionInfo>.Instance.union = null;
+            StaticDatar.Release();
+        }
     }
 
     [Fact]
