@@ -100,4 +100,14 @@ public class RaidTests : IClassFixture<ServerStandIn>
         Assert.Equal((25, 2, "Veteran", 25), (lot.auction.my, lot.auction.all, lot.dealer.name, lot.dealer.price));
         Assert.Equal("Veteran", ((LootLogMsg)Send(317047u, false, "$id", GameInfo.Cookie, "page", "1")).data.rows.Single().dealer.name);
     }
+
+    [Fact]
+    public void ThePointWarReadsTheRolesStandingAndRanksNoUnionWithoutPoints()
+    {
+        CheckIn("raider", "secret", Opened());
+        var war = ((ClubArenaDataMsg)Send(317053u, false, "$id", GameInfo.Cookie)).data;
+        Assert.Equal((0, 0, 0), (war.data.point, war.data.streak, war.data.reward));
+        Assert.Empty(war.log);
+        Assert.Empty(((ClubArenaSortMsg)Send(317054u, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows);
+    }
 }

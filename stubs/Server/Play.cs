@@ -307,6 +307,10 @@ public partial class Game
                 return LootRaise(role, arg("key"), arg("value"));
             case "/club/Raid/dkpInfo":
                 return Ok(Num(role.Data["dkp"]));
+            case "/club/Arena/data":
+                return PointData(role);
+            case "/club/Arena/sort":
+                return PointSort(arg("point"), int.Parse(arg("start")), int.Parse(arg("end")));
             // 28 adventure stages, world tree, world boss
             case "/stage/info":
                 return StageInfo(role, arg("id"));
