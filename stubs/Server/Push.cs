@@ -113,9 +113,10 @@ public static class Push
         {
             targets = clients.Where(c => c.uid == uid).Select(c => c.socket).ToList();
         }
+        string text = "42" + new JsonArray(name, data).ToJsonString();
         foreach (var ws in targets)
         {
-            _ = SendText(ws, "42" + new JsonArray(name, data).ToJsonString());
+            _ = SendText(ws, text);
         }
     }
 }
