@@ -103,6 +103,9 @@ public class CoreEngine
         m_pos_sync_list.Clear();
         if (m_game_state == GameState.GAME_OVER)
             return ret;
+        // 单机的限时战斗：计时板走到限时(UsedTime 记为 LimitTime)双方都还在，攻方(左方)未能取胜；联网战斗由服务器结束
+        if (m_begin && !Single<FightState>.Instance.NeedSocket() && Single<FightState>.Instance.LimitTime > 0 && Single<FightState>.Instance.UsedTime >= Single<FightState>.Instance.LimitTime)
+            GameOver(false, null, ret);
 
         for (int i = 0; i < m_sprite_list.Count; i++)
             m_sprite_list[i].Update(_dtime, ret);
@@ -186,11 +189,17 @@ public class CoreEngine
             else right_alive = true;
         }
         if (left_alive && right_alive) return;
+        GameOver(left_alive, _killer, _list);
+    }
+
+    void GameOver(bool left_win, CoreSprite _killer, List<IAction> _list)
+    {
+        if (m_game_state != GameState.NORMAL) return;
         m_game_state = GameState.READY_OVER;
         List<FightTongjiInfo> tongji = new List<FightTongjiInfo>();
         for (int i = 0; i < m_sprite_list.Count; i++)
             tongji.Add(m_sprite_list[i].GetTongjiInfo());
-        DmGameOver dgo = new DmGameOver(left_alive, _killer != null ? _killer.GetID() : 0, (int)m_left_score, (int)m_right_score, tongji);
+        DmGameOver dgo = new DmGameOver(left_win, _killer != null ? _killer.GetID() : 0, (int)m_left_score, (int)m_right_score, tongji);
         // 联网战斗经服务器同步，单机直接在本引擎执行
         if (Single<FightState>.Instance.NeedSocket())
         {
