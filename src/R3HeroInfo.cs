@@ -66,6 +66,8 @@ public class R3HeroInfo
         sid = _class.id;
         model_id = _class.model;
         name = _class.name;
+        // 英雄的视野：AI 操控时(机器人、天梯对手)靠它发现敌人，同新手战斗的队友
+        ioe = 10;
         SetAtts(_attr);
     }
 
