@@ -35,7 +35,7 @@ public class UiPageTests
     }
 
     [Fact]
-    public void TheBackStackSkipsRemovedPagesAndStartsAgainOnADirectionalPage()
+    public void TheBackStackSkipsRemovedPagesAndADirectionalPageLeadsBackToTheMainPage()
     {
         UIHandler ui = new UIHandler();
         Single<UIHandler>.Instance = ui;
@@ -51,9 +51,10 @@ public class UiPageTests
         Assert.True(ui.GetPage("PageA").activeSelf);
         Assert.False(ui.GetPage("PageC").activeSelf);
 
+        // a directional page (a fight's way back) keeps only the main page under it, where its back leads
         ui.ShowDirectionalPage("PageB");
-        ui.ShowLastPage();
         Assert.Equal("PageB", ui.CurrentPageName);
+        Assert.True(ui.PageStackContains("MainPage"));
         Assert.False(ui.PageStackContains("PageA"));
         ui.ReleaseImmediately();
     }

@@ -279,11 +279,12 @@ namespace GameCore
         }
 
         /// <summary>
-        /// Shows the page with an empty back stack under it.
+        /// Shows the page with only the main page under it, where its back leads.
         /// </summary>
         public void ShowDirectionalPage(string page, GameObjectCallBack callback = null)
         {
             mPageStack.Clear();
+            if (!page.StartsWith("MainPage")) mPageStack.Add(GetPageInfo("MainPage"));
             ShowPage(page, callback);
         }
 
@@ -327,7 +328,7 @@ namespace GameCore
         void ShowTop(GameObjectCallBack callback)
         {
             PageInfo info = GetCurrentPageInfo();
-            View view = info.view;
+            View view = LoadPage(info);
             UpdatePages();
             view.arg = info.arg;
             view.SetDepth(PAGE_DEPTH + PAGE_DEPTH_STEP * (mPageStack.Count - 1));
