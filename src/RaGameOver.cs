@@ -24,8 +24,9 @@ public class RaGameOver : IAction
             else
                 Single<UIHandler>.Instance.ShowPage("SinPveLosePage", (UnityEngine.GameObject _go) => _go.GetComponent<SinPveLosePage>().SetInfo(_info));
         }
-        // 公会任务与世界树：胜利提交结果，回到任务页(世界树页)；失败直接回去
-        else if (Single<FightState>.Instance.currentFightType == FightType.CLUB_TASK || Single<FightState>.Instance.currentFightType == FightType.WORLD_TREE)
+        // 公会任务、世界树与宝藏洞穴：胜利提交结果，回到任务页(世界树页、洞穴页)；失败直接回去
+        else if (Single<FightState>.Instance.currentFightType == FightType.CLUB_TASK || Single<FightState>.Instance.currentFightType == FightType.WORLD_TREE
+            || Single<FightState>.Instance.currentFightType == FightType.TREASURE_CAVE)
         {
             if (m_win)
                 FightCenter.GetSingle().QuitFight();

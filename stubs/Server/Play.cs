@@ -340,6 +340,12 @@ public partial class Game
                 return WorldBossBuff(role, cache);
             case "/stage/lots":
                 return StageLots(role, cache);
+            case "/event/data":
+                return EventData(role);
+            case "/event/start":
+                return EventStart(role, arg("id"), cache);
+            case "/event/result":
+                return EventResult(role, arg("id"), arg("logs"), cache);
             // 29 team rooms, battlefield
             case "/room/page":
                 return RoomPage(int.Parse(arg("page")), int.Parse(arg("size")), arg("type"), arg("gkid"));

@@ -277,4 +277,42 @@ public partial class Game
         record["buff"] = Num(record["buff"]) + 1;
         return Ok(null, cache);
     }
+
+    // The treasure caves (event rows 1 and 2, their stages the eventOgre rows of that type): the stars
+    // of each cave stage's best run ({stage: stars}, kept in the role's eventStar) are the event data.
+    JsonObject EventData(Role role) => Ok(RoleMap(role, "eventStar").DeepClone());
+
+    // A cave fight counts a run of its event in record.events, the day's runs being the VIP row's
+    // BaoZang for the caves and the event row's dnum for the others.
+    JsonObject EventStart(Role role, string id, JsonObject cache)
+    {
+        var ogre = Row("eventOgre", id);
+        var ev = ogre == null ? null : Row("event", Num(ogre["type"]).ToString());
+        if (ev == null) return Error(901, "StageNotExist");
+        var key = Num(ev["id"]).ToString();
+        var events = (role.Data["record"]!["events"] ??= new JsonObject()).AsObject();
+        long max = key == "1" || key == "2" ? Num(Row("vip", Num(role.Data["vip"]).ToString())?["BaoZang"]) : Num(ev["dnum"]);
+        if (Num(events[key]) >= max) return Error(910, "ChallangeTimesReachTop");
+        events[key] = Num(events[key]) + 1;
+        InfoSet(role, cache, "record");
+        role.Active["event"] = id;
+        return Ok(null, cache);
+    }
+
+    // The result of the fight started gives the stage's items once; its stars are those of its time
+    // (logs' time in seconds) against the row's star times, as the fight's time board counts them.
+    JsonObject EventResult(Role role, string id, string logs, JsonObject cache)
+    {
+        var ogre = Row("eventOgre", id);
+        if (ogre == null || (string)role.Active["event"] != id) return Error(901, "StageNotExist");
+        role.Active.Remove("event");
+        foreach (var item in ogre["item"]?.AsArray() ?? new JsonArray()) Grant(role, (int)Num(item!["key"]), (int)Num(item["num"]), cache);
+        long time = Num(JsonNode.Parse(logs is { Length: > 0 } ? logs : "{}")?["time"]);
+        var times = ogre["star"]!.AsArray();
+        int first = times.ToList().FindIndex(t => time <= Num(t));
+        long star = first < 0 ? 0 : times.Count - first;
+        var stars = RoleMap(role, "eventStar");
+        if (star > Num(stars[id])) stars[id] = star;
+        return Ok(null, cache);
+    }
 }
