@@ -134,4 +134,20 @@ public class StageTests : IClassFixture<ServerStandIn>
     }
 
     static string Damage(int damage) => "{\"time\":30,\"report\":{\"player_list\":[{\"skill_list\":[{\"damage_list\":[{\"damage\":" + damage + "}]}]}]}}";
+
+    [Fact]
+    public void ACaveFightCountsARunOfItsEventAndItsResultRewardsOnce()
+    {
+        string cookie = NewRole("caver");
+        Assert.Empty(((AdvEventRecordMsg)Send(315000u, false, "$id", cookie)).data);
+        var started = (NetMsg)Send(315001u, false, "$id", cookie, "id", "1");
+        Assert.Equal(1, started.cache.info_set.record.events["1"]);
+        // The VIP 0 row gives one run a day of each cave; stage 2 is the same cave's.
+        Assert.Equal("ChallangeTimesReachTop", ((NetMsg)Send(315001u, true, "$id", cookie, "id", "2")).msg);
+
+        var won = (NetMsg)Send(315002u, false, "$id", cookie, "id", "1", "logs", "{\"time\":45}");
+        Assert.Equal(1, won.cache.item_add["6"]);
+        Assert.Equal(2, ((AdvEventRecordMsg)Send(315000u, false, "$id", cookie)).data["1"]);
+        Send(315002u, true, "$id", cookie, "id", "1", "logs", "{\"time\":45}");
+    }
 }
