@@ -1122,6 +1122,9 @@ public class FightCenter : MonoBehaviour {
 			case FightType.CLUB_FUBEN:
 				Single<UnionInfo>.Instance.ClubCopyFightOver(msg as NetworkFrame.RaidResultMsg);
 				break;
+			case FightType.TREASURE_CAVE:
+				AdvEventHelper.RefreshAdvEventRecord();
+				break;
 			default:
 				break;
 		}
