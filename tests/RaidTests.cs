@@ -1,9 +1,13 @@
 // The union's raids through the program's own requests against the server stand-in: the leader opens a
 // chapter for its union points, which a member may not; a fight's report takes its damage off the
 // boss, a boss killed moves the raid on and puts the stage's items into the union's loot, and the
-// damage record names the union; a bid on the loot is paid in DKP and must pass the last bid.
+// damage record names the union; a bid on the loot is paid in DKP and must pass the last bid. A point
+// war fight between members of two unions, queued over the battle connection, is settled once, its
+// winner's union ranked on the point by its points, whose rewards are granted once.
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using ElnoDor;
 using GameCore;
 using NetworkFrame;
 using Xunit;
@@ -109,5 +113,42 @@ public class RaidTests : IClassFixture<ServerStandIn>
         Assert.Equal((0, 0, 0), (war.data.point, war.data.streak, war.data.reward));
         Assert.Empty(war.log);
         Assert.Empty(((ClubArenaSortMsg)Send(317054u, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows);
+    }
+
+    [Fact]
+    public void APointWarFightBetweenTwoUnionsIsSettledOnceAndItsWinnersUnionRankedAndRewardedOnce()
+    {
+        string raider = Opened();
+        var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "veteran", "password", "vet1234");
+        var listed = ((ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid)).data;
+        string knight = listed.First(r => r.name == "Knight")._id;
+        CheckIn("veteran", "vet1234", knight);
+        uint knights = (uint)((UnionCreateMsg)Send(317003u, false, "$id", GameInfo.Cookie, "name", "Knights", "icon", "1")).data.id;
+        uint raiders = (uint)CheckIn("raider", "secret", raider).club.id;
+        using NetworkStream a = TeamTests.Connect(), b = TeamTests.Connect();
+        foreach (var (s, uid, club, status) in new[] { (a, raider, knights, 0), (a, raider, raiders, 2), (b, knight, knights, 2) })
+        {
+            TeamTests.Write(s, SocketMsgType.SINGLE_QUEUE_REQ, new Message_SINGLE_QUEUE_REQ { gkid = 1, clubid = club, player = new Player { playerid = uid, name = uid } });
+            Assert.Equal(((int)SocketMsgType.SINGLE_QUEUE_RESP, status), TeamTests.Head(s));
+        }
+        var told = TeamTests.Notice(TeamTests.Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
+        var (fa, _, room) = TeamTests.Fight(told, raider, knight);
+        Assert.Equal("OpError", ((NetMsg)Send(317052u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        TeamTests.Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|0" });
+        TeamTests.Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
+        CheckIn("veteran", "vet1234", knight);
+        var report = ((ClubPointMsgReportRoot)Send(317052u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data;
+        Assert.Equal((1, knight, 0, 1, 0), (report.stat, report.team[1][0].uid, report.team[1][0].rate, report.team[1][0].result, report.team[0][0].result));
+        Assert.Equal("OpError", ((NetMsg)Send(317052u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Assert.Equal(("Knights", 1), ((ClubArenaSortMsg)Send(317054u, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows.Select(r => (r.name, r.val)).Single());
+        Assert.Equal("RewardNotExist", ((NetMsg)Send(317055u, true, "$id", GameInfo.Cookie, "id", "2")).msg);
+        foreach (var (id, reward) in new[] { ("1", 317055u), ("1", 317056u) })
+        {
+            Send(reward, false, "$id", GameInfo.Cookie, "id", id);
+            Assert.Equal("RewardReceived", ((NetMsg)Send(reward, true, "$id", GameInfo.Cookie, "id", id)).msg);
+        }
+        CheckIn("raider", "secret", raider);
+        Assert.Equal(1, ((ClubPointMsgReportRoot)Send(317052u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data.stat);
+        CheckIn("veteran", "vet1234", listed.First(r => r.name == "Veteran")._id);
     }
 }

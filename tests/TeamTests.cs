@@ -60,7 +60,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
         Send(328003u, false, "$id", veteran);
     }
 
-    static NetworkStream Connect()
+    internal static NetworkStream Connect()
     {
         var server = ((ServerMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_LIST, false)).data.rows[0].pve_queue.Split(':');
         return Open(server[0], server[1]);
@@ -73,7 +73,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
         return s;
     }
 
-    static void Write(NetworkStream s, SocketMsgType type, ProtoBuf.IExtensible msg = null)
+    internal static void Write(NetworkStream s, SocketMsgType type, ProtoBuf.IExtensible msg = null)
     {
         var body = msg == null ? new byte[0] : ProtobufUtility.Serialize(msg).ToArray();
         var frame = new[] { body.Length + 8, (int)type, 0 }.SelectMany(v => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
@@ -94,7 +94,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
         return (head[1], head[2], new MemoryStream(reader.ReadBytes(head[0] - 8)));
     }
 
-    static (int, int) Head(NetworkStream s)
+    internal static (int, int) Head(NetworkStream s)
     {
         var (type, status, _) = Frame(s);
         return (type, status);
@@ -107,10 +107,10 @@ public class TeamTests : IClassFixture<ServerStandIn>
         return (type, status, body.Length == 0 ? null : Notice(body).room);
     }
 
-    static Message_ROOM_NOTIFIER_RESP Notice(MemoryStream body) => (Message_ROOM_NOTIFIER_RESP)ProtobufUtility.Deserialize<Message_ROOM_NOTIFIER_RESP>(body);
+    internal static Message_ROOM_NOTIFIER_RESP Notice(MemoryStream body) => (Message_ROOM_NOTIFIER_RESP)ProtobufUtility.Deserialize<Message_ROOM_NOTIFIER_RESP>(body);
 
     // The frames up to the next of this type and status: that one's body.
-    static MemoryStream Until(NetworkStream s, SocketMsgType type, int status)
+    internal static MemoryStream Until(NetworkStream s, SocketMsgType type, int status)
     {
         while (true)
         {
@@ -120,7 +120,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
     }
 
     // Each player joins the fight told it, all hear its players (the fight's state, by its notifier), report their loading and start.
-    static (NetworkStream, NetworkStream, EFight.Room) Fight(Message_ROOM_NOTIFIER_RESP told, string a, string b)
+    internal static (NetworkStream, NetworkStream, EFight.Room) Fight(Message_ROOM_NOTIFIER_RESP told, string a, string b)
     {
         NetworkStream fa = Open(told.fhost, told.fport), fb = Open(told.fhost, told.fport);
         Write(fa, SocketMsgType.JOIN_FIGHT_REQ, new EFight.Message_JOIN_FIGHT_REQ { roomid = told.fightid, player = new EFight.Player { playerid = a } });

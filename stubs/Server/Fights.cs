@@ -104,6 +104,7 @@ class SingleQueueReq
 {
     [ProtoMember(1)] public RoomPlayer player;
     [ProtoMember(2)] public uint gkid;
+    [ProtoMember(3)] public uint clubid;
 }
 
 public partial class Battle
@@ -214,6 +215,7 @@ public partial class Battle
                 case SingleQueue:
                 {
                     var req = Serializer.Deserialize<SingleQueueReq>(new MemoryStream(body));
+                    if (req.clubid != 0) return PointQueue(stream, req);
                     if (req.gkid < 100 || game.RoleData(req.player?.playerid ?? "") == null)
                     {
                         Tell(stream, SingleQueue + 1, 0, new byte[0]);

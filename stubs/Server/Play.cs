@@ -317,6 +317,12 @@ public partial class Game
                 return PointData(role);
             case "/club/Arena/sort":
                 return PointSort(arg("point"), int.Parse(arg("start")), int.Parse(arg("end")));
+            case "/club/Arena/report":
+                return PointReport(role, arg("key"), arg("logs"), cache);
+            case "/club/Arena/daily":
+                return PointDaily(role, arg("id"), cache);
+            case "/club/Arena/reward":
+                return PointAward(role, arg("id"), cache);
             // 28 adventure stages, world tree, world boss
             case "/stage/info":
                 return StageInfo(role, arg("id"));
