@@ -83,6 +83,7 @@ public class R3Engine
 			, _info
             , this.m_core.GetSpriteDic()
             , this.m_core.GetPropList());
+		Single<FightState>.Instance.ClientEngine = m_clienter;
 
 		m_input_driver = new InputDriver(m_clienter.GetSpriteList());
 
