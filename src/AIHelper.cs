@@ -205,9 +205,9 @@ public static class AIHelper
 
     public static bool SendMasterMsg(CoreSprite sprite)
     {
-        // Heroes send only in auto fight, while monsters and robots send only from the client
-        // where isMaster is true.
-        return (sprite.GetRawInfo().m_type == SpriteType.HERO && Single<FightState>.Instance.IsAutoFight) ||
+        // The player's own hero (SELF) sends only in auto fight, while monsters and robots send
+        // only from the client where isMaster is true.
+        return (sprite.GetRawInfo().m_type == SpriteType.SELF && Single<FightState>.Instance.IsAutoFight) ||
             (sprite.GetRawInfo().IsMonster() && Single<FightState>.Instance.isMaster) ||
             (sprite.GetRawInfo().is_robot && Single<FightState>.Instance.isMaster);
     }

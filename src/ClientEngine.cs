@@ -29,6 +29,8 @@ public class ClientEngine : IClientMgr
 	public ClientEngine(R3Map _map, R3PlayerInfo _info, Dictionary<int, CoreSprite> _core_dic, List<CoreProp> _prop_list)
 	{
 		m_map = _map;
+		// 联网战斗的结算(OnlineMgr)从战斗状态找到本引擎
+		Single<FightState>.Instance.ClientEngine = this;
 		m_fight_page = Object.FindObjectOfType<FightPage>();
 		m_sprite_page = Object.FindObjectOfType<SpritePage>();
 		if (m_sprite_page != null)

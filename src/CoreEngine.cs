@@ -103,8 +103,8 @@ public class CoreEngine
         m_pos_sync_list.Clear();
         if (m_game_state == GameState.GAME_OVER)
             return ret;
-        // 单机的限时战斗：计时板走到限时(UsedTime 记为 LimitTime)双方都还在，攻方(左方)未能取胜；联网战斗由服务器结束
-        if (m_begin && !Single<FightState>.Instance.NeedSocket() && Single<FightState>.Instance.LimitTime > 0 && Single<FightState>.Instance.UsedTime >= Single<FightState>.Instance.LimitTime)
+        // 限时战斗：计时板走到限时(UsedTime 记为 LimitTime)双方都还在，攻方(左方)未能取胜；联网战斗由主机发出结算
+        if (m_begin && (!Single<FightState>.Instance.NeedSocket() || Single<FightState>.Instance.isMaster) && Single<FightState>.Instance.LimitTime > 0 && Single<FightState>.Instance.UsedTime >= Single<FightState>.Instance.LimitTime)
             GameOver(false, null, ret);
 
         for (int i = 0; i < m_sprite_list.Count; i++)
@@ -174,6 +174,9 @@ public class CoreEngine
         m_ai_brain.RemoveMsg(_dead);
         if (Map != null)
             Map.SpriteDead(_dead);
+        // 战场的比分：倒下一个，对方得一分(结算按比分定胜负)
+        if (_dead.GetTeam()) m_right_score++;
+        else m_left_score++;
         CheckGameOver(_killer, _list);
     }
 

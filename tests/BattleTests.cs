@@ -206,6 +206,11 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             // The monster sees the hero and strikes; the hero, not on auto, waits for its player
             // and falls: the fight is lost, with no result sent.
             long gold = GameInfo.UserInfo.Gold;
+            // Over the battle connection the player's own hero sends its moves on auto alone.
+            Assert.False(AIHelper.SendMasterMsg(hero));
+            Single<FightState>.Instance.IsAutoFight = true;
+            Assert.True(AIHelper.SendMasterMsg(hero));
+            Single<FightState>.Instance.IsAutoFight = false;
             Run(() => Single<UIHandler>.Instance.GetPage("SinPveLosePage") != null, 60);
             Assert.Equal(0, hero.GetHp());
             Assert.Equal(monster.GetMaxHp(), monster.GetHp());
@@ -278,6 +283,9 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.True(Single<FightState>.Instance.WinTeam);
             Assert.Contains(actions, a => a is RaGameOver);
             Assert.True(hero.GetHp() > 0);
+            // Each fall scores a point for the other side, the scores a battlefield's result reads.
+            Assert.Equal(1, Single<ZhanChangState>.Instance.left_score);
+            Assert.Equal(0, Single<ZhanChangState>.Instance.right_score);
 
             // A dead sprite takes no more damage and the fight does not end twice.
             int over = actions.FindAll(a => a is RaGameOver).Count;
