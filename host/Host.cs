@@ -3,10 +3,12 @@
 // time, and reads the screen and touch commands on standard input:
 //   show | click PATH | type PATH TEXT | key NAME | pause [off] | offline [off] | wait SECONDS | quit
 // A PATH is "/A/B/C"; a name that siblings repeat is written with its place among them ("B#2").
+// press X Y | chars TEXT: the mouse pressed at a screen point, and characters typed (the boot scene's GUI).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -103,6 +105,23 @@ static class Host
 					s_online = null;
 				}
 				break;
+			case "press":
+				// Mouse button 0 down and up at a screen point, x from the left and y from the bottom (Input.mousePosition).
+				float x, y;
+				string[] point = command.Split(' ');
+				if (point.Length < 3 || !float.TryParse(point[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+					|| !float.TryParse(point[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) { Console.WriteLine("no point " + command); break; }
+				EngineHost.SetMousePosition(new Vector3(x, y, 0));
+				EngineHost.SetKey(KeyCode.Mouse0, true);
+				EngineHost.RunFrame(0f);
+				EngineHost.SetKey(KeyCode.Mouse0, false);
+				EngineHost.RunFrame(0f);
+				break;
+			case "chars":
+				// The characters typed in one frame (Input.inputString), the rest of the line as it is.
+				EngineHost.SetInputString(command.Length > 6 ? command.Substring(6) : string.Empty);
+				EngineHost.RunFrame(0f);
+				break;
 			case "wait":
 				s_waitUntil = now + (parts.Length > 1 ? double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 0);
 				break;
@@ -110,7 +129,7 @@ static class Host
 				EngineHost.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, pause [off], offline [off], wait SECONDS, quit");
+				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, press X Y, chars TEXT, pause [off], offline [off], wait SECONDS, quit");
 				break;
 		}
 	}
