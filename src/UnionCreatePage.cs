@@ -56,13 +56,17 @@ public class UnionCreatePage : View
     public void OnCreate()
     {
         string n = nameInput.value;
-        if (Utility.Filter(n, Single<UnionInfo>.Instance.NamLength, Localization.Get(4238)))
+        if (Utility.Filter(n, Single<UnionInfo>.Instance.NamLength, Localization.Get("NameError")))
             return;
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("name", n);
         arg.AddParam("icon", 1);
-        NetworkHandler.Instance.Request(317003u, arg, (uint id, object msg) => Joined((msg as UnionCreateMsg).data));
+        NetworkHandler.Instance.Request(317003u, arg, (uint id, object msg) =>
+        {
+            GameInfo.SyncUserDataAndGetResult((msg as UnionCreateMsg).cache);
+            Joined((msg as UnionCreateMsg).data);
+        });
     }
 
     private void OnJoin(UnionRowInfo info)

@@ -1,9 +1,9 @@
 // The union jobs through the program's own requests against the server stand-in, with two roles:
-// the seeded veteran creates a union at its cost as its leader, a new role finds it and applies, the
-// leader approves and both see two members; a role under the level, or already in a union, is refused;
-// the leader sets the member's duty and the notice, which a member without the duty may not; a member
-// prays, paying the row's cost for its items, once a day; a member's task won counts for the union,
-// whose reward row is taken once.
+// the seeded veteran creates a union on its page (an empty name refused) at its cost as its leader,
+// a new role finds it and applies, the leader approves and both see two members; a role under the
+// level, or already in a union, is refused; the leader sets the member's duty and the notice, which a
+// member without the duty may not; a member prays, paying the row's cost for its items, once a day; a
+// member's task won counts for the union, whose reward row is taken once.
 using System.Diagnostics;
 using System.Linq;
 using GameCore;
@@ -26,12 +26,27 @@ public class UnionTests : IClassFixture<ServerStandIn>
     static (int club, string member) TwoMembers()
     {
         if (founded != null) return founded.Value;
-        var before = CheckIn("veteran", "vet1234");
-        var club = ((UnionCreateMsg)Send(317003u, false, "$id", GameInfo.Cookie, "name", "Knights", "icon", "1")).data;
+        // founded on the create page, which refuses an empty name with the name's text and pays at once
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(new CheckinMsg { data = CheckIn("veteran", "vet1234") });
+        long diamonds = GameInfo.GetCount(10001);
+        ui.ShowPage("UnionCreatePage");
+        var create = ui.GetPage("UnionCreatePage").GetComponent<UnionCreatePage>();
+        create.OnCreate();
+        Assert.Equal(Localization.Get("NameError"), Object.FindObjectOfType<PopView>().tip.text);
+        create.nameInput.value = "Knights";
+        create.OnCreate();
+        var clock = Stopwatch.StartNew();
+        while ((GameInfo.UserInfo.club == null || GameInfo.UserInfo.club.id == 0) && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
+        var club = GameInfo.UserInfo.club;
         Assert.Equal(9, club.level);
-        var leader = CheckIn("veteran", "vet1234");
-        Assert.Equal(club.id, leader.club.id);
-        Assert.Equal(100, System.Convert.ToInt32(before["zb"]) - System.Convert.ToInt32(leader["zb"]));
+        Assert.Equal(diamonds - 100, GameInfo.GetCount(10001));
+        Assert.Equal(club.id, CheckIn("veteran", "vet1234").club.id);
+        ui.ReleaseImmediately();
 
         string squire = NewRole("squire");
         Assert.Equal("LevelLimit", ((NetMsg)Send(317003u, true, "$id", GameInfo.Cookie, "name", "Squires")).msg);
