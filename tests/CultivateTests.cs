@@ -5,6 +5,7 @@
 // soul stones and gold and set in the lineup; the soul book filled with a monster's soul pieces up to
 // its max.
 using System.Diagnostics;
+using GameCore;
 using NetworkFrame;
 using UnityEngine;
 using Xunit;
@@ -90,11 +91,27 @@ public class CultivateTests : IClassFixture<ServerStandIn>
     [Fact]
     public void SoulPiecesFillTheBookUpToTheMonstersMax()
     {
-        var filled = (IntMsg)Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "1", "num", "3");
-        Assert.Equal(3, filled.data);
-        Assert.Equal(3, filled.cache.item_sub["2501"]);
-        Assert.Equal("SoulReachMax", Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "1", "num", "4").msg);
-        Assert.Equal("NotEnoughItem", Game(NetworkCmd.NC_MSG_SOUL_COLLECTION, "id", "2", "num", "3").msg);
+        // the book's page fills the Frost wolf's first level from its four pieces and redraws once full
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(new CheckinMsg { data = Requests.CheckIn("veteran", "vet1234") });
+        if (AvatarBank.GetSingle() == null) ui.GetUnitInstance("AvatarBank", new GameObject("Units").transform, Vector3.one);
+        ui.ShowPage("SoulChapterBookPage&1");
+        Transform page = ui.GetPage("SoulChapterBookPage").transform;
+        UILabel count = page.Find("NotifyCountLabel").GetComponent<UILabel>();
+        Assert.Equal("4", count.text);
+        UICamera.Notify(page.Find("OperationButton").gameObject, "OnClick", null);
+        var clock = Stopwatch.StartNew();
+        while (count.text == "4" && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.05f);
+        Assert.Equal("1", count.text);
+        Assert.EndsWith("Lv.2", page.Find("Chapter/Offset/RightPage/Progress/AttrLabel").GetComponent<UILabel>().text);
+        Assert.Equal(1, GameInfo.GetCount(2501));
+        ui.ReleaseImmediately();
+        Assert.Equal("SoulReachMax", Send(NetworkCmd.NC_MSG_SOUL_COLLECTION, "$id", GameInfo.Cookie, "id", "1", "num", "4").msg);
+        Assert.Equal("NotEnoughItem", Send(NetworkCmd.NC_MSG_SOUL_COLLECTION, "$id", GameInfo.Cookie, "id", "2", "num", "3").msg);
     }
 }
 
