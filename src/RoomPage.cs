@@ -66,7 +66,7 @@ public class RoomPage : View
         chatUnit.Init(CHANNEL.TEAM);
         GameCore.Single<GameCore.UIHandler>.Instance.HideControl("Menubar");
         RefreshButtonState();
-        if ((bool)Single<FightState>.Instance.IsRoomMaster && m_type != RoomType.CLUBFUBEN)
+        if (m_room_info != null && (bool)Single<FightState>.Instance.IsRoomMaster && m_type != RoomType.CLUBFUBEN)
         {
             SyncRoomState();
         }

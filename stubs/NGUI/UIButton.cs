@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIButton: runs its onClick delegates when its object is clicked (see
 // UICamera.Notify), unless it is disabled, each through the program's hot-fix join when it has set
-// one. Its state colours and sprite are kept, not drawn.
+// one. A button with a collider is enabled as its collider is (a touch finds no collider that is
+// off), and enabling it turns its collider on or off. Its state colours and sprite are kept, not drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,7 +20,20 @@ public class UIButton : MonoBehaviour
     [SerializeField] bool mIsEnabled = true;
     [SerializeField] string mNormalSprite;
 
-    public bool isEnabled { get { return enabled && mIsEnabled; } set { mIsEnabled = value; } }
+    public bool isEnabled
+    {
+        get
+        {
+            Collider collider = GetComponent<Collider>();
+            return enabled && (collider != null ? collider.enabled : mIsEnabled);
+        }
+        set
+        {
+            Collider collider = GetComponent<Collider>();
+            if (collider != null) collider.enabled = value;
+            else mIsEnabled = value;
+        }
+    }
 
     // The sprite shown in the normal state: setting it also sets the button's own sprite.
     public string normalSprite

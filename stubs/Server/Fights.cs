@@ -7,7 +7,8 @@
 // role's fight data, the first the master), report their loading (READY_FIGHT_REQ, heard as LOAD)
 // and, all loaded, start together (START_FIGHT). Each fight message (SYS_FIGHT_REQ and
 // SYS_MAIN_FIGHT_REQ) is carried to the others in the order it came (MSG); the fight's rules stay in
-// the clients. A game over ends it: every member hears PROCESS_FIGHT_RESP and posts its own result.
+// the clients. A game over ends it: every member hears PROCESS_FIGHT_RESP (a second later) and posts
+// its own result.
 using ProtoBuf;
 
 [ProtoContract]
@@ -293,7 +294,17 @@ public partial class Battle
                     Note(fight, Msg, new FightNote { msg = req.msg, owner = fight.owner }, stream);
                     if (req.msg?.Split('|')[0] != GameOver.ToString()) return true;
                     fight.over = true;
-                    foreach (var m in fight.members.Values.Distinct()) Tell(m, ProcessFight, 1, new byte[0]);
+                    // The end follows a second after the game over, which each client plays on a later
+                    // frame: its scores decide a battlefield's winner as the end comes.
+                    var ended = fight.members.Values.Distinct().ToList();
+                    Task.Delay(1000).ContinueWith(_ =>
+                    {
+                        foreach (var m in ended)
+                        {
+                            try { Tell(m, ProcessFight, 1, new byte[0]); }
+                            catch (Exception e) when (e is IOException or ObjectDisposedException) { } // a member gone
+                        }
+                    });
                     return true;
                 }
             }
