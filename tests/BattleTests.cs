@@ -2,7 +2,8 @@
 // engine stand-in's frames with the program's own auto-fight until its win page (by a hero of each
 // class), the result sent to the server; then the rules it rests on: the hero off auto does not
 // strike, quitting reports the result, damage and death end the fight, and the server refuses runs
-// past the day's.
+// past the day's. A team room's page opened after a last room seats and posts its room, its begin
+// button off until the battlefield's second player; a battlefield's result button leads back.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -249,6 +250,66 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Single<UnionInfo>.Instance.union = null;
             StaticDatar.Release();
         }
+    }
+
+    [Fact]
+    public void ARoomPageOpenedAfterALastRoomSeatsItsRoomPostsItAndKeepsItsBeginOffUntilASecondPlayerJoins()
+    {
+        CheckIn("veteran");
+        Boot();
+        try
+        {
+            Single<SelectServerState>.Instance.CurUID = GameInfo.UID;
+            Single<FightState>.Instance.currentFightType = FightType.ZHANCHANG;
+            Single<ZhanChangState>.Instance.current_map = StaticDatar.G.m_battleMap_list[1];
+            // The last room's leader is still marked as the next room's page opens.
+            Single<FightState>.Instance.IsRoomMaster = true;
+            RoomPage page = null;
+            Single<UIHandler>.Instance.ShowPage("RoomPage", go => page = go.GetComponent<RoomPage>());
+            // The room's join reply, as OnlineMgr hands it on.
+            var room = new ElnoDor.Room { roomid = 7, gkid = 2 };
+            room.players.Add(new ElnoDor.Player { playerid = GameInfo.UID, name = "Veteran", lv = 30 });
+            page.JoinRoom(room, true);
+            var rows = ((RoomMsg)Send(328000u, "$id", GameInfo.Cookie, "page", "0", "size", "20", "type", "9", "gkid", "2")).data.rows;
+            Assert.Equal(("7", 1), (rows.Single().room, rows.Single().num));
+            // The battlefield's one place a side wants a second player: the begin button's collider is off.
+            Assert.False(page.m_begin_button.GetComponent<UIButton>().isEnabled);
+            UICamera.Notify(page.m_begin_button, "OnClick", null);
+            Assert.Null(Single<UIHandler>.Instance.GetPage("CuoHePage"));
+            room.players.Add(new ElnoDor.Player { playerid = "other", name = "Other", lv = 1 });
+            page.JoinRoom(room);
+            Assert.True(page.m_begin_button.GetComponent<UIButton>().isEnabled);
+        }
+        finally
+        {
+            Send(328003u, "$id", GameInfo.Cookie);
+            Single<FightState>.Instance.IsRoomMaster = false;
+            Single<FightState>.Instance.currentFightType = FightType.IDLE;
+            Single<UIHandler>.Instance.HidePage("RoomPage");
+            StaticDatar.Release();
+        }
+    }
+
+    [Fact]
+    public void ABattlefieldsResultPageTurnsItsButtonOnAfterItsShowAndTheButtonLeadsBackToTheBattlefieldPage()
+    {
+        InStage("fieldback", () =>
+        {
+            // Past the guide, whose first fight's end leads to stage 101.
+            Single<GuideCenter>.Instance.SetStep(5);
+            Single<FightState>.Instance.currentFightType = FightType.ZHANCHANG;
+            Single<ZhanChangState>.Instance.current_map = StaticDatar.G.m_battleMap_list[1];
+            var info = new ZcResultInfo { left_team = new ZcResultTeamInfo { win = false }, right_team = new ZcResultTeamInfo { self = false, score = 1 }, item = new List<object>() };
+            GameObject page = null;
+            Single<UIHandler>.Instance.ShowPage("ZcLosePage", go => { go.GetComponent<ZcLosePage>().SetInfo(info); page = go; });
+            UIButton ok = page.transform.Find("m_button_root/OkButton").GetComponent<UIButton>();
+            Assert.False(ok.isEnabled);
+            Run(() => ok.isEnabled, 5);
+            UICamera.Notify(ok.gameObject, "OnClick", null);
+            Single<GuideCenter>.Instance.ResetStep();
+            Assert.False(Single<FightState>.Instance.InFight);
+            Assert.Equal("ZhanChangPage", Single<UIHandler>.Instance.CurrentPageName);
+        });
     }
 
     [Fact]

@@ -4,7 +4,8 @@
 // Over the battle connection, a room opened by one player is joined by others as its members hear,
 // until its three places are taken; a member whose connection closes leaves it. A raid room's leader
 // (not a member) starts its fight, whose members hear each other's messages to its end; two players
-// queued for a battlefield are matched on opposite sides, and each one's result is rewarded once.
+// queued for a battlefield are matched on opposite sides, the fight's end follows its game over by a
+// moment, and each one's result is rewarded once.
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -169,11 +170,16 @@ public class TeamTests : IClassFixture<ServerStandIn>
             Assert.Equal(((int)SocketMsgType.SINGLE_QUEUE_RESP, 2), Head(s));
         }
         var told = Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
-        var (fa, _, room) = Fight(told, ua, ub);
+        var (fa, fb, room) = Fight(told, ua, ub);
         Assert.Equal("0,1", string.Join(",", room.players.Select(p => p.team)));
         CheckIn("fieldA", "secret", ua);
         Assert.Equal("OpError", ((NetMsg)Send(311004u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
         Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });
+        // The other side plays the game over (its scores) on a later frame, before the end comes.
+        Until(fb, SocketMsgType.FIGHT_MOTIFIER_RESP, FightMotiType.MSG);
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        Until(fb, SocketMsgType.PROCESS_FIGHT_RESP, 1);
+        Assert.True(clock.ElapsedMilliseconds > 500);
         Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
         Assert.Equal(20, ((ZhanChangReportRoot)Send(311004u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data);
         Assert.Equal("OpError", ((NetMsg)Send(311004u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
