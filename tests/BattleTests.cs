@@ -295,8 +295,11 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     {
         InStage("fieldback", () =>
         {
-            // Past the guide, whose first fight's end leads to stage 101.
+            // Past the guide, whose first fight's end leads to stage 101, with no system opened (the
+            // earlier fights' levels) to show on the main page first.
             Single<GuideCenter>.Instance.SetStep(5);
+            Single<GuideCenter>.Instance.openid.Clear();
+            Single<FightState>.Instance.NeedLobby = false;
             Single<FightState>.Instance.currentFightType = FightType.ZHANCHANG;
             Single<ZhanChangState>.Instance.current_map = StaticDatar.G.m_battleMap_list[1];
             var info = new ZcResultInfo { left_team = new ZcResultTeamInfo { win = false }, right_team = new ZcResultTeamInfo { self = false, score = 1 }, item = new List<object>() };
