@@ -1,5 +1,5 @@
 /*
- * Loads the game's scenes one at a time. LoadAsync shows the loader control when asked, loads the
+ * Loads the game's scenes one at a time; the scene loaded already is kept. LoadAsync shows the loader control when asked, loads the
  * scene through the engine while reporting Progress to the loader, puts in the scene's objects
  * (the view Resources/Scenes/<name>), hides the loader it showed and calls back once it is in.
  * Tasks pushed meanwhile wait for the load and then run one after another, each handing on to the
@@ -37,6 +37,16 @@ namespace GameCore
 
         public void LoadAsync(string name, CallBack onLoaded = null, bool needTip = true, bool needBlackCover = true, bool unloadUnused = true)
         {
+            // The scene that stands loaded is kept, with what was put in it since (the lobby's players).
+            if (Loaded(name))
+            {
+                if (onLoaded != null)
+                {
+                    onLoaded();
+                }
+                RunTasks();
+                return;
+            }
             CoroutineService.Start(Load(name, onLoaded, needTip, unloadUnused));
         }
 

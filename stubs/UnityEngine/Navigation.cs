@@ -1,4 +1,5 @@
-// Stands in for the engine's navigation API: agents keep the values set on them; paths are straight lines.
+// Stands in for the engine's navigation API: agents keep the values set on them; paths are straight lines,
+// along which an enabled agent walks to its destination at its speed, stopping within its stopping distance.
 namespace UnityEngine
 {
 	public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -51,11 +52,30 @@ namespace UnityEngine
 		public bool SetDestination(Vector3 target)
 		{
 			destination = target;
+			if (!s_walking.Contains(this)) s_walking.Add(this);
 			return NavMesh.CalculatePath(transform.position, target, NavMesh.AllAreas, path);
 		}
 		public bool CalculatePath(Vector3 target, NavMeshPath p) { return NavMesh.CalculatePath(transform.position, target, NavMesh.AllAreas, p); }
 		public void Stop() { }
 		public void Move(Vector3 offset) { transform.position += offset; }
+
+		// Agents on their way; one that arrives, is turned off or destroyed drops its path.
+		static readonly System.Collections.Generic.List<NavMeshAgent> s_walking = new System.Collections.Generic.List<NavMeshAgent>();
+		internal static void Walk(float deltaTime)
+		{
+			foreach (NavMeshAgent agent in s_walking.ToArray())
+			{
+				Vector3 way = agent.m_destroyed || !agent.isActiveAndEnabled ? Vector3.zero : agent.destination - agent.transform.position;
+				if (way.magnitude <= agent.stoppingDistance)
+				{
+					agent.velocity = Vector3.zero;
+					s_walking.Remove(agent);
+					continue;
+				}
+				agent.velocity = way.normalized * agent.speed;
+				agent.transform.position += way.normalized * Mathf.Min(agent.speed * deltaTime, way.magnitude - agent.stoppingDistance);
+			}
+		}
 	}
 
 	public sealed class NavMeshObstacle : Behaviour

@@ -99,6 +99,7 @@ namespace UnityEngine
 				if (mb.m_live && mb.m_started && !mb.m_destroyed) Message(mb, "Update");
 			RunInvokes();
 			StepCoroutines(false);
+			NavMeshAgent.Walk(Time.deltaTime);
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (mb.m_live && mb.m_started && !mb.m_destroyed) Message(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
