@@ -307,7 +307,8 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Single<UIHandler>.Instance.ShowPage("ZcLosePage", go => { go.GetComponent<ZcLosePage>().SetInfo(info); page = go; });
             UIButton ok = page.transform.Find("m_button_root/OkButton").GetComponent<UIButton>();
             Assert.False(ok.isEnabled);
-            Run(() => ok.isEnabled, 5);
+            Run(() => ok.isEnabled, 30);
+            Assert.True(ok.isEnabled);
             UICamera.Notify(ok.gameObject, "OnClick", null);
             Single<GuideCenter>.Instance.ResetStep();
             Assert.False(Single<FightState>.Instance.InFight);
