@@ -304,6 +304,9 @@ public class God : MonoBehaviour
         mAiInitLimitsMap.Clear();
         mCachedBehaviorTree.Clear();
         NGUITools.DestroyChildren(transform);
+        // 场景共用的树(NormalAI、各职业的 AutoFightAI)绑着这场战斗的成员，随战斗停下，下一场绑定时再启动
+        foreach (BehaviorTree tree in transform.parent.GetComponentsInChildren<BehaviorTree>())
+            tree.DisableBehavior();
     }
 
     public BehaviorTree GetAutoFightBehaviorTree(int clientId)

@@ -4,7 +4,8 @@
 // Over the battle connection, a room opened by one player is joined by others as its members hear,
 // until its three places are taken; a member whose connection closes leaves it. A raid room's leader
 // (not a member) starts its fight, whose members hear each other's messages to its end; two players
-// queued for a battlefield are matched on opposite sides, and each one's result is rewarded once.
+// queued for a battlefield are matched on opposite sides, and each one's result is rewarded once; two
+// 3v3 arena rooms wait for each other, and their fight's first report moves both sides' scores once.
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -177,6 +178,33 @@ public class TeamTests : IClassFixture<ServerStandIn>
         Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
         Assert.Equal(20, ((ZhanChangReportRoot)Send(311004u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data);
         Assert.Equal("OpError", ((NetMsg)Send(311004u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+    }
+
+    [Fact]
+    public void TwoArenaRoomsWaitForEachOtherAndTheirFightIsSettledOnceForBothSides()
+    {
+        string ua = NewRole("arenaA"), ub = NewRole("arenaB");
+        using NetworkStream a = Connect(), b = Connect();
+        foreach (var (s, u) in new[] { (a, ua), (b, ub) })
+        {
+            Join(s, 0, 0, u, 0);
+            Read(s);
+            Write(s, SocketMsgType.START_QUEUE_REQ);
+            Assert.Equal(((int)SocketMsgType.START_QUEUE_RESP, 2), Head(s));
+        }
+        var told = Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
+        var (fa, _, room) = Fight(told, ua, ub);
+        Assert.Equal("0,1", string.Join(",", room.players.Select(p => p.team)));
+        Assert.Equal("OpError", ((NetMsg)Send(311001u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });
+        Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
+        var report = ((ArenaMsgReportRoot)Send(311001u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data;
+        Assert.Equal((1, ub, 0, 16, ua, 0), (report.stat, report.team[1][0].uid, report.team[1][0].rate, report.team[1][0].result, report.team[0][0].uid, report.team[0][0].result));
+        Assert.Equal("OpError", ((NetMsg)Send(311001u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        var b33 = ((ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie)).data.B33;
+        Assert.Equal((160, 1), (b33.score, b33.rank));
+        CheckIn("arenaA", "secret", ua);
+        Assert.Equal(0, ((ArenaMsgReportRoot)Send(311001u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data.team[0][0].result);
     }
 
     [Fact]

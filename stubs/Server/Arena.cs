@@ -39,8 +39,11 @@ public partial class Game
             record["time"] = Num(record["time"]) + boxes * interval;
         }
         record["reward"] = Num(record["num"]);
-        var b11 = record["B11"]!;
-        if (Num(b11["rank"]) > 0) b11["rank"] = 1 + ServerRoles(role).Count(r => Num(ArenaRecord(r)["B11"]!["score"]) > Num(b11["score"]));
+        foreach (var board in new[] { "B11", "B33" })
+        {
+            var b = record[board]!;
+            if (Num(b["rank"]) > 0) b["rank"] = 1 + ServerRoles(role).Count(r => Num(ArenaRecord(r)[board]!["score"]) > Num(b["score"]));
+        }
         return Ok(ArenaRecord(role).DeepClone());
     }
 
@@ -66,18 +69,43 @@ public partial class Game
     JsonObject ArenaRobot(Role role, string logs)
     {
         bool win = Num(JsonNode.Parse(logs)?["star"]) > 0;
-        var b11 = ArenaRecord(role)["B11"]!;
-        long rate = Num(b11["score"]) / 10, result = Math.Max(0, rate + (win ? ArenaScoreStep : -ArenaScoreStep));
-        b11["score"] = result * 10;
-        b11["rank"] = 1;
-        var robot = Math.Max(0, rate + (win ? -ArenaScoreStep : ArenaScoreStep));
+        var line = ArenaSettle(role, "B11", win);
+        long rate = Num(line["rate"]), robot = Math.Max(0, rate + (win ? -ArenaScoreStep : ArenaScoreStep));
         return Ok(new JsonObject
         {
             ["stat"] = win ? 0 : 1,
-            ["team"] = new JsonArray(
-                new JsonArray(new JsonObject { ["uid"] = role.Uid, ["rate"] = rate, ["result"] = result }),
-                new JsonArray(new JsonObject { ["uid"] = "robot", ["rate"] = rate, ["result"] = robot })),
+            ["team"] = new JsonArray(new JsonArray(line), new JsonArray(new JsonObject { ["uid"] = "robot", ["rate"] = rate, ["result"] = robot })),
         });
+    }
+
+    // Moves the role's score on a board (B11 or B33) by ArenaScoreStep, never below 0: its report line.
+    JsonObject ArenaSettle(Role role, string board, bool win)
+    {
+        var b = ArenaRecord(role)[board]!;
+        long rate = Num(b["score"]) / 10, result = Math.Max(0, rate + (win ? ArenaScoreStep : -ArenaScoreStep));
+        b["score"] = result * 10;
+        b["rank"] = 1;
+        return new JsonObject { ["uid"] = role.Uid, ["rate"] = rate, ["result"] = result };
+    }
+
+    // A 3v3 arena fight's result (/arena/report), settled at its first report as the reporter's star
+    // says: each player's B33 score moves as in a robot fight. Each player takes it once.
+    readonly Dictionary<string, JsonObject> arenaFights = new();
+    readonly HashSet<string> arenaReports = new();
+
+    JsonObject ArenaReport(Role role, string key, string logs, JsonObject cache)
+    {
+        var players = Battle.FightSides(key, role.Uid);
+        if (players == null || Battle.FightGkid(key, role.Uid) < Battle.ArenaGkid || !arenaReports.Add(key + "|" + role.Uid)) return Error(809, "OpError");
+        if (!arenaFights.TryGetValue(key, out var result))
+        {
+            uint mine = players.First(p => p.playerid == role.Uid).team;
+            uint stat = Num(JsonNode.Parse(logs)?["star"]) > 0 ? mine : 1 - mine;
+            var team = new JsonArray(new JsonArray(), new JsonArray());
+            foreach (var p in players) team[(int)p.team]!.AsArray().Add(ArenaSettle(roles[p.playerid], "B33", p.team == stat));
+            arenaFights[key] = result = new JsonObject { ["stat"] = stat, ["team"] = team };
+        }
+        return Ok(result.DeepClone(), cache);
     }
 
     IEnumerable<Role> ServerRoles(Role role) => roles.Values.Where(r => r.Sid == role.Sid);
@@ -287,5 +315,42 @@ public partial class Game
         ((cache["record"] ??= new JsonObject()).AsObject())["jdBox"] = -Num(record["jdBox"]);
         record["jdBox"] = 0;
         return Ok(null, cache);
+    }
+}
+
+// The 3v3 arena's queues: a room opened from the arena (gkid 0) waits, keyed by ArenaGkid + the
+// battleMatch row of its leader's level (the last whose min it reaches, as the client's GetMatch),
+// until a room of as many players comes to the same match; the earlier room is the first side.
+public partial class Battle
+{
+    public const uint ArenaGkid = 1u << 30;
+
+    bool ArenaQueue(Stream stream, BattleRoom room)
+    {
+        long lv = Game.Num(game.RoleData(room.players[0].playerid)?["lv"]);
+        var match = game.Table("battleMatch").LastOrDefault(m => lv >= Game.Num(m!["min"]));
+        if (match == null)
+        {
+            Tell(stream, StartQueue + 1, 0, new byte[0]);
+            return true;
+        }
+        uint gkid = ArenaGkid + (uint)Game.Num(match["id"]);
+        room.status = 1;
+        Tell(stream, StartQueue + 1, 2, new byte[0]);
+        Notify(room, stream);
+        if (!queues.TryGetValue(gkid, out var queue)) queues[gkid] = queue = new();
+        var foe = queue.Select(t => t.room).FirstOrDefault(r => r.players.Count == room.players.Count);
+        if (foe == null)
+        {
+            queue.AddRange(room.players.Select((p, i) => (p, room.members[i], room)));
+            return true;
+        }
+        queue.RemoveAll(t => t.room == foe);
+        var fight = new BattleRoom { roomid = ++nextRoom, gkid = gkid, init_time = (ulong)Game.Now };
+        fight.players.AddRange(foe.players.Concat(room.players));
+        Form(foe.players.Select((p, i) => (p, foe.members[i], 0u)).Concat(room.players.Select((p, i) => (p, room.members[i], 1u))).ToList(), fight);
+        rooms.Remove(foe.roomid);
+        rooms.Remove(room.roomid);
+        return true;
     }
 }

@@ -197,6 +197,7 @@ public partial class Battle
                         Tell(stream, StartQueue + 1, 0, new byte[0]);
                         return true;
                     }
+                    if (room.gkid == 0) return ArenaQueue(stream, room);
                     if (room.gkid < 100)
                     {
                         Tell(stream, StartQueue + 1, 1, new byte[0]);

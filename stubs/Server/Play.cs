@@ -375,6 +375,8 @@ public partial class Game
                 return ArenaReward(role, cache);
             case "/arena/robot":
                 return ArenaRobot(role, arg("logs"));
+            case "/arena/report":
+                return ArenaReport(role, arg("key"), arg("logs"), cache);
             case "/ladder/data":
                 return LadderData(role);
             case "/ladder/start":
