@@ -44,7 +44,8 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal(601, ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e9", "insured", "0")).code);
         Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e3", "equiped", "1", "insured", "0");
         Assert.Equal(role.EPos[1].lv + 1, CheckIn().EPos[1].lv); // a worn piece too
-        NewRole("smith");
+        NewRole("smith"); // the seed's one stone pays a new sword's first level-up, not its second
+        Assert.Equal(1, ((IntMsg)Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).data);
         Assert.Equal("NotEnoughItem", ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).msg);
     }
 

@@ -80,7 +80,7 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         ui.ShowPage("GemPlugPage");
 
         GameObject page = ui.GetPage("GemPlugPage");
-        Assert.Equal("armorPart desc 0", page.transform.Find("PartLabel").GetComponent<UILabel>().text);
+        Assert.Equal("Weapon", page.transform.Find("PartLabel").GetComponent<UILabel>().text);
         var slots = System.Array.ConvertAll(new[] { 1, 2, 3, 4 }, i => page.transform.Find("GemSlot" + i + "/GemSlotUnit").GetComponent<GemSlotUnit>().Data);
         Assert.Equal(new[] { false, true, true, true }, System.Array.ConvertAll(slots, slot => slot.IsLocked));
         Assert.Equal(new[] { 0, 10, 20, 30 }, System.Array.ConvertAll(slots, slot => slot.LimitLevel));
