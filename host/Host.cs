@@ -1,7 +1,7 @@
 // The start: plays the engine's part for the boot scene. It points the engine stand-in at its
 // folders, loads the first scene (its object with GameCore.GameLogical), runs frames in real
 // time, and reads the screen and touch commands on standard input:
-//   show | click PATH | type PATH TEXT | key NAME | pause [off] | offline [off] | wait SECONDS | quit
+//   show | click PATH | type PATH TEXT | key NAME [SECONDS] | pause [off] | offline [off] | wait SECONDS | quit
 // A PATH is "/A/B/C"; a name that siblings repeat is written with its place among them ("B#2").
 using System;
 using System.Collections.Concurrent;
@@ -16,6 +16,7 @@ static class Host
 	static readonly ConcurrentQueue<string> s_commands = new ConcurrentQueue<string>();
 	static double s_waitUntil;
 	static string[] s_online;
+	static KeyCode? s_held;
 
 	static void Main(string[] args)
 	{
@@ -35,7 +36,10 @@ static class Host
 			EngineHost.RunFrame((float)(now - last));
 			last = now;
 			string command;
-			while (now >= s_waitUntil && s_commands.TryDequeue(out command)) Run(command.Trim(), now);
+			// A held key is let go when its time is up; the next frame sees it released.
+			bool released = s_held.HasValue && now >= s_waitUntil;
+			if (released) { EngineHost.SetKey(s_held.Value, false); s_held = null; }
+			while (!released && now >= s_waitUntil && s_commands.TryDequeue(out command)) Run(command.Trim(), now);
 			Thread.Sleep(15);
 		}
 	}
@@ -78,9 +82,17 @@ static class Host
 				input.Submit();
 				break;
 			case "key":
+				// key NAME: pressed for one frame; key NAME SECONDS: held while the frames of that time run
 				KeyCode key;
-				if (parts.Length < 2 || !Enum.TryParse(parts[1], true, out key)) { Console.WriteLine("no key " + command); break; }
+				string[] keyArgs = parts.Length < 2 ? new string[0] : parts[1].Split(' ');
+				if (keyArgs.Length == 0 || !Enum.TryParse(keyArgs[0], true, out key)) { Console.WriteLine("no key " + command); break; }
 				EngineHost.SetKey(key, true);
+				if (keyArgs.Length > 1)
+				{
+					s_held = key;
+					s_waitUntil = now + double.Parse(keyArgs[1], System.Globalization.CultureInfo.InvariantCulture);
+					break;
+				}
 				EngineHost.RunFrame(0f);
 				EngineHost.SetKey(key, false);
 				EngineHost.RunFrame(0f);
@@ -110,7 +122,7 @@ static class Host
 				EngineHost.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME, pause [off], offline [off], wait SECONDS, quit");
+				Console.WriteLine("commands: show, click PATH, type PATH TEXT, key NAME [SECONDS], pause [off], offline [off], wait SECONDS, quit");
 				break;
 		}
 	}

@@ -70,6 +70,7 @@ public class ClientSprite
     public Vector3 GetCenter() { return GetPos() + new Vector3(0, m_model_info.head_y * 0.5f, 0); }
     public void Focus(ClientSprite _target)
     {
+        m_core.SetTarget(_target == null ? null : _target.GetCore());
         if (_target != null)
             LookAt(_target);
     }

@@ -250,7 +250,7 @@ public class CoreSprite
     public void UseSkill(int _id, float _cd, int _mp_change, JDNSkillSub _data, List<IAction> _list)
     {
         CoreSkill skill = GetSkill(_id);
-        if (skill != null) skill.Use();
+        if (skill != null) { skill.SetCD(_cd); skill.Use(); }
         UpdateMp(m_mp + _mp_change);
         m_buffer_mgr.UseSkillMsg(_list);
     }

@@ -302,11 +302,16 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             CoreSprite hero = Fighter(true), monster = Fighter(false);
             CoreGirlGod god = hero.GetGirlGod();
             Assert.Equal(1000, god.GetCurrentGodId());
-            // Once the monster is at hand the hero, off auto, calls its valkyrie, whose rank's skill strikes.
+            // Once the monster is at hand and struck, the player, off auto, calls the valkyrie by her
+            // button on the skill bar, and her rank's skill strikes it.
             Run(() => hero.GetHp() < hero.GetMaxHp(), 30);
-            hero.UseGod(God.GetSingle().GetEngine().Core, new List<IAction>(), hero.GetPos(), hero.GetFowrad(), monster.GetID());
-            Run(() => monster.GetHp() < monster.GetMaxHp(), 5);
-            Assert.True(monster.GetHp() < monster.GetMaxHp());
+            Frames(20);
+            Click("SkillBar/NormalAttack");
+            Frames(10);
+            int hp = monster.GetHp();
+            Click("SkillBar/God/Button");
+            Frames(10);
+            Assert.True(monster.GetHp() < hp);
             Assert.True(god.IsFinish());
             FightCenter.GetSingle().QuitFight();
             Run(() => Single<FightState>.Instance.currentFightType == FightType.IDLE, 10);
@@ -315,6 +320,66 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Send(323000u, "$id", GameInfo.Cookie, "id", "1");
             Send(323003u, "$id", GameInfo.Cookie, "ids", "1");
         });
+    }
+
+    // Off auto the hero fights by hand: at the monster the skill bar's buttons strike, a skill then
+    // cooling down on its unit, where a click does nothing; a held arrow key walks the hero away
+    // (up is the camera's forward), out of the skills' reach.
+    [Fact]
+    public void OffAutoTheSkillBarsButtonsStrikeAndAHeldArrowWalksTheHero()
+    {
+        InStage("byhand", () =>
+        {
+            CoreSprite hero = Fighter(true), monster = Fighter(false);
+            // The fight has begun once the monster, at hand, strikes.
+            Run(() => hero.GetHp() < hero.GetMaxHp(), 30);
+            Frames(20);
+            Click("SkillBar/NormalAttack");
+            Frames(10);
+            int hp = monster.GetHp();
+            Assert.True(hp < monster.GetMaxHp());
+            Click("SkillBar/T1/SkillUnit(Clone)/m_button");
+            Frames(10);
+            Assert.True(monster.GetHp() < hp);
+            Assert.True(hero.GetSkill(10002).GetCD() > 0);
+            UISprite digit = Single<UIHandler>.Instance.GetPage("FightPage").transform.Find("Root/SkillBar/T1/SkillUnit(Clone)/m_cd_numer/Pref").GetComponent<UISprite>();
+            Assert.Equal("3", digit.spriteName);
+            hp = monster.GetHp();
+            Click("SkillBar/T1/SkillUnit(Clone)/m_button");
+            Frames(10);
+            Assert.Equal(hp, monster.GetHp());
+
+            float near = Vector3.Distance(hero.GetPos(), monster.GetPos());
+            bool ahead = Vector3.Dot(MainCamera.GetSingle().MainTransform.forward, monster.GetPos() - hero.GetPos()) > 0;
+            Hold(ahead ? KeyCode.DownArrow : KeyCode.UpArrow, 10);
+            Assert.True(Vector3.Distance(hero.GetPos(), monster.GetPos()) > near + 1);
+            Click("SkillBar/T2/SkillUnit(Clone)/m_button");
+            Frames(10);
+            Assert.Equal(hp, monster.GetHp());
+        });
+    }
+
+    // The fight page's object at a path under its root, clicked as the host's `click` does.
+    static void Click(string path)
+    {
+        GameObject go = Single<UIHandler>.Instance.GetPage("FightPage").transform.Find("Root/" + path).gameObject;
+        UICamera.Notify(go, "OnPress", true);
+        UICamera.Notify(go, "OnPress", false);
+        UICamera.Notify(go, "OnClick", null);
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) EngineHost.RunFrame(0.05f);
+    }
+
+    // A key held for frames, as the host's `key NAME SECONDS` does, then let go.
+    static void Hold(KeyCode key, int frames)
+    {
+        EngineHost.SetKey(key, true);
+        Frames(frames);
+        EngineHost.SetKey(key, false);
+        Frames(1);
     }
 
     [Fact]
