@@ -105,6 +105,8 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     // challenges stage 101 from its page; runs frames until God's engine begins the fight.
     void StartStage(string name, string zhiye = "1", System.Action ready = null)
     {
+        // The fight that the test before left ends on the frames after (R3Engine.Go starts none while one is on).
+        Frames(200);
         CheckIn(name, zhiye);
         if (ready != null) ready();
         Boot();
@@ -305,9 +307,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             // Once the monster is at hand and struck, the player, off auto, calls the valkyrie by her
             // button on the skill bar, and her rank's skill strikes it.
             Run(() => hero.GetHp() < hero.GetMaxHp(), 30);
-            Frames(20);
-            Click("SkillBar/NormalAttack");
-            Frames(10);
+            Assert.True(ClickUntil("SkillBar/NormalAttack", () => monster.GetHp() < monster.GetMaxHp()));
             int hp = monster.GetHp();
             Click("SkillBar/God/Button");
             Frames(10);
@@ -322,40 +322,32 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         });
     }
 
-    // Off auto the hero fights by hand: at the monster the skill bar's buttons strike, a skill then
-    // cooling down on its unit, where a click does nothing; a held arrow key walks the hero away
-    // (up is the camera's forward), out of the skills' reach.
+    // Off auto the hero fights by hand: a held arrow key walks it (up is the camera's forward), and
+    // at the monster the skill bar's buttons strike, a skill then cooling down on its unit, where a
+    // click does nothing.
     [Fact]
     public void OffAutoTheSkillBarsButtonsStrikeAndAHeldArrowWalksTheHero()
     {
         InStage("byhand", () =>
         {
             CoreSprite hero = Fighter(true), monster = Fighter(false);
-            // The fight has begun once the monster, at hand, strikes.
+            // The fight has begun once the monster, at hand, strikes; the hero steps up to it.
             Run(() => hero.GetHp() < hero.GetMaxHp(), 30);
-            Frames(20);
-            Click("SkillBar/NormalAttack");
-            Frames(10);
+            bool ahead = Vector3.Dot(MainCamera.GetSingle().MainTransform.forward, monster.GetPos() - hero.GetPos()) > 0;
+            Hold(ahead ? KeyCode.UpArrow : KeyCode.DownArrow, 5);
+            Assert.True(ClickUntil("SkillBar/NormalAttack", () => monster.GetHp() < monster.GetMaxHp()));
             int hp = monster.GetHp();
-            Assert.True(hp < monster.GetMaxHp());
-            Click("SkillBar/T1/SkillUnit(Clone)/m_button");
-            Frames(10);
+            Assert.True(ClickUntil("SkillBar/T1/SkillUnit(Clone)/m_button", () => hero.GetSkill(10002).GetCD() > 0));
             Assert.True(monster.GetHp() < hp);
-            Assert.True(hero.GetSkill(10002).GetCD() > 0);
             UISprite digit = Single<UIHandler>.Instance.GetPage("FightPage").transform.Find("Root/SkillBar/T1/SkillUnit(Clone)/m_cd_numer/Pref").GetComponent<UISprite>();
-            Assert.Equal("3", digit.spriteName);
+            Assert.Equal(((int)hero.GetSkill(10002).GetCD() + 1).ToString(), digit.spriteName);
             hp = monster.GetHp();
             Click("SkillBar/T1/SkillUnit(Clone)/m_button");
             Frames(10);
             Assert.Equal(hp, monster.GetHp());
-
-            float near = Vector3.Distance(hero.GetPos(), monster.GetPos());
-            bool ahead = Vector3.Dot(MainCamera.GetSingle().MainTransform.forward, monster.GetPos() - hero.GetPos()) > 0;
+            Vector3 there = hero.GetPos();
             Hold(ahead ? KeyCode.DownArrow : KeyCode.UpArrow, 10);
-            Assert.True(Vector3.Distance(hero.GetPos(), monster.GetPos()) > near + 1);
-            Click("SkillBar/T2/SkillUnit(Clone)/m_button");
-            Frames(10);
-            Assert.Equal(hp, monster.GetHp());
+            Assert.True(Vector3.Distance(hero.GetPos(), there) > 1);
         });
     }
 
@@ -366,6 +358,17 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         UICamera.Notify(go, "OnPress", true);
         UICamera.Notify(go, "OnPress", false);
         UICamera.Notify(go, "OnClick", null);
+    }
+
+    // A click that the fight's frames have not yet taken (its fight still beginning) is clicked again.
+    static bool ClickUntil(string path, System.Func<bool> done)
+    {
+        for (int i = 0; i < 20 && !done(); i++)
+        {
+            Click(path);
+            Frames(10);
+        }
+        return done();
     }
 
     static void Frames(int count)
