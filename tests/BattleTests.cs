@@ -106,6 +106,8 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     // challenges stage 101 from its page; runs frames until God's engine begins the fight.
     void StartStage(string name, string zhiye = "1", System.Action ready = null)
     {
+        // The fight that the test before left ends on the frames after (R3Engine.Go starts none while one is on).
+        Frames(200);
         CheckIn(name, zhiye);
         if (ready != null) ready();
         Boot();
@@ -367,11 +369,14 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             CoreSprite hero = Fighter(true), monster = Fighter(false);
             CoreGirlGod god = hero.GetGirlGod();
             Assert.Equal(1000, god.GetCurrentGodId());
-            // Once the monster is at hand the hero, off auto, calls its valkyrie, whose rank's skill strikes.
+            // Once the monster is at hand and struck, the player, off auto, calls the valkyrie by her
+            // button on the skill bar, and her rank's skill strikes it.
             Run(() => hero.GetHp() < hero.GetMaxHp(), 30);
-            hero.UseGod(God.GetSingle().GetEngine().Core, new List<IAction>(), hero.GetPos(), hero.GetFowrad(), monster.GetID());
-            Run(() => monster.GetHp() < monster.GetMaxHp(), 5);
-            Assert.True(monster.GetHp() < monster.GetMaxHp());
+            Assert.True(ClickUntil("SkillBar/NormalAttack", () => monster.GetHp() < monster.GetMaxHp()));
+            int hp = monster.GetHp();
+            Click("SkillBar/God/Button");
+            Frames(10);
+            Assert.True(monster.GetHp() < hp);
             Assert.True(god.IsFinish());
             FightCenter.GetSingle().QuitFight();
             Run(() => Single<FightState>.Instance.currentFightType == FightType.IDLE, 10);
@@ -380,6 +385,69 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Send(323000u, "$id", GameInfo.Cookie, "id", "1");
             Send(323003u, "$id", GameInfo.Cookie, "ids", "1");
         });
+    }
+
+    // Off auto the hero fights by hand: a held arrow key walks it (up is the camera's forward), and
+    // at the monster the skill bar's buttons strike, a skill then cooling down on its unit, where a
+    // click does nothing.
+    [Fact]
+    public void OffAutoTheSkillBarsButtonsStrikeAndAHeldArrowWalksTheHero()
+    {
+        InStage("byhand", () =>
+        {
+            CoreSprite hero = Fighter(true), monster = Fighter(false);
+            // The fight has begun once the monster, at hand, strikes; the hero steps up to it.
+            Run(() => hero.GetHp() < hero.GetMaxHp(), 30);
+            bool ahead = Vector3.Dot(MainCamera.GetSingle().MainTransform.forward, monster.GetPos() - hero.GetPos()) > 0;
+            Hold(ahead ? KeyCode.UpArrow : KeyCode.DownArrow, 5);
+            Assert.True(ClickUntil("SkillBar/NormalAttack", () => monster.GetHp() < monster.GetMaxHp()));
+            int hp = monster.GetHp();
+            Assert.True(ClickUntil("SkillBar/T1/SkillUnit(Clone)/m_button", () => hero.GetSkill(10002).GetCD() > 0));
+            Assert.True(monster.GetHp() < hp);
+            UISprite digit = Single<UIHandler>.Instance.GetPage("FightPage").transform.Find("Root/SkillBar/T1/SkillUnit(Clone)/m_cd_numer/Pref").GetComponent<UISprite>();
+            Assert.Equal(((int)hero.GetSkill(10002).GetCD() + 1).ToString(), digit.spriteName);
+            hp = monster.GetHp();
+            Click("SkillBar/T1/SkillUnit(Clone)/m_button");
+            Frames(10);
+            Assert.Equal(hp, monster.GetHp());
+            Vector3 there = hero.GetPos();
+            Hold(ahead ? KeyCode.DownArrow : KeyCode.UpArrow, 10);
+            Assert.True(Vector3.Distance(hero.GetPos(), there) > 1);
+        });
+    }
+
+    // The fight page's object at a path under its root, clicked as the host's `click` does.
+    static void Click(string path)
+    {
+        GameObject go = Single<UIHandler>.Instance.GetPage("FightPage").transform.Find("Root/" + path).gameObject;
+        UICamera.Notify(go, "OnPress", true);
+        UICamera.Notify(go, "OnPress", false);
+        UICamera.Notify(go, "OnClick", null);
+    }
+
+    // A click that the fight's frames have not yet taken (its fight still beginning) is clicked again.
+    static bool ClickUntil(string path, System.Func<bool> done)
+    {
+        for (int i = 0; i < 20 && !done(); i++)
+        {
+            Click(path);
+            Frames(10);
+        }
+        return done();
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) EngineHost.RunFrame(0.05f);
+    }
+
+    // A key held for frames, as the host's `key NAME SECONDS` does, then let go.
+    static void Hold(KeyCode key, int frames)
+    {
+        EngineHost.SetKey(key, true);
+        Frames(frames);
+        EngineHost.SetKey(key, false);
+        Frames(1);
     }
 
     [Fact]
