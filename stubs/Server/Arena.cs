@@ -335,22 +335,13 @@ public partial class Battle
             return true;
         }
         uint gkid = ArenaGkid + (uint)Game.Num(match["id"]);
-        room.status = 1;
-        Tell(stream, StartQueue + 1, 2, new byte[0]);
-        Notify(room, stream);
-        if (!queues.TryGetValue(gkid, out var queue)) queues[gkid] = queue = new();
-        var foe = queue.Select(t => t.room).FirstOrDefault(r => r.players.Count == room.players.Count);
-        if (foe == null)
-        {
-            queue.AddRange(room.players.Select((p, i) => (p, room.members[i], room)));
-            return true;
-        }
-        queue.RemoveAll(t => t.room == foe);
-        var fight = new BattleRoom { roomid = ++nextRoom, gkid = gkid, init_time = (ulong)Game.Now };
-        fight.players.AddRange(foe.players.Concat(room.players));
-        Form(foe.players.Select((p, i) => (p, foe.members[i], 0u)).Concat(room.players.Select((p, i) => (p, room.members[i], 1u))).ToList(), fight);
-        rooms.Remove(foe.roomid);
-        rooms.Remove(room.roomid);
+        Enqueue(stream, room, gkid);
+        var queue = queues[gkid];
+        var foe = queue.Select(t => t.room).FirstOrDefault(r => r != room && r.players.Count == room.players.Count);
+        if (foe == null) return true;
+        var taken = queue.Where(t => t.room == foe).Concat(queue.Where(t => t.room == room)).ToList();
+        queue.RemoveAll(t => t.room == foe || t.room == room);
+        Start(gkid, taken, foe.players.Count);
         return true;
     }
 }

@@ -172,6 +172,22 @@ public partial class Battle
         if (queue.Count < side * 2) return;
         var taken = queue.Take(side * 2).ToList();
         queue.RemoveRange(0, side * 2);
+        Start(gkid, taken, side);
+    }
+
+    // A room's queuing: its members hear it queued, its players wait in the queue of gkid.
+    void Enqueue(Stream stream, BattleRoom room, uint gkid)
+    {
+        room.status = 1;
+        Tell(stream, StartQueue + 1, 2, new byte[0]);
+        Notify(room, stream);
+        if (!queues.ContainsKey(gkid)) queues[gkid] = new();
+        queues[gkid].AddRange(room.players.Select((p, i) => (p, room.members[i], room)));
+    }
+
+    // The fight of the players taken from a queue (the first `side` of them team 0); their rooms close.
+    void Start(uint gkid, List<(RoomPlayer player, Stream stream, BattleRoom room)> taken, int side)
+    {
         var room = new BattleRoom { roomid = ++nextRoom, gkid = gkid, init_time = (ulong)Game.Now };
         room.players.AddRange(taken.Select(t => t.player));
         Form(taken.Select((t, i) => (t.player, t.stream, (uint)(i < side ? 0 : 1))).ToList(), room);
@@ -206,11 +222,7 @@ public partial class Battle
                         rooms.Remove(room.roomid);
                         return true;
                     }
-                    room.status = 1;
-                    Tell(stream, StartQueue + 1, 2, new byte[0]);
-                    Notify(room, stream);
-                    if (!queues.ContainsKey(room.gkid)) queues[room.gkid] = new();
-                    queues[room.gkid].AddRange(room.players.Select((p, i) => (p, room.members[i], room)));
+                    Enqueue(stream, room, room.gkid);
                     Match(room.gkid);
                     return true;
                 }
