@@ -67,6 +67,49 @@ public class BootTests : IClassFixture<ServerStandIn>
         Assert.Contains("/UI Root/Dialog#2/Offset/MsgLabel \"Wrong password.\"", screens[1]);
     }
 
+    // The change view sends the account's old and new password: a wrong old one is refused, the
+    // right one changes it, after which the old password is refused and the new one logs in.
+    [Fact]
+    public void AChangedPasswordLogsInAndTheOldOneIsRefused()
+    {
+        string change = "|type " + Login + "ChangePass/NewPass newpw99|type " + Login + "ChangePass/ConfirmPass newpw99" +
+            "|click " + Login + "ChangePass/ConfirmButton|wait 2|show";
+        string shown = Host("wait 4|click /UI Root/FacadePage|wait 2|click " + Login + "BLButton" +
+            "|type " + Login + "Register/Name changer1|type " + Login + "Register/Password pw1234" +
+            "|type " + Login + "Register/Confirm pw1234|click " + Login + "Register/RegisterButton|wait 2" +
+            "|click " + Login + "BRButton|type " + Login + "ChangePass/OldPass wrong1" + change +
+            "|click /UI Root/Dialog/Offset/CenterConfirmButton|type " + Login + "ChangePass/OldPass pw1234" + change +
+            "|type " + Login + "Login/Password pw1234|click " + Login + "Login/LoginButton|wait 2|show" +
+            "|click /UI Root/Dialog/Offset/CenterConfirmButton|type " + Login + "Login/Password newpw99" +
+            "|click " + Login + "Login/LoginButton|wait 3|show");
+        string[] screens = shown.Split("\n.\n");
+        Assert.Contains("/Offset/MsgLabel \"Wrong password.\"", screens[0]);
+        Assert.Contains("/UI Root/PopView(Clone)/Move/Tip \"Change success\"", screens[1]);
+        Assert.Contains("/Offset/MsgLabel \"Wrong password.\"", screens[2]);
+        Assert.Contains("/UI Root/ServerPage/SelfServer/LoginButton [button]", screens[3]);
+        Assert.DoesNotContain("Exception", shown);
+    }
+
+    // A first start remembers no account: quick login registers the device's account, asks about the
+    // screenshot and logs in. With the remembered account gone, it logs into the same account at once.
+    [Fact]
+    public void QuickLoginRegistersTheDevicesAccountAndLogsIntoItAgain()
+    {
+        string quick = "wait 4|click /UI Root/FacadePage|wait 2|click " + Login + "Login/QuickLoginButton";
+        string first = Host(quick + "|wait 2|show|click /UI Root/Dialog/Offset/ConfirmButton|wait 3|show");
+        string again = Host(quick + "|show|wait 3|show");
+        string[] screens = first.Split("\n.\n");
+        string account = System.Text.RegularExpressions.Regex.Match(screens[0], Login + "Login/Account/Label \"(\\w{8})\"").Groups[1].Value;
+        Assert.NotEmpty(account);
+        Assert.Contains("/UI Root/Dialog/Offset/MsgLabel \"Shot cut save\"", screens[0]);
+        Assert.Contains("/UI Root/ServerPage/SelfServer/LoginButton [button]", screens[1]);
+        screens = again.Split("\n.\n");
+        Assert.Contains(Login + "Login/Account/Label \"" + account + "\"", screens[0]);
+        Assert.DoesNotContain("Shot cut save", again);
+        Assert.Contains("/UI Root/ServerPage/SelfServer/LoginButton [button]", screens[1]);
+        Assert.DoesNotContain("Exception", first + again);
+    }
+
     [Fact]
     public void ANewPlayerRegistersCreatesARoleAndReachesTheMainPage()
     {

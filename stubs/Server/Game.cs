@@ -191,6 +191,11 @@ public partial class Game
                 var data = new JsonObject { ["oid"] = account.Oid, ["token"] = account.Token };
                 if (account.LastUid != null) data["login"] = new JsonObject { ["sid"] = account.LastSid, ["uid"] = account.LastUid };
                 return Ok(data);
+            case "resetPass":
+                if (!accounts.TryGetValue(arg("username"), out var changed)) return Error(102, "AccountNotExist");
+                if (changed.Password != arg("oldPass")) return Error(103, "PasswordWrong");
+                changed.Password = arg("newPass");
+                return Ok();
             case "server":
                 var rows = new JsonArray();
                 foreach (var s in seed["servers"]!.AsArray())

@@ -74,7 +74,8 @@ namespace UnityEngine
 
 	public sealed class SystemInfo
 	{
-		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
+		// A device's identifier: a long one that stays the same on each start of one machine, made from its name.
+		public static string deviceUniqueIdentifier { get { return new Guid(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).ToString(); } }
 		public static int systemMemorySize { get { return 4096; } }
 		public static bool supportsImageEffects { get { return false; } }
 	}
