@@ -96,6 +96,31 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         Assert.Equal(1000, System.Convert.ToInt32(won.cache.info_add["gb"]));
     }
 
+    // The duels' reward box: the last round won leaves its box, whose view plays the box of the
+    // round's look idle and, once opened, calls back when its clip is over; the box's items are
+    // granted once.
+    [Fact]
+    public void TheDuelsLastBoxOpensAndGrantsItsItemsOnce()
+    {
+        NewRole("BoxOpener");
+        for (int round = 0; round < 3; round++) Send(314005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        Single<UIHandler>.Instance = new UIHandler();
+        KinBoxUnit box = Single<UIHandler>.Instance.GetUnitInstance("KinBoxUnit").GetComponent<KinBoxUnit>();
+        box.Init(StaticDatar.G.m_juedou_dic[103].rbox_name - 1);
+        Assert.True(box.box_list[0].activeSelf);
+        bool opened = false;
+        box.Open(() => opened = true);
+        Single<TimerMgr>.Instance.Update(0f);
+        Assert.True(opened);
+        Assert.True(box.eff.activeSelf);
+        var granted = (NetMsg)Send(314008u, false, "$id", GameInfo.Cookie);
+        Assert.Equal(5000, System.Convert.ToInt32(granted.cache.info_add["gb"]));
+        Assert.Equal("4052", ((NetMsg)Send(314008u, true, "$id", GameInfo.Cookie)).msg);
+        Single<UIHandler>.Instance.ReleaseImmediately();
+    }
+
     // The arena's reward boxes: the veteran's (counted since its creation) are claimed once.
     [Fact]
     public void ArenaRewardBoxesAreClaimedOnce()

@@ -130,6 +130,16 @@ public class ChatTests : IClassFixture<ServerStandIn>
         Assert.Empty(Friends(b.cookie));
     }
 
+    // A room's invitation leaves its time to the server's stamp: the message center writes it out as
+    // RoomPage made it, and until it comes back stamped it reads as said now.
+    [Fact]
+    public void ALineNotStampedYetIsWrittenOutAndReadsAsNow()
+    {
+        var invitation = new ChatInfo { cid = 2, type = 4, msg = "join", args = "9#1002#1", tar = "1002" };
+        Assert.Contains("\"args\":\"9#1002#1\"", ValneLix.JsonMapper.Instance.ToJson(invitation));
+        Assert.InRange((ServerTime.Now - invitation.timeVal).TotalSeconds, -1, 1);
+    }
+
     [Fact]
     public void TheMiniChatShowsTheLatestLinesAsTheyArrive()
     {
@@ -159,6 +169,28 @@ public class ChatTests : IClassFixture<ServerStandIn>
         Assert.Equal("MailClaimed", ((NetMsg)Send(110002u, true, "$id", a.cookie, "id", mail._id)).msg);
         Send(110004u, false, "$id", a.cookie, "id", mail._id);
         Assert.Empty(((MailMsg)Send(110000u, false, "$id", a.cookie)).data.rows);
+    }
+
+    // The invite page's Facebook view: a row for each inviteRewardFb row, each with its state, and
+    // the role's invite count (none: the platform's invitations are not served).
+    [Fact]
+    public void TheFacebookInviteViewShowsItsRowsAndCount()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        GameInfo.Cookie = CheckIn().cookie;
+        bool rebuilt = false;
+        FBInvitePage.Model.instance.Rebuild(() => rebuilt = true);
+        for (int i = 0; i < 500 && !rebuilt; i++) EngineHost.RunFrame(0.02f);
+        FBInvitePage page = ui.ShowPage<FBInvitePage>();
+        var rows = page.GetComponentsInChildren<FBInvitePageScrollViewNode>();
+        Assert.Equal(StaticDatar.G.m_inviteRewardFb_list.Count, rows.Length);
+        Assert.All(rows, row => Assert.Equal("IN_PROCESS", row.GetComponent<StatusHolder>().Status));
+        Assert.Equal("0", page.label_inviteCount.text);
+        Assert.False(page.redDot_fbInvite.activeSelf);
+        ui.ReleaseImmediately();
     }
 
     [Fact]

@@ -93,6 +93,19 @@ public class UnionTests : IClassFixture<ServerStandIn>
         Assert.Equal("NoRight", ((NetMsg)Send(317011u, true, "$id", GameInfo.Cookie, "msg", "Mine")).msg);
     }
 
+    // The member list's last login (as UnionMemberNode shows it) counts in the server's time as
+    // ServerTime runs, whatever the machine's zone: the leader, just checked in, reads a minute ago.
+    [Fact]
+    public void AMemberWhoHasJustLoggedInReadsMinutesAgo()
+    {
+        TwoMembers();
+        CheckIn("veteran", "vet1234");
+        ServerTime.Instance.Init(System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+        var rows = ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie)).data.rows;
+        Assert.Equal(Localization.Get("MinutesAgo", 1), Utility.LastLoginToString(rows.Single(m => m.name == "Veteran").login));
+        Assert.Equal(Localization.Get("HoursAgo", 3), Utility.LastLoginToString(rows[0].login - 3 * 3600));
+    }
+
     [Fact]
     public void AMemberPraysPayingTheRowsCostForItsItemsOnceADay()
     {

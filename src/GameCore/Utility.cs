@@ -341,9 +341,10 @@ namespace GameCore
             return Math.Floor((date.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
         }
 
+        // A unix time in seconds, in the server's time as ServerTime.Now runs.
         static DateTime FromUnix(long seconds)
         {
-            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds).ToLocalTime();
+            return ServerTime.Instance.ConvertFromTimestamp(seconds * 1000.0);
         }
 
         public static string GetWeekDayString(int day)

@@ -26,7 +26,8 @@ namespace NetworkFrame
 
         public DateTime timeVal
         {
-            get { return GameCore.ServerTime.Instance.ConvertFromTimestamp(double.Parse(time)); }
+            // A line that the server has not stamped yet (one being sent) reads as now.
+            get { return string.IsNullOrEmpty(time) ? GameCore.ServerTime.Now : GameCore.ServerTime.Instance.ConvertFromTimestamp(double.Parse(time)); }
         }
     }
 
