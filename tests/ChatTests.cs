@@ -2,7 +2,8 @@
 // the program's own requests and joins the message center's channel with its cookie; a world line
 // said by one reaches the other stamped with its speaker and is listed by /chat/list, a private line
 // reaches its one target (and comes back to its speaker) and is listed to them alone; a friend
-// request, its acceptance and a removal each reach the other side at once and change both lists.
+// request, its acceptance and a removal each reach the other side at once and change both lists; a
+// refusal with no id refuses every request.
 // The main screen's mini chat shows the latest lines as they arrive. A mail's attachments are taken
 // once and the mail deleted; a role signs another's invite code once, which counts for the inviter's
 // invitation rewards. A role logged in again elsewhere is told to log out.
@@ -128,6 +129,20 @@ public class ChatTests : IClassFixture<ServerStandIn>
         Assert.Contains("\"favor\":2", Receive(wb, "42[\"friend\""));
         Assert.Empty(Friends(a.cookie));
         Assert.Empty(Friends(b.cookie));
+    }
+
+    [Fact]
+    public void OneRefusalWithNoIdRefusesEveryRequest()
+    {
+        var a = CheckIn();
+        var b = CheckIn();
+        var c = CheckIn();
+        Send(300002u, false, "$id", a.cookie, "fid", c.uid);
+        Send(300002u, false, "$id", b.cookie, "fid", c.uid);
+        Assert.Equal(2, Friends(c.cookie).Length);
+        // FriendPage's one-key refusal
+        Send(300009u, false, "$id", c.cookie, "fid", string.Empty, "favor", "0");
+        Assert.Empty(Friends(c.cookie));
     }
 
     [Fact]

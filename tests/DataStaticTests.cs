@@ -85,6 +85,29 @@ public class DataStaticTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void TheServedEventsOpenOnEveryServerWeekdaySundayToo()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(ServedData());
+        GameCore.ServerTime time = Single<GameCore.ServerTime>.Instance;
+        try
+        {
+            // noon of the server's days from Monday 14 to Sunday 20 December 2026
+            for (int day = 14; day <= 20; day++)
+            {
+                time.Init(new DateTimeOffset(2026, 12, day, 4, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
+                Assert.True(Single<AdvEventMgr>.Instance.isWordBossOpen(9), GameCore.ServerTime.Now.DayOfWeek + ": the world boss is closed");
+                Assert.All(StaticDatar.G.m_event_list, e => Assert.True(time.IsWeekday(e.week), GameCore.ServerTime.Now.DayOfWeek + ": event " + e.id + " is closed"));
+            }
+        }
+        finally
+        {
+            time.Init(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            StaticDatar.Release();
+        }
+    }
+
+    [Fact]
     public void LevelTableCoversEveryLevel()
     {
         StaticDatar.Release();

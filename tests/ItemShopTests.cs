@@ -1,6 +1,7 @@
 // Items, shops and charging against the server stand-in, with the seeded veteran checked in: the
 // bag's item page uses and sells, the black market lists, sells and refreshes its goods, a charge
-// stays unpaid; and the refusals when the role lacks what an action takes.
+// stays unpaid, the limited gift marks its charge unit, ten gold buys sell what is left of the day's
+// cap; and the refusals when the role lacks what an action takes.
 using System.Diagnostics;
 using System.Linq;
 using GameCore;
@@ -225,5 +226,39 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310012, false, "$id", GameInfo.Cookie)).cache);
         Assert.Equal(before + 40, GameInfo.UserInfo.vipExp);
         Assert.Equal("RewardReceived", ((NetMsg)Send(310012, true, "$id", GameInfo.Cookie)).msg);
+    }
+
+    [Fact]
+    public void TheLimitedGiftsMarkerShowsOnItsChargeUnitAndOpensItsPage()
+    {
+        Single<GameInfo>.Instance.timeGift = (TimeGiftMsg)Send((uint)NetworkCmd.NC_MSG_LIMIT_GIFT, false, "$id", GameInfo.Cookie);
+        int row = StaticDatar.G.m_LimitGift_dic.GetElement(Single<GameInfo>.Instance.timeGift.data.id).val;
+        // the charge page's unit (the page's hall scene does not load here), set with each charge row as the page sets it
+        GameObject view = Object.Instantiate(Resources.Load<GameObject>("Prefabs/CustomUI/ChargePage"));
+        ChargeUnit unit = view.GetComponent<ChargePage>().chargeUnit.GetComponent<ChargeUnit>();
+        unit.gameObject.SetActive(true);
+        var rows = StaticDatar.G.m_payment_list.Where(p => p.hide <= 0).ToList();
+        Assert.Equal(rows.Select(p => p.id == row), rows.Select((p, i) => { unit.setInfo(p, i); return unit.gift.activeSelf; }));
+        unit.setInfo(rows.Single(p => p.id == row), 0);
+        Click(unit.gift);
+        Run(() => Single<UIHandler>.Instance.GetPage("TimeGiftPage")?.GetComponent<TimeGiftPage>().scrollViewHelper.Data.Count > 0);
+        Assert.Equal(Single<GameInfo>.Instance.timeGift.data.item.Count + 1, Single<UIHandler>.Instance.GetPage("TimeGiftPage").GetComponent<TimeGiftPage>().scrollViewHelper.Data.Count);
+        Object.Destroy(view);
+        Single<UIHandler>.Instance.ReleaseImmediately();
+    }
+
+    [Fact]
+    public void TenGoldBuysSellTheBuysLeftTodayAtThePagesPriceThenAreRefused()
+    {
+        int cap = StaticDatar.G.m_vip_dic.GetElement(GameInfo.UserInfo.Vip).gold;
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send((uint)PacketType.BUY, false, "$id", GameInfo.Cookie, "id", "gold", "num", (cap - 9 - GameInfo.UserInfo.record.buygold).ToString())).cache);
+        long diamonds = GameInfo.GetCount(10001), gold = GameInfo.GetCount(10002);
+        Single<UIHandler>.Instance.ShowPage("BuyGoldPage");
+        Click(Single<UIHandler>.Instance.GetPage("BuyGoldPage").transform.Find("TenButton").gameObject);
+        Run(() => GameInfo.UserInfo.record.buygold == cap);
+        // past the table's rows each buy is priced as the last row: 30 diamonds for 3000 gold
+        Assert.Equal((diamonds - 9 * 30, gold + 9 * 3000), (GameInfo.GetCount(10001), GameInfo.GetCount(10002)));
+        Assert.Equal("BuyTimesLimit", ((NetMsg)Send((uint)PacketType.BUY, true, "$id", GameInfo.Cookie, "id", "gold", "num", "10")).msg);
+        Single<UIHandler>.Instance.ReleaseImmediately();
     }
 }

@@ -82,7 +82,10 @@ public class RaidTests : IClassFixture<ServerStandIn>
     [Fact]
     public void AFightTakesItsDamageOffTheBossAndAKillGivesTheStagesLoot()
     {
-        Assert.Equal(3, Killed().Single().item);
+        var lot = Killed().Single();
+        Assert.Equal(3, lot.item);
+        // stamped with the server's day, the one on which ClubAuctionPage lists it
+        Assert.Equal(Single<ServerTime>.Instance.GetLongDayIndex(Single<ServerTime>.Instance.ConvertFromTimestamp(lot.time)).ToString(), lot.day);
         var record = ((RaidRecordMsg)Send(317044u, false, "$id", GameInfo.Cookie, "gkid", "1")).data;
         Assert.Equal(("Raiders", 35), (record.first.name, record.first.dmg));
         Assert.Equal(35, record.most.dmg);

@@ -43,6 +43,12 @@ public partial class Game
             }
             case "/friend/applyHandle":
             {
+                // No id refuses every request at once.
+                if (arg("fid") == "" && arg("favor") == "0")
+                {
+                    role.Applies.Clear();
+                    return Ok();
+                }
                 if (!roles.TryGetValue(arg("fid"), out var from) || !role.Applies.Remove(from.Uid)) return Error(502, "ApplyNotExist");
                 if (arg("favor") == "1")
                 {
@@ -71,13 +77,13 @@ public partial class Game
                 return BuyMoney(role, arg("id"), (int)Math.Max(1, Num(JsonValue.Create(arg("num") is { Length: > 0 } n2 ? n2 : "1"))), cache);
             case "/active/limitGif/data":
             {
-                // Today's limited gift, one of the LimitGift rows by day; it is bought through payment,
-                // which never completes here, so it stays unused.
+                // Today's limited gift, one of the LimitGift rows by day, with the charge row (its val) that
+                // it goes with; it is bought through payment, which never completes here, so it stays unused.
                 var gifts = Table("LimitGift");
                 if (gifts.Count == 0) return Error(701, "GiftNotExist");
                 var gift = gifts[(int)(Now / 86400000 % gifts.Count)]!;
                 var items = new JsonArray((gift["item"]?.AsArray() ?? new JsonArray()).Select(i => (JsonNode)new JsonObject { ["id"] = Num(i), ["num"] = Num(gift["val"]) }).ToArray());
-                return Ok(new JsonObject { ["id"] = Num(gift["id"]), ["use"] = 0, ["item"] = items });
+                return Ok(new JsonObject { ["id"] = Num(gift["id"]), ["use"] = 0, ["chargeItem"] = Num(gift["val"]), ["item"] = items });
             }
             case "/task/list":
                 return Ok(role.Data["task"]!.DeepClone());
@@ -482,7 +488,9 @@ public partial class Game
         var counter = "buy" + id;
         var gives = new Dictionary<string, int> { ["gold"] = 10002, ["power"] = 10004 };
         var vip = Row("vip", Num(role.Data["vip"]).ToString());
-        if (rows.Count == 0 || (vip?[id] != null && Num(record[counter]) + num > Num(vip[id]))) return Error(801, "BuyTimesLimit");
+        // A batch sells the buys that are left under the VIP level's cap.
+        if (vip?[id] != null) num = (int)Math.Min(num, Num(vip[id]) - Num(record[counter]));
+        if (rows.Count == 0 || num <= 0) return Error(801, "BuyTimesLimit");
         var bought = new JsonArray();
         for (int i = 0; i < num; i++)
         {

@@ -90,7 +90,7 @@ public partial class Game
             raidFirst.TryAdd(gkid, RaidPlayers(club, role, dmg));
             foreach (var item in stage["item"]!.AsArray())
             {
-                var lot = new JsonObject { ["_id"] = NewId("l"), ["item"] = Num(item!["key"]), ["day"] = (Now / 86400000).ToString(), ["time"] = Now, ["bids"] = new JsonObject() };
+                var lot = new JsonObject { ["_id"] = NewId("l"), ["item"] = Num(item!["key"]), ["day"] = Today.ToString(), ["time"] = Now, ["bids"] = new JsonObject() };
                 (club["loot"] ??= new JsonArray()).AsArray().Add(lot);
                 loot.Add(LootRow(lot, role));
             }
