@@ -2,7 +2,8 @@
 // the program's own requests and joins the message center's channel with its cookie; a world line
 // said by one reaches the other stamped with its speaker and is listed by /chat/list, a private line
 // reaches its one target (and comes back to its speaker) and is listed to them alone; a friend
-// request, its acceptance and a removal each reach the other side at once and change both lists.
+// request, its acceptance and a removal each reach the other side at once and change both lists; a
+// refusal with no id refuses every request.
 // The main screen's mini chat shows the latest lines as they arrive. A mail's attachments are taken
 // once and the mail deleted; a role signs another's invite code once, which counts for the inviter's
 // invitation rewards. A role logged in again elsewhere is told to log out.
@@ -138,6 +139,20 @@ public class ChatTests : IClassFixture<ServerStandIn>
         var invitation = new ChatInfo { cid = 2, type = 4, msg = "join", args = "9#1002#1", tar = "1002" };
         Assert.Contains("\"args\":\"9#1002#1\"", ValneLix.JsonMapper.Instance.ToJson(invitation));
         Assert.InRange((ServerTime.Now - invitation.timeVal).TotalSeconds, -1, 1);
+    }
+
+    [Fact]
+    public void OneRefusalWithNoIdRefusesEveryRequest()
+    {
+        var a = CheckIn();
+        var b = CheckIn();
+        var c = CheckIn();
+        Send(300002u, false, "$id", a.cookie, "fid", c.uid);
+        Send(300002u, false, "$id", b.cookie, "fid", c.uid);
+        Assert.Equal(2, Friends(c.cookie).Length);
+        // FriendPage's one-key refusal
+        Send(300009u, false, "$id", c.cookie, "fid", string.Empty, "favor", "0");
+        Assert.Empty(Friends(c.cookie));
     }
 
     [Fact]
