@@ -67,8 +67,9 @@ public class CoreEngine
         m_sprite_list.Add(_cs);
         m_sprite_dic.Add(_cs.GetID(), _cs);
         R3HeroInfo info = _cs.GetRawInfo();
-        // 主角与 AI 操控的英雄(机器人)由自动战斗 AI(int.MaxValue)出招
-        if (info.ai_control || info.IsMonster() || info.m_type == SpriteType.SELF)
+        // 主角、AI 操控的英雄(机器人)与单机战斗的队友由自动战斗 AI(int.MaxValue)出招；开发设置关掉怪物或队友的 AI 时它们站着不动
+        bool teammate = info.m_type == SpriteType.TEAMMATE;
+        if (info.IsMonster() ? DebugConfiger.GetSingle().MonsterAI() : (info.ai_control || info.m_type == SpriteType.SELF || teammate && !Single<FightState>.Instance.NeedSocket()) && (!teammate || DebugConfiger.GetSingle().TeamAI()))
         {
             int ai_id = info.monster != null ? info.monster.ai_id : int.MaxValue;
             CoreAiNormal ai = new CoreAiNormal(_cs, ai_id, _cs.GetSkillList());

@@ -33,6 +33,9 @@ public class FightPage : View
             m_time_board.SetInfo(Single<FightState>.Instance.LimitTime < 0, Single<FightState>.Instance.currentFightType == FightType.STORY);
             m_time_board.Begin();
         }
+        // 想要自动战斗的(开发设置的跑图)开场即自动，如同自动按钮
+        if (Single<FightState>.Instance.IsWantAutoFight)
+            Single<FightState>.Instance.IsAutoFight = true;
         ShowAuto();
         if (_begin != null)
             _begin();

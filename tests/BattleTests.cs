@@ -1,7 +1,8 @@
 // The battle: a story stage challenged from its page against the server stand-in, fought on the
 // engine stand-in's frames with the program's own auto-fight until its win page (by a hero of each
 // class), the result sent to the server; then the rules it rests on: the hero off auto does not
-// strike, quitting reports the result, damage and death end the fight, and the server refuses runs
+// strike, quitting reports the result, damage and death end the fight, the develop settings' run map
+// fights on auto and their AI switches leave monsters or teammates idle, and the server refuses runs
 // past the day's. A team room's page opened after a last room seats and posts its room, its begin
 // button off until the battlefield's second player; a battlefield's result button leads back.
 using System.Collections.Generic;
@@ -164,7 +165,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.All(Fighter(true).GetSkillList(), skill => Assert.Equal(5, skill.GetId() / 10000));
 
             God.GetSingle().GetEngine().Clienter.GetFightPage().GuideAuto();
-            Run(() => Single<UIHandler>.Instance.GetPage("SinPveWinPage") != null || Single<UIHandler>.Instance.GetPage("SinPveLosePage") != null, 60);
+            Run(() => Single<UIHandler>.Instance.GetPage("SinPveWinPage") is GameObject win && win.activeSelf || Single<UIHandler>.Instance.GetPage("SinPveLosePage") is GameObject lost && lost.activeSelf, 60);
 
             List<CoreSprite> sprites = God.GetSingle().GetEngine().Core.GetSpriteList();
             Assert.True(Single<FightState>.Instance.WinTeam);
@@ -221,6 +222,46 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Assert.True(Single<UIHandler>.Instance.GetPage("SinPveLosePage").activeSelf);
             Assert.Equal(gold, GameInfo.UserInfo.Gold);
         });
+    }
+
+    // The develop settings (the login page's Setting panel): a fight begun with the run map on is
+    // wanted on auto and starts on auto, as the fight page's auto button turns it on; with the
+    // monster AI off the stage's monster stands idle and strikes nothing; with the team AI off a
+    // teammate of a fight on this client gets no AI, and with it on, the hero's auto AI.
+    [Fact]
+    public void TheDevelopSettingsStartARunMapFightOnAutoAndLeaveMonstersOrTeammatesSwitchedOffIdle()
+    {
+        DebugConfiger debug = DebugConfiger.GetSingle();
+        debug.SetMonsterAI(false, false);
+        debug.SetRunMap(true);
+        try
+        {
+            InStage("develop", () =>
+            {
+                // The run map's page presses the result's OK and challenges the next stage by itself: off once the fight is on.
+                debug.SetRunMap(false);
+                CoreSprite hero = Fighter(true), monster = Fighter(false);
+                Run(() => Single<UIHandler>.Instance.GetPage("SinPveWinPage") is GameObject win && win.activeSelf, 60);
+                Assert.True(Single<FightState>.Instance.IsAutoFight);
+                Assert.True(Single<FightState>.Instance.WinTeam);
+                Assert.Equal(0, monster.GetHp());
+                Assert.Equal(hero.GetMaxHp(), hero.GetHp());
+
+                R3HeroInfo mate = new R3HeroInfo(string.Empty, StaticDatar.G.m_NClass_dic[2], GameInfo.UserInfo.attr);
+                Assert.Equal(SpriteType.TEAMMATE, mate.m_type);
+                Assert.Single(new CoreEngine(new List<R3HeroInfo> { mate }).GetAiBrain().GetAiList());
+                debug.SetTeamAI(false);
+                Assert.Empty(new CoreEngine(new List<R3HeroInfo> { mate }).GetAiBrain().GetAiList());
+            });
+        }
+        finally
+        {
+            debug.SetRunMap(false);
+            debug.SetMonsterAI(true, false);
+            debug.SetTeamAI(true);
+            Single<FightState>.Instance.IsWantAutoFight = false;
+            Single<FightState>.Instance.IsAutoFight = false;
+        }
     }
 
     // A union raid's solo fight from its detail page: the result's reply, not the HP read before the
