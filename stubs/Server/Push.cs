@@ -24,7 +24,9 @@ public static class Push
             WebSocketReceiveResult result;
             do
             {
-                result = await ws.ReceiveAsync(buffer, CancellationToken.None);
+                // A program that quits without the close handshake reads as a close.
+                try { result = await ws.ReceiveAsync(buffer, CancellationToken.None); }
+                catch (WebSocketException) { result = new WebSocketReceiveResult(0, WebSocketMessageType.Close, true); }
                 text.Append(Encoding.UTF8.GetString(buffer, 0, result.Count));
             } while (!result.EndOfMessage);
             if (result.MessageType == WebSocketMessageType.Close) break;
