@@ -191,10 +191,7 @@ public class ChatTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TheFacebookInviteViewShowsItsRowsAndCount()
     {
-        StaticDatar.Release();
-        StaticDatar.G.Init(DataStaticTests.ServedData());
-        UIHandler ui = new UIHandler();
-        Single<UIHandler>.Instance = ui;
+        UIHandler ui = MainPageTests.LoadStaticData();
         GameInfo.Cookie = CheckIn().cookie;
         bool rebuilt = false;
         FBInvitePage.Model.instance.Rebuild(() => rebuilt = true);

@@ -92,10 +92,7 @@ public class CultivateTests : IClassFixture<ServerStandIn>
     public void SoulPiecesFillTheBookUpToTheMonstersMax()
     {
         // the book's page fills the Frost wolf's first level from its four pieces and redraws once full
-        StaticDatar.Release();
-        StaticDatar.G.Init(DataStaticTests.ServedData());
-        UIHandler ui = new UIHandler();
-        Single<UIHandler>.Instance = ui;
+        UIHandler ui = MainPageTests.LoadStaticData();
         GameInfo.UserInfo = new UserData();
         GameInfo.UserInfo.Update(new CheckinMsg { data = Requests.CheckIn("veteran", "vet1234") });
         if (AvatarBank.GetSingle() == null) ui.GetUnitInstance("AvatarBank", new GameObject("Units").transform, Vector3.one);

@@ -23,10 +23,7 @@ public class GuideTests : IClassFixture<ServerStandIn>
     [Fact]
     public void AFirstStageWonOpensTheWishAndLevelTwoTheEquipmentsGuideEachPlotSkippedAndEachGuidesEndKept()
     {
-        StaticDatar.Release();
-        StaticDatar.G.Init(DataStaticTests.ServedData());
-        UIHandler ui = new UIHandler();
-        Single<UIHandler>.Instance = ui;
+        UIHandler ui = MainPageTests.LoadStaticData();
         GuideCenter guide = Single<GuideCenter>.Instance;
         Single<GuideCenter>.Instance = new GuideCenter();
         GameObject boot = new GameObject("Boot");
@@ -123,10 +120,7 @@ public class GuideTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TheOpeningBattlesEndTellsTheServedGuideStoryLineByLineThenGoesOn()
     {
-        StaticDatar.Release();
-        StaticDatar.G.Init(DataStaticTests.ServedData());
-        UIHandler ui = new UIHandler();
-        Single<UIHandler>.Instance = ui;
+        UIHandler ui = MainPageTests.LoadStaticData();
         bool ended = false;
         // as FirstBattleController.Finished shows it, its call back leading to the role's creation
         ui.ShowControl("StoryControl&0", go => go.GetComponent<StoryControl>().SetCallBack(() => ended = true));

@@ -61,10 +61,11 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         Assert.DoesNotContain(online.data, u => u._id == uid);
     }
 
-    static UIHandler LoadStaticData()
+    // The served static data loaded afresh, and a new page handler.
+    internal static UIHandler LoadStaticData()
     {
         StaticDatar.Release();
-        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(BattleTests.ServerData(), "data"), "StaticData_*")[0]));
+        StaticDatar.G.Init(DataStaticTests.ServedData());
         UIHandler ui = new UIHandler();
         Single<UIHandler>.Instance = ui;
         return ui;

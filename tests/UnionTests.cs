@@ -27,10 +27,7 @@ public class UnionTests : IClassFixture<ServerStandIn>
     {
         if (founded != null) return founded.Value;
         // founded on the create page, which refuses an empty name with the name's text and pays at once
-        StaticDatar.Release();
-        StaticDatar.G.Init(DataStaticTests.ServedData());
-        UIHandler ui = new UIHandler();
-        Single<UIHandler>.Instance = ui;
+        UIHandler ui = MainPageTests.LoadStaticData();
         GameInfo.UserInfo = new UserData();
         GameInfo.UserInfo.Update(new CheckinMsg { data = CheckIn("veteran", "vet1234") });
         long diamonds = GameInfo.GetCount(10001);
