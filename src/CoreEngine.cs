@@ -68,8 +68,10 @@ public class CoreEngine
         m_sprite_dic.Add(_cs.GetID(), _cs);
         R3HeroInfo info = _cs.GetRawInfo();
         // 主角、AI 操控的英雄(机器人)与单机战斗的队友由自动战斗 AI(int.MaxValue)出招；开发设置关掉怪物或队友的 AI 时它们站着不动
-        bool teammate = info.m_type == SpriteType.TEAMMATE;
-        if (info.IsMonster() ? DebugConfiger.GetSingle().MonsterAI() : (info.ai_control || info.m_type == SpriteType.SELF || teammate && !Single<FightState>.Instance.NeedSocket()) && (!teammate || DebugConfiger.GetSingle().TeamAI()))
+        bool hasAi = info.IsMonster() ? DebugConfiger.GetSingle().MonsterAI()
+            : info.m_type == SpriteType.TEAMMATE ? DebugConfiger.GetSingle().TeamAI() && (info.ai_control || !Single<FightState>.Instance.NeedSocket())
+            : info.ai_control || info.m_type == SpriteType.SELF;
+        if (hasAi)
         {
             int ai_id = info.monster != null ? info.monster.ai_id : int.MaxValue;
             CoreAiNormal ai = new CoreAiNormal(_cs, ai_id, _cs.GetSkillList());
