@@ -202,6 +202,12 @@ public class CoreEngine
     {
         if (m_game_state != GameState.NORMAL) return;
         m_game_state = GameState.READY_OVER;
+        // 开场战斗不上报战报，也还没有角色可评分：不发结算消息，直接结束
+        if (Single<FightState>.Instance.currentFightType == FightType.FIRSTBATTLE)
+        {
+            RealGameOver(left_win, 0, _list);
+            return;
+        }
         List<FightTongjiInfo> tongji = new List<FightTongjiInfo>();
         for (int i = 0; i < m_sprite_list.Count; i++)
             tongji.Add(m_sprite_list[i].GetTongjiInfo());

@@ -66,6 +66,12 @@ public class RaGameOver : IAction
             Single<UnderState>.Instance.UnderBossReady = true;
             Single<UnderState>.Instance.TryUnderFinish();
         }
+        // 开场战斗：一方倒下即结束，收起跳过按钮，接上它的剧情结尾(剧情对白，然后创建角色)
+        else if (Single<FightState>.Instance.currentFightType == FightType.FIRSTBATTLE)
+        {
+            Single<UIHandler>.Instance.HideControl("FirstBattleStoryControl");
+            FirstBattleController.Instance.Finished();
+        }
         m_finish = true;
     }
 

@@ -3,7 +3,8 @@
 // class), the result sent to the server; then the rules it rests on: the hero off auto does not
 // strike, quitting reports the result, damage and death end the fight, the develop settings' run map
 // fights on auto and their AI switches leave monsters or teammates idle, and the server refuses runs
-// past the day's. A team room's page opened after a last room seats and posts its room, its begin
+// past the day's. A new account's opening battle won on auto tells its story, then opens the role
+// creation. A team room's page opened after a last room seats and posts its room, its begin
 // button off until the battlefield's second player; a battlefield's result button leads back.
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -261,6 +262,44 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             debug.SetTeamAI(true);
             Single<FightState>.Instance.IsWantAutoFight = false;
             Single<FightState>.Instance.IsAutoFight = false;
+        }
+    }
+
+    // A new account's opening battle, not skipped, fought on auto: as the monster falls it ends with
+    // no report (no role yet to rate), the skip button goes, the story control tells its lines a touch
+    // each, then the role creation page opens with the fight released.
+    [Fact]
+    public void ANewAccountsOpeningBattleWonOnAutoTellsItsStoryThenOpensTheRoleCreation()
+    {
+        Frames(200);
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
+        GameInfo.UserInfo = new UserData();
+        Boot();
+        UIHandler ui = Single<UIHandler>.Instance;
+        try
+        {
+            FirstBattleHelper.FirstBattle();
+            Run(() => Single<FightState>.Instance.InFight, 30);
+            Assert.NotNull(GameObject.Find("FirstBattleStoryControl"));
+            God.GetSingle().GetEngine().Clienter.GetFightPage().GuideAuto();
+            Run(() => ui.GetControl("StoryControl") is GameObject shown && shown.activeSelf, 60);
+            GameObject story = ui.GetControl("StoryControl");
+            Assert.True(story.activeSelf);
+            Assert.False(Single<FightState>.Instance.InFight);
+            Assert.Null(GameObject.Find("FirstBattleStoryControl"));
+            Assert.Equal("Welcome, hero.", story.transform.Find("InfoLabel").GetComponent<UILabel>().text);
+            UIEventListener.Get(story).onClick(null);
+            UIEventListener.Get(story).onClick(null);
+            Assert.NotEqual("SelectRolePage", ui.CurrentPageName);
+            UIEventListener.Get(story).onClick(null);
+            Assert.False(story.activeSelf);
+            Assert.Equal("SelectRolePage", ui.CurrentPageName);
+        }
+        finally
+        {
+            FirstBattleHelper.InFirstBattle = false;
+            StaticDatar.Release();
         }
     }
 
