@@ -4,7 +4,8 @@
 // strike, quitting reports the result, damage and death end the fight, the develop settings' run map
 // fights on auto and their AI switches leave monsters or teammates idle, and the server refuses runs
 // past the day's. A team room's page opened after a last room seats and posts its room, its begin
-// button off until the battlefield's second player; a battlefield's result button leads back.
+// button off until the battlefield's second player, and an invitation line's button on the chat page
+// seats the player in its room; a battlefield's result button leads back.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -329,6 +330,44 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Single<FightState>.Instance.IsRoomMaster = false;
             Single<FightState>.Instance.currentFightType = FightType.IDLE;
             Single<UIHandler>.Instance.HidePage("RoomPage");
+            StaticDatar.Release();
+        }
+    }
+
+    // A dungeon room's invitation on the chat page's invitation tab: its line's button joins the room
+    // that it names, whose page seats the player beside the leader, as the leader hears.
+    [Fact]
+    public void AnInvitationLinesButtonOnTheChatPageSeatsThePlayerInItsRoom()
+    {
+        CheckIn("veteran");
+        Boot();
+        using var leader = TeamTests.Connect();
+        TeamTests.Write(leader, SocketMsgType.JOIN_ROOM_REQ, new ElnoDor.Message_JOIN_ROOM_REQ { gkid = 1, player = new ElnoDor.Player { playerid = "leader", name = "Leader" } });
+        uint roomid = TeamTests.Notice(TeamTests.Until(leader, SocketMsgType.JOIN_ROOM_RESP, 1)).room.roomid;
+        try
+        {
+            Single<SelectServerState>.Instance.ServerList = ((ServerMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_LIST)).data.rows;
+            Single<SelectServerState>.Instance.CurUID = GameInfo.UID;
+            // The role's name, as the role page keeps it when the role is entered.
+            GameInfo.Name = "Veteran";
+            ChatPage chat = null;
+            Single<UIHandler>.Instance.ShowPage("ChatPage&1", go => chat = go.GetComponent<ChatPage>());
+            Run(() => chat != null && Single<ChatMsgData>.Instance.ActiveChatUnt == chat.chatUnit, 10);
+            Single<ChatMsgData>.Instance.UpdateChats(new ChatInfo { cid = (int)CHANNEL.INVENTION, type = 4, uid = "leader", name = "Leader", msg = "join", args = (int)FightType.UNDER + "#" + roomid + "#1" });
+            ChatInfoNode line = null;
+            Run(() => (line = chat.GetComponentsInChildren<ChatInfoNode>().FirstOrDefault(n => n.msg.text == "join")) != null, 10);
+            UICamera.Notify(line.MsgBtn, "OnClick", null);
+            UILabel seat = null;
+            Run(() => (seat = Single<UIHandler>.Instance.GetPage("RoomPage")?.transform.Find("m_pool_list/Seat1/mNameLabel").GetComponent<UILabel>()) != null && seat.text != "", 10);
+            Assert.Equal("Veteran", seat.text);
+            Assert.Equal("Leader,Veteran", string.Join(",", TeamTests.Notice(TeamTests.Until(leader, SocketMsgType.ROOM_NOTIFIER_RESP, 1)).room.players.Select(p => p.name)));
+        }
+        finally
+        {
+            SockertMgr.GetSingle().Close();
+            Single<FightState>.Instance.currentFightType = FightType.IDLE;
+            Single<UIHandler>.Instance.HidePage("RoomPage");
+            Single<UIHandler>.Instance.HidePage("ChatPage");
             StaticDatar.Release();
         }
     }
