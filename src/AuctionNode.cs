@@ -1,6 +1,6 @@
 /*
  * One lot of the club's raid loot auction: the item, the highest bid and its bidder, the player's
- * own bid and the time left; its button opens the bidding page for the lot.
+ * own bid and the time left until the auction ends; its button opens the bidding page for the lot.
  */
 using UnityEngine;
 using GameCore;
@@ -29,7 +29,12 @@ public class AuctionNode : Node
         priceLabel.text = mItem.dealer != null ? mItem.dealer.price.ToString() : "0";
         dealerLabel.text = mItem.dealer != null ? mItem.dealer.name : string.Empty;
         myLabel.text = mItem.auction.my.ToString();
-        timeLabel.text = Utility.GetShortRemainTime(ServerTime.Instance.ConvertFromTimestamp(mItem.time));
+    }
+
+    // A lot's bidding ends with the auction, at the hour that the page counts down to.
+    void Update()
+    {
+        timeLabel.text = Utility.GetShortRemainTime(ServerTime.Now.Date.AddHours(Single<UnionInfo>.Instance.AuctionEndTime));
     }
 
     void OnAuction()
