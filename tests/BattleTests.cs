@@ -70,18 +70,11 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         while (!until() && clock.Elapsed.TotalSeconds < seconds) EngineHost.RunFrame(0.05f);
     }
 
-    internal static string ServerData()
-    {
-        string dir = System.AppContext.BaseDirectory;
-        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server"))) dir = System.IO.Path.GetDirectoryName(dir);
-        return System.IO.Path.Combine(dir, "stubs", "Server");
-    }
-
     // A role of its own, or the seeded veteran's, checked in as the login does.
     static void CheckIn(string name, string zhiye = "1")
     {
         StaticDatar.Release();
-        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
+        StaticDatar.G.Init(DataStaticTests.ServedData());
         ServerToken token;
         string uid;
         if (name == "veteran")
@@ -274,7 +267,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     {
         Frames(200);
         StaticDatar.Release();
-        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(ServerData(), "data"), "StaticData_*")[0]));
+        StaticDatar.G.Init(DataStaticTests.ServedData());
         GameInfo.UserInfo = new UserData();
         Boot();
         UIHandler ui = Single<UIHandler>.Instance;

@@ -33,7 +33,7 @@ public class LobbyTests : IClassFixture<ServerStandIn>
     public void TheServersOtherRolesAndTheTownspeopleStandInTheLobbyAndATapOpensAPlayersPage()
     {
         StaticDatar.Release();
-        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(BattleTests.ServerData(), "data"), "StaticData_*")[0]));
+        StaticDatar.G.Init(DataStaticTests.ServedData());
         UIHandler ui = new UIHandler();
         Single<UIHandler>.Instance = ui;
         CheckIn("veteran", "vet1234");
