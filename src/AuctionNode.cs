@@ -29,10 +29,12 @@ public class AuctionNode : Node
         priceLabel.text = mItem.dealer != null ? mItem.dealer.price.ToString() : "0";
         dealerLabel.text = mItem.dealer != null ? mItem.dealer.name : string.Empty;
         myLabel.text = mItem.auction.my.ToString();
+        RefreshTime();
     }
 
-    // A lot's bidding ends with the auction, at the hour that the page counts down to.
-    void Update()
+    // A lot's bidding ends with the auction, at the hour that the page counts down to; the page's
+    // countdown refreshes it each second.
+    public void RefreshTime()
     {
         timeLabel.text = Utility.GetShortRemainTime(ServerTime.Now.Date.AddHours(Single<UnionInfo>.Instance.AuctionEndTime));
     }

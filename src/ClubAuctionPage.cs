@@ -89,6 +89,8 @@ public class ClubAuctionPage : View
                     RefreshView();
                 }
             }
+            foreach (AuctionNode lot in nodes)
+                lot.RefreshTime();
         });
 
         Single<UnionInfo>.Instance.SyncDKP(RefreshDKP);
