@@ -93,6 +93,8 @@ public static class AIHelper
                 var newParam = ObjectPool.Get<AiSkillParameters>();
                 newParam.SkillId = parameter.SkillId;
                 newParam.SkillLevel = parameter.SkillLevel;
+                newParam.RuneId = parameter.RuneId;
+                newParam.CheckRes = parameter.CheckRes;
                 newParam.ShouldAimTarget = parameter.ShouldAimTarget;
                 newParam.ShouldCast = parameter.ShouldCast;
                 newParam.TaskId = parameter.TaskId;
