@@ -106,7 +106,7 @@ public class AchieveSubView : MonoBehaviour
         else if (pending_l && !pending_r) return -1;
         else if (recive_l && !recive_r) return 1;
         else if (!recive_l && recive_r) return -1;
-        else return _l.id < _r.id ? -1 : 1;
+        else return _l.id < _r.id ? -1 : (_l.id > _r.id ? 1 : 0);
     }
 
     public void RefreshView(bool reset)
@@ -117,6 +117,7 @@ public class AchieveSubView : MonoBehaviour
         // here.
         TimerMgr.Instance.Wait(0, () =>
         {
+            tasks.Clear();
             int group = 0;
             foreach (JDachieveTask task in Single<AchievementData>.Instance.Achieves)
             {
