@@ -118,7 +118,7 @@ public class AdHpLine : HpLine
             m_show_power = false;
         }
 
-        m_power_line.gameObject.SetActive(m_show_power);
+        RefreshShow();
 
         if (m_alawy_show)
         {
