@@ -222,7 +222,7 @@ public static class AdvEventHelper
                                 int day = week - (int)ServerTime.Now.DayOfWeek;
                                 result2 = result2 + TimeSpan.FromDays(day);
                             }
-                            else if (evtBegin < ServerTime.Now.TimeOfDay)
+                            else if (week < (int)ServerTime.Now.DayOfWeek || evtBegin < ServerTime.Now.TimeOfDay)
                             {
                                 result2 = result2 + TimeSpan.FromDays(week - (int)ServerTime.Now.DayOfWeek + 7);
                             }
