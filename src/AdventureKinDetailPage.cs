@@ -176,6 +176,7 @@ public class AdventureKinDetailPage : View
 			{
 				AvatarBank.GetSingle().ReleaseGo(go);
 			}
+			m_show_avatars.Clear();
 		}
 		else
 		{
@@ -271,6 +272,7 @@ public class AdventureKinDetailPage : View
 		{
 			AvatarBank.GetSingle().ReleaseGo(go);
 		}
+		m_show_avatars.Clear();
 		
 		
 		// The loot list holds the round's own items first, then the boss loot for each monster id.
@@ -362,6 +364,7 @@ public class AdventureKinDetailPage : View
 				AvatarBank.GetSingle().ReleaseGo(go);
 			}
 		}
+		m_show_avatars.Clear();
 		
 		
 		MonoSingle<BGSetting>.Instance.HideBG();
@@ -415,9 +418,9 @@ public class AdventureKinDetailPage : View
 					
 					// Monster stats are scaled by round offsets given in ten-thousandths: an
 					// offset of 15000 turns a stat of 200 into 300.
-					atts[(int)R3.Att.ATK_MAX][0] = (int)((int)atts[(int)R3.Att.ATK_MAX][0]*(Single<AdventureKinData>.Instance.JueDou.hp_offset/10000f));
+					atts[(int)R3.Att.ATK_MAX][0] = (int)((int)atts[(int)R3.Att.ATK_MAX][0]*(Single<AdventureKinData>.Instance.JueDou.attack_offset/10000f));
 					atts[(int)R3.Att.DEF][0] = (int)((int)atts[(int)R3.Att.DEF][0]*(Single<AdventureKinData>.Instance.JueDou.attack_offset/10000f));
-					atts[(int)R3.Att.HP][0] = (int)((int)atts[(int)R3.Att.HP][0]*(Single<AdventureKinData>.Instance.JueDou.attack_offset/10000f));
+					atts[(int)R3.Att.HP][0] = (int)((int)atts[(int)R3.Att.HP][0]*(Single<AdventureKinData>.Instance.JueDou.hp_offset/10000f));
 					
 					Single<FightState>.Instance.RightHeroList.Add(hero);
 				}
