@@ -145,7 +145,7 @@ public class RaCreateFlyObject : IAction
         if (m_fx > 0)
         {
             m_fly_fx_go = FxMgr.GetSingle().PlayByPos(m_id, StaticDatar.GetSingle().m_NSkillEffectFx_dic[m_fx], -1, -1, -1, m_bpos, self_go, target_go);
-            if (Single<FightState>.Instance.EditModel)
+            if (Single<FightState>.Instance.EditModel && m_fly_fx_go != null)
             {
                 BoxCollider v_boxCollider = m_fly_fx_go.AddComponent<BoxCollider>();
                 v_boxCollider.size = m_size;
@@ -228,7 +228,7 @@ public class RaFlyFx : IAction
             if (m_target_id != -1)
             {
                 m_target = m_client_engine.GetSprite(m_target_id);
-                dir = m_target.GetPos() -m_bpos;
+                dir = m_target != null ? m_target.GetPos() - m_bpos : m_epos - m_bpos;
             }
             else
             {
