@@ -195,7 +195,7 @@ public static class AmbitHelper
     {
         get
         {
-            if (MaxExp(AmbitLevel) > 0)
+            if (CurMaxExp > 0)
             {
                 return ((float)BlessingValue / (float)CurMaxExp);
             }
@@ -244,6 +244,10 @@ public static class AmbitHelper
         {
             mTotalAttMap[(int)occ].Add(floor, new List<AttrEffect>());
             List<AttrEffect> totalAtts = mTotalAttMap[(int)occ][floor];
+            if (!mAmbitAttMap.ContainsKey((int)occ))
+            {
+                return totalAtts;
+            }
             Dictionary<int, List<AttrEffect>>.Enumerator occAmbitatts = mAmbitAttMap[(int)occ].GetEnumerator();
             while (occAmbitatts.MoveNext())
             {
