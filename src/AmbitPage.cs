@@ -299,15 +299,15 @@ public class AmbitPage : View
 
         // Worked example: IncreaseBlessing 10, 3 items held, 25 points left to fill. tBlessingExp
         // is 30 and the consumable exp is min(25, 30) = 25. tConsumeCount is ceil(25/10) = 3 items
-        // needed to finish. mConsumeCount, which the fill request sends, is 25/10 = 2 by integer
-        // division.
+        // needed to finish. mConsumeCount, which the fill request sends, is ceil(25/10) = 3, never
+        // more than the items held.
         int tBlessingExp = AmbitHelper.IncreaseBlessing * (int)GameInfo.GetCount(AmbitHelper.BlessingItemId);
         int tConsumeBlessingExp = Mathf.Min(AmbitHelper.RestBlessingValue, tBlessingExp);
         int tConsumeCount = Mathf.CeilToInt((float)AmbitHelper.RestBlessingValue / AmbitHelper.IncreaseBlessing);
-        mConsumeCount = tConsumeBlessingExp / AmbitHelper.IncreaseBlessing;
+        mConsumeCount = Mathf.CeilToInt((float)tConsumeBlessingExp / AmbitHelper.IncreaseBlessing);
         mCostItemModel.Initialize(AmbitHelper.BlessingItemId);
-        // Shows items held over items needed to finish the bar. The icon is grayed when not even
-        // one whole item's worth can be consumed.
+        // Shows items held over items needed to finish the bar. The icon is grayed when no item can
+        // be consumed.
         mCostItemModel.CountMsg = mCostItemModel.Count.ToString() + "/" + tConsumeCount;
         mCostItemModel.IsGray = mConsumeCount == 0;
         mCostItemView.Initialize(mCostItemModel);
