@@ -54,11 +54,12 @@ public class AdventureEvilNode : MonoBehaviour {
             return;
         }
 
-        // Places above 3 get "th" in blue with black outline. Places 1, 2 and 3 get "st", "nd" and
-        // "rd" with their own colours, and the flag sprite changes only for these three.
+        // Places above 3 get their ordinal ending ("th", or "st" for 21) in blue with black outline.
+        // Places 1, 2 and 3 get "st", "nd" and "rd" with their own colours, and the flag sprite
+        // changes only for these three.
         if (info.sort > 3)
         {
-            RankLabel.text = "th";
+            RankLabel.text = GameCore.Utility.OrdinalSuffix(info.sort);
             RankIndex.gradientTop = RankLabel.gradientBottom = GameCore.Utility.GetQualityColor(GameCore.Utility.QualityColor .QC_Blue);
             RankIndex.effectColor = RankLabel.effectColor = Color.black;
         }

@@ -87,7 +87,7 @@ public class ArenaAwardPaiMingUnit : UIPoolListNode
 			mOrderLabel.gradientTop = mOrderTailLabel.gradientTop = Color.white;
 			mOrderLabel.gradientBottom = mOrderTailLabel.gradientBottom = new Color(0, 64 / 255f, 89 / 255f);
 			mOrderLabel.effectColor = mOrderTailLabel.effectColor = Color.black;
-            mOrderTailLabel.text = "th";
+            mOrderTailLabel.text = Utility.OrdinalSuffix(Data.order + 1);
 			break;
 		}
 		

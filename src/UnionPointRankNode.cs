@@ -22,7 +22,7 @@ public class UnionPointRankNode : Node {
 		rankIndex.text = modifyIndex.ToString();
 		if(!self){
 			if (modifyIndex > 3) {
-				rankTip.text = "th";
+				rankTip.text = Utility.OrdinalSuffix(modifyIndex);
 				rankTip.gradientBottom = rankIndex.gradientTop = Utility.GetQualityColor (Utility.QualityColor.QC_Blue);
 				rankTip.effectColor = rankIndex.effectColor = Color.black;
 			} else if (modifyIndex == 1) {

@@ -336,6 +336,13 @@ namespace GameCore
 
         public static string FormatIndex6(int n) { return n.ToString("D6"); }
 
+        // The English ordinal ending of a place: 1st, 2nd, 3rd, 4th, 11th, 12th, 13th, 21st, 22nd...
+        public static string OrdinalSuffix(int n)
+        {
+            if (n % 100 / 10 == 1) return "th";
+            switch (n % 10) { case 1: return "st"; case 2: return "nd"; case 3: return "rd"; default: return "th"; }
+        }
+
         public static double ConvertToUnixTimestamp(DateTime date)
         {
             return Math.Floor((date.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
