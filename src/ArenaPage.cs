@@ -341,7 +341,7 @@ public class ArenaPage : View
 		int interval = StaticDatar.G.m_arenaBase_dic["arenaRewardTime"].val * 3600 * 1000;
 
 		DateTime lastTime = ServerTime.Instance.FromMillSecond( ArenaState.Instance.time);
-		int ts_delta = (int)(ServerTime.Now - lastTime).TotalMilliseconds;
+		long ts_delta = (long)(ServerTime.Now - lastTime).TotalMilliseconds;
 		// Integer division already drops any partial interval before FloorToInt.
 		int current = Mathf.Min(ArenaState.Instance.num + Mathf.FloorToInt(ts_delta / interval), maxseconds);
 		current = Mathf.Max(current,ArenaState.Instance.reward);
