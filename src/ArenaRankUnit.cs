@@ -110,7 +110,7 @@ public class ArenaRankUnit : UIPoolListNode
                 mOrderLabel.effectColor = Color.black;
                 mOrderTailLabel.effectColor = Color.black;
 
-                mOrderTailLabel.text = "th";
+                mOrderTailLabel.text = GameCore.Utility.OrdinalSuffix(Data.order + 1);
 
                 mFlag.enabled = false;
                 mFlower.enabled = false;
