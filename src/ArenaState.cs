@@ -55,7 +55,8 @@ public class ArenaState : Single<ArenaState> {
 			int _start_year = ServerTime.Now.Year;
 			int _end_year = ServerTime.Now.Year;
 			if (season.begin_m > season.end_m) {
-				_start_year --;
+				if (ServerTime.Now.Month >= season.begin_m) _end_year ++;
+				else _start_year --;
 			}
 			//赛季开始
 			var _stime = new DateTime(_start_year, season.begin_m, season.begin_d, OpenH, OpenM, OpenS);
