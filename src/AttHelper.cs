@@ -51,7 +51,6 @@ public class AttHelper
             case AttType.ALL_ROUND_EFFECT:
             case AttType.TANACITY_EFFECT:
             case AttType.SUCK_RATING:
-            case AttType.SUCK_EFFECT:
             case AttType.REBOUND_EFFECT:
 
             case AttType.MAX_HEALTH:
