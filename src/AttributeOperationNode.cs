@@ -49,7 +49,7 @@ public class AttributeOperationNode:UIPoolListNode
         mIncreaseButton.Initialize(Data.IncBtnModel);
         if(mReachMaxObj!=null)
         {
-            mReachMaxObj.SetActive(false);
+            mReachMaxObj.SetActive(Data.ReachMax);
         }
     }
     void PlayAnimation(int attrId)
