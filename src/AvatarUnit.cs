@@ -175,7 +175,7 @@ public class AvatarUnit : BaseAvatar
         m_mat_list = new List<Material>();
         m_sr_list = new List<SkinnedMeshRenderer>();
         m_sr_dic = new Dictionary<string, SkinnedMeshRenderer>();
-        foreach (SkinnedMeshRenderer body_sr in m_sr_list)
+        foreach (SkinnedMeshRenderer body_sr in GetComponentsInChildren<SkinnedMeshRenderer>())
         {
             m_mat_list.Add(body_sr.material);
             m_sr_list.Add(body_sr);
