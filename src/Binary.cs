@@ -238,13 +238,13 @@ public class RiskFastPage : MonoBehaviour
         }
         else
         {
-            if (m_current_index == m_unit_list.Count - 1)
+            if (m_award_unit_list[m_current_index].mode == RiskFastAwardUnitMode.EXTERN)
             {
                 m_scroll_time = m_extern_scroll_time;
                 m_delay_time = m_extern_delay_time;
                 m_ani_time = m_extern_ani_time;
             }
-            else if (m_current_index == m_unit_list.Count - 2)
+            else if (m_award_unit_list[m_current_index].mode == RiskFastAwardUnitMode.TAIL)
             {
                 m_scroll_time = m_result_scroll_time;
                 m_delay_time = m_result_delay_time;
