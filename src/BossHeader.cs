@@ -107,7 +107,7 @@ public class BossHeader : MonoBehaviour {
     void RefreshUI()
     {
         float rate = m_hp / m_max_hp;
-        int temp = (int)(rate / m_hp_indev) + 1;
+        int temp = Mathf.Min( (int)(rate / m_hp_indev) + 1, (int)m_hp_max );
         if( temp != m_hp_index ) {
             m_hp_index = temp;
             m_c_boffset = ( m_hp_index - 1 ) * m_hp_indev;
