@@ -23,6 +23,7 @@ public class BoxGame : MonoBehaviour
     void Play()
     {
 
+        m_go_list.Clear();
         m_go_list.Add(m_box_pref);
 
         for (int i = 0; i < 2; ++i)
