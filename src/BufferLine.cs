@@ -21,7 +21,7 @@ public class BufferLine : MonoBehaviour {
 
         for( int i = 0; i < m_buffer_list.Count; i++ ) {
             m_buffer_list[i].SetInfo( null );
-            Destroy( m_buffer_list[i] );
+            Destroy( m_buffer_list[i].gameObject );
         }
         m_buffer_list.Clear();
     }
