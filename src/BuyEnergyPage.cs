@@ -149,7 +149,10 @@ public class BuyEnergyPage : View {
             Single<TimerMgr>.Instance.Wait(1, () =>
                 {
                     Single<EventManager>.Instance.SendEvent("UserInfoChanged");
-                    RefreshView();
+                    if (this != null && gameObject.activeInHierarchy)
+                    {
+                        RefreshView();
+                    }
                 });
         }
         else
