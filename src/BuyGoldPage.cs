@@ -126,7 +126,7 @@ public class BuyGoldPage : View
                 break;
         }
         // The tip text is always rebuilt from the level, after the switch, whatever case ran.
-        tip.text = Localization.Get(4956, "X" + level);
+        tip.text = level == 0 ? string.Empty : Localization.Get(4956, "X" + level);
         Debug.Log("tip.text" + tip.text);
         countInfo.GetComponent<UITable>().Reposition();
     }
@@ -196,7 +196,7 @@ public class BuyGoldPage : View
             // comes first, with each row index clamped to the table. Example: 3 purchases made and
             // a cap of 8 gives i = 3 to 7, five prices summed.
             int cost = 0;
-            for (int i = index; i < Mathf.Min(StaticDatar.GetSingle().m_vip_dic.GetElement(GameInfo.UserInfo.Vip).gold, (index + 10)); i++)
+            for (int i = GameInfo.UserInfo.record.buygold; i < Mathf.Min(StaticDatar.GetSingle().m_vip_dic.GetElement(GameInfo.UserInfo.Vip).gold, (GameInfo.UserInfo.record.buygold + 10)); i++)
             {
                 int max = Mathf.Min(i, StaticDatar.GetSingle().m_marketMoney_list.Count - 1);
                 cost += StaticDatar.GetSingle().m_marketMoney_list[max].gold[0];
