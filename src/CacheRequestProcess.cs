@@ -121,7 +121,7 @@ public class PressRequestProcess : CacheRequestProcess
 
     float CurInterval()
     {
-        float result = 1 - 1f / Mathf.Min(1, mTimes);
+        float result = 1 - 1f / Mathf.Max(1, mTimes);
         return result > MinInterval ? result : MinInterval;
     }
 
