@@ -303,7 +303,7 @@ public class CameraFightLogic  {
 		if(_offset != m_base_z_offset){
 
 			m_begin_z_offset = m_z_offset;
-			m_target_z_offset = m_begin_z_offset + _offset;
+			m_target_z_offset = m_begin_z_offset - m_base_z_offset + _offset;
 			m_base_z_offset = _offset;
 			m_z_offset_time = m_z_offset_tick = 1;
 		}
@@ -343,6 +343,7 @@ public class CameraFightLogic  {
 			m_lock = true;
 		}else{
             ChangeBase(0,true,1);
+			m_lock = false;
         }
 	}
 
