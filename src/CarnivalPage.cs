@@ -227,7 +227,7 @@ public class CarnivalPage : View
             return -1;
         }
 
-        return string.Compare(lid, rid);
+        return (_l as JDcarnivalTask).id.CompareTo((_r as JDcarnivalTask).id);
     }
 
     public int CurTaskType
