@@ -50,6 +50,8 @@ public class CbDot : IBuffer
 
         m_hurt_type = _sdi.damage_type;
 
+        m_share_data = _share_data;
+
         m_lv = _share_data.lv;
 
         m_fxgid = Single<FightState>.Instance.GetFxGId();
@@ -96,6 +98,12 @@ public class CbDot : IBuffer
 
         m_fxgid = Single<FightState>.Instance.GetFxGId();
 
+        m_crit_rate = _crit_rate;
+
+        m_crit_offset = _crit_offset;
+
+        m_lpos = m_owner.GetPos();
+
         //第一次
         DoDot(_list);
 
@@ -106,10 +114,6 @@ public class CbDot : IBuffer
         m_end_time = (int)m_life_num * m_life_time;
 
         m_debuff = false;
-
-        m_crit_rate = _crit_rate;
-
-        m_crit_offset = _crit_offset;
 
         if (_info.buffer_type > 0 && StaticDatar.G.m_NBuffer_dic.ContainsKey(_info.buffer_type))
         {
