@@ -17,6 +17,9 @@ public class CcSpriteMove : CcUnit {
 			m_tick -= Time.deltaTime;
 			if(m_tick <= 0){
 				m_tick = -1;
+				m_sprite.transform.position = m_epos;
+			} else {
+				m_sprite.transform.position = Vector3.Lerp(m_bpos, m_epos, 1 - m_tick / m_time);
 			}
 		}
 	}
