@@ -95,7 +95,7 @@ public class CgRoot : MonoBehaviour
                 Fader.FadeInOut();
             }
 
-            Single<TimerMgr>.Instance.Wait(1f, RealBegin);
+            Single<TimerMgr>.Instance.Wait("CgRootW", 1f, RealBegin);
 		}
 		else
 		{
@@ -192,6 +192,8 @@ public class CgRoot : MonoBehaviour
 		// rendering itself and never calls the finish callback.
 		SwitchPause(true);
 		Single<UIHandler>.Instance.HideControl("PlotControl");
+		Single<UIHandler>.Instance.HideControl("CgSkipControl");
+		Time.timeScale = 1;
 		
 		for(int i=0;i<m_cg_element_list.Count;i++)
 		{
@@ -209,6 +211,7 @@ public class CgRoot : MonoBehaviour
 	void OnDestroy()
 	{
 		// Cancels pending endings so RelOver cannot run after the root is gone.
+		Single<TimerMgr>.Instance.Remove("CgRootW");
 		Single<TimerMgr>.Instance.Remove("CGRootSkipOver");
 		Single<TimerMgr>.Instance.Remove("CGRootRelOver");
 	}
