@@ -56,6 +56,10 @@ public class CgSpeak : CgInterFace
 						inst.Show(plots[0].chat, camera, target.transform, HeadY, Duration);
 						Single<TimerMgr>.Instance.Wait(Duration,()=>Single<UnitPoolMgr>.Instance.Return(inst.gameObject));
 					}
+					else
+					{
+						Single<UnitPoolMgr>.Instance.Return(inst.gameObject);
+					}
 				}
 			}
 		}
