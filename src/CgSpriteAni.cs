@@ -66,7 +66,6 @@ public class CgSpriteAni : CgInterFace {
                     {
                         m_ani = gameObject.GetComponentInChildren<Animation>();
                     }
-                     m_ani = gameObject.GetComponentInChildren<Animation>();
 
                     if (m_ani == null)
                         return;
