@@ -75,7 +75,7 @@ public class CharTalentInfoView : UIPoolListNode
         target.Icon = talentInfo != null ? talentInfo.icon.ToString() : "-";
         target.IsLocked = false;
         target.IsSelected = false;
-        target.UnlockedLv = TalentHelper.UnlockedLv(GameInfo.UserInfo.Occupation, index);
+        target.UnlockedLv = TalentHelper.UnlockedLv(Data.Occupation, index);
         target.Name = talentInfo != null ? talentInfo.name : Localization.Get("TalentNoTalent");
         target.MapPos = Vector3.one;
     }
