@@ -236,6 +236,7 @@ public class ChatInfoNode : Node
 			msg.text = Single<GameInfo>.Instance.FormatMsg(StaticDatar.GetSingle().m_BroadCast_dic.GetElement(mChatInfo.msg).des, mChatInfo.args).GreyColor();
 			msg.color = ChatUnit.msgColor;
 			sound.SetActive(false);
+			MsgBtn.SetActive(false);
 		}
 		else if(mChatInfo.type == 3)
 		{
