@@ -40,48 +40,47 @@ public class CircleEnermyFlagNumCondition : ParameterizedConditional
 			if(sprite.GetTeam() != aiSprite.GetTeam() && sprite.GetHp() > 0) 
 			{
 				float len = (aiSprite.GetPos() - sprite.GetPos()).magnitude;
-				int effect_id = 1;
-				bool flag = false;
-				switch(this.Operation) 
-				{
-				case CompareType.Equal:
-					if(effect_id == Number) 
-					{
-						flag = true;
-					}
-					break;
-				case CompareType.Greater:
-					if(effect_id > Number) 
-					{
-						flag = true;
-					}
-					break;
-				case CompareType.Less:
-					if(effect_id < Number) 
-					{
-						flag = true;
-					}
-					break;
-				case CompareType.EqualGreater:
-					if(effect_id >= Number) 
-					{
-						flag = true;
-					}
-					break;
-				case CompareType.EqualLess:
-					if(effect_id <= Number) 
-					{
-						flag = true;
-					}
-					break;
-				}
-
-				bool bufferFlag = sprite.GetFlagList().Contains(FlagIdId) && flag;
+				bool bufferFlag = sprite.GetFlagList().Contains(FlagIdId);
 				return len < Distance && bufferFlag;
 			}
 			return false;
 		}).Count;
 		
-		return (calcListCount > 0 ? TaskStatus.Success : TaskStatus.Failure);
+		bool flag = false;
+		switch(this.Operation) 
+		{
+		case CompareType.Equal:
+			if(calcListCount == Number) 
+			{
+				flag = true;
+			}
+			break;
+		case CompareType.Greater:
+			if(calcListCount > Number) 
+			{
+				flag = true;
+			}
+			break;
+		case CompareType.Less:
+			if(calcListCount < Number) 
+			{
+				flag = true;
+			}
+			break;
+		case CompareType.EqualGreater:
+			if(calcListCount >= Number) 
+			{
+				flag = true;
+			}
+			break;
+		case CompareType.EqualLess:
+			if(calcListCount <= Number) 
+			{
+				flag = true;
+			}
+			break;
+		}
+		
+		return (flag ? TaskStatus.Success : TaskStatus.Failure);
     }
 } 
