@@ -34,7 +34,7 @@ public class CircleMonsterNumCondition : ParameterizedConditional
             int sid = sprite.GetRawInfo().IsMonster() ? sprite.GetRawInfo().sid : -1;
             if (sprite.GetHp() > 0)
             {
-                if ((MonsterId > 0 && sid == MonsterId) || MonsterId == 0)
+                if (sprite != self && ((MonsterId > 0 && sid == MonsterId) || (MonsterId == 0 && sid != -1)))
                 {
                     float dis = (self.GetPos() - sprite.GetPos()).magnitude;
                     return dis < Distance * 0.01f;
