@@ -9,13 +9,13 @@ public class CircleEnermyFlagNumCondition : ParameterizedConditional
 	public int Number = 0;
 	
 	public int CompareOperation = 0;
-	public int Distance;
+	public float Distance;
 	
     public override BehaviorDesigner.Runtime.Tasks.TaskStatus OnUpdate()
     {
 		if (Parameters.Count > 0)
 		{
-			Distance = Mathf.FloorToInt(Parameters[0] * 0.01f);
+			Distance = Parameters[0] * 0.01f;
 		}
 		
 		if (Parameters.Count > 1)

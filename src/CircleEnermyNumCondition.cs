@@ -8,7 +8,7 @@ public class CircleEnermyNumCondition : ParameterizedConditional
 	public int Number = 0;
 	
 	public int CompareOperation = 0;
-	public int Distance;
+	public float Distance;
 	
     public override BehaviorDesigner.Runtime.Tasks.TaskStatus OnUpdate()
     {
@@ -23,7 +23,7 @@ public class CircleEnermyNumCondition : ParameterizedConditional
 		}
 		if (Parameters.Count > 2)
 		{
-			Distance = Mathf.FloorToInt(Parameters[2] * 0.01f);
+			Distance = Parameters[2] * 0.01f;
 		}
 		
 		CoreSprite aiSprite = AiMember.Value.Owner;

@@ -18,12 +18,12 @@ public class CircleEnermyOwnEffectCondition : ParameterizedConditional
     /// 比较符
     public int CompareOperation;
     /// 距离
-    public int Distance;
+    public float Distance;
 
 
     public override TaskStatus OnUpdate()
     {
-        if(Parameters.Count > 0) Distance = Mathf.FloorToInt(Parameters[0] * 0.01f);
+        if(Parameters.Count > 0) Distance = Parameters[0] * 0.01f;
         if(Parameters.Count > 1) EffectId = Parameters[1];
         if(Parameters.Count > 2) Operation = (CompareType)Parameters[2];
         if(Parameters.Count > 3) Number = Parameters[3];

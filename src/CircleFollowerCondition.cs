@@ -10,14 +10,14 @@ public class CircleFollowerCondition : ParameterizedConditional
     public CompareType Operation;
 
     /// 距离
-    public int Distance;
+    public float Distance;
 
 
 
     public override TaskStatus OnUpdate()
     {
         if(Parameters.Count > 0) Operation = (CompareType)Parameters[0];
-        if(Parameters.Count > 1) Distance = Mathf.FloorToInt(Parameters[1] * 0.01f);
+        if(Parameters.Count > 1) Distance = Parameters[1] * 0.01f;
 
         CoreSprite self = AiMember.Value.Owner;
 

@@ -228,7 +228,7 @@ public class DataDrivenTreeFactory
 			index++;
 		}
 
-		int monsterData = 0;
+		float monsterData = 0;
 		Selector cmpSeq = new Selector();
 		cmpSeq.NodeData = new NodeData();
 		int cmpIndex = 0;
@@ -245,7 +245,7 @@ public class DataDrivenTreeFactory
 				CircleEnermyNumCondition checkNum = cmp as CircleEnermyNumCondition;
 				if (checkNum.Parameters.Count > 2)
 				{
-					monsterData = Mathf.FloorToInt(checkNum.Parameters[2] * 0.01f);
+					monsterData = checkNum.Parameters[2] * 0.01f;
 				}
 			}
 			if (cmp != null)

@@ -14,7 +14,7 @@ public class SectorEnermyNumCondition : ParameterizedConditional
     /// 比较符
     public int CompareOperation;
     /// 距离
-    public int Distance;
+    public float Distance;
     /// 角度
     public int Degree;
 
@@ -22,7 +22,7 @@ public class SectorEnermyNumCondition : ParameterizedConditional
     {
         if(Parameters.Count > 0) Operation = (CompareType)Parameters[0];
         if(Parameters.Count > 1) Number = Parameters[1];
-        if(Parameters.Count > 2) Distance = Mathf.FloorToInt(Parameters[2] * 0.01f);
+        if(Parameters.Count > 2) Distance = Parameters[2] * 0.01f;
 
         CoreSprite self = AiMember.Value.Owner;
         int count = AiMember.Value.CoreEngine.GetSpriteList().FindAll((sprite) =>
