@@ -28,7 +28,7 @@ public class ClientBlock : ClientProp
         Renderer[] renders = m_go.GetComponentsInChildren<Renderer>();
         foreach (Renderer render in renders)
         {
-            if (render.material.HasProperty("_HurtColor"))
+            if (render.sharedMaterial != null && render.sharedMaterial.HasProperty("_HurtColor"))
             {
                 m_mat_list.Add(render.material);
                 render.material.EnableKeyword("_LIGHT_TEX_ON");
@@ -38,6 +38,11 @@ public class ClientBlock : ClientProp
 
     public override void Release()
     {
+        for (int i = 0; i < m_mat_list.Count; ++i)
+        {
+            UnityEngine.Object.Destroy(m_mat_list[i]);
+        }
+        m_mat_list.Clear();
         UnityEngine.Object.Destroy(m_go);
     }
 

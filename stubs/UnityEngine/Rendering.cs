@@ -134,6 +134,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { m_materials = new[] { value }; } }
 		public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
+		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 	public class MeshRenderer : Renderer { }
