@@ -23,6 +23,11 @@ public class ClientHelper
         rv.y = 0;
         rv.x = (k * k * _p1.x + k * (_point.z - _p1.z) + _point.x) / (k * k + 1);
         rv.z = k * (rv.x - _p1.x) + _p1.z;
+        if (_p2.x == _p1.x)
+        {
+            rv.x = _p1.x;
+            rv.z = _point.z;
+        }
 
         if (_extern && !InLine(_p1, _p2, rv))
         {
@@ -56,6 +61,11 @@ public class ClientHelper
         rv.y = 0;
         rv.x = (k * k * _p1.x + k * (_point.z - _p1.z) + _point.x) / (k * k + 1);
         rv.z = k * (rv.x - _p1.x) + _p1.z;
+        if (_p2.x == _p1.x)
+        {
+            rv.x = _p1.x;
+            rv.z = _point.z;
+        }
 
         return InLine(_p1, _p2, rv);
     }
@@ -117,11 +127,16 @@ public class ClientHelper
 
         p1.y = p2.y = _point.y = 0;
      
-        float k = (p2.z - p1.z) / (p2.x - p1.x);
+        float k = p2.x != p1.x ? (p2.z - p1.z) / (p2.x - p1.x) : 0f;
         Vector3 rv = new Vector3();
         rv.y = 0;
         rv.x = (k * k * p1.x + k * (_point.z - p1.z) + _point.x) / (k * k + 1);
         rv.z = k * (rv.x - p1.x) + p1.z;
+        if (p2.x == p1.x)
+        {
+            rv.x = p1.x;
+            rv.z = _point.z;
+        }
 
         if (_extern && !InLine(_holder, _index, rv))
         {
