@@ -35,14 +35,24 @@ public class ClubAuctionPage : View
         groupBtns.Init(0, "common_frame_bg", "login_select");
     }
 
+    bool timersStopped = false;
+
     void OnEnable()
     {
         Single<EventManager>.Instance.AddListener<int>("SwitchGroupBtn", SwitchTab);
+        if (timersStopped)
+        {
+            timersStopped = false;
+            RefreshView();
+        }
     }
 
     void OnDisable()
     {
         Single<EventManager>.Instance.RemoveListener<int>("SwitchGroupBtn", SwitchTab);
+        Single<TimerMgr>.Instance.Remove("CountDown");
+        Single<TimerMgr>.Instance.Remove("AuctionRefresh");
+        timersStopped = true;
     }
 
     void SwitchTab(int tabIndex)
