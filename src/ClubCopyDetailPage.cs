@@ -334,6 +334,7 @@ public class ClubCopyDetailPage : View
             Transform parent = mSlots.slotList[info.gkid - minStage].transform;
             t.parent = parent;
             t.localPosition = Vector3.zero;
+            effObj.SetActive(true);
         }
         else
         {
