@@ -282,6 +282,8 @@ public class ClubCopyUnit : Node {
         NetworkHandler.Instance.Request(317041u, args, delegate (uint id, object msg)
         {
             RaidOpenMsg raidOpenMsg = msg as RaidOpenMsg;
+            if (Single<UnionInfo>.Instance.union.raid == null)
+                Single<UnionInfo>.Instance.union.raid = new Dictionary<string, RaidInfo>();
             Single<UnionInfo>.Instance.union.raid[mChapter.id.ToString()] = raidOpenMsg.data;
             Single<UnionInfo>.Instance.union.raidRec = Math.Max(raidOpenMsg.data.gkid, Single<UnionInfo>.Instance.union.raidRec);
 
