@@ -48,6 +48,11 @@ public class ComicFrame : MonoBehaviour, IComicSequence
     /// </summary>
     public void PlayAnim()
     {
+        for (int i = 0; i < mProcess.Count; ++i)
+        {
+            Single<ProcessManager>.Instance.Remove(mProcess[i]);
+        }
+        mProcess.Clear();
         //trigger all anim
         float trigger_time = 0;
         for (int i = 0; i < Steps.Count; ++i)

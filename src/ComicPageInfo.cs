@@ -44,6 +44,11 @@ public class ComicPageInfo : MonoBehaviour, IComicSequence
     /// </summary>
     public void PlayAnim()
     {
+        for (int i = 0; i < mProcess.Count; ++i)
+        {
+            Single<ProcessManager>.Instance.Remove(mProcess[i]);
+        }
+        mProcess.Clear();
         gameObject.SetActive(true);
         for (var i = 0; i < Frames.Count; ++i)
         {
