@@ -13,12 +13,17 @@ public static class CoroutineHelper
 
         Single<EventManager>.Instance.AddListener(eventType, listener);
 
-        while (got == false)
+        try
         {
-            yield return null;
+            while (got == false)
+            {
+                yield return null;
+            }
         }
-
-        Single<EventManager>.Instance.RemoveListener(eventType, listener);
+        finally
+        {
+            Single<EventManager>.Instance.RemoveListener(eventType, listener);
+        }
     }
 
     public static IEnumerator WaitEvent<T>(string eventType, System.Action<T> onEvent)
@@ -33,12 +38,17 @@ public static class CoroutineHelper
 
         Single<EventManager>.Instance.AddListener(eventType, listener);
 
-        while (got == false)
+        try
         {
-            yield return null;
+            while (got == false)
+            {
+                yield return null;
+            }
         }
-
-        Single<EventManager>.Instance.RemoveListener(eventType, listener);
+        finally
+        {
+            Single<EventManager>.Instance.RemoveListener(eventType, listener);
+        }
     }
 
     public static IEnumerator Request(uint id, NetworkArgument arg, NetworkCallback cb)
