@@ -129,7 +129,7 @@ public class CuoHePage : View
                             AreneRobotFight();
                         }
 
-                        if (Single<ArenaState>.Instance.b11_score <= GameInfo.UserInfo.pvp_robot_rank_low
+                        else if (Single<ArenaState>.Instance.b11_score <= GameInfo.UserInfo.pvp_robot_rank_low
                            && _span.TotalSeconds > m_quick_ptime)
                         {
                             m_can_req_begin = false;
