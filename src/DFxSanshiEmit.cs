@@ -50,7 +50,7 @@ public class DFxSanshiEmit : MonoBehaviour {
                 V.x = Mathf.Sin(deg_unit * Mathf.Deg2Rad * i) * _temp_radius;
                 V.z = Mathf.Cos(deg_unit * Mathf.Deg2Rad * i) * _temp_radius;
                 V.Normalize();
-                Ray ray = new Ray(this.transform.position, V);
+                Ray ray = new Ray(Vector3.zero, V);
                 Gizmos.DrawRay(ray);
             }
         }
