@@ -321,6 +321,7 @@ public class DataDrivenTreeFactory
 			else
 			{
 				Debug.LogErrorFormat("Duplicate task - AI:{0} task:{1}", MonsterId,action.aiId);
+				seq = null;
 			}
 		}
 
