@@ -18,20 +18,23 @@ public static class Debugger
     public static void Log(string str, params object[] args)
     {
         // string.Format throws when a placeholder has no matching argument, and literal braces
-        // must be doubled even when no args are passed.
-        str = string.Format(str, args);
+        // must be doubled when args are passed.
+        if (args != null && args.Length > 0)
+            str = string.Format(str, args);
         Debug.Log(str);
     }
 
     public static void LogWarning(string str, params object[] args)
     {
-        str = string.Format(str, args);
+        if (args != null && args.Length > 0)
+            str = string.Format(str, args);
         Debug.LogWarning(str);
     }
 
     public static void LogError(string str, params object[] args)
     {
-        str = string.Format(str, args);
+        if (args != null && args.Length > 0)
+            str = string.Format(str, args);
         Debug.LogError(str);
     }
 }
