@@ -67,7 +67,7 @@ public class Dialog : View
 
     public void SetInfo(DialogStyle style, string title, string content, StringCallBack callback,string detail ="")
     {
-        if (content != null && content.Contains("&"))
+        if (content != null && content.Contains("&") && content.Split('&').Length >= 4)
         {
             string[] info = content.Split('&');
             open_info0.text = info[0];

@@ -83,6 +83,9 @@ public class UiPageTests
         Click(dialog.centerBtn.gameObject);
         Assert.Equal("confirm", answer);
         EngineHost.RunFrame(0.01f);
+        // an '&' that does not give a cost's four parts stays plain text
+        ui.ShowDialog(DialogStyle.DS_ConfirmOnly, string.Empty, "salt & pepper", s => answer = s);
+        Assert.Equal("salt & pepper", Object.FindObjectOfType<Dialog>().contentLbl.text);
         ui.ReleaseImmediately();
     }
 
