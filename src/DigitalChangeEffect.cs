@@ -53,10 +53,13 @@ public class DigitalChangeEffect : MonoBehaviour
         t.From = from;
         t.To = to;
         t.Strength = strength;
+        t.mStrength = strength;
         t.CurValue = from;
         t.Callback = callback;
-        if (strength <= 0f)
+        if (strength <= 0f || from == to)
         {
+            t.mCurValue = to;
+            label.text = to.ToString();
             if (t.Callback != null) t.Callback();
             t.enabled = false;
         }
@@ -88,10 +91,13 @@ public class DigitalChangeEffect : MonoBehaviour
         t.From = from;
         t.To = to;
         t.Strength = strength;
+        t.mStrength = strength;
         t.CurValue = from;
         t.Callback = callback;
         if (strength <= 0f || from == to)
         {
+            t.mCurValue = to;
+            label.text = to.ToString();
             if (t.Callback != null) t.Callback();
             t.enabled = false;
         }
