@@ -103,7 +103,7 @@ public class DmAiUseSkill : IDriveMsg
         {
             CoreSprite _tp = m_core_engine.GetSprite(m_target_id);
 
-            if (_tp.GetHp() > 0)
+            if (_tp != null && _tp.GetHp() > 0)
             {
                 _cp.SetTarget(_tp);
                 m_core_engine.TakeSkill(_cp, _tp,_cs, 0, _runList,true);
@@ -126,6 +126,10 @@ public class DmAiUseSkill : IDriveMsg
         Debug.LogWarning("Ai UseSkill Back!");
         List<IAction> runList = new List<IAction>();
         CoreSprite _cp = m_core_engine.GetSprite(m_id);
+        if (_cp == null)
+        {
+            return runList;
+        }
         m_core_engine.GetSkillPlayer().Cancel(_cp, runList,true);
         _cp.RebackPos(m_pos_record);
         return runList;
