@@ -10,7 +10,7 @@ public class DmSpeak : IDriveMsg
 
     public DmSpeak(string _msg) {
         m_type = DriveMsgType.SPEAK;
-        string[] temp_str = _msg.Split('|');
+        string[] temp_str = _msg.Split(new char[] { '|' }, 3);
         m_id = int.Parse(temp_str[1]);
         msg = temp_str[2];
         Debug.Log("DmSpeak msg:" + msg);
