@@ -16,7 +16,7 @@ public class DmChangeRot : IDriveMsg {
 	
 		m_id = int.Parse(str[1]);
 		m_dir = R3SkillUtiliy.GetVec3FromStr(str[2]);
-		m_speed = float.Parse(str[3]);
+		m_speed = float.Parse(str[3].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public DmChangeRot(int _id, Vector3 _dir, float _speed)

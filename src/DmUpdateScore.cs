@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Globalization;
 
 public class DmUpdateScore : IDriveMsg
 {
@@ -20,8 +21,8 @@ public class DmUpdateScore : IDriveMsg
 		m_type	=DriveMsgType.UPDATE_SCORE;
 
 		string[] des=_msg.Split('|');
-		m_left_socre	=float.Parse(des[1]);
-		m_right_socre	=float.Parse(des[2]);
+		m_left_socre	=float.Parse(des[1].Replace(',', '.'), CultureInfo.InvariantCulture);
+		m_right_socre	=float.Parse(des[2].Replace(',', '.'), CultureInfo.InvariantCulture);
 
 		m_status		=int.Parse(des[3]);
 		m_gstatus		=int.Parse(des[4]);
@@ -60,6 +61,6 @@ public class DmUpdateScore : IDriveMsg
 
 		List<IAction> ret_value = new List<IAction>();
 		m_core_engine.ResetNetScore((float)m_back_left, (float)m_back_right, m_status, m_gstatus, m_pross,ret_value);
-		return null;
+		return ret_value;
 	}
 }
