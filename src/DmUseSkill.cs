@@ -149,6 +149,8 @@ public class DmUseSkill : IDriveMsg
 		List<IAction> ret_value=new List<IAction>();
 		CoreSprite go	=m_core_engine.GetSprite((int)m_id);
 
+		if(go==null)return ret_value;
+
 		m_core_engine.GetSkillPlayer().Cancel(go,ret_value,true);
 		go.RebackPos( m_pos_record );
 

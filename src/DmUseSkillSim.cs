@@ -107,6 +107,7 @@ public class DmUseSkillSim : IDriveMsg
 
 		List<IAction> ret_value=new List<IAction>();
 		CoreSprite go	=m_core_engine.GetSprite((int)m_id);
+		if(go==null) return ret_value;
 		m_core_engine.GetSkillPlayer().Cancel(go,ret_value,true);
 		go.RebackPos( m_pos_record );
 
