@@ -68,6 +68,7 @@ public class DmUseSkillSim : IDriveMsg
 
 		//通过nid查找到精灵
 		CoreSprite go=m_core_engine.GetSprite((int)m_id);
+		if(go==null) return ret_value;
 
 		m_pos_record=go.GetPos();
 
@@ -81,7 +82,7 @@ public class DmUseSkillSim : IDriveMsg
 		if(m_target_id!=-1)
 		{
 			CoreSprite target=m_core_engine.GetSprite((int)m_target_id);
-			if(target.GetHp()>0){
+			if(target!=null && target.GetHp()>0){
 				go.SetTarget(target);
 				m_core_engine.TakeSkill(go,target,go.GetSkill((int)m_skill_id),0,ret_value,true);
 				ret_value.Add(new RaUseSkill((int)m_id,(int)m_skill_id,(int)m_target_id,m_pos,m_forward));
