@@ -49,6 +49,9 @@ public class DmUseTalentSkill : IDriveMsg
 
 		//通过nid查找到精灵
 		CoreSprite go=m_core_engine.GetSprite((int)m_id);
+		if(go==null){
+			return ret_value;
+		}
 
 		CoreSkill skill			= go.GetSkill((int)m_skill_id);
 		CoreSprite target=null;
