@@ -71,11 +71,12 @@ public class DyExchangeUnit : View
             GameInfo.SyncUserDataAndShow(message.cache, true);
             DynamicInfo dy = Single<DynamicData>.Instance.DynamicTabs.GetElement(Single<DynamicData>.Instance.current_id);
             // After the reply, the event's local counter for this key starts at 1 or is
-            // incremented; the view is not refreshed here.
+            // incremented, then the rows are redrawn in place.
             if (!dy._val.ContainsKey(key))
                 dy._val[key] = 1;
             else
                 dy._val[key]++;
+            viewHelper.RefreshView(true);
         });
     }
 

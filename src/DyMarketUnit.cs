@@ -97,6 +97,7 @@ public class DyMarketUnit : View
                 {
                     curDynInfo._val[id] += num;
                 }
+                viewHelper.RefreshView(true);
             });
     }
 
