@@ -96,6 +96,9 @@ public class DynamicData : Single<DynamicData> {
 			if(!string.IsNullOrEmpty(cur_id)){
 				return cur_id;
 			}
+			if(ShowTabs.Count == 0){
+				return "";
+			}
 			return ShowTabs[0].id;
 		}
 	}
@@ -232,7 +235,7 @@ public class DynamicData : Single<DynamicData> {
 				return "";
 			}
 			if(info.STime == 0){
-				return Localization.Get(4894) + " " + GameCore.Utility.GetDetailTimeDes(vip_etime);
+				return Localization.Get(4894) + " " + GameCore.Utility.GetDetailTimeDes(info.ETime);
 			}
 			return GameCore.Utility.GetDetailTimeDes(info.STime) + "-" + GameCore.Utility.GetDetailTimeDes(info.ETime);
 		}
@@ -247,7 +250,7 @@ public class DynamicData : Single<DynamicData> {
 					return "";
 				}
 				if(string.IsNullOrEmpty(t.stime)){
-					return Localization.Get(4894)+" "+GameCore.Utility.GetDetailTimeDes(vip_etime);
+					return Localization.Get(4894)+" "+GameCore.Utility.GetDetailTimeDes(GameCore.ServerTime.Instance.Parse(t.etime));
 				}
 				return GameCore.Utility.GetDetailTimeDes(GameCore.ServerTime.Instance.Parse(t.stime)) + "-" + GameCore.Utility.GetDetailTimeDes(GameCore.ServerTime.Instance.Parse(t.etime));
 		}
