@@ -97,7 +97,7 @@ public class DynamicNode : Node
         Go.name = "DynamicNode_" + NodeIndex;
     }
 
-    void OnDiable()
+    void OnDisable()
     {
         TimerMgr.Instance.Remove("DyUnitTimer_" + id);
     }
