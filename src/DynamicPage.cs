@@ -59,7 +59,7 @@ public class DynamicPage : View
         JDrewardTable t = DynamicData.Instance.GetTabs(false)[DynamicData.Instance.CurrentIndex];
 
         // The previous unit is hidden only when the new tab uses a different unit name.
-        if(!string.IsNullOrEmpty(DyUnitName) && DyUnitName != DynamicData.Instance.CurUnitName)
+        if(!string.IsNullOrEmpty(DyUnitName) && DyUnitName != DynamicData.Instance.CurUnitName && units.ContainsKey(DyUnitName))
         {
             units[DyUnitName].SetActive(false);
         }
