@@ -72,6 +72,7 @@ public class EditSkillEffectGround : EditSkillEffect
         m_trap_root = m_raw_go.transform.Find("Trap").gameObject;
 
         m_trap_check.value = m_data.is_trap == 1;
+        m_trap_root.SetActive(m_data.is_trap == 1);
 
 
 
@@ -156,7 +157,14 @@ public class EditSkillEffectGround : EditSkillEffect
         m_trap_z_offset_bar.SetValue(m_data.trap.origin_offset[1]);
 
 
-        GlMgr.GetSingle().RefreshAreaShow(m_data.trap.area, m_data.trap.area_arg, m_data.trap.origin_offset, 1);
+        if (m_data.is_trap == 1)
+        {
+            GlMgr.GetSingle().RefreshAreaShow(m_data.trap.area, m_data.trap.area_arg, m_data.trap.origin_offset, 1);
+        }
+        else
+        {
+            GlMgr.GetSingle().CloseBase(1);
+        }
 
 
 
@@ -634,6 +642,11 @@ public class EditSkillEffectSpe : EditSkillEffect
         {
             m_buffer_data = StaticDatar.GetSingle().m_NBuffer_dic[m_spe_data.buffer.b_type];
         }
+        else
+        {
+            m_buffer_data = null;
+        }
+        m_buffer_data_fx1_label.gameObject.SetActive(m_buffer_data != null);
 
         
 
