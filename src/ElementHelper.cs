@@ -74,7 +74,10 @@ public static class ElementHelper
 		MinLevel = -1;
 		InitTable();
 		List<JDNElement> OccEleList = ElementPowerList (occ); 
-		ElementListMap[(int)occ].ConvertToList(ref ElementProgressList, 
+		List<string> modelList = ElementListMap.ContainsKey((int)occ) 
+						? ElementListMap[(int)occ] 
+						: new List<string>();
+		modelList.ConvertToList(ref ElementProgressList, 
 											ToElementProgressMethod,
 											LevelOccFilter);	
 		return ElementProgressList;
