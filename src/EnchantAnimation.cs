@@ -237,7 +237,7 @@ public class EnchantAnimation : MonoBehaviour
     {
         if (mElapsed < FlyTime && mElapsed > FlyDelay)
         {
-            if (DestinationIndex > 0)
+            if (DestinationIndex >= 0)
             {
                 if (MoveEffectObj1 != null)
                 {
@@ -260,7 +260,7 @@ public class EnchantAnimation : MonoBehaviour
             {
                 float ratio = (mElapsed - FlyDelay) / firstPartTime * 0.5f;
                 MoveTrans.position = mCurve.GetPointAt(ratio);
-                MoveTrans.localScale = Vector3.Lerp(Vector3.one, BigScale, ratio);
+                MoveTrans.localScale = Vector3.Lerp(Vector3.one, BigScale, ratio * 2.0f);
             }
             else
             {
