@@ -590,7 +590,7 @@ public class EquipEvolvePage: View
                 }
                 else
                 {
-                    info.arg = info.arg.Replace("&" + view.Data.EquipData.key, string.Empty);
+                    info.arg = RemoveArgUid(info.arg, view.Data.EquipData.key);
 
                     SoundMgr.GetSingle().play_se("ui_weaponput");
                 }
@@ -751,12 +751,32 @@ public class EquipEvolvePage: View
     {
         PageInfo info = Single<UIHandler>.Instance.GetPageInfo("EquipEvolvePage");
 
-        info.arg = info.arg.Replace("&" + uid, string.Empty);
+        info.arg = RemoveArgUid(info.arg, uid);
 
         RefreshView();
 
         SoundMgr.GetSingle().play_se("ui_weaponput");
 
+    }
+
+    private static string RemoveArgUid(string arg, string uid)
+    {
+        if (string.IsNullOrEmpty(arg))
+        {
+            return arg;
+        }
+
+        string[] parts = arg.Split('&');
+        string result = parts[0];
+        for (int i = 1; i < parts.Length; i++)
+        {
+            if (parts[i] != uid)
+            {
+                result += "&" + parts[i];
+            }
+        }
+
+        return result;
     }
 
     private void OnCurEquipRemove(GameObject go)
