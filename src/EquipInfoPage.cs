@@ -732,7 +732,7 @@ public class EquipInfoPage:View
         bool isSuitActive = mSuitPosActiveIdList.Contains(armorPos);
         string suitColor = isSuitActive ? "[FFFFFF]" : "[777777]";
         string suitEquipName = isSuitActive ? UserInfo.GetEquipData(armorPos).Data.name : data;
-        target.Value = suitColor + data;
+        target.Value = suitColor + suitEquipName;
     }
 
     private bool SuitEquipNameFilter(string data,int index)
