@@ -212,6 +212,8 @@ public class EquipInhertPage : View
                 LabelModel levelModel = ((operateCondition & InhertLimitType.LowerLevel) > 0 ? mDecreaseMsg : mIncreaseMsg);
                 levelModel.Text = mSourceEquipData.lv.ToString();
 
+                BasicHelper.SyncLabel(mLevelResultValueLabel, levelModel);
+
                 LabelModel powerModel = ((operateCondition & InhertLimitType.LowerPower) > 0 ? mDecreaseMsg : mIncreaseMsg);
                 powerModel.Text = power.ToString();
 
