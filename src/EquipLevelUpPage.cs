@@ -265,7 +265,6 @@ public class EquipLevelUpPage : View {
 			mHighlightEffectObj.SetActive(true);
 			mHighlightEffectObj.transform.localPosition = new Vector3(4.6f,2.5f,0);
 			mMaxPreviewHintLabelObj.SetActive(true);
-			return;
 		} else {
 			mEmptyContentObject.SetActive(false);
 			mPutOnContentObject.SetActive(true);
@@ -553,7 +552,7 @@ public class EquipLevelUpPage : View {
 		}
 
 		if (equipModel1.EquipData.lv!=equipModel2.EquipData.lv) {
-			if (equipModel1.EquipData.IsMaxLevel || equipModel1.EquipData.IsMaxLevel) {
+			if (equipModel1.EquipData.IsMaxLevel != equipModel2.EquipData.IsMaxLevel) {
 				return equipModel1.EquipData.IsMaxLevel ? 1 : -1;
 			}
 		}
