@@ -125,6 +125,7 @@ public class EquipPowerUpPage : View
         mMaxLimitMsg.Text = Localization.Get("EquipReachPowerUpLimit");
         EventDelegate.Set(mSwitchButton.onClick, FastNumB);
 
+        Single<EventManager>.Instance.AddListener("AttrProgressEnd", AttrProgressEnd);
         Single<EventManager>.Instance.AddListener("PowerUpStartAddAttr", StartAddAttr);
         Single<EventManager>.Instance.AddListener("ImmediatelyAttrProgressEnd", ImmediatelyAttrProgressEnd);
         Single<EventManager>.Instance.AddListener("InputLock", InputLock);
