@@ -109,9 +109,9 @@ public class FightCenter : MonoBehaviour {
 				}
 			} else {
 				// Local fights only: moves the bar across the last 0.2 as the countdown drains,
-				// e.g. with 0.25 s left the bar shows 0.8 + 0.75 × 0.2 = 0.95.
+				// e.g. with 0.25 s left the bar shows 0.8 + 0.5 × 0.2 = 0.9.
 				if (!Single<FightState>.Instance.NeedSocket()) {
-					m_load_control.UpdateProgress(mc_other_bar_max + ((1 - m_end_tick / 1)) * (1 - mc_other_bar_max));	
+					m_load_control.UpdateProgress(mc_other_bar_max + ((1 - m_end_tick / mc_quick_end_time)) * (1 - mc_other_bar_max));	
 				}
 			}
 		}
@@ -198,6 +198,13 @@ public class FightCenter : MonoBehaviour {
 				Single<ZhanChangState>.Instance.res_list[i] = 0;
 			}
 		}
+		if (Single<FightState>.Instance.starList == null) {
+			//没有收到消息，就给一个默认
+			Single<FightState>.Instance.starList = new List<int>();
+			Single<FightState>.Instance.starList.Add(100);
+			Single<FightState>.Instance.starList.Add(300);
+			Single<FightState>.Instance.starList.Add(3000);
+		}
 		// Chooses the time limit by mode. Most modes read an integer from a base config entry,
 		// while CLUB_FUBEN, WORLD_TREE, CLUB_POINT and STORY take it from other sources, and any
 		// unlisted mode gets -1.
@@ -231,13 +238,6 @@ public class FightCenter : MonoBehaviour {
 			Single<FightState>.Instance.LimitTime = int.Parse(StaticDatar.G.m_base_dic["under_time"].val);
 		} else
 			Single<FightState>.Instance.LimitTime = -1;
-		if (Single<FightState>.Instance.starList == null) {
-			//没有收到消息，就给一个默认
-			Single<FightState>.Instance.starList = new List<int>();
-			Single<FightState>.Instance.starList.Add(100);
-			Single<FightState>.Instance.starList.Add(300);
-			Single<FightState>.Instance.starList.Add(3000);
-		}
 		// Only the ZHANCHANG mode plays in the resource mode, with its cap read from the battle
 		// base table; every other mode is set to normal play.
 		if (m_type == FightType.ZHANCHANG) {
@@ -1137,7 +1137,7 @@ public class FightCenter : MonoBehaviour {
 		// Lobby ends in JumpBack, which sets currentFightType to IDLE before the check below runs.
 		Lobby(false);
 
-		if (Single<FightState>.Instance.currentFightType == FightType.OFFLINE_PVP) {
+		if (m_temp_fight_type == FightType.OFFLINE_PVP) {
 			HonorHelper.ShowRankUpPage();
 		}
 	}
