@@ -109,7 +109,7 @@ public class FightExternPage : View {
             return;
         }
 
-        if (GameInfo.UserInfo.Diamond <= cost)
+        if (GameInfo.UserInfo.Diamond < cost)
         {
             Single<UIHandler>.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, string.Empty, 
                                                 StaticDataMgr.GetStr("ZuanShiBuZu"));
