@@ -284,7 +284,7 @@ public class FightPausePage : GameCore.View
         if (m_num >= 20)
         {
             m_num = 0;
-            if (GameInfo.UserInfo.Name.Contains("E108"))
+            if (Debug.isDebugBuild && GameInfo.UserInfo.Name.Contains("E108"))
             {
                 string path = "Prefab_Skill_Effects/Hero_Skill_Effects/zs/ZS_11_Dashasifang_hurt_spell02_Mid";
                 Single<ResourceHandler>.Instance.LoadRes(path, delegate (UnityEngine.Object res) 

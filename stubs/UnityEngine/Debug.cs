@@ -57,6 +57,7 @@ namespace UnityEngine
 		}
 		static readonly Logger s_logger = new Logger(new ConsoleHandler());
 		public static ILogger logger { get { return s_logger; } }
+		public static bool isDebugBuild { get { return false; } }
 
 		static void Write(LogType type, string message, string stack)
 		{
