@@ -125,7 +125,10 @@ public class FirstPayPage : GameCore.View
         List<ItemModel> itemModels = BasicHelper.UnfoldItemModelList(list, true);
         mRewardPoolList.Initialize(itemModels, UIPoolList.E_ScrollOption.ResetToZero);
         mSpecialNameLabel.text = (itemModels.Count > 0) ? itemModels[0].Name : string.Empty;
-        mNameQualitySprite.color = SpriteColorDict.ins.GetColor("ItemInfoNameBgQuality2", itemModels[0].Quality);
+        if (itemModels.Count > 0)
+        {
+            mNameQualitySprite.color = SpriteColorDict.ins.GetColor("ItemInfoNameBgQuality2", itemModels[0].Quality);
+        }
 
         mPriceHeadLabel.text = Localization.Get("FirstPayPriceHead");
         mCenter.Reposition();
