@@ -124,6 +124,13 @@ public class FriendData : Single<FriendData>
                         RoleDtailInfoDic[d._id] = d;
                     }
                 }
+                foreach (string id in rep.Split(','))
+                {
+                    if (!RoleDtailInfoDic.ContainsKey(id))
+                    {
+                        FriendApplyList.Remove(id);
+                    }
+                }
                 SyncApplyFriendDetail(cb);
                 return;
 
@@ -185,6 +192,13 @@ public class FriendData : Single<FriendData>
                 foreach (FrinedRowData d in data.data)
                 {
                     RoleDtailInfoDic[d._id] = d;
+                }
+            }
+            foreach (string id in rep.Split(','))
+            {
+                if (!RoleDtailInfoDic.ContainsKey(id))
+                {
+                    FriendList.Remove(id);
                 }
             }
             SyncFriendDetail(cb);
