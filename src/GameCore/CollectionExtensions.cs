@@ -56,7 +56,10 @@ namespace GameCore
                     dir[key] = (TValue)(object)((double)(object)dir[key] + (double)(object)value);
                     break;
                 default:
-                    dir[key] = default(TValue);
+                    if (!dir.ContainsKey(key))
+                    {
+                        dir.Add(key, default(TValue));
+                    }
                     break;
             }
         }
@@ -88,7 +91,10 @@ namespace GameCore
                     dir[key] = (TValue)(object)((double)(object)dir[key] - (double)(object)value);
                     break;
                 default:
-                    dir[key] = default(TValue);
+                    if (!dir.ContainsKey(key))
+                    {
+                        dir.Add(key, default(TValue));
+                    }
                     break;
             }
         }
