@@ -214,6 +214,7 @@ namespace GameCore
 			Single<EventManager>.Instance.RemoveListener(EVENTTYPE.SWITCH_DAY.ToString(), Single<GameInfo>.Instance.ClearRecord);
 			Single<EventManager>.Instance.RemoveListener<string>("TimeInvalid", TimeInvalid);
 			Single<EventManager>.Instance.RemoveListener<string>("FOCUSESWITCH", OnFocuseSwitch);
+			Single<EventManager>.Instance.RemoveListener<JsonData>("BatteryChanged", OnBatteryChanged);
             Application.RegisterLogCallback(null);
         }
 
