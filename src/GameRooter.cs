@@ -76,13 +76,19 @@ public class GameRooter : Single<GameRooter>, IProcess
         SDKManager.OnWillInitGame();
 
         Debug.Log("[GameRooter] VersionCheck");
+        bool versionOk = true;
         yield return Task_VersionCheck((bool valid) =>
         {
             if (!valid)
             {
+                versionOk = false;
                 return;
             }
         });
+        if (!versionOk)
+        {
+            yield break;
+        }
 
         yield return ShowFacadeTask();
 
@@ -426,7 +432,7 @@ public class GameRooter : Single<GameRooter>, IProcess
         {
             string[] hostArray = Single<SelectServerState>.Instance.CurServer.host.Split(',');
             string host = hostArray[ServerTime.Now.Second % hostArray.Length];
-            string[] urlSplit = Single<SelectServerState>.Instance.CurServer.host.Replace("http://", string.Empty).Split(':');
+            string[] urlSplit = host.Replace("http://", string.Empty).Split(':');
             string url = urlSplit[0];
             int port = 80;
             if (urlSplit.Length > 1)
@@ -706,6 +712,7 @@ public class GameRooter : Single<GameRooter>, IProcess
             Single<FightState>.Instance.RecFobirdTimeZc = new DateTime(long.Parse(PlayerPrefs.GetString("RecFobirdTimeZc", fillString)));
             Single<FightState>.Instance.RecFobirdTimeUnder = new DateTime(long.Parse(PlayerPrefs.GetString("RecFobirdTimeUnder", fillString)));
             Single<FightState>.Instance.RecFobirdTimeClub = new DateTime(long.Parse(PlayerPrefs.GetString("RecFobirdTimeClub", fillString)));
+            Single<FightState>.Instance.RecFobirdTimeClubPoint1v1 = new DateTime(long.Parse(PlayerPrefs.GetString("RecFobirdTimeClubPoint1v1", fillString)));
             Single<FightState>.Instance.NeedReconnect = false;
             NGUIDebug.Log("start game False");
             Single<FightState>.Instance.RecInfo = null;
