@@ -299,10 +299,10 @@ public class GemPlugPage : View {
 							}
 							this.mArmorPartModelList[j].ShowNotification = indicate;
 							if (indicate) {
-								if (i < this.mStartIndex) {
+								if (j < this.mStartIndex) {
 									indicateBefore = true;
 								}
-								if (i >= this.mStartIndex + this.mVisibleCount) {
+								if (j >= this.mStartIndex + this.mVisibleCount) {
 									indicateAfter = true;
 								}
 							}
