@@ -145,7 +145,7 @@ public class GiftUnit : MonoBehaviour
                 {
                     int _day = itemInfo.LTot % itemInfo.LDay;
                     _tmpDayCount = Math.Min(_tmpDayCount, _day);
-                    tipLabel.text = (_day - _tmpDayCount) + "/" + (_day) + Localization.Get(4470);
+                    tipLabel.text = _dayLeftCount + "/" + itemInfo.LTot + Localization.Get(4470);
                 }
             }
             else if (itemInfo.LTot > 0)
