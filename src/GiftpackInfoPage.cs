@@ -30,7 +30,7 @@ public class GiftpackInfoPage : View
 		});
 		if (array.Length >= 1)
 		{
-			if (array.Contains(","))
+			if (array[0].Contains(","))
 			{
 				array[0].Split(new char[]
 				{
