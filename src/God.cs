@@ -241,7 +241,7 @@ public class God : MonoBehaviour
             return null;
         }
 
-        return FatchBehaviorTree(clientId, aiId);
+        return FatchBehaviorTree(clientId, finalAIId);
     }
 
     private BehaviorTree FatchBehaviorTree(int clientId, int aiId)
