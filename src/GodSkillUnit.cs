@@ -155,7 +155,7 @@ public class GodSkillUnit : MonoBehaviour {
                     DmCloseTo m = new DmCloseTo(m_self.GetID(),
                                                 m_self.GetTarget().GetID(),
                                                 m_raw_data.a_a * 0.01f - mc_close_guide_dis,
-                                                m_skill_info.id);
+                                                m_god.GetCurrentSkillId());
 
                     if (Single<FightState>.Instance.NeedSocket())
                     {
