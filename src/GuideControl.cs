@@ -240,8 +240,8 @@ public class GuideControl : View
             UIPoolListNode node = TempBtn.GetComponentInChildren<UIPoolListNode>(true);
             if (node != null)
             {
-                UIPoolListNode.s_current = trans.GetComponent<UIPoolListNode>();
-                events.AddRange(trans.GetComponent<UIPoolListNode>().m_onClick);
+                UIPoolListNode.s_current = trans.GetComponentInChildren<UIPoolListNode>(true);
+                events.AddRange(trans.GetComponentInChildren<UIPoolListNode>(true).m_onClick);
                 // the copy runs the node's handlers through OnBtnClick, not its own copies of them
                 node.m_onClick.Clear();
                 UIButton btn = node.gameObject.GetComponent<UIButton>();
@@ -259,7 +259,7 @@ public class GuideControl : View
                 if (btn != null)
                 {
                     t = btn.transform;
-                    events.AddRange(trans.GetComponent<UIButton>().onClick);
+                    events.AddRange(trans.GetComponentInChildren<UIButton>(true).onClick);
                     EventDelegate.Set(btn.onClick, OnBtnClick);
                 }
                 else
@@ -268,7 +268,7 @@ public class GuideControl : View
                     if (et != null)
                     {
                         t = et.transform;
-                        events.AddRange(trans.GetComponent<UIEventTrigger>().onClick);
+                        events.AddRange(trans.GetComponentInChildren<UIEventTrigger>(true).onClick);
                         EventDelegate.Set(et.onClick, OnBtnClick);
                     }
                 }
@@ -298,7 +298,7 @@ public class GuideControl : View
                 }
             }
 
-            if (subStep.operation == "press")
+            if (subStep.operation == "press" && t != null)
             {
                 UIEventTrigger btn = t.gameObject.GetComponent<UIEventTrigger>();
                 if (btn == null)
@@ -327,7 +327,7 @@ public class GuideControl : View
             else
             {
                 Transform tran = Utility.FindByPath(subStep.arg0);
-                root.position = new Vector3(tran.position.x, tran.position.y, Trans.position.z);
+                root.position = tran != null ? new Vector3(tran.position.x, tran.position.y, Trans.position.z) : new Vector3(0, 0, Trans.position.z);
             }
 
             if (!string.IsNullOrEmpty(subStep.arg1) && subStep.arg1.Equals("SWITCH_TARGET"))
@@ -377,6 +377,12 @@ public class GuideControl : View
                 arrowGo.SetActive(false);
             }
             Transform trans = Utility.FindByPath(subStep.arg0);
+            if (trans == null)
+            {
+                UIHandler.Instance.HideControl("GuideControl");
+                GuideCenter.Instance.JumpGuide();
+                return;
+            }
             root.position = new Vector3(trans.position.x, trans.position.y, Trans.position.z);
             root.localPosition += offset;
 
@@ -421,6 +427,12 @@ public class GuideControl : View
             boxCollider.enabled = false;
             storyMask.enabled = true;
             Transform trans = Utility.FindByPath(subStep.arg0);
+            if (trans == null)
+            {
+                UIHandler.Instance.HideControl("GuideControl");
+                GuideCenter.Instance.JumpGuide();
+                return;
+            }
             root.position = new Vector3(trans.position.x, trans.position.y, Trans.position.z);
 
             TempBtn = UIHandler.Instance.Instantiate(trans.gameObject, root);
