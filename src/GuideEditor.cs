@@ -23,6 +23,7 @@ public class GuideEditor : MonoBehaviour {
     void OnDestroy()
     {
         Single<GameCore.EventManager>.Instance.RemoveListener<string>("NotifyMsg", UpdateData);
+        Single<GameCore.EventManager>.Instance.RemoveListener<string>(GameCore.EVENTTYPE.SWITCH_PAGE.ToString(), UpdatePageName);
     }
     void UpdatePageName(string pageName)
     {
@@ -165,7 +166,7 @@ public class GuideEditor : MonoBehaviour {
         GUI.TextField(new Rect(groupx + 40, 46, 500, 20), page);
 
         int passedGkid = 0;
-        if (GameInfo.UserInfo.step.Count > 0)
+        if (GameInfo.UserInfo.step != null && GameInfo.UserInfo.step.Count > 0)
         {
             passedGkid = GameInfo.UserInfo.step[0];
         }
