@@ -145,6 +145,11 @@ public class HOSLocalNotificationTaskManager : LocalNotificationTaskManager
 
         }
 
+        if (closestTime == DateTime.MaxValue)
+        {
+            return;
+        }
+
         AddLocalNotificationEvent(0, "FreePower",
               LocalNotificationType.TypeExclusiveAndReplaceable, Localization.Get("FreePowerMsg"),
               Localization.Get("FreePowerTitle"), Localization.Get("FreePowerMsg"),
