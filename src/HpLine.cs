@@ -194,12 +194,15 @@ public class HpLine : MonoBehaviour
 
         var efectRow = SelectRow(_hp_change);
 
+        if (efectRow != null)
+        {
         mc_change_time = efectRow.red_dec_span;
         mc_bak_change_time = efectRow.yellow_dec_span;
 		shake.time = efectRow.shake_time;
 		shake.strength = efectRow.shake_size;
 		shake.frequence = efectRow.shake_frequency;
 		shake.Play();
+        }
 		
 		
 		

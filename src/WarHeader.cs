@@ -149,12 +149,15 @@ public class WarHeader : MonoBehaviour
             m_hp_target = 0;
         }
         JDBattleEfect _e = SelectRow(_hp_change);
-        mc_change_time = _e.red_dec_span;
-        mc_bak_change_time = _e.yellow_dec_span;
-        shake.time = _e.shake_time;
-        shake.strength = _e.shake_size;
-        shake.frequence = _e.shake_frequency;
-        shake.Play();
+        if (_e != null)
+        {
+            mc_change_time = _e.red_dec_span;
+            mc_bak_change_time = _e.yellow_dec_span;
+            shake.time = _e.shake_time;
+            shake.strength = _e.shake_size;
+            shake.frequence = _e.shake_frequency;
+            shake.Play();
+        }
         m_hp_change_tick = mc_change_time;
         m_bak_change_tick = mc_bak_change_time;
         m_hp_begin = m_hp;
