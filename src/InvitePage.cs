@@ -72,7 +72,7 @@ public class InvitePage : View {
 			RefreshSort();
 
 			var fillUnlock = false;
-			foreach (var data in list) {
+			foreach (var data in list.ToArray()) {
 				if (data.hasReceived) {
 					continue;
 				}
