@@ -16,6 +16,7 @@ public class InvitionPopUnit : Node
 	
     public void SetInfo(string msg)
     {
+        tip.text = msg;
         t = 0.0f;
         widget.alpha = 0.0f;
         moveTrans.localPosition = Vector3.zero;
