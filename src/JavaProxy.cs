@@ -115,7 +115,9 @@ public class JavaProxyHelper
     /// </summary>
     public static T GetStaticFeild<T>(string classFullName, string feildName)
     {
-        AndroidJavaClass tempClass = new AndroidJavaClass(classFullName);
-        return tempClass.GetStatic<T>(feildName);
+        using (AndroidJavaClass tempClass = new AndroidJavaClass(classFullName))
+        {
+            return tempClass.GetStatic<T>(feildName);
+        }
     }
 }
