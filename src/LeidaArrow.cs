@@ -35,7 +35,7 @@ public class LeidaArrow : MonoBehaviour
 
 	public ClientSprite GetCs()
 	{
-		return m_self;
+		return m_cs;
 	}
 
 	// Update is called once per frame
