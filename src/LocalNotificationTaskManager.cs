@@ -119,15 +119,17 @@ public class LocalNotificationTaskManager : MonoBehaviour
         {
             case LocalNotificationType.TypeExclusiveAndIrreplaceable:
                 string localNotificationCommand = PlayerPrefs.GetString(typeName, string.Empty);
+                bool hasPendingNotification = false;
                 if (!string.IsNullOrEmpty(localNotificationCommand))
                 {
                     LocalNotificationEvent localNoticeEvt = new LocalNotificationEvent();
                     localNoticeEvt.SetFields(localNotificationCommand);
-                    if (localNoticeEvt.SecondsFromNow > 0)
-                    {
-                        PlayerPrefs.SetString(typeName,
-                            string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}", requestCode, typeName, (int)type, alarmMsg, title, msg, Utility.ConvertToUnixTimestamp(ServerTime.Now.AddSeconds(secondsFromNow)), isTriggerInSleepTime ? 1 : 0));
-                    }
+                    hasPendingNotification = localNoticeEvt.SecondsFromNow > 0;
+                }
+                if (!hasPendingNotification)
+                {
+                    PlayerPrefs.SetString(typeName,
+                        string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}", requestCode, typeName, (int)type, alarmMsg, title, msg, Utility.ConvertToUnixTimestamp(ServerTime.Now.AddSeconds(secondsFromNow)), isTriggerInSleepTime ? 1 : 0));
                 }
                 break;
             // Replaceable types overwrite any earlier record of the same name, so each name holds
