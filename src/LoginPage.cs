@@ -454,6 +454,7 @@ public class LoginPage : View
         else if (register_name_input.value.Contains("DShowInfo"))
         {
             Single<UIHandler>.Instance.ShowPopView(string.Format("SysMem:{0} MemLv:{1} LowMem:{2}", SystemInfo.systemMemorySize, Config.MemLv, Config.LowMem));
+            return;
         }
         else
         {
