@@ -413,7 +413,7 @@ public class ZsdWinPage : GameCore.View
 
 			if (m_info.paiming < GameCore.GameInfo.UserInfo.Ladder)
 			{
-                GameCore.GameInfo.UserInfo.SetElement("ladder", m_info.paiming - 1);
+                GameCore.GameInfo.UserInfo.SetElement("ladder", m_info.paiming);
 			}
         }
         else
