@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class LuaComponent
+public class LuaComponent : MonoBehaviour
 {
     public TextAsset LuaScript;
     public bool UsingNewLuaInstance = false;
