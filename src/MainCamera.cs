@@ -184,6 +184,7 @@ public class MainCamera : MonoBehaviour
 		{
 			Debug.Log("Release fx");
 			ResMgr.GetSingle().ReleaseFx(m_fx_go);
+			m_fx_go = null;
 		}
 	}
 	
@@ -517,7 +518,7 @@ public class MainCamera : MonoBehaviour
         {
             m_rain_fx = go;
             Transform t = go.transform;
-            t.parent = MainCamera.GetSingle().mTransform;
+            t.parent = MainCamera.GetSingle().MainTransform;
             t.localPosition = Vector3.zero;
             t.localRotation = Quaternion.identity;
         } );
@@ -611,7 +612,8 @@ public class DRandomer
 			string[] _re = rl.text.Split('\n');
 			
 			for(int i = 0; i < _re.Length; i++)
-				m_value_list.Add(float.Parse(_re[i]));
+				if(_re[i].Trim().Length > 0)
+					m_value_list.Add(float.Parse(_re[i].Trim(), System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 	
