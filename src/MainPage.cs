@@ -182,10 +182,14 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 			}
 			if (hasOpend && !_battleFieldMode.IsLocked) {
 				_battleFieldMode.Infomation = StaticDataMgr.GetStr("KaiFangZhong1");
+			} else {
+				_battleFieldMode.Infomation = string.Empty;
 			}
 		}
 		if (_jjcFiledMode != null && Single<ArenaState>.Instance.Open() && !_jjcFiledMode.IsLocked) {
 			_jjcFiledMode.Infomation = StaticDataMgr.GetStr("KaiFangZhong1");
+		} else if (_jjcFiledMode != null) {
+			_jjcFiledMode.Infomation = string.Empty;
 		}
 	}
 	private void InitPveMode() {
@@ -432,8 +436,10 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 		if (targetBoard.IsShow) { AchievementPage.ShowNotification(); SoulChapterBookPage.ShowNotification(); targetTag.SetActive(false); return; }
 		targetTag.SetActive(AchievementPage.ShowNotification() || SoulChapterBookPage.GetNotification());
 	}
+	private int tipChain;
 	private void ShowTip(float moreTime) {
-        delay += moreTime; Single<TimerMgr>.Instance.Wait(delay, () => {
+        delay = moreTime; int chain = ++tipChain; Single<TimerMgr>.Instance.Wait(delay, () => {
+			if (chain != tipChain) return;
 			int targetId = 0;
 			foreach(JDstoryWish wish in StaticDatar.GetSingle().m_storyWish_list) {
 				if (wish.limit > Single<RiskState>.Instance.TopPassStageID) {
@@ -580,6 +586,7 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 		Single<LobbyState>.Instance.Release();
 		Single<UIHandler>.Instance.HideControl("HallMover");
 		Single<TimerMgr>.Instance.Remove("SyncHallData");
+		tipChain++;
 		MainCamera.GetSingle().StopRain();
     }
 	private void SyncFoldMenu() {
