@@ -105,6 +105,7 @@ public static class MedalHelper
 
     public static List<JDtask> GetCurLvTaskInfoList()
     {
+        InitMedalLvTasksMap();
         int medalId = MedalHelper.CurTaskId;
         int medalLv = 1;
         // Level 1 is the fallback when the current task is neither a level-boundary id nor in the
