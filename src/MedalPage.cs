@@ -205,7 +205,7 @@ public class MedalPage : GameCore.View
         // A level change since the last sync, other than the very first one, locks input and plays
         // a star animation. The second animation is used when ReputationUnit.IsUpgrade reports the
         // level, and the method returns without rebuilding the lists.
-        if (mCurMedalId != mLastLevel && mLastLevel > 0)
+        if (mCurMedalId != mLastLevel && mLastLevel >= 0)
         {
             InputLocked = true;
             if (!ReputationUnit.IsUpgrade(mCurMedalId))
