@@ -48,7 +48,7 @@ public class MenuListUnit : MonoBehaviour
         if (curIndex >= infoList.Count - 1)
         {          
             leftBtn.gameObject.SetActive(false);
-            rightBtn.gameObject.SetActive(true);
+            rightBtn.gameObject.SetActive(curIndex > 0);
         }
         else if (curIndex <= 0)
         {
