@@ -29,6 +29,10 @@ public class MeshAniFx : MonoBehaviour
 		}
 
 		mFadeTick = FadeInTime;
+		if(DelayTime <= 0)
+		{
+			DelayTime = Mathf.Epsilon;
+		}
 	}
 
 	float mFadeTick = 0;
