@@ -311,7 +311,7 @@ public class MessageCenter : MonoBehaviour
                 case (int)MessageErrorShowType.CHAT:
                     ChatInfo _ci = new ChatInfo();
                     _ci.cid = (int)Single<ChatMsgData>.Instance.ActiveChatUnt.CurChat;
-                    _ci.msg = _data.msg;
+                    _ci.msg = pcode;
                     _ci.type = (int)ChatType.TIP;
                     _ci.time = Single<ServerTime>.Instance.ConvertToTimestamp(ServerTime.Now).ToString();
                     _ci.id = "e";
