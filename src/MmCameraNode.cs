@@ -27,6 +27,6 @@ public class MmCameraNode : MonoBehaviour
 		mm.SetTRS(transform.position, transform.rotation, transform.lossyScale);
 		Gizmos.matrix = mm;	
 		// The arguments are a 60-degree field of view, near 1, far 100 and a 4:3 aspect ratio.
-		Gizmos.DrawFrustum(this.transform.position, 60f, 1f, 100f, 1.3333334f);
+		Gizmos.DrawFrustum(Vector3.zero, 60f, 1f, 100f, 1.3333334f);
 	}
 }
