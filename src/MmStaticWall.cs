@@ -35,6 +35,7 @@ public class MmStaticWall : MonoBehaviour
 
 	public void FadeIn()
 	{
+		m_out_tick = -1f;
 		AreaCheck();
 		
 		m_area.transform.localScale = Vector3.one;
