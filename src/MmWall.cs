@@ -74,6 +74,10 @@ public class MmWall : MonoBehaviour
 			}
 
             m_wall = transform.Find("DoorFx/Ani/wall");
+            if (m_wall != null)
+            {
+                m_wall.gameObject.SetActive(true);
+            }
             m_start_fx_go = transform.Find("DoorFx/Ani/UI_airwall_start");
             m_clear_fx_go = transform.Find("DoorFx/Ani/UI_airwall_clear");
 
