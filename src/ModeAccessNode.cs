@@ -90,12 +90,13 @@ public class ModeAccessNode : UIPoolListNode
         mNameLabel.gradientTop = mLockedNameColorTop;
         mNameLabel.gradientBottom = mLockedNameColorBottom;
         UnLockEff.SetActive(true);
+        int animId = Data.id;
         Single<TimerMgr>.Instance.GlobalWait(1f, () =>
         {
             mIconSprite.color = Color.white;
             mNameLabel.gradientTop = mNameColorTop;
             mNameLabel.gradientBottom = mNameColorBottom;
-            Single<GuideCenter>.Instance.EndFirstOpen(Data.id);
+            Single<GuideCenter>.Instance.EndFirstOpen(animId);
             Single<TimerMgr>.Instance.GlobalWait(1.5f, () => 
             {
                 UnLockEff.SetActive(false);
@@ -277,13 +278,8 @@ public class ModeAccessNode : UIPoolListNode
             }
             else
             {
-                if (string.IsNullOrEmpty(Data.RelatedPageName))
-                {
-                    return;
-                }
-
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                Type t = assembly.GetType(Data.RelatedPageName);
+                Type t = string.IsNullOrEmpty(Data.RelatedPageName) ? null : assembly.GetType(Data.RelatedPageName);
                 if (t != null)
                 {
                     MethodInfo minfo = t.GetMethod("ShowNotification", BindingFlags.Static | BindingFlags.Public);
