@@ -76,7 +76,7 @@ public class ModelMaker : MonoBehaviour
     private List<int> m_equip_index_list = new List<int>();
 
     /// <summary>
-    /// Equipment ids for the hero being shown, one per equipment selector, rebuilt by
+    /// Equipment ids for the hero being shown, one per equipment selector that has items, rebuilt by
     /// RefreshEquipIndex.
     /// </summary>
     private List<int> m_current_equip_list = new List<int>();
@@ -264,8 +264,8 @@ public class ModelMaker : MonoBehaviour
 
     /// <summary>
     /// _index is not read. Every selector's current index is collected, so one change rebuilds the
-    /// whole outfit. The id comes from m_equip_list[m_model_index][slot][index]; for example, model
-    /// 0, slot 2 and index 1 give the second id for weaponL 1, armorL 2.
+    /// whole outfit. The id comes from m_equip_list[0][slot][index], the row the selectors show; for
+    /// example, slot 2 and index 1 give the second id for weaponL 1, armorL 2. Empty slots add no id.
     /// </summary>
     private void RefreshEquipIndex(int _index)
     {
@@ -274,7 +274,10 @@ public class ModelMaker : MonoBehaviour
         for (int i = 0; i < m_equip_sel_list.Count; ++i )
         {
             int _index_show = m_equip_sel_list[i].GetIndex();
-            m_current_equip_list.Add(m_equip_list[m_model_index][i][_index_show]);
+            if (_index_show < m_equip_list[0][i].Count)
+            {
+                m_current_equip_list.Add(m_equip_list[0][i][_index_show]);
+            }
 
             m_equip_sel_list[i].SetIndex(_index_show);
         }
