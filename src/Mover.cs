@@ -331,7 +331,7 @@ public class Mover : MonoBase
 						pid = God.GetSingle().GetEngine().Core.Map.path_list.Count - 1;
 					}
 					
-					if (God.GetSingle().GetEngine().Core.Map.path_list.Count > pid)
+					if (pid >= 0 && God.GetSingle().GetEngine().Core.Map.path_list.Count > pid)
 					{
 						Debug.LogError("_pid1:" + pid);
 						Vector3 dir = God.GetSingle().GetEngine().Core.Map.path_list[pid] - m_hero.GetPos();
@@ -395,6 +395,10 @@ public class Mover : MonoBase
 			}
 			
 			Vector3 _move_ui = MouseToUiPos(touch);
+			if (_move_ui.x > m_b_x_max || _move_ui.y > m_b_y_max)
+			{
+				return;
+			}
 			m_center = _move_ui;
 			
 			if (m_center.x < m_x_min)
