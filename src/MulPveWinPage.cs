@@ -116,7 +116,7 @@ public class MulPveWinPage : View
 		}
 		
 		m_drop_item_delay_tick = m_drop_item_delay_time;
-		m_exp_coin_delay_tick = m_exp_coin_fade_time;
+		m_exp_coin_delay_tick = m_exp_coin_delay_time;
 		m_exp_delay_tick = m_exp_delay_time;
 		
 		//hero line

@@ -302,7 +302,7 @@ public class WorldBossResultPage : View
             CenterAniList[i].Play();
         }
 		m_drop_item_delay_tick = m_drop_item_delay_time;
-        m_exp_coin_delay_tick = m_exp_coin_fade_time;
+        m_exp_coin_delay_tick = m_exp_coin_delay_time;
         m_exp_delay_tick = m_exp_delay_time;
     }
 
