@@ -310,11 +310,12 @@ public class Mover : MonoBase
 				
 				if (rr && path_nav.corners.Length >= 2)
 				{
-					path_nav.corners[path_nav.corners.Length - 1].y = m_hero.GetPos().y;
-					if (Vector3.Distance(path_nav.corners[path_nav.corners.Length - 1], m_hero.GetPos()) > 0.1f)
+					Vector3[] corners = path_nav.corners;
+					corners[corners.Length - 1].y = m_hero.GetPos().y;
+					if (Vector3.Distance(corners[corners.Length - 1], m_hero.GetPos()) > 0.1f)
 					{
 						Debug.LogWarning("自动脱离卡死");
-						m_hero.GetCore().SetPos(path_nav.corners[path_nav.corners.Length - 1]);
+						m_hero.GetCore().SetPos(corners[corners.Length - 1]);
 					}
 				}
 				else

@@ -73,8 +73,9 @@ public class NavHelper
 
         // The chained assignment also sets _dpos.y to 0, taken from _bpos. The path must end
         // within 0.3 units of that point, or the destination counts as unreachable.
-        path.corners[path.corners.Length - 1].y = _dpos.y = _bpos.y;
-        if (Vector3.Distance(path.corners[path.corners.Length - 1], _dpos) > 0.3f)
+        Vector3[] corners = path.corners;
+        corners[corners.Length - 1].y = _dpos.y = _bpos.y;
+        if (Vector3.Distance(corners[corners.Length - 1], _dpos) > 0.3f)
         {
             return false;
         }

@@ -82,12 +82,13 @@ public class HallMover : GameCore.View
 		if( isCalPath && _path.corners.Length >= 1  && _path.corners.Length <= 3)
 		{
 			//得到射线的终点，将纵坐标修正到和角色的统一高度，保证角色移动平滑
-			_path.corners[_path.corners.Length-1].y = m_hero.Pos.y;
+			Vector3[] corners = _path.corners;
+			corners[corners.Length-1].y = m_hero.Pos.y;
 			
 			//如果距离太近，就不移动了，以数值优化
-			if(Vector3.Distance(_path.corners[_path.corners.Length-1],m_hero.Pos) > 0.02f )
+			if(Vector3.Distance(corners[corners.Length-1],m_hero.Pos) > 0.02f )
 			{
-				m_hero.Pos = _path.corners[_path.corners.Length-1];
+				m_hero.Pos = corners[corners.Length-1];
 				// The camera follows wPos horizontally at the lobby offset, 0.2 higher. SmoothDamp
 				// runs, and ambient sound is re-checked, only while the camera is 0.06 or more
 				// from that spot.
