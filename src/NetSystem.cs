@@ -82,6 +82,13 @@ public class WWWProcess : Process
     {
         base.End();
         // The callback receives the asset bundle held by the download.
-        mCallback(mWww.assetBundle);
+        try
+        {
+            mCallback(mWww.assetBundle);
+        }
+        finally
+        {
+            mWww.Dispose();
+        }
     }
 }
