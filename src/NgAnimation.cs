@@ -12,20 +12,24 @@ public class NgAnimation
     public static AnimationClip SetAnimation(Animation tarAnimation, int tarIndex, AnimationClip srcClip)
     {
         int i = 0;
-        AnimationClip[] resetClip = new AnimationClip[tarAnimation.GetClipCount() - tarIndex + 1];
+        AnimationClip tarClip = null;
+        AnimationClip[] resetClip = new AnimationClip[tarAnimation.GetClipCount() - tarIndex - 1];
 
         foreach (AnimationState state in tarAnimation)
         {
             if (tarIndex == i)
-                tarAnimation.RemoveClip(state.clip);
+                tarClip = state.clip;
             
             if (tarIndex < i)
             {
                 resetClip[i - tarIndex - 1] = state.clip;
-                tarAnimation.RemoveClip(state.clip);
             }
             i++;
         }
+
+        tarAnimation.RemoveClip(tarClip);
+        for (i = 0; i < resetClip.Length; i++)
+            tarAnimation.RemoveClip(resetClip[i]);
 
         tarAnimation.AddClip(srcClip , srcClip.name);
 
