@@ -24,7 +24,8 @@ public class NoticePage : GameCore.View
     {
         root.SetActive(true);
         state.enabled=GameCore.Config.HideNotice;
-        pics=StaticDatar.GetSingle().m_BannerActivity_list;        
+        List<JDBannerActivity> source = StaticDatar.GetSingle().m_BannerActivity_list;
+        pics = source != null ? new List<JDBannerActivity>(source) : null;
         ShowNext();        
     }
 
