@@ -40,11 +40,7 @@ public static class OCProxy {
     [DllImport("__Internal")]
     public static extern string proxyCallStaticAndGetString(string className, string methodName);
 #else
-    // Stand-in off iOS: there is no native side, so calls go nowhere and no message ever comes.
-    public static void proxySetMehodName(string name) { }
-    public static void proxySetClassName(string name) { }
-    public static void proxyCallStatic() { }
-    public static void proxyAddArgString(string str) { }
+    // Stand-in off iOS: there is no native side, so no message ever comes.
     public static string proxyDequeueMessage() { return null; }
 #endif
 }

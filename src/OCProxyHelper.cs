@@ -6,6 +6,7 @@ public static class OCProxyHelper
 {
     public static void CallStatic(string className, string methodName, params string[] args)
     {
+#if UNITY_IPHONE
         OCProxy.proxySetClassName(className);
         OCProxy.proxySetMehodName(methodName);
 
@@ -14,5 +15,6 @@ public static class OCProxyHelper
             OCProxy.proxyAddArgString(item);
         }
         OCProxy.proxyCallStatic();
+#endif
     }
 }
