@@ -575,8 +575,9 @@ public class OnlineMgr : MonoBehaviour
     }
     else
     {
+      bool _was_rec = Single<FightState>.Instance.NeedReconnect || Single<FightState>.Instance.NeedQuickReconnect;
       ReconnectFail();
-      if (Single<FightState>.Instance.NeedReconnect || Single<FightState>.Instance.NeedQuickReconnect)
+      if (_was_rec)
       {
         if (m_rec_del != null)
           m_rec_del(false);
@@ -1526,12 +1527,16 @@ public class OnlineMgr : MonoBehaviour
   /// Counts every reply. A failed reply adds to m_fail_num and takes the oldest queued command. If
   /// that command can be undone, its rollback actions run at once against the client engine. If it
   /// must be resent, it goes out again with the same key or normal path, which puts a new entry at
-  /// the back of the queue. A successful reply leaves the queue unchanged.
+  /// the back of the queue. A successful reply removes the oldest queued command.
   /// </summary>
   private void SysFightDel(int status, byte[] _ms)
   {
     m_rec_num++;
-    if (status != 1)
+    if (status == 1 && m_sync_info_que.Count > 0)
+    {
+      m_sync_info_que.Dequeue();
+    }
+    else if (status != 1)
     {
       m_fail_num++;
       if(m_sync_info_que.Count > 0)
