@@ -40,14 +40,18 @@ public class PersonCamera : MonoBehaviour {
 		if(hits.Length > 0) {
 			Debug.Log("hits.length:" + hits.Length);
 			RaycastHit result = hits[0];
+			bool found = false;
 			foreach(RaycastHit h in hits) {
-				if(string.Equals( h.collider.gameObject.tag , "Untagged") && h.distance < result.distance) {
+				if(string.Equals( h.collider.gameObject.tag , "Untagged") && (!found || h.distance < result.distance)) {
 					result = h;
+					found = true;
 				}
 			}
 			Debug.Log(result.point + " " + result.collider.gameObject.tag);
 			string tag =  result.collider.gameObject.tag;
-			distance = Vector3.Distance(result.point, payerTaget);
+			if(found) {
+				distance = Vector3.Distance(result.point, payerTaget);
+			}
 			if(distance > DISTANCE_DEAFULT) {
 				distance = DISTANCE_DEAFULT;
 			}
