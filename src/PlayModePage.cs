@@ -111,7 +111,7 @@ public class PlayModePage : View
                     model.IsLocked = true;
                     if (dt.Date != ServerTime.Now.Date)
                     {
-                        int dayOfWeek = (int)dt.DayOfWeek - (int)ServerTime.Now.DayOfWeek;
+                        int dayOfWeek = (dt.Date - ServerTime.Now.Date).Days;
                         if (dayOfWeek > 1)
                         {
                             model.Infomation = string.Format("[normal]{0} &[num]{1}", Utility.GetWeekDayString((int)dt.DayOfWeek), dt.TimeOfDay.ToStringHourWithoutS(TimeFormatType.Digital));
