@@ -119,6 +119,6 @@ public class ProgressBarEffect : MonoBehaviour
         ProgressBarEffect tween = progress.GetComponent<ProgressBarEffect>();
         if (tween == null)
             return false;
-        return tween.CurValue != tween.To && (tween.Strength <= 0f || Mathf.Abs(tween.CurValue - tween.To) < tween.Threshold);
+        return tween.CurValue == tween.To || (tween.Strength <= 0f || Mathf.Abs(tween.CurValue - tween.To) < tween.Threshold);
     }
 }
