@@ -14,6 +14,7 @@ using UnityEngine;
         MemoryStream ms = new MemoryStream();
         // Writing leaves the stream positioned at its end; rewind before reading it back.
         Serializer.Serialize(ms, msg);
+        ms.Position = 0;
         return ms;
     }
 
