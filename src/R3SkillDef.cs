@@ -555,13 +555,16 @@ public class R3SkillDef
                         else
                         {
                             CoreSkill temp_skill = _target.GetSkill(_spe.arg[2]);
-                            if (_spe.arg[1] == 1)
+                            if (temp_skill != null)
                             {
-                                temp_skill.ResetCD(_spe.arg[0] * .0001f * temp_skill.GetMaxCD());
-                            }
-                            else
-                            {
-                                temp_skill.ResetCD(_spe.arg[0] * .001f);
+                                if (_spe.arg[1] == 1)
+                                {
+                                    temp_skill.ResetCD(_spe.arg[0] * .0001f * temp_skill.GetMaxCD());
+                                }
+                                else
+                                {
+                                    temp_skill.ResetCD(_spe.arg[0] * .001f);
+                                }
                             }
                         }
                     }
@@ -916,7 +919,7 @@ public class R3SkillDef
             ClientSprite temp = _ce.GetSpriteList()[i];
             if (temp.Gcs().GetHp() <= 0)
                 continue;
-            if (Vector3.Distance(temp.GetPos(), _self.GetPos()) <= _raw_data.s_a * .01f)
+            if (Vector3.Distance(temp.GetPos(), _self.GetPos()) <= _raw_data.s_a * .01f + temp.GetCore().GetRadius())
             {
                 float tdis = Vector3.Distance(temp.GetPos(), _self.GetPos());
                 if (tdis < min_dis)
