@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class R3SkillUtiliy
@@ -85,29 +86,29 @@ public class R3SkillUtiliy
     {
         string[] pos_list = _msg.Split(',');
         Vector3 _vec = new Vector3();
-        _vec.x = float.Parse(pos_list[0]);
+        _vec.x = float.Parse(pos_list[0], CultureInfo.InvariantCulture);
         _vec.y = 0;
-        _vec.z = float.Parse(pos_list[1]);
+        _vec.z = float.Parse(pos_list[1], CultureInfo.InvariantCulture);
         return _vec;
     }
 
     public static string GetStrFromeVec3(Vector3 _vec)
     {
-        return _vec.x.ToString("0.0") + "," + _vec.z.ToString("0.0");
+        return _vec.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + _vec.z.ToString("0.0", CultureInfo.InvariantCulture);
     }
 
     public static Vector3 GetRVec3FromStr(string _msg)
     {
         string[] pos_list = _msg.Split(',');
         Vector3 _vec = new Vector3();
-        _vec.x = float.Parse(pos_list[0]);
-        _vec.y = float.Parse(pos_list[1]);
-        _vec.z = float.Parse(pos_list[2]);
+        _vec.x = float.Parse(pos_list[0], CultureInfo.InvariantCulture);
+        _vec.y = float.Parse(pos_list[1], CultureInfo.InvariantCulture);
+        _vec.z = float.Parse(pos_list[2], CultureInfo.InvariantCulture);
         return _vec;
     }
 
     public static string GetRStrFromeVec3(Vector3 _vec)
     {
-        return _vec.x.ToString("0.0") + "," + _vec.y.ToString("0.0") + "," + _vec.z.ToString("0.0");
+        return _vec.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + _vec.y.ToString("0.0", CultureInfo.InvariantCulture) + "," + _vec.z.ToString("0.0", CultureInfo.InvariantCulture);
     }
 }

@@ -6,7 +6,8 @@
 // past the day's. A new account's opening battle won on auto tells its story, then opens the role
 // creation. A team room's page opened after a last room seats and posts its room, its begin
 // button off until the battlefield's second player, and an invitation line's button on the chat page
-// seats the player in its room; a battlefield's result button leads back.
+// seats the player in its room; a battlefield's result button leads back. A move's sync message
+// keeps its place under a comma-decimal locale.
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -571,6 +572,21 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         Assert.Equal(902, Refused(112003u, "$id", GameInfo.Cookie, "id", "102").code);
         Assert.Equal(901, Refused(112004u, "$id", GameInfo.Cookie, "id", "999").code);
         StaticDatar.Release();
+    }
+
+    [Fact]
+    public void AMovesSyncMessageReadsBackItsPlaceUnderACommaDecimalLocale()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            string msg = new DmBeginMove(7, new Vector3(1.5f, 0f, 2.5f), new Vector3(0f, 0f, 1f)).GetMsg();
+            DmBeginMove read = new DmBeginMove(msg);
+            Assert.Equal(1.5f, read.m_pos.x);
+            Assert.Equal(2.5f, read.m_pos.z);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 
     static NetMsg Refused(uint id, params string[] pairs)
