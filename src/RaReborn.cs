@@ -34,6 +34,7 @@ public class RaReborn : IAction
 			}
 		}
 		
+		m_pos = m_client_engine.GetSprite(m_id).GetPos();
 		ClientSprite _ps = m_client_engine.GetSelf();
 		if (_ps != null)
 		{
