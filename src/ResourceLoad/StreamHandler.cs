@@ -19,6 +19,10 @@ namespace ResourceLoad
         /// callback, so only the latest caller is answered.
         /// </summary>
         Dictionary<string, StreamLoadedCallBack> mCallBackTable = new Dictionary<string, StreamLoadedCallBack>();
+        /// <summary>
+        /// Bundles loaded from local files, kept so a repeat request for the same file reuses them.
+        /// </summary>
+        Dictionary<string, AssetBundle> mLocalBundles = new Dictionary<string, AssetBundle>();
 
         public void LoadStreamAsset(string path,StreamLoadedCallBack resLoaded)
         {
@@ -42,7 +46,13 @@ namespace ResourceLoad
             string file = Config.FilePath + path + ".unity3d";
             if (System.IO.File.Exists(file))
             {
-                AssetBundle myLoadedAssetBundle = AssetBundle.LoadFromFile(file);
+                AssetBundle myLoadedAssetBundle;
+                if (!mLocalBundles.TryGetValue(file, out myLoadedAssetBundle) || myLoadedAssetBundle == null)
+                {
+                    myLoadedAssetBundle = AssetBundle.LoadFromFile(file);
+                    if (myLoadedAssetBundle != null)
+                        mLocalBundles[file] = myLoadedAssetBundle;
+                }
                 if (myLoadedAssetBundle != null)
                 {
                     if (resLoaded != null)
