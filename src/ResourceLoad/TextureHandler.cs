@@ -27,6 +27,7 @@ namespace ResourceLoad
 		/// list.
 		/// </summary>
 		Dictionary<string, List<TextureLoadedCallBack>> mCallBackTable = new Dictionary<string, List<TextureLoadedCallBack>> ();
+		Dictionary<string, string> mDefaultPathTable = new Dictionary<string, string> ();
 	
 		public void LoadAnnounceBannerByName (string picName, TextureLoadedCallBack textureLoaded)
 		{
@@ -241,6 +242,7 @@ namespace ResourceLoad
 				int version_code = GameCore.Config.VersionCode;
 				StreamLoad.DownLoader.Instance.Request (path, resType , version_code);
 				mCallBackTable.Add (path, new List<TextureLoadedCallBack> ());			
+				mDefaultPathTable [path] = default_path;
 			}
 			mCallBackTable [path].Add (textureLoaded);
 			// Runs on every call that reaches the download step, so Update keeps polling while
@@ -320,15 +322,25 @@ namespace ResourceLoad
 							}
 							
 						} else {							
-							// On an error only a warning is logged, and the waiting callbacks are
-							// not called.
+							// On an error a warning is logged, and the waiting callbacks are
+							// given the fallback path's texture when there is one.
 							Debug.LogWarning (unit.GetWWW ().error+"  " + unit.GetUrl());
+							string fallback;
+							mDefaultPathTable.TryGetValue (path, out fallback);
+							if (!string.IsNullOrEmpty (fallback)) {
+								foreach (TextureLoadedCallBack cl in cls) {
+									if (cl != null) {
+										LoadTexture (fallback, fallback, cl);
+									}
+								}
+							}
 						}
 						unit.ReleaseRes ();			
 					}
 					// Removed after any finished unit, even a failed or null one, so a later
 					// LoadTexture for this path sends a fresh request.
 					mCallBackTable.Remove (path);
+					mDefaultPathTable.Remove (path);
 					
 				}
 			}
