@@ -75,7 +75,9 @@ public class RiskAwardPage : View {
         for (int i = 0; i < StaticDatar.GetSingle().m_story_dic[id].award.Count; i++) {//分级领奖
             story_award award = StaticDatar.GetSingle().m_story_dic[id].award[i];
             if (i == 0) {
-                m_unit_list.Add(m_unit);
+                if (m_unit_list.Count == 0) {
+                    m_unit_list.Add(m_unit);
+                }
             }else {
                 if (m_unit_list.Count <= i) {
 
@@ -145,6 +147,11 @@ public class RiskAwardPage : View {
     void OnStageAward(uint id, object msg) {
         NetMsg netMsg = msg as NetMsg;
         GameInfo.SyncUserDataAndShow(netMsg.cache,true, string.Empty);
+        if (m_claim_list == null) {
+            RiskMsgInfo info = Single<RiskState>.Instance.StroyInfos[storyId];
+            m_claim_list = new List<int>();
+            info.story.award = m_claim_list;
+        }
         m_claim_list.Add(m_current_star);
         RefreshUI(storyId);
         Blocker.Instance.Block = false;
