@@ -145,7 +145,7 @@ public class RiskFastAwardUnit : MonoBehaviour
 				gameObject.GetComponent<BoxCollider>().size = new Vector3(351, box_high, 0);
 				gameObject.GetComponent<BoxCollider>().center = new Vector3(0, -box_high * 0.25f, 0);
 
-				int item_line_num = _info.item_list.Count / 5 + 1;
+				int item_line_num = (_info.item_list.Count - 1) / 4 + 1;
 				m_pos_offset = new Vector3(0, item_line_num * 75 + 30, 0);
 
 				if (item_line_num == 1)
@@ -187,6 +187,12 @@ public class RiskFastAwardUnit : MonoBehaviour
 					m_view_list[i].transform.localScale = new Vector3(0.7f, 0.7f, 1.0f);
 					m_view_list[i].transform.localPosition = new Vector3(x_index * 80, -y_index * 80, 0);
 					m_view_list[i].Initialize(_info.item_list[i]);
+					m_view_list[i].gameObject.SetActive(true);
+				}
+
+				for (int i = _info.item_list.Count; i < m_view_list.Count; i++)
+				{
+					m_view_list[i].gameObject.SetActive(false);
 				}
 
 				m_scoll_pos_offset = m_pos_offset = new Vector3(0, _info.item_list.Count / 4 * 110 + 30, 0);
