@@ -117,7 +117,7 @@ public class RiskPage : View
 		menuBar = UIHandler.Instance.CreateUnit("Menubar", typeof(Menubar), transform, eControlCsvType.Components, Components).GetComponent<Menubar>();
 	}
 
-	private void OnInfo(uint id, object msg)
+	private void OnInfo(int storyId, object msg)
 	{
 		RiskMsgGetInfo riskMsgGetInfo = msg as RiskMsgGetInfo;
 		this.m_info = riskMsgGetInfo.data;
@@ -129,7 +129,7 @@ public class RiskPage : View
 				Single<RiskState>.Instance.StageStates.Add(stage.k, new StageState());
 			}
 		}
-		Single<RiskState>.Instance.StroyInfos.Add(Single<RiskState>.Instance.GetCurStoryId(), this.m_info);
+		Single<RiskState>.Instance.StroyInfos[storyId] = this.m_info;
 		RefreshInfo();
 	}
 	
@@ -174,8 +174,11 @@ public class RiskPage : View
 				}
 				else
 				{
-					int element = int.Parse(array[0]);
-					Single<RiskState>.Instance.CurrentStageID = StaticDatar.GetSingle().m_story_dic.GetElement(element).stage[0];
+					int element;
+					if (int.TryParse(array[0], out element))
+					{
+						Single<RiskState>.Instance.CurrentStageID = StaticDatar.GetSingle().m_story_dic.GetElement(element).stage[0];
+					}
 				}
 			}
 		}
@@ -245,7 +248,8 @@ public class RiskPage : View
 			NetworkArgument networkArgument = new NetworkArgument();
 			networkArgument.AddParam("$id", GameInfo.Cookie);
 			networkArgument.AddParam("id", Single<RiskState>.Instance.GetCurStoryId().ToString());
-			NetworkHandler.Instance.Request(112000u, networkArgument, new NetworkCallback(OnInfo), new NetworkErrorCallback(ErrorDel));
+			int storyId = Single<RiskState>.Instance.GetCurStoryId();
+			NetworkHandler.Instance.Request(112000u, networkArgument, (msgId, msg) => OnInfo(storyId, msg), new NetworkErrorCallback(ErrorDel));
 		}else{
 			this.m_info = Single<RiskState>.Instance.StroyInfos[Single<RiskState>.Instance.GetCurStoryId()];
 			this.RefreshInfo();
@@ -546,6 +550,7 @@ public class RiskPage : View
 										jds.Dequeue();
 									}
 									jds.Enqueue(stage);
+									j = stage.item.Count;
 									break;
 								}
 							}
