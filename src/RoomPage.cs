@@ -329,7 +329,7 @@ public class RoomPage : View
     //重建竞技场三v三房间
     public void ReJoinArena3Room(uint _room_id, bool _master)
     {
-        _room_id -= mc_room_id_sub;
+        _room_id = _room_id > mc_room_id_sub ? _room_id - mc_room_id_sub : 0;
         if (_room_id <= 0)
         {
             _room_id = 512;
