@@ -85,7 +85,7 @@ public class RuneDetails : MonoBehaviour
         if( mRuneInfo.IsLocked )
             mRuneInfo.State = RuneState.Locked;
         else
-            mRuneInfo.State = (mRuneId == mRuneInfo.RuneId) ? RuneState.Actived : RuneState.Deactived;
+            mRuneInfo.State = (mEquipedRune == mRuneInfo.RuneId) ? RuneState.Actived : RuneState.Deactived;
 
         mNameLabel.text = mRuneInfo.Name;
 
