@@ -181,7 +181,7 @@ public class RuneInfoPage : View
 
         int sellId = StaticDatar.GetSingle().m_runeSell_dic.GetElement(mData.Quality).item[0].i;
         ResourceSpritre.spriteName = sellId.ToString();
-        int price = InventoryController.GetRuneSellPrice(GameInfo.UserInfo.GetRuneData(guid));
+        int price = InventoryController.GetRuneSellPrice(UserInfo.GetRuneData(guid));
         PriceLabel.text = price.ToString();
         mSellObj.SetActive(price > 0);
 
@@ -198,6 +198,7 @@ public class RuneInfoPage : View
         }
         else
         {
+            mEquipModel.LabelMsg = Localization.Get("EquipUnequip");
             mEquipModel.IsEnabled = false;
         }
 
@@ -222,11 +223,11 @@ public class RuneInfoPage : View
                 if (mRuneDetailData.Data.type == 2)
                 {
                     effectModel.Effect = "[FFFF00]" + string.Format(attrInfo.attr[0].desc,
-                        attrInfo.attr[0].id == 0 ? BasicHelper.AttrName(GameInfo.UserInfo, 0) : string.Empty);
+                        attrInfo.attr[0].id == 0 ? BasicHelper.AttrName(UserInfo, 0) : string.Empty);
                 }
                 else
                 {
-                    int skillId = attrInfo.skill_list[(int)GameInfo.UserInfo.Occupation - 1];
+                    int skillId = attrInfo.skill_list[(int)UserInfo.Occupation - 1];
                     if (StaticDatar.G.m_NSkill_dic.ContainsKey(skillId))
                     {
                         effectModel.Effect = "[619CAE]" + StaticDatar.G.m_NSkill_dic[skillId].Coll[0].d;
@@ -245,14 +246,15 @@ public class RuneInfoPage : View
     private void UpdateRandomAttributes(EquipAttributesModel attributesModel)
     {
         attributesModel.Category = Localization.Get("RuneRandHead");
-        if (mRuneDetailData.attr.Count < 4)
+        var attrs = new List<List<int>>(mRuneDetailData.attr);
+        if (attrs.Count < 4)
         {
-            for (int i = mRuneDetailData.attr.Count; i < 4; i++)
+            for (int i = attrs.Count; i < 4; i++)
             {
-                mRuneDetailData.attr.Add(null);
+                attrs.Add(null);
             }
         }
-        mRuneDetailData.attr.ConvertToListWithIndex(ref attributesModel.Attributes, RandomAttrConverter);
+        attrs.ConvertToListWithIndex(ref attributesModel.Attributes, RandomAttrConverter);
     }
 
     private void RandomAttrConverter(List<int> data, EquipEffectNodeModel target, int index)

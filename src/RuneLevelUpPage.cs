@@ -224,14 +224,15 @@ public class RuneLevelUpPage : View
                 mCurEquipItemUnit.transform.parent = mEmptyEquipSlot;
                 mCurEquipItemUnit.transform.localPosition = Vector3.zero;
 
-                if (mEquipData.attr.Count < 4)
+                var attrs = new List<List<int>>(mEquipData.attr);
+                if (attrs.Count < 4)
                 {
-                    for (int i = mEquipData.attr.Count; i < 4; i++)
+                    for (int i = attrs.Count; i < 4; i++)
                     {
-                        mEquipData.attr.Add(null);
+                        attrs.Add(null);
                     }
                 }
-                mEquipData.attr.ConvertToListWithIndex(ref mRandAttrModelList, RandAttrMaxConvertor);
+                attrs.ConvertToListWithIndex(ref mRandAttrModelList, RandAttrMaxConvertor);
                 mGridList.Initialize(mRandAttrModelList);
 
                 // 主属性
@@ -304,22 +305,23 @@ public class RuneLevelUpPage : View
                 mMainAttrHeadLabel2.gameObject.SetActive(equip.mainAttr.Count > 1);
                 mMainAttrNextLabel2.gameObject.SetActive(equip.mainAttr.Count > 1);
 
-                if (mEquipData.attr.Count < 4)
+                var attrs = new List<List<int>>(mEquipData.attr);
+                if (attrs.Count < 4)
                 {
-                    for (int i = mEquipData.attr.Count; i < 4; i++)
+                    for (int i = attrs.Count; i < 4; i++)
                     {
-                        mEquipData.attr.Add(null);
+                        attrs.Add(null);
                     }
                 }
                 mOpenNewAttr = false;
-                for (int i = 0; i < mEquipData.attr.Count; i++)
+                for (int i = 0; i < attrs.Count; i++)
                 {
-                    if (mEquipData.attr[i] == null && mEquipData.lv >= i)
+                    if (attrs[i] == null && mEquipData.lv >= i)
                     {
                         mOpenNewAttr = true;
                     }
                 }
-                mEquipData.attr.ConvertToListWithIndex(ref mRandAttrModelList, RandAttrConvertor);
+                attrs.ConvertToListWithIndex(ref mRandAttrModelList, RandAttrConvertor);
                 mGridList.Initialize(mRandAttrModelList);
 
                 // 消耗处理
