@@ -432,7 +432,7 @@ public static class SDKManager
 	}
 	public static int Round(float num)
 	{
-		float remain = num % 1;
+		float remain = num - (float)Math.Floor(num);
 		if (remain >= 0.50f)
 		{
 			return (int)Math.Ceiling(num);
