@@ -321,7 +321,7 @@ public class ScoreboardPage : View
 
 	private void OnScrollBarFinished()
 	{
-		if (mScrollBar.value >= 1f && (mCurPage+1) * mPageSize + mPageSize - 1 < mMaxSize) {
+		if (mCurTabId != 3 && mScrollBar.value >= 1f && (mCurPage+1) * mPageSize + mPageSize - 1 < mMaxSize) {
 			++mCurPage;
 			NetworkArgument request1 = new NetworkArgument();
 			request1.AddParam("$id", GameInfo.Cookie);
