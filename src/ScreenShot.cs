@@ -15,6 +15,7 @@ public class ScreenShot : Single<ScreenShot> {
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0, true);
         byte[] imagebytes = tex.EncodeToJPG();
         tex.Compress(false);
+        UnityEngine.Object.Destroy(tex);
         string filename;
         filename = "login.jpg";
         string filePath = Config.FilePath + "shotcut/" + filename;
