@@ -29,13 +29,14 @@ public class SectorEnermyNumCondition : ParameterizedConditional
         {
             if (sprite.GetTeam() != self.GetTeam() && sprite.GetHp() > 0)
             {
-                Vector3 selfToSprite = (sprite.GetPos() - self.GetPos()).normalized;
+                Vector3 selfToSprite = sprite.GetPos() - self.GetPos();
                 Vector3 forward = self.GetFowrad().normalized;
                 selfToSprite.y = 0;
                 forward.y = 0;
 
                 float dis = selfToSprite.magnitude;
-                return Vector3.Dot(selfToSprite, forward) > Mathf.Cos(Mathf.Deg2Rad * Degree / 2);
+                selfToSprite.Normalize();
+                return dis <= Distance && Vector3.Dot(selfToSprite, forward) > Mathf.Cos(Mathf.Deg2Rad * Degree / 2);
             }
             return false;
         }).Count;
