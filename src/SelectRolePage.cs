@@ -376,7 +376,6 @@ public class SelectRolePage : View
                 Single<TimerMgr>.Instance.Wait("SKILLSOUND",nclass.delay, delegate
                 {
                     SoundMgr.GetSingle().play_se(nclass.sound, false);
-                    SoundMgr.GetSingle().play_se(nclass.sound, false);
                 });
 
                 if (!string.IsNullOrEmpty(nclass.sound2))
@@ -440,7 +439,7 @@ public class SelectRolePage : View
                         f_fff_3.localRotation = Quaternion.identity;
                         roleEff.SetActive(false);
                         roleEff.SetActive(true);
-                        Single<TimerMgr>.Instance.Wait("RoleEffEnd", anim.GetClip("Login").length, delegate
+                        Single<TimerMgr>.Instance.Wait("RoleEffEnd", (anim.GetClip("Login") != null ? anim.GetClip("Login") : anim.GetClip(nclass.CreateAnim)).length, delegate
                         {
                             if (roleEff != null)
                             {
