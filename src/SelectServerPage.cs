@@ -42,7 +42,8 @@ public class SelectServerState : Single<SelectServerState>
         {
             if (string.IsNullOrEmpty(mCurGroup))
             {
-                return GetServer(CurSID).group;
+                ServerInfo server = GetServer(CurSID);
+                return server != null ? server.group : string.Empty;
             }
             return mCurGroup;
         }
@@ -73,7 +74,12 @@ public class SelectServerState : Single<SelectServerState>
             int lastSid = PlayerPrefs.GetInt("LastSID" + Single<SelectServerState>.Instance.AccountName, -1);
             if (lastSid == -1)
                 return null;
-            return GetServer(lastSid);
+            foreach (var server in ServerList)
+            {
+                if (server.sid == lastSid)
+                    return server;
+            }
+            return null;
         }
     }
 
@@ -391,7 +397,9 @@ public class SelectServerPage : View
         MainCamera.GetSingle().SetInfo(null, CameraMode.LOGIN, null, false);
 
 
-        List<ServerInfo> serverList = Single<SelectServerState>.Instance.ServerGroups[Single<SelectServerState>.Instance.curGroup];
+        List<ServerInfo> serverList;
+        if (!Single<SelectServerState>.Instance.ServerGroups.TryGetValue(Single<SelectServerState>.Instance.curGroup, out serverList))
+            serverList = new List<ServerInfo>();
 
         int index = 0;
         for (int i = 0; i < serverList.Count; i++)
