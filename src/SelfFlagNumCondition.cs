@@ -31,7 +31,14 @@ public class SelfFlagNumCondition : ParameterizedConditional
 		for (int i = 0; i < flags.Count; ++i)
 		{
 			int flagId = flags [i];
-			int flagNum = 1;
+			int flagNum = 0;
+			for (int j = 0; j < flags.Count; ++j)
+			{
+				if (flags [j] == flagId)
+				{
+					++flagNum;
+				}
+			}
 			if (flagId == FlagId)
 			{
 				switch (Operation)
