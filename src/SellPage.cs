@@ -179,7 +179,7 @@ public class SellPage : View
                 {
                     maxUse = int.Parse(StaticDatar.GetSingle().m_base_dic.GetElement("USE_MAX_COUNT").val);
                 }
-                if (mItemInfo.useSubNum > 0)
+                if (mItemInfo != null && mItemInfo.useSubNum > 0)
                 {
                     maxCount = Mathf.Min(Mathf.FloorToInt(GameInfo.GetCount(int.Parse(mItemInfo.useSubItem)) / (float)mItemInfo.useSubNum), Data.Count);
                 }
@@ -195,9 +195,14 @@ public class SellPage : View
 
     void OnChange()
     {
-        int cur = int.Parse(TextField.value);
+        int cur;
+        if (!int.TryParse(TextField.value, out cur))
+        {
+            return;
+        }
         int min = cur <= 1 ? 1 : cur;
-        min = min >= Data.Count ? Data.Count : min;
+        int max = MaxCount();
+        min = min >= max ? max : min;
         SellCount = min;
         SyncInputLabel();
     }

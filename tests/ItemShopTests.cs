@@ -68,6 +68,8 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Click(page.transform.Find("ItemOffset/ButtonLayout2/BtnGrid/LowerButton").gameObject);
         SellPage use = Single<UIHandler>.Instance.GetPage("SellPage").GetComponent<SellPage>();
         Assert.Equal(SellPageModeType.Use, use.Mode);
+        use.TextField.value = "";
+        Assert.Equal(1, use.SellCount);
         Click(use.transform.Find("RightButton").gameObject);
         Run(() => GameInfo.GetCount(2302) < packs);
         Assert.Equal(packs - 1, GameInfo.GetCount(2302));
