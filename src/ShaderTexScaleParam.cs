@@ -11,7 +11,7 @@ public class ShaderTexScaleParam : MonoBehaviour
     void Awake()
     {
         Renderer r = this.GetComponent<Renderer>();
-        this.mMainMaterial = r.material;
+        this.mMainMaterial = Application.isPlaying ? r.material : r.sharedMaterial;
     }
 
     // Update is called once per frame
