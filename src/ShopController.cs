@@ -131,6 +131,8 @@ public class ShopController
     /// </summary>
     public static void Release()
     {
+        if (mInstance != null)
+            Single<EventManager>.Instance.RemoveListener("Login", mInstance.SetCachedDataInvalid);
         mInstance = null;
         mShopStates.Clear();
     }
@@ -294,7 +296,7 @@ public class ShopController
         NetworkArgument argu = new NetworkArgument();
         argu.AddParam("$id", (string)GameInfo.Cookie);
         argu.AddParam("id", shopId.ToString());
-        NetworkHandler.Instance.Request(102001, argu, OnShopDataResponse);
+        NetworkHandler.Instance.Request(102001, argu, (id, netMsg) => { mRequestedShopId = shopId; OnShopDataResponse(id, netMsg); });
     }
 
 
@@ -317,6 +319,7 @@ public class ShopController
             }
             else
             {
+                mRequestedShopId = shopId;
                 OnShopDataResponse(id, netMsg);
             }
         };
@@ -338,6 +341,7 @@ public class ShopController
         {
             var shopState = Instance.GetShopState(shopId);
             shopState.RefreshTimes++;
+            mRequestedShopId = shopId;
         };
         cb += Instance.OnShopDataResponse;
         NetworkHandler.Instance.Request(102003, argu, cb);
@@ -487,7 +491,7 @@ public class ShopController
 
     ~ShopController()
     {
-        Single<EventManager>.Instance.AddListener("Login", SetCachedDataInvalid);
+        Single<EventManager>.Instance.RemoveListener("Login", SetCachedDataInvalid);
     }
     #endregion
 }
