@@ -22,6 +22,7 @@ public class SkillAreaRound : MonoBehaviour
 			if (m_tick <= 0)
 			{
 				m_tick = -1;
+				gameObject.transform.localScale = new Vector3(m_target, 1, m_target);
 			}
 			else
 			{
