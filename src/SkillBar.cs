@@ -108,7 +108,10 @@ public class SkillBar : MonoBase
                 {
                     m_shipin_unit.SetInfo(_client, _hero, m_driver, fi, sub, 6);
                     m_shipin_unit.gameObject.SetActive(true);
-                    m_skill_list.Add(m_shipin_unit);
+                    if (!m_skill_list.Contains(m_shipin_unit))
+                    {
+                        m_skill_list.Add(m_shipin_unit);
+                    }
                 }
             }
         }
