@@ -176,7 +176,7 @@ public class SkillDetails : MonoBehaviour
         mScrollView.ResetPosition();
         
         // 下一等级的信息
-        mNextSkillDescLabel.text = Utility.DescriptionLabelColorStr + BasicHelper.ProcessFormula(skillInfo.d, curLv);
+        mNextSkillDescLabel.text = Utility.DescriptionLabelColorStr + BasicHelper.ProcessFormula(skillInfo.d, curLv + 1);
         mNextSkillNameLabel.text = skillInfo.n;
         int nextLv = curLv + 1;
         mNextLvNumLabel.text = nextLv.ToString();
