@@ -102,6 +102,7 @@ public abstract class SkillEffect
             if (m_begin_time <= 0f)
             {
                 m_begin = true;
+                m_begin_time = -1f;
                 Begin(_list);
             }
         }
@@ -246,7 +247,7 @@ public class SkillEffectAnimation : SkillEffect
 
     public override float GetProgress()
     {
-        return 1f - m_idle_tick / m_cost_time;
+        return Mathf.Min(1f, 1f - m_idle_tick / m_cost_time);
     }
 
 
