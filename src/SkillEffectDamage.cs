@@ -121,7 +121,7 @@ public class SkillEffectDamage : SkillEffect
             string simpy1 = values[1].Substring(last_index2 + 1);
             float ret = float.Parse(simpy1);
 
-            return base_value + (_level - 1f / last) * ret;
+            return base_value + ((_level - 1f) / last) * ret;
         }
         return float.Parse(_info);
     }
@@ -580,7 +580,7 @@ public class SkillEffectDamage : SkillEffect
                 // truncated block value and skips the minimum-of-1 rule.
                 if (base_rand <= _target.GetAtt(AttType.BLOCK_RATING) * 0.01f)
                 {
-                    damage -= (int)_target.GetAtt(AttType.BLOCK_VALUE);
+                    damage = Mathf.Max(0.0f, damage - (int)_target.GetAtt(AttType.BLOCK_VALUE));
                     as_ = AttackState.BLOCK;
                 }
                 else if (base_rand <= c_crit)
@@ -604,7 +604,7 @@ public class SkillEffectDamage : SkillEffect
             base_rand = DRandomer.Single().Range(1, 101);
             if (base_rand <= m_self.GetAtt(AttType.SUCK_RATING) * 0.01f)
             {
-                ext_hurt = damage * m_self.GetAtt(AttType.SUCK_EFFECT);
+                ext_hurt = damage * m_self.GetAtt(AttType.SUCK_EFFECT) * 0.0001f;
             }
             base_rand = DRandomer.Single().Range(1, 101);
             if (base_rand <= _target.GetAtt(AttType.REBOUND_RATING) * 0.01f)
@@ -904,7 +904,7 @@ public class SkillEffectDamage : SkillEffect
                 base_v = m_self.GetAtt(AttType.MAGIC_ATTACK);
                 break;
         }
-        float damage = (base_v * GetDamageOffset() + GetDamageAdd() + m_self.GetTalentSkilHunduExt((int)m_skill_id)) * (1.0f + (m_self.GetAtt(AttType.SKILL_DAMAGE_UP) + m_self.GetTalentSkilHunduOffset((int)m_skill_id)));
+        float damage = (base_v * GetDamageOffset() + GetDamageAdd() + m_self.GetTalentSkilHunduExt((int)m_skill_id)) * (1.0f + (m_self.GetAtt(AttType.SKILL_DAMAGE_UP) * 0.0001f + m_self.GetTalentSkilHunduOffset((int)m_skill_id)));
        
         JDNBuffer tmp_buffer = null;
         if (StaticDatar.G.m_NBuffer_dic.ContainsKey(m_effect_data.buffer_type))
@@ -1001,6 +1001,6 @@ public class SkillEffectDamage : SkillEffect
     public override float GetProgress()
     {
         // Rises from 0 toward 1 while m_tick counts down from the cost time to zero.
-        return 1.0f - m_tick / m_cost_time;
+        return Mathf.Clamp01(1.0f - m_tick / m_cost_time);
     }
 }

@@ -550,6 +550,6 @@ public class SkillEffectMove : SkillEffect
 
     public override float GetProgress()
     {
-        return 1 - m_tick / m_cost_time; 
+        return Mathf.Clamp01(1 - m_tick / m_cost_time); 
     }
 }

@@ -610,7 +610,7 @@ public class SkillEffectSaiya : SkillEffect
 	public override float GetProgress()
 	{
 		// For example, m_life 0.1 with cost 0.2 gives 1 − 0.1 / 0.2 = 0.5.
-		return 1f - (float)this.m_life / (float)this.m_cost_time;
+		return Mathf.Clamp01(1f - (float)this.m_life / (float)this.m_cost_time);
 	}
 }
 /// <summary>
@@ -752,7 +752,7 @@ public class SkillEffectSpe : SkillEffect
 
 	public override float GetProgress()
 	{
-		return 1f - (float)this.m_life / (float)this.m_cost_time;
+		return Mathf.Clamp01(1f - (float)this.m_life / (float)this.m_cost_time);
 	}
 }
 /// <summary>
