@@ -65,7 +65,7 @@ public class SkillEffectFly : SkillEffect
                 List<int> _list1 = new List<int>();
                 for (int j = 0; j < _list.Count; j++)
                 {
-                    if (_list[j]>0)
+                    if (_list[j]>0 && SkillEffectPlayer.BuildSkillEffect(new SkillEffectInfo() { e = _list[j] }, m_lv) != null)
                     {
                         _list1.Add(_list[j]);
                     }
@@ -304,6 +304,7 @@ public class SkillEffectFly : SkillEffect
     }
     public override void LogicUpdate(float _dtime, List<IAction> _list)
     {
+        m_tick = Mathf.Max(0f, m_tick - _dtime);
         if (m_lunci_tick>0f)
         {
             m_lunci_tick -= _dtime;
@@ -344,7 +345,7 @@ public class SkillEffectFly : SkillEffect
                             _trs_mat = _trs_mat.inverse;
                             _target_pos = _trs_mat.MultiplyPoint(_target_pos);
                             _oobb_pos = _trs_mat.MultiplyPoint(_oobb_pos);
-                            if (GeometryMath.gm_round_rect_test3d(_oobb_pos, m_size, _target_pos, _target.GetRadius()) && !_obj.hurted_list.Contains(_target.GetID()))
+                            if (!_obj.dead && GeometryMath.gm_round_rect_test3d(_oobb_pos, m_size, _target_pos, _target.GetRadius()) && !_obj.hurted_list.Contains(_target.GetID()))
                             {
                                 _obj.hurted_list.Add(_target.GetID());
                                 R3SkillDef.ColidePos = _obj.pos;
@@ -425,7 +426,7 @@ public class SkillEffectFly : SkillEffect
                         }
 
                     }
-                    if (_obj.tick > 0f)
+                    if (_obj.tick > 0f && !_obj.dead)
                     {
                         _obj.tick -= _dtime;
                         if (_obj.tick <= 0f)
