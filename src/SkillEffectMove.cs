@@ -72,7 +72,7 @@ public class SkillEffectMove : SkillEffect
                 return false;//无敌目标不能作为位移目标
             }            
         }
-        if (_cs.IsControl(m_self.GetID(), (int)m_skill_id))
+        if (_cs == null || _cs.IsControl(m_self.GetID(), (int)m_skill_id))
         {
             return false;
         }
@@ -154,6 +154,7 @@ public class SkillEffectMove : SkillEffect
                             _dis = Vector3.Distance(m_bpos, m_op_sprite2.GetPos()) - base_size;
                             if (_dis < 0) { _dis = 0; }
                             m_cost_time = _dis / (m_effect_data.speed * 0.01f);
+                            m_op_sprite1.BeControlIn(m_self.GetID(), (int)m_skill_id, m_cost_time);
                         }
                         else
                         {
@@ -431,8 +432,8 @@ public class SkillEffectMove : SkillEffect
                             if (m_effect_data.length == 0)
                             {
                                 Vector3 _pos = Vector3.zero;
-                                m_close_dir = m_bpos - m_current_target.GetPos(); m_close_dir.Normalize();
-                                _pos = m_current_target.GetPos() + m_close_dir * base_size;
+                                m_close_dir = m_bpos - m_op_sprite2.GetPos(); m_close_dir.Normalize();
+                                _pos = m_op_sprite2.GetPos() + m_close_dir * base_size;
                                 Vector3 _epos = Vector3.Lerp(m_bpos, _pos, 1f - m_tick / m_cost_time);
                                 m_op_sprite1.SetPos(_epos);
                             }
@@ -449,7 +450,7 @@ public class SkillEffectMove : SkillEffect
                             m_close_dir = m_bpos - m_op_sprite1.GetPos(); m_close_dir.Normalize();
                             _pos = m_op_sprite1.GetPos() + m_close_dir * base_size;
                             Vector3 _epos = Vector3.Lerp(m_bpos, _pos, 1f - m_tick / m_cost_time);
-                            m_current_target.SetPos(_epos);
+                            m_op_sprite2.SetPos(_epos);
                         }
                         break;
                 }
