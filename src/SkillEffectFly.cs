@@ -634,6 +634,7 @@ public class SkillEffectFx : SkillEffect
                 _list.Add(_rapf);
             }
         }
+        m_life = 0f;
         m_finish = true;
         
     }
@@ -645,6 +646,7 @@ public class SkillEffectFx : SkillEffect
     public override void BuildCost()
     {
         m_cost_time = 0.2f;
+        m_life = m_cost_time;
     }
 
     public override float GetProgress()

@@ -111,6 +111,7 @@ public class SkillEffectOther : SkillEffect
                 }
                 break;
         }
+        m_life = 0f;
         m_finish = true;
     }
 
@@ -122,6 +123,7 @@ public class SkillEffectOther : SkillEffect
 	public override void BuildCost ()
 	{
         m_cost_time = 0.2f;
+        m_life = m_cost_time;
 	}
 	
 	public override float GetProgress ()

@@ -646,6 +646,7 @@ public class SkillEffectSound : SkillEffect
 			RaPlaySound item = new RaPlaySound(this.m_effect_data.file_name, this.m_effect_data.delay, this.m_share_data.OrnPos);
 			_list.Add(item);
 		}
+		this.m_life = 0f;
 		this.m_finish = true;
 	}
 
@@ -656,6 +657,7 @@ public class SkillEffectSound : SkillEffect
 	public override void BuildCost()
 	{
 		this.m_cost_time = 0.2f;
+		this.m_life = this.m_cost_time;
 	}
 
 	public override float GetProgress()
