@@ -191,7 +191,6 @@ public class BuyGoldPage : View
         }
         else
         {
-            int index = Mathf.Min(GameInfo.UserInfo.record.buygold, StaticDatar.GetSingle().m_marketMoney_list.Count - 1);
             // Adds up the price of each upcoming purchase, up to ten or the tier cap, whichever
             // comes first, with each row index clamped to the table. Example: 3 purchases made and
             // a cap of 8 gives i = 3 to 7, five prices summed.

@@ -551,12 +551,6 @@ public class EquipLevelUpPage : View {
 			return equipModel1.EquipData.IsMaxLevel ? 1 : -1;
 		}
 
-		if (equipModel1.EquipData.lv!=equipModel2.EquipData.lv) {
-			if (equipModel1.EquipData.IsMaxLevel != equipModel2.EquipData.IsMaxLevel) {
-				return equipModel1.EquipData.IsMaxLevel ? 1 : -1;
-			}
-		}
-
 		if (equipModel2.EquipModel.Quality!=equipModel1.EquipModel.Quality) {
 			return equipModel2.EquipModel.Quality - equipModel1.EquipModel.Quality;
 		}

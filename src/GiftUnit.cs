@@ -143,8 +143,6 @@ public class GiftUnit : MonoBehaviour
                 }
                 else
                 {
-                    int _day = itemInfo.LTot % itemInfo.LDay;
-                    _tmpDayCount = Math.Min(_tmpDayCount, _day);
                     tipLabel.text = _dayLeftCount + "/" + itemInfo.LTot + Localization.Get(4470);
                 }
             }
