@@ -926,6 +926,7 @@ public class SkillEffectTs : SkillEffect
 	/// </summary>
 	public override void LogicUpdate(float _dtime, List<IAction> _list)
 	{
+		bool flag = true;
 		for (int i = 0; i < this.m_wave_list.Count; i++)
 		{
 			for (int j = 0; j < this.m_wave_list[i].ts_list.Count; j++)
@@ -934,6 +935,10 @@ public class SkillEffectTs : SkillEffect
 				if (skillEffectTsInfo.fly_tick > 0f)
 				{
 					skillEffectTsInfo.fly_tick -= _dtime;
+					if (skillEffectTsInfo.fly_tick > 0f)
+					{
+						flag = false;
+					}
 					if (skillEffectTsInfo.fly_tick <= 0f)
 					{
 						skillEffectTsInfo.fly_tick = -1f;
@@ -959,6 +964,10 @@ public class SkillEffectTs : SkillEffect
 					}
 				}
 			}
+		}
+		if (flag)
+		{
+			this.m_finish = true;
 		}
 	}
 
