@@ -685,7 +685,7 @@ public class SkillMaker : MonoBehaviour
     void Save()
     {
         m_current_bak_info = BuildBakInfo();
-        string tmp_st = System.DateTime.Now.ToString("yyyy_MM_dd_hh_mm") + ".txt";
+        string tmp_st = System.DateTime.Now.ToString("yyyy_MM_dd_HH_mm") + ".txt";
         System.IO.File.WriteAllText(Application.dataPath + "/../DataBak/" + tmp_st, m_current_bak_info);
         Utility.ShowPopView(tmp_st + "Backup Suc!");
     }
