@@ -199,7 +199,7 @@ public class SkillPage : GameCore.View
             ? StaticDatar.G.m_NSkillFw_dic[target.RuneId].pos
             : 0;
         string icon = SkillHelper.Table.ContainsKey(skillId)
-            ? SkillHelper.Table.GetElement(skillId).Coll.Find(skill => skill.r_p == runePos).i.ToString()
+            ? SkillHelper.Table.GetElement(skillId).Coll.Where(skill => skill.r_p == runePos).Select(skill => skill.i.ToString()).DefaultIfEmpty("-").First()
             : "-";
 
         target.IsLocked = SkillHelper.IsLocked(GameInfo.UserInfo.Occupation, position);
