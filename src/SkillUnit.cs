@@ -129,10 +129,18 @@ public class SkillUnit : MonoBehaviour
 		if (normal)
 		{
 			m_front_w.color = m_button.disabledColor = m_button.pressed = m_button.hover = m_button.defaultColor = Color.white;
+			if (m_s_front1 != null)
+			{
+				m_s_front1.color = m_front_w.color;
+			}
 			if ((m_core_skill.GetRawdata().li > 0)
 				&& (m_self.GetCore().GetMp() >= m_core_skill.GetRawdata().li))
 			{
 				m_fx_son.SetActive(true);
+			}
+			else
+			{
+				m_fx_son.SetActive(false);
 			}
 		}
 

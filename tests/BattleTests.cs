@@ -502,7 +502,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
 
     // Off auto the hero fights by hand: a held arrow key walks it (up is the camera's forward), and
     // at the monster the skill bar's buttons strike, a skill then cooling down on its unit, where a
-    // click does nothing.
+    // click does nothing, until its icon is white again.
     [Fact]
     public void OffAutoTheSkillBarsButtonsStrikeAndAHeldArrowWalksTheHero()
     {
@@ -526,6 +526,9 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Vector3 there = hero.GetPos();
             Hold(ahead ? KeyCode.DownArrow : KeyCode.UpArrow, 10);
             Assert.True(Vector3.Distance(hero.GetPos(), there) > 1);
+            Run(() => hero.GetSkill(10002).GetCD() == 0, 10);
+            Frames(2);
+            Assert.Equal(Color.white, digit.transform.parent.parent.Find("m_s_front1").GetComponent<UISprite>().color);
         });
     }
 
