@@ -44,9 +44,9 @@ public class SpriteAutoResize : MonoBehaviour {
                 break;
             case UIWidget.Pivot.TopRight:
                 _center = _bounds.center;
-                // This doubles the center's distance from the parent origin, with y negated
-                // because the content sits below the origin.
-                _size = new Vector3(_center.x * 2, -_center.y * 2 , _center.z * 2);
+                // This doubles the center's distance from the parent origin, with x and y negated
+                // because the content sits left of and below the origin.
+                _size = new Vector3(-_center.x * 2, -_center.y * 2 , _center.z * 2);
 
                 Sprite.width = Mathf.FloorToInt(Mathf.Clamp(_size.x, MinWidth, MaxWidth));
                 Sprite.height = Mathf.FloorToInt(Mathf.Clamp(_size.y, MinHeight, MaxHeight));
