@@ -9,7 +9,7 @@ public class StoryNode:Node
     public override void SetInfo(object info)
     {
         string str = info as string;
-        sound = str.Split('&')[1];
+        sound = str.Split('&').Length > 1 ? str.Split('&')[1] : string.Empty;
         str = str.Split('&')[0];
         
         tip.text = str;
