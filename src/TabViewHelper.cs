@@ -107,7 +107,7 @@ public class TabViewHelper : MonoBehaviour
             BtnLeft.SetActive(false);
             BtnRight.SetActive(true);
         }
-        else if(curIndex + showCount > Data.Count)
+        else if(curIndex + showCount >= Data.Count)
         {
             BtnLeft.SetActive(true);
             BtnRight.SetActive(false);
