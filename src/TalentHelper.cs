@@ -108,13 +108,13 @@ public static class TalentHelper
         List<AttrEffect> list = new List<AttrEffect>();
         if (Table.ContainsKey(talentId))
         {
-            list = Table[talentId].attr;
+            list = new List<AttrEffect>(Table[talentId].attr);
             if (remove)
             {
                 for (int i = 0; i < list.Count; i++)
                 {
                     var item = list[i];
-                    item.sub = list[i].sub == 0 ? 1 : 0;
+                    list[i] = new AttrEffect() { id = item.id, val = item.val, type = item.type, sub = item.sub == 0 ? 1 : 0, desc = item.desc };
                 }
             }
         }
