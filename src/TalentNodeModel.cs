@@ -19,6 +19,6 @@ public class TalentNodeModel : SelectableModel
         Icon = TalentHelper.Table.ContainsKey(talentId) ? TalentHelper.Table.GetElement(talentId).icon.ToString() : string.Empty;
         IsLocked = TalentHelper.IsTalentLocked(GameCore.GameInfo.UserInfo, pos);
         UnlockedLv = TalentHelper.UnlockedLv(GameCore.GameInfo.UserInfo.Occupation, pos);
-        Name = TalentHelper.Table.GetElement(talentId).name;
+        Name = TalentHelper.Table.ContainsKey(talentId) ? TalentHelper.Table.GetElement(talentId).name : string.Empty;
     }
 }
