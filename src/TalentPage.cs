@@ -122,7 +122,7 @@ public class TalentPage : View {
         int talentCount = TalentHelper.TalentCount(GameInfo.UserInfo.Occupation);
         for (int i = 0; i < talentCount; i++)
         {
-            if (i <= mTalentColModelList.Count)
+            if (i >= mTalentColModelList.Count)
             {
                 mTalentColModelList.Add(i+1);
             }
