@@ -85,6 +85,7 @@ public class TalkAction : ParameterizedAction
 		// 出问题了
 		if(cs == null)
 		{
+			Single<UnitPoolMgr>.Instance.Return(dialog.gameObject);
 			return;
 		}
 		
