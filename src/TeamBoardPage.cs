@@ -181,7 +181,7 @@ public class TeamBoardPage : View
                 {
                     Blocker.Instance.Block = false;
                 });
-                if (StaticDatar.GetSingle().m_base_dic.ContainsKey("SyncRoomTime"))
+                if (isActiveAndEnabled && StaticDatar.GetSingle().m_base_dic.ContainsKey("SyncRoomTime"))
                 {
                     int nextTime = int.Parse(StaticDatar.GetSingle().m_base_dic.GetElement("SyncRoomTime").val);
                     TimerMgr.Instance.Wait("syncroom", nextTime, () =>

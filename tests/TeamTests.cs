@@ -13,6 +13,7 @@ using System.Net.Sockets;
 using ElnoDor;
 using GameCore;
 using NetworkFrame;
+using UnityEngine;
 using Xunit;
 using static Requests;
 
@@ -60,6 +61,31 @@ public class TeamTests : IClassFixture<ServerStandIn>
         var room = ((RoomMsg)Send(328000u, false, "$id", veteran, "page", "0", "size", "20")).data.rows.Single();
         Assert.Equal("false", Check(veteran, room._id));
         Send(328003u, false, "$id", veteran);
+    }
+
+    // The board closed before its list arrives leaves no sync waiting to ask for it again.
+    [Fact]
+    public void TheTeamBoardClosedBeforeItsListArrivesAsksNoMore()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        CheckIn("veteran", "vet1234");
+        ui.ShowPage("PageA");
+        ui.ShowPage("TeamBoardPage");
+        GameObject close = ui.GetPage("TeamBoardPage").transform.Find("OnPageCloseButton").gameObject;
+        UICamera.Notify(close, "OnClick", null);
+        Assert.Equal("PageA", ui.CurrentPageName);
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < 1)
+        {
+            EngineHost.RunFrame(0.02f);
+            Single<TimerMgr>.Instance.Update(0.02f);
+            System.Threading.Thread.Sleep(10);
+        }
+        Assert.False(Single<TimerMgr>.Instance.Has("syncroom"));
+        ui.ReleaseImmediately();
     }
 
     internal static NetworkStream Connect()

@@ -59,6 +59,6 @@ namespace UnityEngine
 				if (!m_asset && m_gameObject != null) PlayerLoop.Refresh(this);
 			}
 		}
-		internal bool isActiveAndEnabled { get { return m_live; } }
+		public bool isActiveAndEnabled { get { return m_live; } }
 	}
 }
