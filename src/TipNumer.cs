@@ -39,6 +39,7 @@ public class TipNumer : Node {
         // Setting the same page again does nothing, so the listener is never added twice for one
         // page.
         if (string.IsNullOrEmpty(targetPage) || TargetPage.Equals(targetPage)) return;
+        RemoveListener();
         TargetPage = targetPage;
         GameCore.EventManager.Instance.AddListener<string>("TAG_" + TargetPage, Show);
         Refresh();
