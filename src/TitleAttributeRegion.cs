@@ -69,6 +69,10 @@ public class TitleAttributeRegion : MonoBehaviour
         JDNTitleAttr info = StaticDatar.G.m_NTitleAttr_dic.ContainsKey(titleA) ? StaticDatar.G.m_NTitleAttr_dic[titleA] : null;
         if (info == null)
         {
+            for (int i = 0; i < mEffectNodeViews.Count; i++)
+            {
+                mEffectNodeViews[i].gameObject.SetActive(false);
+            }
             return;
         }
         info.attr.ConvertToList(ref mEffectList, EffectNodeModel.EffectModelConvertor, EffectNodeModel.Filter);
