@@ -54,8 +54,10 @@ public class ToolUiBar : MonoBehaviour {
 	
 	public void ValueChange(){
 		//得到过滤后的数值
-		float change_value = m_bar.value;
-		float.TryParse(m_value_inputer.value, out change_value);
+		float change_value;
+		if(!float.TryParse(m_value_inputer.value, out change_value)){
+			change_value = m_bar.value*(max_value-min_value) + min_value;
+		}
 		//限制范围
 		m_bar.value = (change_value-min_value)/(max_value-min_value);
 		if(m_is_int){
