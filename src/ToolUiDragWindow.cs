@@ -9,7 +9,7 @@ public class ToolUiDragWindow : UnityEngine.MonoBehaviour
 			
 			UnityEngine.Ray _ray = SkillMaker.GetSingle().UiCamera.ScreenPointToRay(_point);
 			UnityEngine.RaycastHit _hit = new UnityEngine.RaycastHit();
-			if(UnityEngine.Physics.Raycast(_ray,out _hit,UnityEngine.LayerMask.NameToLayer("UI")))
+			if(UnityEngine.Physics.Raycast(_ray,out _hit,UnityEngine.Mathf.Infinity,UnityEngine.LayerMask.GetMask("UI")))
 			{
 				UnityEngine.Debug.Log(_hit.collider.gameObject);
 			}

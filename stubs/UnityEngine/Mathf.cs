@@ -8,6 +8,7 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Epsilon = float.Epsilon;
+		public const float Infinity = float.PositiveInfinity;
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
