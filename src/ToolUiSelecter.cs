@@ -6,10 +6,12 @@ public class ToolUiMgr
 	private static List<ToolUiSelecter> m_selecter_list = new List<ToolUiSelecter>();
 	public static void PushSelecter(ToolUiSelecter _tus)
 	{
+		m_selecter_list.RemoveAll(s => s == null);
 		m_selecter_list.Add(_tus);
 	}
 	public static void FocusSelecter(ToolUiSelecter _tus)
 	{
+		m_selecter_list.RemoveAll(s => s == null);
 		for(int i=0;i<m_selecter_list.Count;i++)
 		{
 			if(m_selecter_list[i] != _tus)
