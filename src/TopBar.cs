@@ -266,14 +266,21 @@ public class TopBarResourceItem : UIPoolListNode
         mResourceTexture.UpdateAnchors();
     }
 
+    private int mSyncVersion;
+
     private void SyncData()
     {
+        int version = ++mSyncVersion;
         DateTime time = Single<ServerTime>.Instance.ConvertFromTimestamp(GameInfo.UserInfo.PowerResource.ValueTime);
         DateTime now = ServerTime.Now;
         int delta = Mathf.FloorToInt((float) (now - time).TotalSeconds);
         int sec = Single<GameInfo>.Instance.PowerRestoreTime - delta%Single<GameInfo>.Instance.PowerRestoreTime;
         Single<TimerMgr>.Instance.Wait(sec + 1, delegate
         {
+            if (this == null || version != mSyncVersion)
+            {
+                return;
+            }
             Refresh();
         });
     }
@@ -289,8 +296,8 @@ public class TopBarResourceItem : UIPoolListNode
             t += 2f * Time.deltaTime;
             if (t >= 0.5f)
             {
-                mTransform.localScale = Vector3.one * 1.4f;
                 SetValue(GameInfo.UserInfo.GetInfoCount(Data.ResourceId));
+                mTransform.localScale = Vector3.one * 1.4f;
             }
             else
             {
