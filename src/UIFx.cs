@@ -33,7 +33,7 @@ public class UIFx : MonoBehaviour
 		m_local_scale = gameObject.transform.localScale;
 		m_spirie = gameObject.GetComponent<UISprite>();
 		m_life = m_speed * (m_end_index - m_begin_index);
-		if (play_on_awake) {
+		if (play_on_awake && GameCore.Config.Quality == GameCore.QUALITY.HIGH) {
 			Play();
 		}
 		else
