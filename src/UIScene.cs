@@ -351,6 +351,11 @@ public class UIScene : MonoSingle<UIScene>
         {
             Single<ResourceHandler>.Instance.LoadRes(npc.path, delegate(Object res) 
             { 
+                if (npcDic.ContainsKey(id) && npcDic[id] != null)
+                {
+                    return;
+                }
+
                 var obj = Single<UIHandler>.Instance.Instantiate(res, LobbyConfig.GetSingle().transform);
                 var model = obj.GetComponent<UIModel>();
                 model.ID = id;
@@ -377,6 +382,7 @@ public class UIScene : MonoSingle<UIScene>
                 else
                 {
                     Debug.Log("not find npc_name:" + npc.pos);
+                    Object.Destroy(obj);
                 }
             }, true);
         }
