@@ -33,8 +33,6 @@ public class UnPackControl : GameCore.View
     {
         effGo = effTrans.gameObject;
         bottom = botton_offset.gameObject;
-
-        Single<GameCore.EventManager>.Instance.AddListener<float>("RefreshProgress", UpdateProgress);
     }
 
     public override bool isGlobal
@@ -47,6 +45,7 @@ public class UnPackControl : GameCore.View
 
     void OnEnable()
     {
+        Single<GameCore.EventManager>.Instance.AddListener<float>("RefreshProgress", UpdateProgress);
         RefreshView();
     }
 
@@ -105,8 +104,6 @@ public class UnPackControl : GameCore.View
             scaleFit.Refresh();
 
             InfoRoot.SetActive(true);
-
-            RefreshTip();
 
             Single<GameCore.TimerMgr>.Instance.Remove("Unpack_SwitchTip");
             Single<GameCore.TimerMgr>.Instance.Remove("Unpack_SwitchBg");
