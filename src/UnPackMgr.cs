@@ -120,6 +120,11 @@ public class UnPackMgr : Single<UnPackMgr>, IProcess
             if (packageInfo == null || !Single<Utility>.Instance.CheckKey(packageInfo, Single<GameInfo>.Instance.versionInfo.pack_md5))
             {
                 packageInfo = null;
+                SetDirty();
+                Single<UIHandler>.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, string.Empty, Localization.Get("checklistgetfail"), delegate(string s) 
+                {
+                    CheckUnpackList(mCallback);
+                }, string.Empty);
                 return;
             }
         }
