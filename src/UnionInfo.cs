@@ -647,7 +647,7 @@ public class UnionInfo : Single<UnionInfo>
                 canget = i;
             }
             else if (StaticDatar.GetSingle().m_clubTaskReward_list[i].times == curCount &&        //如果次数达到可领，但是领了，则不可再领
-            !GameCore.GameInfo.UserInfo.record.dayCLubTaskReward.Contains(StaticDatar.GetSingle().m_clubTaskReward_list[canget].id))
+            !GameCore.GameInfo.UserInfo.record.dayCLubTaskReward.Contains(StaticDatar.GetSingle().m_clubTaskReward_list[i].id))
             {
                 canget = i;
             }
@@ -720,7 +720,7 @@ public class UnionInfo : Single<UnionInfo>
             Single<UnionInfo>.Instance.union.raidRec = Math.Max(Single<UnionInfo>.Instance.fubenState.gkid, Single<UnionInfo>.Instance.union.raidRec);
             int story = StaticDatar.GetSingle().m_clubRaidStage_dic.GetElement(result.data.raid.gkid).story;
             Single<UnionInfo>.Instance.union.raid[story.ToString()] = result.data.raid;
-            if (Single<UnionInfo>.Instance.raids != null) Single<UnionInfo>.Instance.raids.AddRange(result.data.loot);
+            if (Single<UnionInfo>.Instance.raids != null && result.data.loot != null) Single<UnionInfo>.Instance.raids.AddRange(result.data.loot);
         }
     }
     #endregion
