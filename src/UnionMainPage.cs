@@ -58,6 +58,7 @@ public class UnionMainPage : View
         EventDelegate.Set(FloatBtns[5].Btn.onClick, OnAuction);
         Vector3 size = boxCollider.size;
         size.Set(Config.ViewSize.x, Config.ViewSize.y, 0);
+        boxCollider.size = size;
         mgrTag.Show(string.Empty);
         approvalTag.Show(string.Empty);
 
