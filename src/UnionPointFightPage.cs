@@ -35,12 +35,15 @@ public class UnionPointFightPage : View {
 	public UILabel timeTitle;
 		
 	private bool lastState;
+
+	private int timeToken;
 	
 	List<PointUnit> points = new List<PointUnit>();
 
 	public UILabel AttrDebuff;
 
 	public override void RefreshView() {
+		timeToken++;
 		RefreshTime ();
 		
 		TimeNode.SetActive (true);
@@ -92,8 +95,11 @@ public class UnionPointFightPage : View {
 		selfScore.text = Single<UnionInfo>.Instance.clubPointData.data.point.ToString();
 		
 		if(Single<UnionInfo>.Instance.isClubPointOpen){
+			int token = timeToken;
 			Single<TimerMgr>.Instance.Wait(30, ()=>{
-				SyncData();
+				if(token == timeToken && this != null && gameObject.activeInHierarchy){
+					SyncData();
+				}
 			});
 		}
 	}
@@ -118,7 +124,7 @@ public class UnionPointFightPage : View {
 
 	public static bool CanReceive{
 		get{
-			return !Single<UnionInfo>.Instance.isReceiveLockTime && Single<UnionInfo>.Instance.clubPointData!=null && Single<UnionInfo>.Instance.clubPointData.data.reward==0 && Single<UnionInfo>.Instance.clubPointData.data.point > StaticDatar.GetSingle().m_UnionPointAward_dic.ElementAt(0).id;
+			return !Single<UnionInfo>.Instance.isReceiveLockTime && Single<UnionInfo>.Instance.clubPointData!=null && Single<UnionInfo>.Instance.clubPointData.data.reward==0 && Single<UnionInfo>.Instance.clubPointData.data.point >= StaticDatar.GetSingle().m_UnionPointAward_dic.ElementAt(0).id;
 		}
 	}
 
@@ -140,7 +146,9 @@ public class UnionPointFightPage : View {
 	void OnSuc(uint id, object msg){
 		NetMsg data = msg as NetMsg;
 		GameInfo.SyncUserDataAndShow(data.cache);
-		Single<UnionInfo>.Instance.clubPointData.data.streak = 1;
+		Single<UnionInfo>.Instance.clubPointData.data.reward = 1;
+		receiveAward.SetActive(false);
+		preivewAward.SetActive(true);
 	}
 	
 	void RefreshTime(){
@@ -159,8 +167,11 @@ public class UnionPointFightPage : View {
 				WinNode.SetActive(false);
 			}
 		}
+		int token = timeToken;
 		Single<TimerMgr>.Instance.Wait(1, () => {
-			RefreshTime();
+			if(token == timeToken && this != null && gameObject.activeInHierarchy){
+				RefreshTime();
+			}
 		});
 	}
 	

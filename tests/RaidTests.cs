@@ -145,6 +145,10 @@ public class RaidTests : IClassFixture<ServerStandIn>
         Assert.Equal("OpError", ((NetMsg)Send(317052u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
         Assert.Equal(("Knights", 1), ((ClubArenaSortMsg)Send(317054u, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows.Select(r => (r.name, r.val)).Single());
         Assert.Equal("RewardNotExist", ((NetMsg)Send(317055u, true, "$id", GameInfo.Cookie, "id", "2")).msg);
+        // the winner's one point reaches the lowest award row, which the point fight page offers
+        MainPageTests.LoadStaticData();
+        Single<UnionInfo>.Instance.clubPointData = ((ClubArenaDataMsg)Send(317053u, false, "$id", GameInfo.Cookie)).data;
+        Assert.True(UnionPointFightPage.CanReceive);
         foreach (var (id, reward) in new[] { ("1", 317055u), ("1", 317056u) })
         {
             Send(reward, false, "$id", GameInfo.Cookie, "id", id);
