@@ -12,6 +12,8 @@ public class UnionPointMatchPage : View {
 
 	bool m_msg_lock = false;
 
+	int m_timerGen = 0;
+
 	int MaxSortNumber = 10;
 
 	public UILabel title;
@@ -113,6 +115,7 @@ public class UnionPointMatchPage : View {
 	void OnDataResponse(uint id, object msg){
 		ClubArenaDataMsg data = msg as ClubArenaDataMsg;
 		Single<UnionInfo>.Instance.clubPointData = data.data;
+		m_timerGen++;
 		RefreshTime ();
 		winCount.text = Single<UnionInfo>.Instance.clubPointData.data.streak.ToString ();
 
@@ -137,6 +140,7 @@ public class UnionPointMatchPage : View {
 	}
 
 	void RefreshTime(){
+		int gen = m_timerGen;
 
 		JDUnionPoint point = StaticDatar.GetSingle ().m_UnionPoint_dic.GetElement (Single<UnionInfo>.Instance.PointGKID);
 
@@ -203,7 +207,7 @@ public class UnionPointMatchPage : View {
 				timeVal.text = stime.ToStringHour();
 				if(stime>System.TimeSpan.Zero || waitTime>0){
 					Single<TimerMgr>.Instance.Wait(1, () => {
-						RefreshTime();
+						if(gen == m_timerGen && this != null && gameObject.activeInHierarchy) RefreshTime();
 					});
 				}
 			}else{
@@ -212,7 +216,7 @@ public class UnionPointMatchPage : View {
 				NotOwneNode.SetActive(true);
 				coolDownNode.SetActive(false);
 				Single<TimerMgr>.Instance.Wait(1, () => {
-					RefreshTime();
+					if(gen == m_timerGen && this != null && gameObject.activeInHierarchy) RefreshTime();
 				});
 
 			}
