@@ -306,7 +306,10 @@ public class UnionTaskPage : View
         //刷新强制刷新任务消耗数
         refreshCostLbl.text = StaticDatar.GetSingle().m_club_dic.GetElement("clubTaskRefresh").val.ToString();
 
-        Single<UnionInfo>.Instance.taskID = GameInfo.UserInfo.record.dayClubTaskList[scrollView.SelectIndex];
+        if (GameInfo.UserInfo.record.dayClubTaskList != null && scrollView.SelectIndex >= 0 && scrollView.SelectIndex < GameInfo.UserInfo.record.dayClubTaskList.Count)
+        {
+            Single<UnionInfo>.Instance.taskID = GameInfo.UserInfo.record.dayClubTaskList[scrollView.SelectIndex];
+        }
     }
 
     void get_member_list(uint id, object msg)
@@ -365,9 +368,9 @@ public class UnionTaskPage : View
     void RefreshMemList()
     {
         scrollHelper.Data.Clear();
-        Debug.Log("UnionInfo.Instance.members.count" + Single<UnionInfo>.Instance.members.Count);
         if (Single<UnionInfo>.Instance.members != null)
         {
+            Debug.Log("UnionInfo.Instance.members.count" + Single<UnionInfo>.Instance.members.Count);
             foreach (UnionMember member in Single<UnionInfo>.Instance.members)
             {
                 if (member._id == GameInfo.UID)

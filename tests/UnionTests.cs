@@ -3,7 +3,8 @@
 // a new role finds it and applies, the leader approves and both see two members; a role under the
 // level, or already in a union, is refused; the leader sets the member's duty and the notice, which a
 // member without the duty may not; a member prays, paying the row's cost for its items, once a day; a
-// member's task won counts for the union, whose reward row is taken once.
+// member's task won counts for the union, whose reward row is taken once; the task page then counts
+// toward the next row and still opens when all of the day's tasks are won.
 using System.Diagnostics;
 using System.Linq;
 using GameCore;
@@ -132,5 +133,36 @@ public class UnionTests : IClassFixture<ServerStandIn>
         var after = CheckIn("squire", "secret", member);
         Assert.Equal(2000, System.Convert.ToInt32(after["gb"]) - System.Convert.ToInt32(before["gb"]));
         Assert.Equal("RewardReceived", ((NetMsg)Send(317051u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+
+        // the task page then counts toward the next row, and reads the day's list once all of it is won
+        UIHandler ui = MainPageTests.LoadStaticData();
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(new CheckinMsg { data = after });
+        ui.PreLoadPage("UnionTaskPage", null, true);
+        var page = ui.GetPage("UnionTaskPage").GetComponent<UnionTaskPage>();
+        var logged = new System.Collections.Generic.List<LogType>();
+        Application.LogCallback log = (text, stack, type) => logged.Add(type);
+        Application.logMessageReceived += log;
+        try
+        {
+            page.GetTaskList(0);
+            var clock = Stopwatch.StartNew();
+            while (page.progress_val_label.text != "1/3" && clock.Elapsed.TotalSeconds < 10) EngineHost.RunFrame(0.02f);
+            Assert.Equal("1/3", page.progress_val_label.text);
+            foreach (int task in tasks.taskList.Skip(1))
+            {
+                Send(317038u, false, "$id", GameInfo.Cookie, "id", task.ToString(), "user", "");
+                Send(317039u, false, "$id", GameInfo.Cookie);
+            }
+            page.GetTaskList(0);
+            while (page.progress_val_label.text != "3/3" && clock.Elapsed.TotalSeconds < 20) EngineHost.RunFrame(0.02f);
+            Assert.Equal("3/3", page.progress_val_label.text);
+            Assert.DoesNotContain(LogType.Exception, logged);
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+            ui.ReleaseImmediately();
+        }
     }
 }
