@@ -8,6 +8,7 @@ public class GameObjectAvalibleInfo
 {
     public bool IsAvalible = false;
     public GameObject Object;
+    public string UnitName;
 }
 
 public class UnitPoolMgr: Single<UnitPoolMgr>
@@ -28,11 +29,12 @@ public class UnitPoolMgr: Single<UnitPoolMgr>
 
             for(int i = 0, max = pools.Count; i < max; ++i)
             {
-                if (pools[i].IsAvalible)
+                if (pools[i].IsAvalible && pools[i].UnitName == unitName)
                 {
                     if(pools[i].Object != null)
                     {
                         pools[i].IsAvalible = false;
+                        pools[i].Object.SetActive(true);
                         return pools[i].Object.GetComponent<T>();
                     }
                     else
@@ -56,10 +58,11 @@ public class UnitPoolMgr: Single<UnitPoolMgr>
             {
                 tmpList[firstFailsedIndex].IsAvalible = false;
                 tmpList[firstFailsedIndex].Object = retObj;
+                tmpList[firstFailsedIndex].UnitName = unitName;
             }
             else
             {
-                tmpList.Add(new GameObjectAvalibleInfo() {IsAvalible = false, Object = retObj });
+                tmpList.Add(new GameObjectAvalibleInfo() {IsAvalible = false, Object = retObj, UnitName = unitName });
             }
 
             return retObj.GetComponent<T>();
