@@ -5,6 +5,7 @@ public class UseLightmap : MonoBehaviour
 	private LightmapData[] lightmap_data;
 	private Color ambientColor;
 	private Color fogColor;
+	private bool cleared;
 
 	public void Start()
 	{
@@ -29,7 +30,11 @@ public class UseLightmap : MonoBehaviour
 	{
 		if (i == 0)
 		{
-			Start();
+			if (!cleared)
+			{
+				Start();
+				cleared = true;
+			}
             RenderSettings.ambientLight = Color.white;
             RenderSettings.fogColor = GameCore.Utility.GetColorFrom255(137, 93, 77, 255);
 			LightmapSettings.lightmaps = new LightmapData[0];
@@ -39,6 +44,7 @@ public class UseLightmap : MonoBehaviour
             RenderSettings.ambientLight = ambientColor;
             RenderSettings.fogColor = fogColor;
 			LightmapSettings.lightmaps = lightmap_data;
+			cleared = false;
 		}
 	}
 }
