@@ -312,14 +312,14 @@ public static class ValkyrjaHelper
     {
         NetworkFrame.StringMsg stringMsg = msg as NetworkFrame.StringMsg;
         Ids.Remove(UnlockId);
-        if (stringMsg.data == "OK" && Ids != null && Ids.Count > 0)
-        {
-            RequestUnlock(Ids[0]);
-        }
-
         if (!GameCore.GameInfo.UserInfo.pet.ContainsKey(UnlockId.ToString()))
         {
             GameCore.GameInfo.UserInfo.pet.Add(UnlockId.ToString(), new ValkyrjaInfo());
+        }
+
+        if (stringMsg.data == "OK" && Ids != null && Ids.Count > 0)
+        {
+            RequestUnlock(Ids[0]);
         }
         GameCore.GameInfo.SyncUserDataAndGetResult(stringMsg.cache, false, false, true);
     }
@@ -332,6 +332,11 @@ public static class ValkyrjaHelper
             if (!GameCore.GameInfo.UserInfo.pet.ContainsKey(UnlockId.ToString()))
             {
                 GameCore.GameInfo.UserInfo.pet.Add(UnlockId.ToString(), new ValkyrjaInfo());
+            }
+            Ids.Remove(UnlockId);
+            if (Ids.Count > 0)
+            {
+                RequestUnlock(Ids[0]);
             }
         }
         else
