@@ -244,7 +244,10 @@ public class ValkyrjaInfoPage : View
             {
                 mStarList[i].SetActive(true);
             }
-            mStarObjList[i].SetActive(i < curStarCount);
+            if (i < mStarObjList.Count)
+            {
+                mStarObjList[i].SetActive(i < curStarCount);
+            }
         }
 
         for (int i = mMaxStar; i < mStarList.Count; ++i)
@@ -346,8 +349,7 @@ public class ValkyrjaInfoPage : View
             mReachTopLvLabel.text = Localization.Get("ValkyrjaReachTopRank");
         }
         JDNPCList npcInfo = StaticDatar.GetSingle().m_NPCList_dic.GetElement(petBase.npcid);
-        if (npcInfo.topic == null) return;
-        string[] topics = npcInfo.topic.Split('&', '\n');
+        string[] topics = npcInfo.topic == null ? new string[0] : npcInfo.topic.Split('&', '\n');
         mTopics.Clear();
         foreach (var topic in topics)
         {
@@ -601,6 +603,10 @@ public class ValkyrjaInfoPage : View
             GameObject dialog = UIHandler.Instance.GetUnitInstance(SceneName.NPCDialog.ToString());
             mDialog = dialog.GetComponent<NPCDialog>();
             mDialog.Trans.parent = mNpcDialogPos;
+        }
+        if (mTopics.Count == 0)
+        {
+            return;
         }
         int topicIndex = UnityEngine.Random.Range(0, mTopics.Count);
         Animation anim = ValkyrjaBackground.Instance.AimAvatarObj.GetComponent<Animation>();
