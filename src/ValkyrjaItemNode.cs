@@ -112,7 +112,9 @@ public class ValkyrjaItemNode : UIPoolListNode {
 			if(i<mStarList.Count){
 				mStarList[i].SetActive(true);
 			}
-			mStarObjList[i].SetActive(i<Data.Rank);
+			if(i<mStarObjList.Count){
+				mStarObjList[i].SetActive(i<Data.Rank);
+			}
 		}
 		for(int i=mMaxStar;i<mStarList.Count;i++){
 			mStarList[i].SetActive(false);
