@@ -162,6 +162,7 @@ public class ValkyrjaPage : View
 		
 		// 拷贝全部女武神列表
 		StaticDatar.G.m_petBase_list.ConvertToList(ref mValkyrjaInfoModelList, ValkyrjaItemModelConvertor);
+		mValkyrjaInfoModelList.Sort(UnlockCompare);
 		
 		// 清空当前显示的女武神,重新填充
 		mValkyrjaInfoList.Clear();
