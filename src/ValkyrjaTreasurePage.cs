@@ -135,7 +135,7 @@ public class ValkyrjaTreasurePage : View
         {
             JDdrawGroup malebranche = StaticDatar.G.m_drawGroup_list[i];
             JDdrawGroup malebrancheNext = StaticDatar.G.m_drawGroup_list[i + 1];
-            if (malebranche.type == type && playerLevel >= malebranche.lv && malebrancheNext.type == type && playerLevel < malebrancheNext.lv)
+            if (malebranche.type == type && playerLevel >= malebranche.lv && (malebrancheNext.type != type || playerLevel < malebrancheNext.lv))
             {
                 result = malebranche;
                 break;

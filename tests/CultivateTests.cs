@@ -89,6 +89,17 @@ public class CultivateTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void TheTreasureDrawsTakeTheirTopRowPastItsLevel()
+    {
+        // at level 60 the gold draw's second row stands before the ten gold draws' rows: its free draw is offered
+        MainPageTests.LoadStaticData();
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(new CheckinMsg { data = Requests.CheckIn("veteran", "vet1234") });
+        GameInfo.UserInfo["lv"] = 60;
+        Assert.True(ValkyrjaTreasurePage.ShowNotification());
+    }
+
+    [Fact]
     public void SoulPiecesFillTheBookUpToTheMonstersMax()
     {
         // the book's page fills the Frost wolf's first level from its four pieces and redraws once full
