@@ -37,7 +37,7 @@ public class VariableInspector : MonoBehaviour
             {
                 var result = item.Value.Call();
                 if (result.Length > 0)
-                    GUILayout.Label(result[0].ToString());
+                    GUILayout.Label(result[0] != null ? result[0].ToString() : "null");
             }
             else
                 GUILayout.Label("null");
