@@ -46,9 +46,10 @@ public class VersionCheckControl : View
             }
             if (mWWWW.isDone)
             {
-                Loaded(mWWWW.text);
+                string text = mWWWW.text;
                 mWWWW.Dispose();
                 mWWWW = null;
+                Loaded(text);
             }
         }
     }
@@ -72,7 +73,7 @@ public class VersionCheckControl : View
                 {
                     if (!string.IsNullOrEmpty(info.url))
                     {
-                        if (!info.url.Contains("http://"))
+                        if (!info.url.Contains("://"))
                         {
                             info.url = "http://" + info.url;
                         }
@@ -90,7 +91,7 @@ public class VersionCheckControl : View
                     {
                         if (!string.IsNullOrEmpty(info.url))
                         {
-                            if (!info.url.Contains("http://"))
+                            if (!info.url.Contains("://"))
                             {
                                 info.url = "http://" + info.url;
                             }
@@ -147,7 +148,14 @@ public class VersionCheckControl : View
         if (msg != null)
         {
             try_count = 0;
-            Single<GameInfo>.Instance.versionInfo = ValneLix.JsonMapper.Instance.ToObject<StaticDataVesoinInfo>(msg);
+            try
+            {
+                Single<GameInfo>.Instance.versionInfo = ValneLix.JsonMapper.Instance.ToObject<StaticDataVesoinInfo>(msg);
+            }
+            catch (System.Exception)
+            {
+                Single<GameInfo>.Instance.versionInfo = null;
+            }
             if (Single<GameInfo>.Instance.versionInfo != null)
             {
                 CheckInPlatform();

@@ -110,6 +110,38 @@ public class BootTests : IClassFixture<ServerStandIn>
         Assert.DoesNotContain("Exception", first + again);
     }
 
+    // A version file that is no version JSON (a page in its place) ends the fetch and offers to fetch it again.
+    [Fact]
+    public void AVersionFileThatIsNoJsonOffersToFetchItAgain()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var web = new System.Net.HttpListener();
+        web.Prefixes.Add(url + "/");
+        web.Start();
+        web.BeginGetContext(r =>
+        {
+            var context = web.EndGetContext(r);
+            context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("<html>busy</html>"));
+            context.Response.Close();
+        }, null);
+        StreamLoad.DownLoadUrl.ResBaseURL = url;
+        foreach (Dialog left in UnityEngine.Object.FindObjectsOfType<Dialog>()) UnityEngine.Object.Destroy(left.gameObject);
+        UnityEngine.EngineHost.RunFrame(0.01f);
+        var ui = new GameCore.UIHandler();
+        Single<GameCore.UIHandler>.Instance = ui;
+        ui.ShowControl("VersionCheckControl", 980);
+        var clock = Stopwatch.StartNew();
+        while (UnityEngine.Object.FindObjectOfType<Dialog>() == null && clock.Elapsed.TotalSeconds < 10) UnityEngine.EngineHost.RunFrame(0.05f);
+
+        Assert.Equal(Localization.Get("VerFetchError"), UnityEngine.Object.FindObjectOfType<Dialog>()?.contentLbl.text);
+        ui.ReleaseImmediately();
+        web.Close();
+        StreamLoad.DownLoadUrl.ResBaseURL = mServer.Url;
+    }
+
     [Fact]
     public void ANewPlayerRegistersCreatesARoleAndReachesTheMainPage()
     {
