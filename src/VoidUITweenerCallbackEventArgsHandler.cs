@@ -1,6 +1,6 @@
 /*
- * Calls a script function with the tween as its only argument; unlike the GameObject and string
- * handlers, inArgs stays empty here. Exceptions are logged, not rethrown.
+ * Calls a script function with the tween as its only argument; like the GameObject and string
+ * handlers, inArgs carries that argument. Exceptions are logged, not rethrown.
  */
 using LuaInterface;
 
@@ -13,7 +13,7 @@ internal class VoidUITweenerCallbackEventArgsHandler : LuaDelegate
 
     void CallFunction(UITweener tween)
     {
-        var inArgs = new object[] { };
+        var inArgs = new object[] { tween };
         var args = new object[] { tween };
         var outArgs = new int[] { };
         try
