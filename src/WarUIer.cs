@@ -26,7 +26,7 @@ public class WarUIer : MonoBehaviour
         int mm = (int)temp / 60;
         int ss = (int)temp % 60;
 
-        m_time_label.text = mm + ":" + ss.ToString();
+        m_time_label.text = mm + ":" + ss.ToString("00");
 	}
 
     public void Go()
