@@ -122,7 +122,7 @@ public class WayCameraTester : MonoBehaviour
 		
 		if(fnx < fx && fnx < fpx)
 		{
-			if(m_index < (m_holder.wayPoints.Length - 1))
+			if(m_index < (m_holder.wayPoints.Length - 2))
 			{
 				m_index++;
 			}
