@@ -310,6 +310,7 @@ public class WingsPage : View
 						items[index].Initialize(item);
 						items[index].CanOperate = false;
 						items[index].IconTexture.color = meetRequired ? Color.white : Color.gray;
+						index = i;
 
 					}
 				}
