@@ -67,7 +67,7 @@ public class WishGiftPage : View
     private List<string> mTopics = new List<string>();
     private void OnDialog(GameObject go)
     {
-        if (main_wish.modelType == 0) return;
+        if (main_wish.modelType == 0 || mTopics.Count == 0) return;
         if (mDialog == null)
         {
             var obj = Single<UIHandler>.Instance.GetUnitInstance("NPCDialog");
@@ -155,7 +155,7 @@ public class WishGiftPage : View
             Debug.Log(" main_wish.limit:" + v.limit);
             if (Single<RiskState>.Instance.TopNormStageID >= v.limit)
             {
-                Single<UIHandler>.Instance.ShowPage(main_wish.jump, v.limit.ToString());
+                Single<UIHandler>.Instance.ShowPage(v.jump, v.limit.ToString());
                 return;
 
             }
@@ -288,10 +288,10 @@ public class WishGiftPage : View
                 MainAwardName.text = string.Empty;
                 LoadValkyrieModel(wish.model);
                 var npcInfo = StaticDatar.G.m_NPCList_dic.GetElement(StaticDatar.G.m_petBase_dic.GetElement(wish.model).npcid);
+            mTopics.Clear();
             if (npcInfo.topic != null)
              {
                 string[] ts = npcInfo.topic.Split(new char[] { '&', '\n' });
-                mTopics.Clear();
                 foreach (string t in ts)
                 {
                     if (!string.IsNullOrEmpty(t)) mTopics.Add(t);
