@@ -154,9 +154,14 @@ public static class WorldTreeHelper
             NetworkArgument netArg = new NetworkArgument();
             netArg.AddParam("$id", (string)GameInfo.Cookie);
             netArg.AddParam("id", stageId.ToString());
-            netArg.AddParam("level", CurDifficulty.ToString());
+            netArg.AddParam("level", difficulty.ToString());
             netArg.AddParam("zhiye", ((int)GameInfo.UserInfo.Occupation).ToString());
-            NetworkHandler.Instance.Request((uint)EPP.FriendGuidelinewtree, netArg, GuidelineResponse);
+            NetworkHandler.Instance.Request((uint)EPP.FriendGuidelinewtree, netArg, (rid, rmsg) =>
+            {
+                mStageId = stageId;
+                mDifficulty = difficulty;
+                GuidelineResponse(rid, rmsg);
+            });
             if (!RecordRequestTimeMap.ContainsKey(record))
             {
                 RecordRequestTimeMap.Add(record, Time.time);
