@@ -117,7 +117,7 @@ public class WorldTreeRewardPage : View
 
     bool ItemGroupCompare(List<ItemGroupInfo> i1, List<ItemGroupInfo> i2)
     {
-        bool result = true;
+        bool result = i1.Count == i2.Count;
         for (int i = 0; i < i1.Count; i++)
         {
             var item = i1[i];
