@@ -360,6 +360,7 @@ public class WorldTreeStageDetails : MonoBehaviour
     void ReleaseMonster()
     {
         AvatarBank.GetSingle().ReleaseGo(mAvatarObj);
+        mAvatarObj = null;
     }
 
     void OnDisable()
