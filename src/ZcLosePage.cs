@@ -132,6 +132,7 @@ public class ZcLosePage : View {
             }
 
             var pre_tmp = m_item_views[idx].gameObject;
+            pre_tmp.SetActive(true);
             pre_tmp.transform.localScale = Vector3.one;
             // 紧挨着摆放
             pre_tmp.transform.localPosition = new Vector3(-idx * 115, 0, 0);
