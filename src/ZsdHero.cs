@@ -54,7 +54,7 @@ public class ZsdHero : MonoBehaviour {
     void Ani1Finish()
     {
         paiming_label.text = (m_info.paiming).ToString();
-        if (m_info.change < 0)
+        if (m_info.change < 0 || (m_info.change == 0 && m_info.win))
         {
             m_win_ani2.Play();
         }
