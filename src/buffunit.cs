@@ -24,7 +24,8 @@ public class BuffUnit:MonoBehaviour
     {
         JDNAttrDesc desc=StaticDatar.G.m_NAttrDesc_dic.GetElement(buff.type);
         string AttrNameText = desc.desc;
-        icon.spriteName = StaticDatar.GetSingle().m_item_dic.GetElement(buff.item).icon.ToString();
+        AttrName.text = AttrNameText;
+        buff_icon.spriteName = StaticDatar.GetSingle().m_item_dic.GetElement(buff.item).icon.ToString();
         cost_label.text = buff.num.ToString();
         icon.spriteName = StaticDatar.GetSingle().m_item_dic.GetElement(10001).icon.ToString();
         tip.text = buff.des;
