@@ -175,6 +175,7 @@ public class HallMover : GameCore.View
 			if(up == _spoint && del != null){
 				del();
 			}
+			del = null;
 			m_pressed = false;
 		}
 	}
