@@ -17,7 +17,7 @@ public class LuaBenchmark : MonoBehaviour {
 	luanet.load_assembly('UnityEngine')
 	--GameObject = luanet.import_type ('UnityEngine.GameObject')
 	--Vector3 = luanet.import_type ('UnityEngine.Vector3')
-	--Vector3 = UnityEngine.Vector3
+	Vector3 = UnityEngine.Vector3
 	CommonCardData = luanet.import_type ('NetworkFrame.CommonCardData')
 	GameObject = UnityEngine.GameObject
 	local go = GameObject.Find ('Main Camera')
