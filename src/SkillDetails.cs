@@ -159,7 +159,7 @@ public class SkillDetails : MonoBehaviour
 
         
         var skillTable = SkillHelper.Table.GetElement(mSkillId);
-        JDNSkillSub skillInfo = skillTable.Coll.First(skill => { return skill != null ? skill.r_p == runePos : false; });
+        JDNSkillSub skillInfo = skillTable.Coll.FirstOrDefault(skill => { return skill != null ? skill.r_p == runePos : false; }) ?? skillTable.Coll.First();
         
         int curLv = GameInfo.UserInfo.GetSkillLevel(mSkillId);
         mCurLvNumLabel.text = curLv.ToString();
@@ -365,7 +365,7 @@ public class SkillDetails : MonoBehaviour
             null;
 
         target.ID = data.id;
-        target.Icon = runeConfig.i.ToString();
+        target.Icon = runeConfig != null ? runeConfig.i.ToString() : "-";
         target.IsSelected = RuneId == data.id;
         target.LimitLevel = data.skill.lv;
         target.RuneId = data.id;

@@ -55,6 +55,30 @@ public class TrainTests : IClassFixture<ServerStandIn>
         Assert.Equal("SkillLvLimit", Send(NetworkCmd.NC_MSG_SKILL_LEVELUP, "$id", NewWarrior("Unskilled"), "pos", "1", "num", "1").msg);
     }
 
+    // A Paladin's skill rows hold no entry at the default rune position: its skill page still opens
+    // on its skill, named from the skill's first entry.
+    [Fact]
+    public void APaladinsSkillPageOpensOnItsSkill()
+    {
+        Send(NetworkCmd.NC_MSG_PLATFROM_REGISTER, "username", "Paladin", "password", "secret");
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "Paladin", "password", "secret");
+        Send(NetworkCmd.NC_MSG_SERVER_ROLE_LIST, "sid", "1", "oid", token.data.oid);
+        var created = (CreateMsg)Send(NetworkCmd.NC_MSG_CREATE, "oid", token.data.oid, "token", token.data.token, "name", "Paladin", "zhiye", "2");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", created.data._id, "oid", token.data.oid, "token", token.data.token);
+        string dir = AppContext.BaseDirectory;
+        while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "stubs", "Server"))) dir = System.IO.Path.GetDirectoryName(dir);
+        StaticDatar.Release();
+        StaticDatar.G.Init(System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "stubs", "Server", "data", "StaticData_us_1")));
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(checkin);
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        SkillPage page = ui.ShowPage<SkillPage>();
+        Assert.Equal(StaticDatar.G.m_NSkill_dic[20002].Coll[0].n, page.transform.Find("Details/SkillNameLabel").GetComponent<UILabel>().text);
+        ui.ReleaseImmediately();
+        StaticDatar.Release();
+    }
+
     [Fact]
     public void TalentIsChosenInAnActivatedGroupForItsGold()
     {
