@@ -42,8 +42,8 @@ public class TitleInfoPage : View
         int occID = (int)GameInfo.UserInfo.Occupation;
         int key = titleID;
         JDNTitleAttr attrs = StaticDatar.G.m_NTitleAttr_dic.ContainsKey(key) ? StaticDatar.G.m_NTitleAttr_dic[key] : null;
-        if (attrs == null) return;
-        attrs.attr.ConvertToList(ref mAttrModelList, EffectModelConvertor, Filter);
+        if (attrs == null) mAttrModelList.Clear();
+        else attrs.attr.ConvertToList(ref mAttrModelList, EffectModelConvertor, Filter);
         mAttrGridList.Initialize(mAttrModelList);
     }
 
