@@ -50,7 +50,7 @@ public class TalentDetails : MonoBehaviour
         JDNTalent info = TalentHelper.Table.GetElement(mTalentId);
         mTalentNode.Initialize(mTalentNodeModel);
         mCost = int.Parse(StaticDatar.GetSingle().m_base_dic["TalentSub"].val);
-        mDescLabel.text = info.des;
+        mDescLabel.text = info != null ? info.des : string.Empty;
         string label = GameCore.GameInfo.CheckResourceWithoutDialog(CostResourceType.Gold, mCost) ? "[F6BC00]" : "[FF0000]";
         mCostLabel.text = label + mCost.ToString();
         mCostObj.SetActive(mActiveBtnModel.IsActived);
