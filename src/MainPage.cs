@@ -436,10 +436,8 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 		if (targetBoard.IsShow) { AchievementPage.ShowNotification(); SoulChapterBookPage.ShowNotification(); targetTag.SetActive(false); return; }
 		targetTag.SetActive(AchievementPage.ShowNotification() || SoulChapterBookPage.GetNotification());
 	}
-	private int tipChain;
 	private void ShowTip(float moreTime) {
-        delay = moreTime; int chain = ++tipChain; Single<TimerMgr>.Instance.Wait(delay, () => {
-			if (chain != tipChain) return;
+        delay = moreTime; Single<TimerMgr>.Instance.Wait("ShowWishTip", delay, () => {
 			int targetId = 0;
 			foreach(JDstoryWish wish in StaticDatar.GetSingle().m_storyWish_list) {
 				if (wish.limit > Single<RiskState>.Instance.TopPassStageID) {
@@ -586,7 +584,7 @@ using GameCore; using NetworkFrame; using UnityEngine; public class MainPage : G
 		Single<LobbyState>.Instance.Release();
 		Single<UIHandler>.Instance.HideControl("HallMover");
 		Single<TimerMgr>.Instance.Remove("SyncHallData");
-		tipChain++;
+		Single<TimerMgr>.Instance.Remove("ShowWishTip");
 		MainCamera.GetSingle().StopRain();
     }
 	private void SyncFoldMenu() {

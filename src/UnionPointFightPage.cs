@@ -35,15 +35,13 @@ public class UnionPointFightPage : View {
 	public UILabel timeTitle;
 		
 	private bool lastState;
-
-	private int timeToken;
 	
 	List<PointUnit> points = new List<PointUnit>();
 
 	public UILabel AttrDebuff;
 
 	public override void RefreshView() {
-		timeToken++;
+		Single<TimerMgr>.Instance.Remove("UnionPointSync");
 		RefreshTime ();
 		
 		TimeNode.SetActive (true);
@@ -95,9 +93,8 @@ public class UnionPointFightPage : View {
 		selfScore.text = Single<UnionInfo>.Instance.clubPointData.data.point.ToString();
 		
 		if(Single<UnionInfo>.Instance.isClubPointOpen){
-			int token = timeToken;
-			Single<TimerMgr>.Instance.Wait(30, ()=>{
-				if(token == timeToken && this != null && gameObject.activeInHierarchy){
+			Single<TimerMgr>.Instance.Wait("UnionPointSync", 30, ()=>{
+				if(gameObject.activeInHierarchy){
 					SyncData();
 				}
 			});
@@ -167,9 +164,8 @@ public class UnionPointFightPage : View {
 				WinNode.SetActive(false);
 			}
 		}
-		int token = timeToken;
-		Single<TimerMgr>.Instance.Wait(1, () => {
-			if(token == timeToken && this != null && gameObject.activeInHierarchy){
+		Single<TimerMgr>.Instance.Wait("UnionPointTime", 1, () => {
+			if(gameObject.activeInHierarchy){
 				RefreshTime();
 			}
 		});

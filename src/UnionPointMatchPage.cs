@@ -12,8 +12,6 @@ public class UnionPointMatchPage : View {
 
 	bool m_msg_lock = false;
 
-	int m_timerGen = 0;
-
 	int MaxSortNumber = 10;
 
 	public UILabel title;
@@ -115,7 +113,7 @@ public class UnionPointMatchPage : View {
 	void OnDataResponse(uint id, object msg){
 		ClubArenaDataMsg data = msg as ClubArenaDataMsg;
 		Single<UnionInfo>.Instance.clubPointData = data.data;
-		m_timerGen++;
+		Single<TimerMgr>.Instance.Remove("UnionPointMatchTime");
 		RefreshTime ();
 		winCount.text = Single<UnionInfo>.Instance.clubPointData.data.streak.ToString ();
 
@@ -140,7 +138,6 @@ public class UnionPointMatchPage : View {
 	}
 
 	void RefreshTime(){
-		int gen = m_timerGen;
 
 		JDUnionPoint point = StaticDatar.GetSingle ().m_UnionPoint_dic.GetElement (Single<UnionInfo>.Instance.PointGKID);
 
@@ -206,8 +203,8 @@ public class UnionPointMatchPage : View {
 				System.TimeSpan stime = Single<ServerTime>.Instance.Countdown(Single<UnionInfo>.Instance.ClubPointEndTime);
 				timeVal.text = stime.ToStringHour();
 				if(stime>System.TimeSpan.Zero || waitTime>0){
-					Single<TimerMgr>.Instance.Wait(1, () => {
-						if(gen == m_timerGen && this != null && gameObject.activeInHierarchy) RefreshTime();
+					Single<TimerMgr>.Instance.Wait("UnionPointMatchTime", 1, () => {
+						if(gameObject.activeInHierarchy) RefreshTime();
 					});
 				}
 			}else{
@@ -215,8 +212,8 @@ public class UnionPointMatchPage : View {
 				challengeBtn.SetActive(false);
 				NotOwneNode.SetActive(true);
 				coolDownNode.SetActive(false);
-				Single<TimerMgr>.Instance.Wait(1, () => {
-					if(gen == m_timerGen && this != null && gameObject.activeInHierarchy) RefreshTime();
+				Single<TimerMgr>.Instance.Wait("UnionPointMatchTime", 1, () => {
+					if(gameObject.activeInHierarchy) RefreshTime();
 				});
 
 			}
