@@ -31,7 +31,7 @@ public class DmAiMove : IDriveMsg
         m_id = int.Parse(_txt_list[1]);
         m_pos = R3SkillUtiliy.GetVec3FromStr(_txt_list[2]);
         m_dir = R3SkillUtiliy.GetVec3FromStr(_txt_list[3]);
-        m_speed =float.Parse(_txt_list[4].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+        m_speed =R3SkillUtiliy.GetFloatFromStr(_txt_list[4]);
     }
 
     public override string GetMsg()

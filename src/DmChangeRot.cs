@@ -16,7 +16,7 @@ public class DmChangeRot : IDriveMsg {
 	
 		m_id = int.Parse(str[1]);
 		m_dir = R3SkillUtiliy.GetVec3FromStr(str[2]);
-		m_speed = float.Parse(str[3].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+		m_speed = R3SkillUtiliy.GetFloatFromStr(str[3]);
 	}
 
 	public DmChangeRot(int _id, Vector3 _dir, float _speed)

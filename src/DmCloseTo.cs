@@ -18,7 +18,7 @@ public class DmCloseTo : IDriveMsg {
 	
 		m_id = int.Parse(str[1]);
 		m_tagert_id = int.Parse(str[2]);
-		m_dis = float.Parse(str[3].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+		m_dis = R3SkillUtiliy.GetFloatFromStr(str[3]);
 		m_skill_id = int.Parse(str[4]);
 	}
 

@@ -27,8 +27,8 @@ public class DmHpChange : IDriveMsg
 		m_skill = int.Parse(temp_str[6]) == 1;
         if (temp_str.Length > 7)
         {
-            m_force_y = float.Parse(temp_str[7].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
-            m_force_z = float.Parse(temp_str[8].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+            m_force_y = R3SkillUtiliy.GetFloatFromStr(temp_str[7]);
+            m_force_z = R3SkillUtiliy.GetFloatFromStr(temp_str[8]);
         }
     }
 

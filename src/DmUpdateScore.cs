@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using System.Globalization;
 
 public class DmUpdateScore : IDriveMsg
 {
@@ -21,8 +20,8 @@ public class DmUpdateScore : IDriveMsg
 		m_type	=DriveMsgType.UPDATE_SCORE;
 
 		string[] des=_msg.Split('|');
-		m_left_socre	=float.Parse(des[1].Replace(',', '.'), CultureInfo.InvariantCulture);
-		m_right_socre	=float.Parse(des[2].Replace(',', '.'), CultureInfo.InvariantCulture);
+		m_left_socre	=R3SkillUtiliy.GetFloatFromStr(des[1]);
+		m_right_socre	=R3SkillUtiliy.GetFloatFromStr(des[2]);
 
 		m_status		=int.Parse(des[3]);
 		m_gstatus		=int.Parse(des[4]);

@@ -92,6 +92,13 @@ public class R3SkillUtiliy
         return _vec;
     }
 
+    // A number of a sync message: its sender writes it with the decimal separator of its own
+    // locale, a point or a comma.
+    public static float GetFloatFromStr(string _msg)
+    {
+        return float.Parse(_msg.Replace(',', '.'), CultureInfo.InvariantCulture);
+    }
+
     public static string GetStrFromeVec3(Vector3 _vec)
     {
         return _vec.x.ToString("0.0", CultureInfo.InvariantCulture) + "," + _vec.z.ToString("0.0", CultureInfo.InvariantCulture);
