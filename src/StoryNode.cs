@@ -9,8 +9,9 @@ public class StoryNode:Node
     public override void SetInfo(object info)
     {
         string str = info as string;
-        sound = str.Split('&').Length > 1 ? str.Split('&')[1] : string.Empty;
-        str = str.Split('&')[0];
+        string[] parts = str.Split('&');
+        sound = parts.Length > 1 ? parts[1] : string.Empty;
+        str = parts[0];
         
         tip.text = str;
         if(NodeIndex < viewHelper.SelectIndex)
