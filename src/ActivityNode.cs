@@ -141,8 +141,8 @@ public class ActivityNode : Node
         {
             // Progress is capped at tar, so a value of 15 against tar 10 shows "10/10" with fill
             // 1.
-            int val = Math.Min(Single<ActivityData>.Instance.GetCompVal(task.id), (int)task.tar);
-            this.progress_val.text = (string)(val + "/" + task.tar);
+            int val = Math.Min(Single<ActivityData>.Instance.GetCompVal(task.id), task.tar);
+            this.progress_val.text = val + "/" + task.tar;
             this.progress_sprite.fillAmount = (float)val / (float)task.tar;
         }
 
@@ -156,12 +156,12 @@ public class ActivityNode : Node
                 flagSprite.spriteName = "Risk_flag03";
             else
                 flagSprite.spriteName = "Risk_flag04";
-            AtlasBank.Instance.SetSprite(this.icon, (string)task.icon, AtlasBank.ATALSTYPE.COMMON1);
+            AtlasBank.Instance.SetSprite(this.icon, task.icon, AtlasBank.ATALSTYPE.COMMON1);
         }
         else
         {
             this.rice_sprite.enabled = false;
-            AtlasBank.Instance.SetSprite(this.icon, (string)task.icon, AtlasBank.ATALSTYPE.COMMON1);
+            AtlasBank.Instance.SetSprite(this.icon, task.icon, AtlasBank.ATALSTYPE.COMMON1);
             flagSprite.enabled = false;
         }
     }

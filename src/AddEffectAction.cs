@@ -38,7 +38,7 @@ public class AddEffectAction : ParameterizedAction {
 
 
     public static void AddEffect(CoreSprite sprite, int effect_id, List<IAction> alist) {
-        CoreEngine engine = (CoreEngine)God.GetSingle().GetEngine().Core;
+        CoreEngine engine = God.GetSingle().GetEngine().Core;
         // The owner sprite is passed as both source and target.
         engine.TakeEffect(engine, 0, effect_id, 1, sprite, sprite, alist);
     }

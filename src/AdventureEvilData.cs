@@ -55,7 +55,7 @@ public class AdventureEvilData : Single<AdventureEvilData>
                 for (int i = 0; i < FightState.Instance.tongji_list.Count; ++i)
                 {
                     var one = FightState.Instance.tongji_list[i];
-                    if (one.name == (string)GameCore.GameInfo.UserInfo.Name)
+                    if (one.name == GameCore.GameInfo.UserInfo.Name)
                     {
                         FightState.Instance.BossDmg = Mathf.Clamp((int)(one.hurt), 0, FightState.Instance.BossInitHp - FightState.Instance.BossFinishHp);
                     }

@@ -37,7 +37,7 @@ public class AimTargetProcess : WaitProcess
         if (skill != null)
         {
             // Enumerable.First throws if skill.Coll is empty.
-            CoreSkill csSkill = new CoreSkill(new R3FightSkillInfo { id = skill.id, fw = (int)parameter.RuneId, lv = (int)parameter.SkillLevel }, System.Linq.Enumerable.First(skill.Coll), aiMember.Value.Owner);
+            CoreSkill csSkill = new CoreSkill(new R3FightSkillInfo { id = skill.id, fw = parameter.RuneId, lv = parameter.SkillLevel }, System.Linq.Enumerable.First(skill.Coll), aiMember.Value.Owner);
             JDNSkillSub rawData = csSkill.GetRawdata();
             mTarget = csSkill.AiGetTarget();
             SetTimeout(rawData.qy + rawData.hy);

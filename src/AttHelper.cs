@@ -131,7 +131,7 @@ public class AttHelper
             int _f_att_persent = _att[(int)AttType.MAIN_ATT][1] + _att[_main_att_id][1];
             float _f_att = _f_att_value * (1f + _f_att_persent / 10000f);
             _base_att[_main_att_id] = _f_att;
-            _final[_main_att_id] = (int)Mathf.FloorToInt(_base_att[_main_att_id]);
+            _final[_main_att_id] = Mathf.FloorToInt(_base_att[_main_att_id]);
         }
         // 最终属性计算
         _base_att[(int)AttType.MAX_HEALTH] += (int)(_base_att[(int)AttType.STA] * StaticDatar.G.m_gontshi_config_dic["Sta2Hea"].val);

@@ -552,7 +552,7 @@ public static class BasicHelper {
         {
             int key = userData.talent[i];
             if (key == 0) { continue; }
-            JDNTalent talentAdd = StaticDatar.G.m_NTalent_dic.ContainsKey(key) ? StaticDatar.G.m_NTalent_dic[key] : null as JDNTalent;
+            JDNTalent talentAdd = StaticDatar.G.m_NTalent_dic.ContainsKey(key) ? StaticDatar.G.m_NTalent_dic[key] : null;
             if (talentAdd == null) { continue; }
             SumBuffAttrFromArr(userData, talentAdd.attr);
 
@@ -582,7 +582,7 @@ public static class BasicHelper {
             lvList.Add(lvIndex);
 
             int _key = zhiye * 10000 + int.Parse(key) * 1000 + lvIndex;
-            JDNElement itemData = StaticDatar.G.m_NElement_dic.ContainsKey(_key) ? StaticDatar.G.m_NElement_dic[_key] : null as JDNElement ;
+            JDNElement itemData = StaticDatar.G.m_NElement_dic.ContainsKey(_key) ? StaticDatar.G.m_NElement_dic[_key] : null;
             if (itemData == null) { continue; }
             SumBuffAttrFromArr(userData, itemData.attr);
         }
@@ -593,7 +593,7 @@ public static class BasicHelper {
             int minIndex = lvList[0];
             for (int i = 0; i < StaticDatar.G.m_NEleAttr_list.Count; i++)
             {
-                JDNEleAttr itemData = StaticDatar.G.m_NEleAttr_list[i] as JDNEleAttr;
+                JDNEleAttr itemData = StaticDatar.G.m_NEleAttr_list[i];
                 if (itemData.zhiye == zhiye && itemData.elv <= minIndex)
                 {
                     SumBuffAttrFromArr(userData, itemData.attr);
@@ -613,7 +613,7 @@ public static class BasicHelper {
         foreach (var key in userData.GPos)
         {
             if (key == 0) { continue; }
-            JDgem gemData = StaticDatar.G.m_gem_dic.ContainsKey(key) ? StaticDatar.G.m_gem_dic[key] : null as JDgem ;
+            JDgem gemData = StaticDatar.G.m_gem_dic.ContainsKey(key) ? StaticDatar.G.m_gem_dic[key] : null;
             if (gemData == null || gemData.attr == null) { continue; }
             SumBuffAttrFromArr(userData, gemData.attr);
         }

@@ -31,7 +31,7 @@ public class BootyRecordPage : View
             reqady = false;
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", (string)GameInfo.Cookie);
-            arg.AddParam("page", (int)(Single<UnionInfo>.Instance.reidsLogPage + 1));
+            arg.AddParam("page", Single<UnionInfo>.Instance.reidsLogPage + 1);
             NetworkHandler.Instance.Request(317047u, arg, OnResponse);
         }
         else

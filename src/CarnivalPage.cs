@@ -108,7 +108,7 @@ public class CarnivalPage : View
         {
             if (i >= units.Count)
             {
-                GameObject unit = Single<UIHandler>.Instance.Instantiate(awardUnit.Go, root) as GameObject;
+                GameObject unit = Single<UIHandler>.Instance.Instantiate(awardUnit.Go, root);
                 unit.SetActive(true);
                 units.Add(unit.GetComponent<CarnivalAwardUnit>());
             }

@@ -42,7 +42,7 @@ public abstract class IBuffer {
         m_fxgid = Single<FightState>.Instance.GetFxGId();
     }
     static public BufferType GetBufferTypeFromAttType(AttType _att_type) {
-        if ((int)StaticDatar.G.m_NAttrDesc_dic[(int)_att_type].etype == 1) {
+        if (StaticDatar.G.m_NAttrDesc_dic[(int)_att_type].etype == 1) {
             return BufferType.EFFECT;
         }
         return BufferType.SPE;
