@@ -217,11 +217,11 @@ public class ArenaRootPage : View {
 		}else{
             // The tip text comes from the table strings, not from ArenaState. Only the first two
             // ':' parts are used, so "20:00:00" shows as "20:00".
-            var open_29 = StaticDatar.G.m_arenaBase1_dic["arenaOpen"].val.Split(':');
-            var close_30 = StaticDatar.G.m_arenaBase1_dic["arenaClose"].val.Split(':');
+            var open_time = StaticDatar.G.m_arenaBase1_dic["arenaOpen"].val.Split(':');
+            var close_time = StaticDatar.G.m_arenaBase1_dic["arenaClose"].val.Split(':');
 
             m_11open_tiper.enabled = false;
-            m_11limit_tiper.text = StaticDataMgr.GetStr("ArgKaiFang", open_29[0] + ":" + open_29[1] + "-" + day_text + close_30[0] + ":" + close_30[1] );
+            m_11limit_tiper.text = StaticDataMgr.GetStr("ArgKaiFang", open_time[0] + ":" + open_time[1] + "-" + day_text + close_time[0] + ":" + close_time[1] );
             m_11limit_tiper.enabled = true;
             m_11_open_fx.SetActive(false);
             Utility.SetBtnState(Btn1, false);
@@ -229,8 +229,8 @@ public class ArenaRootPage : View {
 
         // A non-empty result from CheckInPage blocks 3v3 and becomes its tip. 3v3 also needs the
         // 1v1 window to be open.
-        var open_31  = Single<GameCore.UIHandler>.Instance.CheckInPage("ArenaPage", "2");
-        is_3v3_open = is_1v1_open && string.IsNullOrEmpty(open_31);
+        var check_msg  = Single<GameCore.UIHandler>.Instance.CheckInPage("ArenaPage", "2");
+        is_3v3_open = is_1v1_open && string.IsNullOrEmpty(check_msg);
 
         if (is_3v3_open)
         {
@@ -240,13 +240,13 @@ public class ArenaRootPage : View {
             Utility.SetBtnState(Btn3, true);
 		}else{
             // The page-check message takes priority over the opening-hours tip.
-            if (!string.IsNullOrEmpty(open_31)) {
-                m_33limit_tiper.text = open_31;
+            if (!string.IsNullOrEmpty(check_msg)) {
+                m_33limit_tiper.text = check_msg;
             }else{
-                var open_29 = StaticDatar.G.m_arenaBase1_dic["arenaOpen"].val.Split(':');
-                var close_30 = StaticDatar.G.m_arenaBase1_dic["arenaClose"].val.Split(':');
+                var open_time = StaticDatar.G.m_arenaBase1_dic["arenaOpen"].val.Split(':');
+                var close_time = StaticDatar.G.m_arenaBase1_dic["arenaClose"].val.Split(':');
             
-                m_33limit_tiper.text = StaticDataMgr.GetStr("ArgKaiFang", open_29[0] + ":" + open_29[1] + "-" + day_text + close_30[0] + ":" + close_30[1] );
+                m_33limit_tiper.text = StaticDataMgr.GetStr("ArgKaiFang", open_time[0] + ":" + open_time[1] + "-" + day_text + close_time[0] + ":" + close_time[1] );
             }
 
             m_33open_tiper.enabled = false;
