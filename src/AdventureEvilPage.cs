@@ -197,7 +197,7 @@ public class AdventureEvilPage : View
         // rebornCostVal; the resource check returns before any dialog when the player can't pay.
         if (Seconds > 0)
         {
-            if (!GameInfo.CheckResource(10001, rebornCostVal))
+            if (!GameInfo.CheckResource(CostResourceType.Diamond, rebornCostVal))
                 return;
             Single<UIHandler>.Instance.ShowDialog(DialogStyle.DS_ConfirmCancel, string.Empty, 
                 Localization.Get(4181) + "&10001&"
@@ -304,7 +304,7 @@ public class AdventureEvilPage : View
     public void AddBuff()
     {
         // The resource check runs before the confirm, so a player who can't pay never sees it.
-        if (!GameInfo.CheckResource(10001, mBossExtra.cost))
+        if (!GameInfo.CheckResource(CostResourceType.Diamond, mBossExtra.cost))
             return;
 
         // The percentage uses integer division by 100, so an add of 550 shows as 5%. The check key

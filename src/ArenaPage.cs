@@ -85,7 +85,7 @@ public class ArenaPage : View
 		menuBar = UIHandler.Instance.CreateUnit("Menubar",typeof(Menubar),transform,1,Components) as Menubar;
 		UIHandler.Instance.AddControl("ArenaPage", "TopBar", 4, (go) =>{
 			TopBar bar = go.GetComponent<TopBar>();
-			int[] showColumn = {10001, 10002};
+			int[] showColumn = {ResourceItemId.Store, ResourceItemId.Golds};
 			bar.SetResourceType(showColumn);
 		});
 	}

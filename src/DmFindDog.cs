@@ -34,7 +34,7 @@ public class DmFindDog : IDriveMsg {
 	
 		if (cs != null)
 		{
-			if ((int)cs.GetRawInfo().m_type == 0)
+			if (cs.GetRawInfo().m_type == SpriteType.SELF)
 			{
 				Single<GameCore.EventManager>.Instance.SendEvent<string>("TimeInvalid",
 					"dog");

@@ -86,7 +86,7 @@ public class DmGameOver : IDriveMsg {
 
 		for (int i = 0; i < m_list.Count; i++)
 		{
-			if ((int)m_core_engine.GetSprite(m_list[i].id).GetRawInfo().m_type == 0
+			if (m_core_engine.GetSprite(m_list[i].id).GetRawInfo().m_type == SpriteType.SELF
 				|| m_core_engine.GetSprite(m_list[i].id).GetRawInfo().m_type == SpriteType.TEAMMATE)
 			{
 				Single<FightState>.Instance.tongji_list.Add(m_list[i]);
