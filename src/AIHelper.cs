@@ -2,7 +2,7 @@
  * Lets a Behavior Designer AI task try to cast one skill. The skill data comes from StaticDatar;
  * the caster uses its own CoreSkill when it has one, or builds a temporary one. A chain of checks
  * returns Failure on the first miss, and a skill that cannot be used yet is queued once for later.
- * The caster then faces its target, index values are worked out from Mp, and a DmAiUseSkill is
+ * The caster then faces its target, the Mp change and slot are worked out, and a DmAiUseSkill is
  * built for monsters or a DmUseSkill for others. In socket fights the action is sent through
  * OnlineMgr; otherwise it runs on the local engine and its actions are appended to ActionList.
  */
@@ -121,12 +121,12 @@ public static class AIHelper
         }
 
         var ownerSprite = aiMember.Value.Owner;
-        int index = 0;
-        int index1 = 0;
+        int mpChange = 0;
+        int slot = 0;
 
-        // index and index1 stay 0 unless c_r is positive and Mp is at least c_m. If b_c_a is 1,
-        // index takes all Mp; otherwise Mp is capped at c_ma, so Mp 7 with c_ma 5 gives 5. index1
-        // is then GetSlot(index). When ResOk fails but CheckRes is false, the Mp check still runs.
+        // mpChange and slot stay 0 unless c_r is positive and Mp is at least c_m. If b_c_a is 1,
+        // mpChange takes all Mp; otherwise Mp is capped at c_ma, so Mp 7 with c_ma 5 gives 5. slot
+        // is then GetSlot(mpChange). When ResOk fails but CheckRes is false, the Mp check still runs.
         if (selectedSkillData.c_r > 0)
         {
             if (!selectedSkill.ResOk() && parameter.CheckRes)
@@ -137,14 +137,14 @@ public static class AIHelper
             {
                 if (selectedSkillData.b_c_a == 1)
                 {
-                    index = ownerSprite.GetMp();
+                    mpChange = ownerSprite.GetMp();
                 }
                 else
                 {
-                    index = (int)Mathf.Min((float)ownerSprite.GetMp(), selectedSkillData.c_ma);
+                    mpChange = (int)Mathf.Min((float)ownerSprite.GetMp(), selectedSkillData.c_ma);
                 }
 
-                index1 = ownerSprite.GetSlot(index);
+                slot = ownerSprite.GetSlot(mpChange);
             }
         }
 
@@ -158,7 +158,7 @@ public static class AIHelper
             aimfoward = cSprite.GetGo().transform.forward;
         }
 
-        // Monster messages carry no index values. When RPS is positive, an AimTargetProcess is
+        // Monster messages carry no Mp change or slot. When RPS is positive, an AimTargetProcess is
         // also added to the AI statistics.
         if (ownerSprite.GetRawInfo().IsMonster())
         {
@@ -171,7 +171,7 @@ public static class AIHelper
         }
         else
         {
-            dmAiUseSkill = new DmUseSkill(ownerSprite.GetID(), selectedSkill.GetId(), index1, index,
+            dmAiUseSkill = new DmUseSkill(ownerSprite.GetID(), selectedSkill.GetId(), slot, mpChange,
                                                      (tagSprite != null ? tagSprite.GetID() : -1), ownerSprite.GetPos(),
                                                      aimfoward, God.GetSingle().GetEngine().Clienter);
         }
