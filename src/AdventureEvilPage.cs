@@ -371,11 +371,11 @@ public class AdventureEvilPage : View
                 {
                     // Each tick re-reads Seconds from server time instead of decrementing a
                     // counter, so the display follows the clock.
-                    int idx1 = (int)Seconds;
+                    int seconds = (int)Seconds;
 
-                    if (idx1 >= 0)
+                    if (seconds >= 0)
                     {
-                        coolDown.text = TimeSpan.FromSeconds(idx1).ToStringMinute(TimeFormatType.Digital);
+                        coolDown.text = TimeSpan.FromSeconds(seconds).ToStringMinute(TimeFormatType.Digital);
                     }
                     else
                     {
