@@ -262,20 +262,20 @@ namespace GameCore
                 return;
             }
             int num = 0;
-            int num2 = 0;
+            int index = 0;
             foreach (KeyValuePair<K, V> item in map)
             {
-                if (filterMethod != null && filterMethod(item.Value, num2))
+                if (filterMethod != null && filterMethod(item.Value, index))
                 {
-                    num2++;
+                    index++;
                     continue;
                 }
                 if (num >= output.Count)
                 {
                     output.Add(new T());
                 }
-                convertMethod(item, output[num], num2);
-                num2++;
+                convertMethod(item, output[num], index);
+                index++;
                 num++;
             }
             for (int i = output.Count - 1; i >= num; i--)
@@ -415,20 +415,20 @@ namespace GameCore
                 return;
             }
             int num = 0;
-            int num2 = 0;
+            int index = 0;
             foreach (S item in list)
             {
-                if (filterMethod != null && filterMethod(item, num2))
+                if (filterMethod != null && filterMethod(item, index))
                 {
-                    num2++;
+                    index++;
                     continue;
                 }
                 if (num >= output.Count)
                 {
                     output.Add(new T());
                 }
-                convertMethod(item, output[num], num2);
-                num2++;
+                convertMethod(item, output[num], index);
+                index++;
                 num++;
             }
             for (int i = output.Count - 1; i >= num; i--)
