@@ -160,7 +160,7 @@ public class EnchantPage : View
 
     private void Awake()
     {
-        mCostInfo = StaticDatar.G.m_enchantBase_dic.GetElement((int) 0);
+        mCostInfo = StaticDatar.G.m_enchantBase_dic.GetElement(0);
         UIComponentAttribute.InitComponents(gameObject, this);
         Single<UIHandler>.Instance.CreateUnit("Menubar", typeof(Menubar), transform, 1, Components);
         Single<UIHandler>.Instance.AddControl("EnchantPage", "TopBar", 4,
@@ -288,7 +288,7 @@ public class EnchantPage : View
             mRingModelList[i].Level = StaticDatar.G.m_enchantLv_list[i].id;
             mSpellList[i].Initialize(mRingModelList[i]);
         }
-        mCostInfo = StaticDatar.G.m_enchantBase_dic.GetElement((int) mArmorPartPos);
+        mCostInfo = StaticDatar.G.m_enchantBase_dic.GetElement(mArmorPartPos);
         mGoldCostUnitModel.HeadMsg = string.Empty;
         mGoldCostUnitModel.Price = mCostInfo.cost[0].num * mAddNum;
         mGoldCostUnitModel.ResourceId = mCostInfo.cost[0].id;

@@ -45,7 +45,7 @@ public class EquipEnhanceNodeView : SelectableView
 
         if (itemTrans != null)
         {
-            EquipUnit = (ItemView) itemTrans.GetComponent<ItemView>();
+            EquipUnit = itemTrans.GetComponent<ItemView>();
         }
         else
         {
@@ -57,7 +57,7 @@ public class EquipEnhanceNodeView : SelectableView
             tempGo.transform.localPosition = Vector3.zero;
             tempGo.transform.localRotation = Quaternion.identity;
 
-            EquipUnit = (ItemView)tempGo.GetComponent<ItemView>();
+            EquipUnit = tempGo.GetComponent<ItemView>();
             EquipUnit.SetDepth(4);
         }
     }

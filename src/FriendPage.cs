@@ -190,8 +190,8 @@ public class FriendPage : View
 
     public void RefreshFriendCount()
     {
-		int AllMyFriendsCnt = System.Math.Min(Single<FriendData>.Instance.FriendList.Count , StaticDatar.G.m_level_dic[(int)GameInfo.UserInfo.Level].friendMax);
-        m_num_label.text = AllMyFriendsCnt + "/" + StaticDatar.G.m_level_dic[(int)GameInfo.UserInfo.Level].friendMax;
+		int AllMyFriendsCnt = System.Math.Min(Single<FriendData>.Instance.FriendList.Count , StaticDatar.G.m_level_dic[GameInfo.UserInfo.Level].friendMax);
+        m_num_label.text = AllMyFriendsCnt + "/" + StaticDatar.G.m_level_dic[GameInfo.UserInfo.Level].friendMax;
         m_tiper.Show(Single<FriendData>.Instance.HasApply ? "!" : string.Empty);
         NoFriendTip.enabled = Single<FriendData>.Instance.FriendList.Count == 0;
         m_tip.enabled = Single<FriendData>.Instance.FriendApplyList.Count == 0;
@@ -254,7 +254,7 @@ public class FriendPage : View
     {
         get
         {
-            return (Single<FriendData>.Instance.FriendList.Count < StaticDatar.G.m_level_dic[(int)GameInfo.UserInfo.Level].friendMax);
+            return (Single<FriendData>.Instance.FriendList.Count < StaticDatar.G.m_level_dic[GameInfo.UserInfo.Level].friendMax);
         }
     }
     public void OneKeyRefused()

@@ -24,18 +24,18 @@ public class GemPlugPage : View {
 	private List<Transform> mGemSlotPosList = new List<Transform>();
 	private List<GemSlotModel> mSlotGemModelList = new List<GemSlotModel>();
 	public static Dictionary<int, string> TypeSpriteMap = new Dictionary<int, string> {
-		{(int)0, "Gem_colours"},
-		{(int)1, "Gem_colour"},
-		{(int)2, "Gem_colour"},
-		{(int)3, "Gem_colour"},
-		{(int)4, "Gem_colour"},
+		{0, "Gem_colours"},
+		{1, "Gem_colour"},
+		{2, "Gem_colour"},
+		{3, "Gem_colour"},
+		{4, "Gem_colour"},
 	};
 	public static Dictionary<int, Color> TypeColorMap = new Dictionary<int, Color> {
-		{(int)0, Color.white},
-		{(int)1, GameCore.Utility.GetColorFrom255(176, 178, 52, 255)},
-		{(int)2, GameCore.Utility.GetColorFrom255(255, 39, 39, 255)},
-		{(int)3, GameCore.Utility.GetColorFrom255(36, 255, 36, 255)},
-		{(int)4, GameCore.Utility.GetColorFrom255(1, 141, 255, 255)},
+		{0, Color.white},
+		{1, GameCore.Utility.GetColorFrom255(176, 178, 52, 255)},
+		{2, GameCore.Utility.GetColorFrom255(255, 39, 39, 255)},
+		{3, GameCore.Utility.GetColorFrom255(36, 255, 36, 255)},
+		{4, GameCore.Utility.GetColorFrom255(1, 141, 255, 255)},
 	};
 
 	[UIComponent("PartLabel", UIComponentAttribute.E_KeyType.Name, true)]
@@ -43,16 +43,16 @@ public class GemPlugPage : View {
 	[UIComponent("PartSprite", UIComponentAttribute.E_KeyType.Name, true)]
 	private UISprite mPartSprite;
 	private Dictionary<int, string> mPartIconMap = new Dictionary<int, string> {
-		{(int)0, "000"},
-		{(int)1, "001"},
-		{(int)2, "002"},
-		{(int)3, "003"},
-		{(int)4, "004"},
-		{(int)5, "005"},
-		{(int)6, "006"},
-		{(int)7, "007"},
-		{(int)8, "008"},
-		{(int)9, "009"},
+		{0, "000"},
+		{1, "001"},
+		{2, "002"},
+		{3, "003"},
+		{4, "004"},
+		{5, "005"},
+		{6, "006"},
+		{7, "007"},
+		{8, "008"},
+		{9, "009"},
 	};
 	[UIComponent("LeftButton", UIComponentAttribute.E_KeyType.Name, true)]
 	private UIButton mLeftButton;

@@ -158,7 +158,7 @@ public class God : MonoBehaviour
 			for(int j=0;j<area.sprite_list.Count;j++)
 			{
                 R3HeroInfo hi = area.sprite_list[j];
-				hi.id = (int)Single<FightState>.Instance.RightPlayerId;
+				hi.id = Single<FightState>.Instance.RightPlayerId;
 				Single<FightState>.Instance.RightPlayerId++;
 			}
 		}		
@@ -168,7 +168,7 @@ public class God : MonoBehaviour
 	        for (int i = 0; i < Single<FightState>.Instance.RightMonsterList.Count; i++)
 	        {
 	            R3HeroInfo hi = Single<FightState>.Instance.RightMonsterList[i];
-	            hi.id = (int) Single<FightState>.Instance.RightPlayerId;
+	            hi.id = Single<FightState>.Instance.RightPlayerId;
 				Single<FightState>.Instance.RightPlayerId++;
 	            hi.ai_control = true;
                 hi.team = false;
@@ -183,7 +183,7 @@ public class God : MonoBehaviour
             for (int i = 0; i < pi.right_hero_list.Count; i++)
             {
                 R3HeroInfo hi = pi.right_hero_list[i];
-			    hi.id = (int)Single<FightState>.Instance.RightPlayerId;
+			    hi.id = Single<FightState>.Instance.RightPlayerId;
 				Single<FightState>.Instance.RightPlayerId++;
 			    hi.ai_control = true;
                 hi.team = false;

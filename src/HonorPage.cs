@@ -307,7 +307,7 @@ public class HonorPage : View
         mResetButtonModel.IsEnabled = mCurPoints < curRank.point;
         mResetButton.Initialize(mResetButtonModel);
 
-        (StaticDatar.G.m_honor_list as List<JDhonor>).ConvertToListWithIndex(ref mAttrModelList, EffectConvertor, EffectFilter);
+        StaticDatar.G.m_honor_list.ConvertToListWithIndex(ref mAttrModelList, EffectConvertor, EffectFilter);
         mTotalEffectPoolList.Initialize(mAttrModelList);
 
         mTotalEffectListObj.SetActive(mShowEffectList);
