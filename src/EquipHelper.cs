@@ -60,13 +60,13 @@ public static class EquipHelper
 	{
 		// Only type 1 records are checked against the class's defence type; every other type
 		// passes.
-		return equip.type != 1 || StaticDatar.G.m_NClass_dic[(int)occ].defence_type == equip.armorT;
+		return equip.type != (int)EquipType.ARMOR || StaticDatar.G.m_NClass_dic[(int)occ].defence_type == equip.armorT;
 	}
 	
 	public static bool IsWeaponTypeSuitable (this JDequipList equip, OccType occ)
 	{
 		// Only type 0 records are checked; either of the class's two weapon types is accepted.
-		return equip.type != 0 ||
+		return equip.type != (int)EquipType.WEAPON ||
 			StaticDatar.G.m_NClass_dic[(int)occ].weapon_type[0] == equip.weaponT ||
 			StaticDatar.G.m_NClass_dic[(int)occ].weapon_type[1] == equip.weaponT;
 	}

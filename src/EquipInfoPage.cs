@@ -325,12 +325,12 @@ public class EquipInfoPage:View
 
         bool isEquipLimitSatisfied = false;
         var occ = UserInfo.Occupation;
-        if (mEquipInfo.type == 1)
+        if (mEquipInfo.type == (int)EquipType.ARMOR)
         {
             // 此处为武器类型需要职业限制的判断,目前手套和脚环属于防御类型，单独列出，是临时功能
             isEquipLimitSatisfied = EquipHelper.IsArmorTypeSuitable(mEquipInfo, occ);
         }
-        else if (mEquipInfo.type == 0)
+        else if (mEquipInfo.type == (int)EquipType.WEAPON)
         {
             isEquipLimitSatisfied = EquipHelper.IsWeaponTypeSuitable(mEquipInfo, occ);
         }

@@ -561,11 +561,11 @@ public class EquipLevelUpPage : View {
 			return equip1.type - equip2.type;
 		}
 		//武器
-		if (equip1.type == 0 && equip1.weaponT!=equip2.weaponT) {
+		if (equip1.type == (int)EquipType.WEAPON && equip1.weaponT!=equip2.weaponT) {
 			return equip1.weaponT - equip2.weaponT;
 		}
 		//防具
-		if (equip1.type == 1 && equip1.armorL!=equip2.armorL) {
+		if (equip1.type == (int)EquipType.ARMOR && equip1.armorL!=equip2.armorL) {
 			return equip1.armorL - equip2.armorL;
 		}
 
