@@ -20,7 +20,7 @@ public class RaFuKong : IAction
         m_dcis.init_pos = m_cs.GetPos() + new Vector3(0.0f, 0.1f, 0.0f);
         PhyWorld.get_single().fetch_a_shot(m_dcis);
 
-        m_time = (float) 0.0f;
+        m_time = 0.0f;
     }
 
     public override void Update(float _dtime)
@@ -29,7 +29,7 @@ public class RaFuKong : IAction
         m_time += _dtime;
         if (m_time >= m_dcis.finish_time)
         {
-            var dpos = PhyMath.plerp(m_dcis, (float)m_dcis.finish_time);
+            var dpos = PhyMath.plerp(m_dcis, m_dcis.finish_time);
             m_cs.GetGo().transform.position = dpos;
             m_cs.SetPosLock(false);
             m_finish = true;
