@@ -376,10 +376,10 @@ public class R3SkillDef
                 case AttType.RE_LIFE_OFFSET:
                     {
                         int add_hp = (int)(_self.GetMaxHp() * _spe.arg[0] * .0001f);
-                        _self.UpdateHp((int)_self.GetHp() + add_hp);
-                        RaHpChangeFront hp_front_notify = new RaHpChangeFront(_self.GetID(), (int)(add_hp), AttackState.NORMAL, _self.GetID(), Vector3.zero, true);
+                        _self.UpdateHp(_self.GetHp() + add_hp);
+                        RaHpChangeFront hp_front_notify = new RaHpChangeFront(_self.GetID(), add_hp, AttackState.NORMAL, _self.GetID(), Vector3.zero, true);
                         _list.Add(hp_front_notify);
-                        RaHpChange hp_notify = new RaHpChange(_self.GetID(), (int)(add_hp), AttackState.NORMAL, _self.GetID(), Vector3.zero);
+                        RaHpChange hp_notify = new RaHpChange(_self.GetID(), add_hp, AttackState.NORMAL, _self.GetID(), Vector3.zero);
                         _list.Add(hp_notify);
                     }
                     break;
