@@ -262,7 +262,7 @@ public class Mover : MonoBase
 		Vector3 mousepos = GameCore.InputProxy.TouchPosition(_touch);
 		
 		float fy = mousepos.y / UnityEngine.Screen.height;
-		float fx = (float)mousepos.x / (float)UnityEngine.Screen.width;
+		float fx = mousepos.x / (float)UnityEngine.Screen.width;
 		if (GameCore.Config.isBaseOnHeight)
 		{
 			uipos.y = fy * UIdef.height;
