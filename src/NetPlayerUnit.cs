@@ -38,7 +38,7 @@ public class NetPlayerUnit : MonoBehaviour
 
     public void SetInfo(R3HeroInfo _info)
     {
-        SetInfo(_info.uid,_info.sid, _info.name, (int)_info.level,_info.head_frame);
+        SetInfo(_info.uid,_info.sid, _info.name, _info.level,_info.head_frame);
         if (_info.is_robot || FightState.Instance.currentFightType == FightType.ARENA_ROBOT)
         {
             mTargetPross = 100f;
