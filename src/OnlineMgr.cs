@@ -1369,7 +1369,7 @@ public class OnlineMgr : MonoBehaviour
         RecPlayerInfo _p = new RecPlayerInfo();
         _p.uid = Single<FightState>.Instance.LeftHeroList[i].uid;
         _p.name = Single<FightState>.Instance.LeftHeroList[i].name;
-        _p.level = (int)Single<FightState>.Instance.LeftHeroList[i].level;
+        _p.level = Single<FightState>.Instance.LeftHeroList[i].level;
         _p.sid = Single<FightState>.Instance.LeftHeroList[i].sid;
         _r.LeftPlayerList.Add(_p);
       }
@@ -1382,7 +1382,7 @@ public class OnlineMgr : MonoBehaviour
           RecPlayerInfo _p = new RecPlayerInfo();
           _p.uid = Single<FightState>.Instance.RightHeroList[i].uid;
           _p.name = Single<FightState>.Instance.RightHeroList[i].name;
-          _p.level = (int)Single<FightState>.Instance.RightHeroList[i].level;
+          _p.level = Single<FightState>.Instance.RightHeroList[i].level;
           _p.sid = Single<FightState>.Instance.RightHeroList[i].sid;
           _r.RightPlayerList.Add(_p);
         }
