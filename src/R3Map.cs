@@ -300,7 +300,7 @@ public class R3Area{
                         if(sprite_list[i].m_type == SpriteType.BOSS && sprite_list[i].born_type == MonsterBornType.PLOT){
                             // This needs m_core to hold a sprite with that boss's id. The final
                             // argument is true when exactly one boss is alive.
-                            RaBossApear rba = new RaBossApear(sprite_list[i],m_core.GetSprite((int)sprite_list[i].id).GetHp(),m_core.GetSprite((int)sprite_list[i].id).GetMaxHp(),m_core.GetAliveBossNum()==1);
+                            RaBossApear rba = new RaBossApear(sprite_list[i],m_core.GetSprite(sprite_list[i].id).GetHp(),m_core.GetSprite(sprite_list[i].id).GetMaxHp(),m_core.GetAliveBossNum()==1);
                             _list.Add(rba);
                             break;
                         }
