@@ -235,7 +235,7 @@ public class OfflinePvpChallengerNode : UIPoolListNode
                     }
                 }
     rightheroInfo.wing = userData.wing;
-                rightheroInfo.jx = (int)EquipHelper.EquipBuffLevel(userData.EPos);
+                rightheroInfo.jx = EquipHelper.EquipBuffLevel(userData.EPos);
                 Single<FightState>.Instance.RightHeroList.Add(rightheroInfo);
                 FightCenter.GetSingle().Play(FightType.OFFLINE_PVP);
         GameInfo.SyncUserDataAndGetResult(report.cache, false, false);
