@@ -134,7 +134,7 @@ public class OfflinePvpScoreboardPage : View
     {
         ChallengersMsg rankInfo = msg as ChallengersMsg;
         rankInfo.data.rows.ConvertToList(ref mRankModelList, RankModelConvertor);
-        mRankModelList.Sort((a, b) => { return (int)a.sort - (int)b.sort; });
+        mRankModelList.Sort((a, b) => { return a.sort - b.sort; });
         mRankListPool.Initialize(mRankModelList, UIPoolList.E_ScrollOption.ResetToZero);
     }
 
