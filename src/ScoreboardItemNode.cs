@@ -235,9 +235,9 @@ public class ScoreboardItemNode : UIPoolListNode
             mNormalRankLabel.text = (Data.sort + 1).ToString();
         }
 
-        mPlayerInfoObj.SetActive(Data.Type != 3);
-        mUnionInfoObj.SetActive(Data.Type == 3);
-        if (Data.Type == 3)
+        mPlayerInfoObj.SetActive(Data.Type != (int)ScoreboardType.Union);
+        mUnionInfoObj.SetActive(Data.Type == (int)ScoreboardType.Union);
+        if (Data.Type == (int)ScoreboardType.Union)
         {
             int title = 0;
             int.TryParse(Data.icon, out title);

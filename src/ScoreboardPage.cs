@@ -181,9 +181,9 @@ public class ScoreboardPage : View
 
 		mHintLabel.text = Localization.Get("ScoreboardHint" + mCurTabId.ToString());
 		OnSwitachTab(mCurTabId);
-		mPlayerInfoObj.SetActive(mCurTabId != 3);
-		mUnionInfoObj.SetActive(mCurTabId == 3);
-		if (mCurTabId == 3) {
+		mPlayerInfoObj.SetActive(mCurTabId != (int)ScoreboardType.Union);
+		mUnionInfoObj.SetActive(mCurTabId == (int)ScoreboardType.Union);
+		if (mCurTabId == (int)ScoreboardType.Union) {
 			mHintLabel2.text = Localization.Get("ScoreboardHint32");
 		} else {
 			mHintLabel2.text = string.Empty;
@@ -214,7 +214,7 @@ public class ScoreboardPage : View
 		mCurTabId = tabId;
 		mCurPage = 0;
 
-		if (mCurTabId != 3) {
+		if (mCurTabId != (int)ScoreboardType.Union) {
 			NetworkArgument request1 = new NetworkArgument();
 			request1.AddParam("$id", GameInfo.Cookie);
 			request1.AddParam("key", mTypeArgMap[tabId]);
@@ -246,7 +246,7 @@ public class ScoreboardPage : View
 			mUnionFightValueLabel.text = "-";
 		}
 
-		if (mCurTabId == 3) {
+		if (mCurTabId == (int)ScoreboardType.Union) {
 			int lvIcon = 0;
 			if (GameInfo.UserInfo.club != null && GameInfo.UserInfo.club.id > 0
 				&& Single<UnionInfo>.Instance.union != null) {
@@ -299,7 +299,7 @@ public class ScoreboardPage : View
 			return a.sort - b.sort;
 		});
 
-		if (mCurTabId == 3) {
+		if (mCurTabId == (int)ScoreboardType.Union) {
 			bool hasUnion = GameInfo.UserInfo.club != null && GameInfo.UserInfo.club.id > 0;
 			mSelfRankObj.SetActive(hasUnion);
 			mRankListPool.gameObject.SetActive(hasUnion);
@@ -321,7 +321,7 @@ public class ScoreboardPage : View
 
 	private void OnScrollBarFinished()
 	{
-		if (mCurTabId != 3 && mScrollBar.value >= 1f && (mCurPage+1) * mPageSize + mPageSize - 1 < mMaxSize) {
+		if (mCurTabId != (int)ScoreboardType.Union && mScrollBar.value >= 1f && (mCurPage+1) * mPageSize + mPageSize - 1 < mMaxSize) {
 			++mCurPage;
 			NetworkArgument request1 = new NetworkArgument();
 			request1.AddParam("$id", GameInfo.Cookie);
