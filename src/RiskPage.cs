@@ -104,8 +104,8 @@ public class RiskPage : View
 		UIComponentAttribute.InitComponents(gameObject,this);
 		UIHandler.Instance.AddControl("RiskPage", "TopBar", eControlCheckFullScreenType.Hide, delegate(GameObject go)
 		{
-			TopBar component = go.GetComponent<TopBar>();
-			component.SetResourceType(new int[]
+			TopBar topBar = go.GetComponent<TopBar>();
+			topBar.SetResourceType(new int[]
 			{
 				10004,
 				10001,
@@ -153,31 +153,31 @@ public class RiskPage : View
 	{
 		if (!string.IsNullOrEmpty(this.arg))
 		{
-			string[] array = this.arg.Split(new char[]
+			string[] args = this.arg.Split(new char[]
 			{
 				'&'
 			});
-			if (array.Length >= 1)
+			if (args.Length >= 1)
 			{
-				int num = 0;
-				if (int.TryParse(array[0], out num))
+				int stageId = 0;
+				if (int.TryParse(args[0], out stageId))
 				{
-					if (StaticDatar.GetSingle().m_stage_dic.ContainsKey(num))
+					if (StaticDatar.GetSingle().m_stage_dic.ContainsKey(stageId))
 					{
-						Single<RiskState>.Instance.CurrentStageID = num;
+						Single<RiskState>.Instance.CurrentStageID = stageId;
 						showDetailPage = true;
 					}
 				}
-				else if (array[0].Equals("normal"))
+				else if (args[0].Equals("normal"))
 				{
 					Single<RiskState>.Instance.CurrentStageID = Single<RiskState>.Instance.TopNormStageID;
 				}
 				else
 				{
-					int element;
-					if (int.TryParse(array[0], out element))
+					int storyId;
+					if (int.TryParse(args[0], out storyId))
 					{
-						Single<RiskState>.Instance.CurrentStageID = StaticDatar.GetSingle().m_story_dic.GetElement(element).stage[0];
+						Single<RiskState>.Instance.CurrentStageID = StaticDatar.GetSingle().m_story_dic.GetElement(storyId).stage[0];
 					}
 				}
 			}
@@ -225,16 +225,16 @@ public class RiskPage : View
 
 	private void DetailOpenDel(GameObject _go)
 	{
-		JDstage element = StaticDatar.GetSingle().m_stage_dic.GetElement(Single<RiskState>.Instance.CurrentStageID);
+		JDstage stage = StaticDatar.GetSingle().m_stage_dic.GetElement(Single<RiskState>.Instance.CurrentStageID);
 		int open = 0;
 		for (int i = 0; i < m_info.stage.Count; i++)
 		{
-			if (m_info.stage[i].k == element.id)
+			if (m_info.stage[i].k == stage.id)
 			{
 				open = m_info.stage[i].v;
 			}
 		}
-		_go.GetComponent<RiskDetailPage>().SetInfo(element, open);
+		_go.GetComponent<RiskDetailPage>().SetInfo(stage, open);
 	}
 
 	public void SetInfo()
@@ -270,7 +270,7 @@ public class RiskPage : View
 
 	private void RefreshInfo()
 	{
-		int num = 0;
+		int maxStar = 0;
 		Single<RiskState>.Instance.CurrentStoryStar = m_info.story.star;
 		m_box_sprite.name = "23001";
 		RefreshMode();
@@ -282,17 +282,17 @@ public class RiskPage : View
 			JDstage jDstage = StaticDatar.GetSingle().m_stage_list[i];
 			if (jDstage.story == Single<RiskState>.Instance.GetCurStoryId())
 			{
-				num += 3;
+				maxStar += 3;
 				if (m_unit_list.Count == 0)
 				{
 					m_unit_list.Add(GQNode);
 				}
 				else if (m_unit_list.Count <= count)
 				{
-					GameObject gameObject = (GameObject)GameObject.Instantiate(GQNode.gameObject);
-					gameObject.transform.parent = GQNode.transform.parent;
-					gameObject.transform.localScale = GQNode.transform.localScale;
-					m_unit_list.Add(gameObject.GetComponent<GQNode>());
+					GameObject go = (GameObject)GameObject.Instantiate(GQNode.gameObject);
+					go.transform.parent = GQNode.transform.parent;
+					go.transform.localScale = GQNode.transform.localScale;
+					m_unit_list.Add(go.GetComponent<GQNode>());
 				}
 				int star = 0;
 				for (int j = 0; j < m_info.stage.Count; j++)
@@ -343,7 +343,7 @@ public class RiskPage : View
 				mLineGoList[i].SetActive(false);
 			}
 		}
-		mAwardLabel.text = m_info.story.star + "/" + num;
+		mAwardLabel.text = m_info.story.star + "/" + maxStar;
 		RefreshArrowBtn();
 		AfterRefreshView();
 		if (showDetailPage)
@@ -466,8 +466,8 @@ public class RiskPage : View
 	private const float m_in_playing_time = 1.1f;
 	
 	public void ChangeAniById(int storyId){
-		JDstory element = StaticDatar.GetSingle().m_story_dic.GetElement(storyId);
-		World.GetSingle().Play(Single<RiskState>.Instance.GetCurStory().mini_map, element.flower, false, storyId > Single<RiskState>.Instance.GetCurStoryId());
+		JDstory story = StaticDatar.GetSingle().m_story_dic.GetElement(storyId);
+		World.GetSingle().Play(Single<RiskState>.Instance.GetCurStory().mini_map, story.flower, false, storyId > Single<RiskState>.Instance.GetCurStoryId());
 		m_in_playing = true;
 		m_in_playing_tick = m_in_playing_time;
 		m_cross_out_ani.Play(Finish);
