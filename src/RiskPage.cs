@@ -112,7 +112,7 @@ public class RiskPage : View
 				10002
 			});
 		});
-		(GQNode as GQNode).gameObject.SetActive(false);
+		GQNode.gameObject.SetActive(false);
 		
 		menuBar = UIHandler.Instance.CreateUnit("Menubar", typeof(Menubar), transform, eControlCsvType.Components, Components).GetComponent<Menubar>();
 	}
