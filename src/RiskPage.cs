@@ -107,9 +107,9 @@ public class RiskPage : View
 			TopBar topBar = go.GetComponent<TopBar>();
 			topBar.SetResourceType(new int[]
 			{
-				10004,
-				10001,
-				10002
+				(int)E_ResourceType.AztecPoint,
+				(int)E_ResourceType.Diamond,
+				(int)E_ResourceType.Gold
 			});
 		});
 		GQNode.gameObject.SetActive(false);
