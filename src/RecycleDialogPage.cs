@@ -123,8 +123,8 @@ public class RecycleDialogPage : GameCore.View
 		Single<GameCore.UIHandler>.Instance.ShowLastPage();
 		Single<GameCore.UIHandler>.Instance.ShowPage("CharacterPage", delegate(GameObject go)
 		{
-			CharacterPage component = go.GetComponent<CharacterPage>();
-			component.OnSwitchOffBatch();
+			CharacterPage characterPage = go.GetComponent<CharacterPage>();
+			characterPage.OnSwitchOffBatch();
 		});
 	}
 	private void OnConfirm()
