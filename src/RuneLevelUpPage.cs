@@ -333,8 +333,7 @@ public class RuneLevelUpPage : View
                     mEquipLvUpInfo.cost.ConvertToList<RuneRankUpInfo, ConsumeItemModel>(ref consumeModelList, ConsumeItemConvertor, ConsumItemFilter);
                     ResourceCostModel gbResourceModel = new ResourceCostModel();
                     gbResourceModel.HeadMsg = Localization.Get("EquipCostHead");
-                    Int32 intNum = mEquipLvUpInfo.gbCost;
-                    gbResourceModel.Price = intNum;
+                    gbResourceModel.Price = mEquipLvUpInfo.gbCost;
                     gbResourceModel.ResourceId = UserData.UserInfoMap["gb"];
                     resourceModelList.Add(gbResourceModel);
 
