@@ -99,7 +99,7 @@ public class LobbyState : Single<LobbyState>
             NetworkArgument args = new NetworkArgument();
             args.AddParam("$id", (string)GameInfo.Cookie);
             args.AddParam("size", count - onLinePlayerData.Count);
-            NetworkHandler.Instance.Request(101004u, args, OnlineDel, (id, msg) =>
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ONLINE_LIST, args, OnlineDel, (id, msg) =>
             {
                 if (mCallBack != null)
                 {

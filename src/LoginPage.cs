@@ -227,7 +227,7 @@ public class LoginPage : View
 		arg.AddParam("oldPass", C_OldPass.value);
 		arg.AddParam("newPass", C_NewPass.value);
 
-		NetworkFrame.NetworkHandler.Instance.Request(100010u, arg, ChangeSuccess);
+		NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_PLATFROM_CHANGE_PASSWORD, arg, ChangeSuccess);
 	}
 
 	void ChangeSuccess(uint id, object msg) {
@@ -351,7 +351,7 @@ public class LoginPage : View
 		arg.AddParam("username", AccountField.value);
 		arg.AddParam("password", PasswordField.value);
 
-		NetworkFrame.NetworkHandler.Instance.Request(100008u, arg, LoginSuccess);
+		NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_PLATFROM_LOGIN, arg, LoginSuccess);
 	}
 
     public void OnQuickLogin()
@@ -374,7 +374,7 @@ public class LoginPage : View
             NetworkFrame.NetworkArgument arg = new NetworkFrame.NetworkArgument();
             arg.AddParam("username", name);
             arg.AddParam("password", pass);
-            NetworkFrame.NetworkHandler.Instance.Request(100009u, arg, QuickLoginSuccess, QuickLoginError);
+            NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_PLATFROM_REGISTER, arg, QuickLoginSuccess, QuickLoginError);
         }
     }
 
@@ -479,7 +479,7 @@ public class LoginPage : View
         arg.AddParam("username", register_name_input.value);
         arg.AddParam("password", register_password_input.value);
 
-        NetworkFrame.NetworkHandler.Instance.Request(100009u, arg, RegisterSuccess, RegisterError);
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_PLATFROM_REGISTER, arg, RegisterSuccess, RegisterError);
     }
 
     void RegisterError(uint id, object err)

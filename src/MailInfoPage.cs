@@ -201,7 +201,7 @@ public class MailInfoPage : View
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", GameInfo.Cookie);
             arg.AddParam("id", mMailInfo._id);
-            NetworkHandler.Instance.Request(110004, arg, OnDeleteComplete);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_MAIL_DELETE, arg, OnDeleteComplete);
         }
         
     }
@@ -233,7 +233,7 @@ public class MailInfoPage : View
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", GameInfo.Cookie);
             arg.AddParam("id", mMailInfo._id);
-            NetworkHandler.Instance.Request(110002, arg, OnAttachmentResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GET_ATTACHMENT, arg, OnAttachmentResponse);
         }
         
     }

@@ -134,7 +134,7 @@ public class MailPage : View
             arg = new NetworkArgument();
             arg.AddParam("$id", GameInfo.Cookie);
             arg.AddParam("uid", GameInfo.UID);
-            NetworkHandler.Instance.Request(110000, arg, OnMailListResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_MAIL_LIST, arg, OnMailListResponse);
         }        
     }
 
@@ -228,7 +228,7 @@ public class MailPage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("id", nodeView.Data.MailId);
-        NetworkHandler.Instance.Request(110001, arg, OnMailInfoResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_MAIL_INFO, arg, OnMailInfoResponse);
     }
 
     void OnMailInfoResponse(uint id, object msg)
@@ -285,7 +285,7 @@ public class MailPage : View
                     NetworkArgument arg = new NetworkArgument();
                     arg.AddParam("$id", GameInfo.Cookie);
                     arg.AddParam("id", "all");
-                    NetworkHandler.Instance.Request(110004, arg, OnDelAllResponse);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_MAIL_DELETE, arg, OnDelAllResponse);
                 }
             });
         }
@@ -312,7 +312,7 @@ public class MailPage : View
         {
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", GameInfo.Cookie);
-            NetworkHandler.Instance.Request(110003, arg, OnGetAllResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_MAIL_GET_ALL, arg, OnGetAllResponse);
         }
         else
         {

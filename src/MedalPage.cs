@@ -400,7 +400,7 @@ public class MedalPage : GameCore.View
         BtnView source = UIPoolListNode.s_current as BtnView;
         NetworkFrame.NetworkArgument arg = new NetworkFrame.NetworkArgument();
         arg.AddParam("$id", GameCore.GameInfo.Cookie);
-        NetworkFrame.NetworkHandler.Instance.Request(305001, arg, OnRewaedResponse);
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_MEDAL_GET_REWARD, arg, OnRewaedResponse);
 
     }
 
@@ -409,7 +409,7 @@ public class MedalPage : GameCore.View
         BtnView source = UIPoolListNode.s_current as BtnView;
         NetworkFrame.NetworkArgument arg = new NetworkFrame.NetworkArgument();
         arg.AddParam("$id", GameCore.GameInfo.Cookie);
-        NetworkFrame.NetworkHandler.Instance.Request(305000, arg, OnResponse);
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_MEDAL_LEVELUP, arg, OnResponse);
 
     }
 

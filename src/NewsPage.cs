@@ -19,7 +19,7 @@ public class NewsPage : GameCore.View
     public override void RefreshView()
     {
         NetworkArgument arg = new NetworkArgument();
-        NetworkHandler.Instance.Request(101006, arg, new NetworkCallback(GetNews));
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_NEWS, arg, new NetworkCallback(GetNews));
     }
 
     public void GetNews(uint id, object msg)

@@ -179,7 +179,7 @@ public class OfflinePvpChallengerNode : UIPoolListNode
     {
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("uid", Data.uid);
-        NetworkHandler.Instance.Request(200000u, arg, AttrResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_ATTR, arg, AttrResponse);
     }
 
     private void AttrResponse(uint id, object msg)
@@ -189,7 +189,7 @@ public class OfflinePvpChallengerNode : UIPoolListNode
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("userid", Data.uid);
-        NetworkHandler.Instance.Request(303002u, arg, ChallengeResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_FIGHT, arg, ChallengeResponse);
     }
 
     private void ChallengeResponse(uint id, object msg)

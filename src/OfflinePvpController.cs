@@ -129,7 +129,7 @@ public class OfflinePvpController
 
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
-        NetworkHandler.Instance.Request(303000u, arg, OnQueryResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_STATE, arg, OnQueryResponse);
         LastState = new OfflinePvpState();
 
         return false;

@@ -243,7 +243,7 @@ public class OfflinePvpPage : View
                     arg.AddParam("$id", (string)GameInfo.Cookie);
                     arg.AddParam("logs", JsonMapper.Instance.ToJson(request));
                     checkCount++;
-                    NetworkHandler.Instance.Request(303003, arg, OnOfflinePvpResponse);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_RESULT, arg, OnOfflinePvpResponse);
 
                     Single<UIHandler>.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, string.Empty, string.Format(Localization.Get("OfflinePvpChallengeFail"), name), (msg) =>
                     {
@@ -359,7 +359,7 @@ public class OfflinePvpPage : View
 
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
-        NetworkHandler.Instance.Request(303004, arg,ClearCDResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_CLEAR_CD, arg,ClearCDResponse);
     }
 
     void ClearCDResponse(uint id,object data)

@@ -127,7 +127,7 @@ public class OfflinePvpScoreboardPage : View
         arg.AddParam("key", "ladder" + tabId);
         arg.AddParam("start", "0");
         arg.AddParam("end", (mPageSize - 1).ToString());
-        NetworkHandler.Instance.Request(200001, arg, OnRankListResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_RANK, arg, OnRankListResponse);
     }
 
     private void OnRankListResponse(uint id, object msg)

@@ -1134,7 +1134,7 @@ public class OnlineMgr : MonoBehaviour
           _info.report = Single<FightState>.Instance.FightReport;
           _arg.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(_info));
           // 311001  JJC
-          NetworkHandler.Instance.Request(311001, _arg, OnArenaReportResponse); 
+          NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_AREAN_REPORT, _arg, OnArenaReportResponse); 
         }
     		break;
     	case RoomType.CLUB_POINT:
@@ -1160,7 +1160,7 @@ public class OnlineMgr : MonoBehaviour
           _info.time = (int)Single<FightState>.Instance.UsedTime;
           _info.report = Single<FightState>.Instance.FightReport;
           _arg.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(_info));
-          NetworkHandler.Instance.Request(317052, _arg, OnClubPointReportResponse); 
+          NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_ARENA_REPORT, _arg, OnClubPointReportResponse); 
         }
     		break;
     	case RoomType.ZHANCHANG:
@@ -1214,7 +1214,7 @@ public class OnlineMgr : MonoBehaviour
           _info.time = (int)Single<FightState>.Instance.UsedTime;
           _info.report = Single<FightState>.Instance.FightReport;
           _arg.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(_info));
-          NetworkHandler.Instance.Request(311004, _arg, OnZhanChangResponse);
+          NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ZC_REPORT, _arg, OnZhanChangResponse);
         }
     		break;
     	case RoomType.CLUBFUBEN:
@@ -1250,7 +1250,7 @@ public class OnlineMgr : MonoBehaviour
           _info.time = (int)Single<FightState>.Instance.UsedTime;
           _info.report = Single<FightState>.Instance.FightReport;
           _arg.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(_info));
-          NetworkHandler.Instance.Request(317048, _arg, OnClubFubenResponse); 
+          NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_UPSET, _arg, OnClubFubenResponse); 
         }
     		break;
     	case RoomType.UNDER:

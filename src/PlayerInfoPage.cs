@@ -51,7 +51,7 @@ public class PlayerInfoPage : View
 
         NetworkArgument param = new NetworkArgument();
         param.AddParam("uid", arg);
-        NetworkHandler.Instance.Request(200000u, param, AttrResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_ATTR, param, AttrResponse);
     }
 
 

@@ -132,7 +132,7 @@ public class RecycleDialogPage : GameCore.View
 		NetworkFrame.NetworkArgument networkArgument = new NetworkFrame.NetworkArgument();
 		networkArgument.AddParam("$id", GameCore.GameInfo.Cookie);
 		networkArgument.AddParam("ekey", this.equipIds);
-		NetworkFrame.NetworkHandler.Instance.Request(111006u, networkArgument, new NetworkFrame.NetworkCallback(this.OnEquipSellResponse));
+		NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_EQUIP_SELL, networkArgument, new NetworkFrame.NetworkCallback(this.OnEquipSellResponse));
 	}
 	private void OnEquipSellResponse(uint id, object msg)
 	{

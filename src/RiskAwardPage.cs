@@ -125,7 +125,7 @@ public class RiskAwardPage : View {
             arg.AddParam("$id", (string)GameInfo.Cookie);
             arg.AddParam("id", storyId.ToString());
             arg.AddParam("star", _star.ToString());
-            NetworkHandler.Instance.Request(112001, arg, OnStageAward);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_AWARD, arg, OnStageAward);
         }
         else
         {

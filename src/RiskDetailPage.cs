@@ -233,7 +233,7 @@ public class RiskDetailPage : View
 		argu.AddParam("$id", (string)(GameInfo.Cookie));
 		argu.AddParam("id", m_stage.id.ToString());
 		argu.AddParam("num", Single<RiskState>.Instance.FastNum.ToString());
-		NetworkHandler.Instance.Request(112002u, argu, OnFast);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_FAST, argu, OnFast);
 	}
 
 	private void FastOpenDel(GameObject _go)
@@ -259,7 +259,7 @@ public class RiskDetailPage : View
 			NetworkArgument argu = new NetworkArgument();
 			argu.AddParam("$id", (string)(GameInfo.Cookie));
 			argu.AddParam("id", m_stage.id.ToString());
-			NetworkHandler.Instance.Request(112003u, argu, OnChanllenge);
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, argu, OnChanllenge);
 		});
 
 	}
@@ -422,7 +422,7 @@ public class RiskDetailPage : View
 			NetworkArgument argu = new NetworkArgument();
 			argu.AddParam("$id", (string)(GameInfo.Cookie));
 			argu.AddParam("id", m_stage.id.ToString());
-			NetworkHandler.Instance.Request(112005u, argu, OnReset);
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_RESET, argu, OnReset);
 		}
 	}
 

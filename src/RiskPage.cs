@@ -249,7 +249,7 @@ public class RiskPage : View
 			networkArgument.AddParam("$id", GameInfo.Cookie);
 			networkArgument.AddParam("id", Single<RiskState>.Instance.GetCurStoryId().ToString());
 			int storyId = Single<RiskState>.Instance.GetCurStoryId();
-			NetworkHandler.Instance.Request(112000u, networkArgument, (msgId, msg) => OnInfo(storyId, msg), new NetworkErrorCallback(ErrorDel));
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_INFO, networkArgument, (msgId, msg) => OnInfo(storyId, msg), new NetworkErrorCallback(ErrorDel));
 		}else{
 			this.m_info = Single<RiskState>.Instance.StroyInfos[Single<RiskState>.Instance.GetCurStoryId()];
 			this.RefreshInfo();
@@ -371,7 +371,7 @@ public class RiskPage : View
 				NetworkArgument networkArgument = new NetworkArgument();
 				networkArgument.AddParam("$id", GameInfo.Cookie);
 				networkArgument.AddParam("id", this.m_stage.id.ToString());
-				NetworkHandler.Instance.Request(112003u, networkArgument, new NetworkCallback(DebugOnChanllenge));
+				NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, networkArgument, new NetworkCallback(DebugOnChanllenge));
 			}
 		}
 	}

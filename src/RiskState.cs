@@ -647,7 +647,7 @@ public class RiskState :Single<RiskState>
             arg.AddParam("$id", (string)GameInfo.Cookie);
             arg.AddParam("id", storyId.ToString());
 
-            NetworkHandler.Instance.Request(112000, arg, delegate(uint msgId, object msg)
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_INFO, arg, delegate(uint msgId, object msg)
             {   
                 RiskMsgGetInfo message = msg as RiskMsgGetInfo;
 

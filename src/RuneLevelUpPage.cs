@@ -462,7 +462,7 @@ public class RuneLevelUpPage : View
         }
 
         argument.AddParam("pos", equipPos.ToString());
-        NetworkFrame.NetworkHandler.Instance.Request(327001, argument, OnEnhanceResponse);
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_RUNE_LEVELUP, argument, OnEnhanceResponse);
 
         mLevelUpAnim.Play();
     }

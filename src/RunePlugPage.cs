@@ -554,7 +554,7 @@ public class RunePlugPage : View
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("ekey", mPlugRuneId);
         arg.AddParam("pos", SelectRunePos.ToString());
-        NetworkHandler.Instance.Request(327000, arg, OnPlugRuneResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RUNE_EQUIP, arg, OnPlugRuneResponse);
     }
 
     private void OnPlugRuneResponse(uint id, object msg)
@@ -590,7 +590,7 @@ public class RunePlugPage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("pos", SelectRunePos.ToString());
-        NetworkHandler.Instance.Request(327000, arg, OnUnplugRuneResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RUNE_EQUIP, arg, OnUnplugRuneResponse);
     }
 
     private void OnUnplugRuneResponse(uint id, object msg)

@@ -220,7 +220,7 @@ public class ScoreboardPage : View
 			request1.AddParam("key", mTypeArgMap[tabId]);
 			request1.AddParam("start", "0");
 			request1.AddParam("end", (mPageSize - 1).ToString());
-			NetworkHandler.Instance.Request(200001, request1,
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_RANK, request1,
 			                                OnRankListResponse);
 		} else if (GameInfo.UserInfo.club == null) {
 			RequestUnionFightValueScoreboard();
@@ -228,7 +228,7 @@ public class ScoreboardPage : View
 			NetworkArgument request1 = new NetworkArgument();
 			request1.AddParam("$id", GameInfo.Cookie);
 			request1.AddParam("id", GameInfo.UserInfo.club.id);
-			NetworkHandler.Instance.Request(317004, request1,
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, request1,
 			(id, msg) => {
 				Single<UnionInfo>.Instance.union = (msg as UnionMainMsg).data;
 				RequestUnionFightValueScoreboard();
@@ -264,7 +264,7 @@ public class ScoreboardPage : View
 		request1.AddParam("$id", GameInfo.Cookie);
 		request1.AddParam("start", "0");
 		request1.AddParam("end", (mClubSize - 1).ToString());
-		NetworkHandler.Instance.Request(200002, request1,
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_UNION_RANK, request1,
 		                                OnRankListResponse);
 
 	}
@@ -328,7 +328,7 @@ public class ScoreboardPage : View
 			request1.AddParam("key", mTypeArgMap[mCurTabId]);
 			request1.AddParam("start", Math.Min(mCurPage * mPageSize, mMaxSize - 1).ToString());
 			request1.AddParam("end", Math.Min(mCurPage * mPageSize + mPageSize - 1, mMaxSize - 1).ToString());
-			NetworkHandler.Instance.Request(200001, request1,
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_RANK, request1,
 			                                OnRankListResponse);
 		}
 	}

@@ -207,7 +207,7 @@ public class SelectRolePage : View
                 arg.AddParam("sid", Single<SelectServerState>.Instance.CurSID.ToString());
                 arg.AddParam("oid", GameInfo.OID);
 
-                NetworkHandler.Instance.Request(101002, arg, RoleListGot);
+                NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, arg, RoleListGot);
             }
             else
             {
@@ -554,7 +554,7 @@ public class SelectRolePage : View
             arg.AddParam("debug", 1);
         }
 
-        NetworkHandler.Instance.Request(100003, arg, RoleRegistered);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CREATE, arg, RoleRegistered);
     }
 
     public void RoleRegistered(uint id, object msg)
