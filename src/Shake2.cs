@@ -59,7 +59,7 @@ public class Shake2 : MonoBehaviour
                     reset = false;
                 }
 
-                transform.localPosition = new Vector3((float)startPosition.Value.x + shiftX, (float)startPosition.Value.y + shiftY, 0);
+                transform.localPosition = new Vector3(startPosition.Value.x + shiftX, startPosition.Value.y + shiftY, 0);
             }
             yield return null;
             lostTime += Time.deltaTime;

@@ -339,7 +339,7 @@ public class SkillDetails : MonoBehaviour
     void OnSkillDataResponse(uint id, object msg)
     {
         NetworkFrame.CheckinMsg returnMsg = msg as NetworkFrame.CheckinMsg;
-        NetworkFrame.UserDataMsg userData = returnMsg.data as NetworkFrame.UserDataMsg;
+        NetworkFrame.UserDataMsg userData = returnMsg.data;
 
         GameInfo.UserInfo.UpdateUserInfo(userData, InfoTransactionType.Set);
         Refresh();

@@ -49,7 +49,7 @@ public class TexNumer : MonoBehaviour
             _number_copy = m_number;
             for (int i = 0; i < digit_count; i++)
             {
-                int digit = (int)_number_copy / (int)Mathf.Pow(10.0f, (float)(digit_count - 1 - i));
+                int digit = _number_copy / (int)Mathf.Pow(10.0f, (float)(digit_count - 1 - i));
                 m_number_list.Add(digit);
                 _number_copy -= digit * (int)Mathf.Pow(10.0f, (float)(digit_count - 1 - i));
             }

@@ -283,7 +283,7 @@ public class TreasureCaveStagesPage : View
     {
         target.IsShown = true;
         target.EventID = data.type;
-        target.Difficulty = (int)data.level;
+        target.Difficulty = data.level;
         target.StageNameColor = Utility.GetQualityColor((Utility.QualityColor)data.level);
         target.RewardList = BasicHelper.UnfoldItemModelList(data.item);
         target.StageID = data.id;

@@ -413,7 +413,7 @@ public class WishGiftPage : View
         UIEventListener.Get(mMainItemObj).onClick = null;
         var npc_class = StaticDatar.GetSingle().m_NClass_dic.GetElement((int)GameInfo.UserInfo.Occupation);
         root.localPosition = new Vector3(0, 0, -400);
-        root.localScale = Vector3.one * (float)npc_class.wqScale;
+        root.localScale = Vector3.one * npc_class.wqScale;
         ReleaseUnit();
         var eequipIdList = new List<int>() { id };
         mAwardUnit = AvatarBank.GetSingle().GetAvatarModelByEquip((int)GameInfo.UserInfo.Occupation, eequipIdList, 0, false, GameInfo.UserInfo.wing);
