@@ -262,69 +262,32 @@ public class SkillEffectPlayer
 		}
 		// R3SkillUtiliy maps the effect id to a type, and each subclass constructor then loads its
 		// own data row by the same id.
-		NSkillEffectType skillEffectTypeById = R3SkillUtiliy.GetSkillEffectTypeById(_info.e);
-		switch (skillEffectTypeById)
+		switch (R3SkillUtiliy.GetSkillEffectTypeById(_info.e))
 		{
 		case NSkillEffectType.ANI:
-		{
-			SkillEffectAnimation result = new SkillEffectAnimation(_info, _lv);
-			return result;
-		}
+			return new SkillEffectAnimation(_info, _lv);
 		case NSkillEffectType.SE:
-		{
-			SkillEffectSound result2 = new SkillEffectSound(_info, _lv);
-			return result2;
-		}
+			return new SkillEffectSound(_info, _lv);
 		case NSkillEffectType.FX:
-		{
-			SkillEffectFx result3 = new SkillEffectFx(_info, _lv);
-			return result3;
-		}
+			return new SkillEffectFx(_info, _lv);
 		case NSkillEffectType.DAMAGE:
-		{
-			SkillEffectDamage result4 = new SkillEffectDamage(_info, _lv);
-			return result4;
-		}
+			return new SkillEffectDamage(_info, _lv);
 		case NSkillEffectType.FLY:
-		{
-			SkillEffectFly result5 = new SkillEffectFly(_info, _lv);
-			return result5;
-		}
+			return new SkillEffectFly(_info, _lv);
 		case NSkillEffectType.MOVE:
-		{
-			SkillEffectMove result6 = new SkillEffectMove(_info, _lv);
-			return result6;
-		}
+			return new SkillEffectMove(_info, _lv);
 		case NSkillEffectType.SPEC:
-		{
-			SkillEffectSpe result7 = new SkillEffectSpe(_info, _lv);
-			return result7;
-		}
+			return new SkillEffectSpe(_info, _lv);
 		case NSkillEffectType.TANSHE:
-		{
-			SkillEffectTs result8 = new SkillEffectTs(_info, _lv);
-			return result8;
-		}
+			return new SkillEffectTs(_info, _lv);
 		case NSkillEffectType.GROUND:
-		{
-			SkillEffectGround result9 = new SkillEffectGround(_info, _lv);
-			return result9;
-		}
+			return new SkillEffectGround(_info, _lv);
 		case NSkillEffectType.OTHER:
-		{
-			SkillEffectOther result10 = new SkillEffectOther(_info, _lv);
-			return result10;
-		}
+			return new SkillEffectOther(_info, _lv);
 		case NSkillEffectType.CALL:
-		{
-			SkillEffectCall result11 = new SkillEffectCall(_info, _lv);
-			return result11;
-		}
+			return new SkillEffectCall(_info, _lv);
 		case NSkillEffectType.SAIYA:
-		{
-			SkillEffectSaiya result12 = new SkillEffectSaiya(_info, _lv);
-			return result12;
-		}
+			return new SkillEffectSaiya(_info, _lv);
 		}
 		return null;
 	}
@@ -730,8 +693,7 @@ public class SkillEffectSpe : SkillEffect
 				// This reads the whole fx data row keyed by take_fx, so that key must exist in the
 				// fx dictionary.
 				var fx_id = StaticDatar.G.m_NSkillEffectFx_dic[this.m_effect_data.take_fx];
-				Vector3 zero = Vector3.zero;
-				RaPlayFxByHero item = new RaPlayFxByHero(iD, fxGId, fx_id, self_id, skill_id, zero);
+				RaPlayFxByHero item = new RaPlayFxByHero(iD, fxGId, fx_id, self_id, skill_id, Vector3.zero);
 				_list.Add(item);
 			}
 			// A buffer type of Invalid runs DoSpecLogic; any other type pushes a buffer keyed by
