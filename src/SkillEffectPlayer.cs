@@ -78,26 +78,26 @@ public class SkillEffectClip
 	/// </summary>
 	public void Cancle(List<IAction> _list, bool _force)
 	{
-		bool flag = true;
+		bool allCancelled = true;
 		// Cancelled effects are removed after the loop so that the index loop over m_effect_list
 		// is not disturbed.
-		List<SkillEffect> list = new List<SkillEffect>();
+		List<SkillEffect> cancelledList = new List<SkillEffect>();
 		for (int i = 0; i < this.m_effect_list.Count; i++)
 		{
 			if (!this.m_effect_list[i].CanCancel() && !_force)
 			{
-				flag = false;
+				allCancelled = false;
 			}
 			else
 			{
 				this.m_effect_list[i].Cancel(_list);
-				list.Add(this.m_effect_list[i]);
+				cancelledList.Add(this.m_effect_list[i]);
 			}
 		}
-		this.m_finish = flag;
-		for (int j = 0; j < list.Count; j++)
+		this.m_finish = allCancelled;
+		for (int j = 0; j < cancelledList.Count; j++)
 		{
-			this.m_effect_list.Remove(list[j]);
+			this.m_effect_list.Remove(cancelledList[j]);
 		}
 		RaCancelSkill item = new RaCancelSkill(this.m_current_owner.GetID(), this.m_skill_id);
 		_list.Add(item);
@@ -114,17 +114,17 @@ public class SkillEffectClip
 		{
 			return true;
 		}
-		bool flag = true;
+		bool allDone = true;
 		for (int i = 0; i < this.m_effect_list.Count; i++)
 		{
 			if (!this.m_effect_list[i].Update(_dtime, _list))
 			{
-				flag = false;
+				allDone = false;
 			}
 		}
 		// m_finish is false at this point, so this branch runs only when every effect reported
 		// done, which queues the unlock and sets finished exactly once.
-		if (flag != this.m_finish)
+		if (allDone != this.m_finish)
 		{
 			if (this.m_current_skill != null && this.m_current_skill.b_m == 1)
 			{
@@ -394,8 +394,8 @@ public class SkillEffectPlayer
 		SkillEffectClip skillEffectClip = new SkillEffectClip(_skill_id, _skill, _go);
 		List<SkillEffectInfo> s_e_c = _skill.s_e_c;
 		int num = 0;
-		int num2 = 0;
-		List<SkillEffect> list = new List<SkillEffect>();
+		int unitIndex = 0;
+		List<SkillEffect> effectList = new List<SkillEffect>();
 		for (int i = _slot * 20; i < (_slot + 1) * 20; i++)
 		{
 			if (s_e_c.Count > i)
@@ -406,51 +406,51 @@ public class SkillEffectPlayer
 					skillEffect.BoundInfo(_core, _skill_id, _go, _target, _target, skillShareData);
 					skillEffect.SetIndex(i);
 					skillEffectClip.Add(skillEffect);
-					list.Add(skillEffect);
+					effectList.Add(skillEffect);
 					// Units are taken from _ui_list in order, one per built effect, so _ui_list
 					// needs at least as many entries as there are effects. The layout loop below
-					// is bounded by this call's effects through j < list.Count.
-					this.m_ui_list.Add(_ui_list[num2]);
-					num2++;
+					// is bounded by this call's effects through j < effectList.Count.
+					this.m_ui_list.Add(_ui_list[unitIndex]);
+					unitIndex++;
 				}
 			}
 			num++;
 		}
 		skillEffectClip.Init(_alist);
 		this.m_clip_list.Add(skillEffectClip);
-		// num3 tracks the right edge, starting at the header width, and num4 grows by 30 for each
-		// placed row.
-		float num3 = 180f;
-		float num4 = 0f;
+		// rightEdge tracks the right edge, starting at the header width, and totalHeight grows by 30
+		// for each placed row.
+		float rightEdge = 180f;
+		float totalHeight = 0f;
 		for (int j = 0; j < this.m_ui_list.Count; j++)
 		{
-			if (j < list.Count)
+			if (j < effectList.Count)
 			{
-				SkillEffect skillEffect2 = list[j];
-				if (skillEffect2 != null)
+				SkillEffect skillEffect = effectList[j];
+				if (skillEffect != null)
 				{
 					_ui_list[j].gameObject.SetActive(true);
 					// Bar width is cost time times 200, at least 70; a cost of 0.2 s gives 40,
 					// which is raised to 70.
-					float num5 = skillEffect2.GetCostTime() * 200f;
-					num5 = Mathf.Max(70f, num5);
-					_ui_list[j].SetInfo(R3SkillUtiliy.GetSkillEffectInfoById(skillEffect2.GetRawInfo().e), num5, (int)(skillEffect2.GetBeginTime() * 1000f));
+					float barWidth = skillEffect.GetCostTime() * 200f;
+					barWidth = Mathf.Max(70f, barWidth);
+					_ui_list[j].SetInfo(R3SkillUtiliy.GetSkillEffectInfoById(skillEffect.GetRawInfo().e), barWidth, (int)(skillEffect.GetBeginTime() * 1000f));
 					// x = begin time × 200 + 180, so an effect that begins at 0.5 s starts at 280
 					// and, 70 wide, reaches 350.
-					float num6 = skillEffect2.GetBeginTime() * 200f + 180f;
-					_ui_list[j].SetPos(new Vector3(num6, 0f, 0f));
-					if (num6 + num5 > num3)
+					float barX = skillEffect.GetBeginTime() * 200f + 180f;
+					_ui_list[j].SetPos(new Vector3(barX, 0f, 0f));
+					if (barX + barWidth > rightEdge)
 					{
-						num3 = num6 + num5;
+						rightEdge = barX + barWidth;
 					}
-					num4 += 30f;
+					totalHeight += 30f;
 				}
 			}
 		}
 		// The background is 3 wider than the rightmost bar end and 10 taller than the rows; three
 		// placed effects give a height of 100.
-		_back.width = (int) num3 + 3;
-		_back.height = (int) num4 + 10;
+		_back.width = (int) rightEdge + 3;
+		_back.height = (int) totalHeight + 10;
 	}
 
 	/// <summary>
@@ -525,11 +525,11 @@ public class SkillEffectSaiya : SkillEffect
 		}
 		for (int i = 0; i < this.m_effect_data.effect.Count; i++)
 		{
-			int num = this.m_effect_data.effect[i];
-			if (num > 0)
+			int effectId = this.m_effect_data.effect[i];
+			if (effectId > 0)
 			{
 				SkillEffectInfo skillEffectInfo = new SkillEffectInfo();
-				skillEffectInfo.e = num;
+				skillEffectInfo.e = effectId;
 				// Each positive id must map to a known effect type, since the built effect is
 				// bound without a null check.
 				SkillEffect skillEffect = SkillEffectPlayer.BuildSkillEffect(skillEffectInfo, this.m_lv);
@@ -647,10 +647,10 @@ public class SkillEffectSpe : SkillEffect
 		// The effect stays alive for its cost time, counted down in LogicUpdate, after all targets
 		// were handled at once here.
 		this.m_life = this.GetCostTime();
-		List<CoreSprite> list = R3SkillDef.SelectTargetList(this.m_core_engine, this.m_self, this.m_base_target, this.m_current_target, this.m_effect_data.target_info, this.m_share_data);
-		for (int i = 0; i < list.Count; i++)
+		List<CoreSprite> targetList = R3SkillDef.SelectTargetList(this.m_core_engine, this.m_self, this.m_base_target, this.m_current_target, this.m_effect_data.target_info, this.m_share_data);
+		for (int i = 0; i < targetList.Count; i++)
 		{
-			this.LogicTakeOne(this.m_core_engine, list[i], _list);
+			this.LogicTakeOne(this.m_core_engine, targetList[i], _list);
 		}
 	}
 
@@ -678,22 +678,22 @@ public class SkillEffectSpe : SkillEffect
 		{
 			return;
 		}
-		int num = DRandomer.Single().Range(0, 101);
+		int roll = DRandomer.Single().Range(0, 101);
 		// The roll must be below rate; with rate 30, rolls 0 to 29 succeed.
-		if (num < this.m_effect_data.rate)
+		if (roll < this.m_effect_data.rate)
 		{
 			// The hit effect is skipped when CheckRecentFx already reports take_fx for this
 			// target.
 			if (this.m_effect_data.take_fx > 0 && !_target.CheckRecentFx(this.m_effect_data.take_fx))
 			{
-				int iD = _target.GetID();
+				int target_id = _target.GetID();
 				int fxGId = Single<FightState>.Instance.GetFxGId();
 				int self_id = this.m_self.GetID();
 				int skill_id = this.m_skill_id;
 				// This reads the whole fx data row keyed by take_fx, so that key must exist in the
 				// fx dictionary.
-				var fx_id = StaticDatar.G.m_NSkillEffectFx_dic[this.m_effect_data.take_fx];
-				RaPlayFxByHero item = new RaPlayFxByHero(iD, fxGId, fx_id, self_id, skill_id, Vector3.zero);
+				var fx_data = StaticDatar.G.m_NSkillEffectFx_dic[this.m_effect_data.take_fx];
+				RaPlayFxByHero item = new RaPlayFxByHero(target_id, fxGId, fx_data, self_id, skill_id, Vector3.zero);
 				_list.Add(item);
 			}
 			// A buffer type of Invalid runs DoSpecLogic; any other type pushes a buffer keyed by
@@ -788,12 +788,12 @@ public class SkillEffectTs : SkillEffect
 	{
 		SkillEffectTs.SkillEffectTsWave skillEffectTsWave = new SkillEffectTs.SkillEffectTsWave();
 		// Targets chosen in this wave, so the split branches never pick the same sprite twice.
-		List<CoreSprite> list = new List<CoreSprite>();
+		List<CoreSprite> chosenList = new List<CoreSprite>();
 		// Runs fenlie rounds, and each round picks one random sprite from the living candidates
 		// near the sender.
 		for (int i = 0; i < this.m_effect_data.fenlie; i++)
 		{
-			List<CoreSprite> list2 = new List<CoreSprite>();
+			List<CoreSprite> candidateList = new List<CoreSprite>();
 			for (int j = 0; j < this.m_core_engine.GetSpriteList().Count; j++)
 			{
 				CoreSprite coreSprite = this.m_core_engine.GetSpriteList()[j];
@@ -803,7 +803,7 @@ public class SkillEffectTs : SkillEffect
 					{
 						continue;
 					}
-					if (!list.Contains(coreSprite))
+					if (!chosenList.Contains(coreSprite))
 					{
 						// area is in hundredths of a unit, so an area of 500 gives a radius of 5.
 						if (Vector3.Distance(coreSprite.GetPos(), _sender.GetPos()) <= (float)this.m_effect_data.area * 0.01f)
@@ -814,23 +814,23 @@ public class SkillEffectTs : SkillEffect
 							{
 								if (this.m_target_type != SkillEffectTs.TargetType.ENEMY)
 								{
-									list2.Add(coreSprite);
+									candidateList.Add(coreSprite);
 								}
 							}
 							else if (this.m_target_type != SkillEffectTs.TargetType.TEAMMATE)
 							{
-								list2.Add(coreSprite);
+								candidateList.Add(coreSprite);
 							}
 						}
 					}
 				}
 			}
-			if (list2.Count > 0)
+			if (candidateList.Count > 0)
 			{
-				int index = DRandomer.Single().Range(0, list2.Count);
+				int index = DRandomer.Single().Range(0, candidateList.Count);
 				SkillEffectTs.SkillEffectTsInfo skillEffectTsInfo = new SkillEffectTs.SkillEffectTsInfo();
 				skillEffectTsInfo.next_num = _num;
-				skillEffectTsInfo.target = list2[index];
+				skillEffectTsInfo.target = candidateList[index];
 				skillEffectTsInfo.sender = _sender;
 				// Flight time = distance / (speed × 0.01); a distance of 4 at speed 800 gives 4 /
 				// 8 = 0.5 s.
@@ -838,19 +838,19 @@ public class SkillEffectTs : SkillEffect
 				if (this.m_effect_data.fx_id > 0)
 				{
 					int fxGId = Single<FightState>.Instance.GetFxGId();
-					int id = _sender.GetID();
-					int id2 = skillEffectTsInfo.target.GetID();
+					int sender_id = _sender.GetID();
+					int target_id = skillEffectTsInfo.target.GetID();
 					int fx_id = this.m_effect_data.fx_id;
 					Vector3 pos = skillEffectTsInfo.sender.GetPos();
 					Vector3 center = skillEffectTsInfo.target.GetCenter();
 					float flyTick = skillEffectTsInfo.fly_tick;
 					// The flying visual runs from the sender's position to the target's center
 					// over the same flight time.
-					RaFlyFx item = new RaFlyFx(fxGId, fx_id, id, id2, pos, center, flyTick);
+					RaFlyFx item = new RaFlyFx(fxGId, fx_id, sender_id, target_id, pos, center, flyTick);
 					_list.Add(item);
 				}
 				skillEffectTsWave.ts_list.Add(skillEffectTsInfo);
-				list.Add(skillEffectTsInfo.target);
+				chosenList.Add(skillEffectTsInfo.target);
 			}
 		}
 		return skillEffectTsWave;
@@ -875,8 +875,8 @@ public class SkillEffectTs : SkillEffect
 		{
 			for (i = 0; i < this.m_effect_data.hit_emey_effect.Count; i++)
 			{
-				int id2 = this.m_effect_data.hit_emey_effect[i];
-				base.TakeEffect(id2, _cs, _list, this.m_share_data);
+				int id = this.m_effect_data.hit_emey_effect[i];
+				base.TakeEffect(id, _cs, _list, this.m_share_data);
 			}
 		}
 		this.m_hurted_list.Add(_cs);
@@ -888,7 +888,7 @@ public class SkillEffectTs : SkillEffect
 	/// </summary>
 	public override void LogicUpdate(float _dtime, List<IAction> _list)
 	{
-		bool flag = true;
+		bool allArrived = true;
 		for (int i = 0; i < this.m_wave_list.Count; i++)
 		{
 			for (int j = 0; j < this.m_wave_list[i].ts_list.Count; j++)
@@ -899,7 +899,7 @@ public class SkillEffectTs : SkillEffect
 					skillEffectTsInfo.fly_tick -= _dtime;
 					if (skillEffectTsInfo.fly_tick > 0f)
 					{
-						flag = false;
+						allArrived = false;
 					}
 					if (skillEffectTsInfo.fly_tick <= 0f)
 					{
@@ -927,7 +927,7 @@ public class SkillEffectTs : SkillEffect
 				}
 			}
 		}
-		if (flag)
+		if (allArrived)
 		{
 			this.m_finish = true;
 		}
