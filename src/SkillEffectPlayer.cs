@@ -236,8 +236,7 @@ public class SkillEffectPlayer
 {
 	/// <summary>
 	/// Timeline layout values: a bar is at least 70 wide, one second spans 200 units, and bars
-	/// start after a 180-unit header. The editor Play writes these values as literals, so changing
-	/// them here alone does not move the bars.
+	/// start after a 180-unit header.
 	/// </summary>
 	public const float mc_min_unit = 70f;
 	public const float mc_time_lenght_offset = 200f;
@@ -420,7 +419,7 @@ public class SkillEffectPlayer
 		this.m_clip_list.Add(skillEffectClip);
 		// rightEdge tracks the right edge, starting at the header width, and totalHeight grows by 30
 		// for each placed row.
-		float rightEdge = 180f;
+		float rightEdge = mc_head_width;
 		float totalHeight = 0f;
 		for (int j = 0; j < this.m_ui_list.Count; j++)
 		{
@@ -432,12 +431,12 @@ public class SkillEffectPlayer
 					_ui_list[j].gameObject.SetActive(true);
 					// Bar width is cost time times 200, at least 70; a cost of 0.2 s gives 40,
 					// which is raised to 70.
-					float barWidth = skillEffect.GetCostTime() * 200f;
-					barWidth = Mathf.Max(70f, barWidth);
+					float barWidth = skillEffect.GetCostTime() * mc_time_lenght_offset;
+					barWidth = Mathf.Max(mc_min_unit, barWidth);
 					_ui_list[j].SetInfo(R3SkillUtiliy.GetSkillEffectInfoById(skillEffect.GetRawInfo().e), barWidth, (int)(skillEffect.GetBeginTime() * 1000f));
 					// x = begin time × 200 + 180, so an effect that begins at 0.5 s starts at 280
 					// and, 70 wide, reaches 350.
-					float barX = skillEffect.GetBeginTime() * 200f + 180f;
+					float barX = skillEffect.GetBeginTime() * mc_time_lenght_offset + mc_head_width;
 					_ui_list[j].SetPos(new Vector3(barX, 0f, 0f));
 					if (barX + barWidth > rightEdge)
 					{
