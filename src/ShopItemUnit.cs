@@ -166,7 +166,7 @@ public class ShopItemUnit : UIPoolListNode
         {
             return;
         }
-        if (Data.ResourceId == 10001)
+        if (Data.ResourceId == ResourceItemId.Store)
         {
             // For this resource id the player first confirms a price shown in yellow, through
             // UserCheckControl under a key built from "BuyItemCheck" and Utility.UIDTag, and

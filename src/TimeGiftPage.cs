@@ -63,7 +63,7 @@ public class TimeGiftPage : View
         {
             num = (int)((float)p.val * (float)p.first / 100.0f);
         }
-        ItemModel itemZs = GameInfo.GetItemModeById(10001, num);
+        ItemModel itemZs = GameInfo.GetItemModeById(ResourceItemId.Store, num);
         List<ItemModel> items = new List<ItemModel>();
         items.Add(itemZs);
         for (int i = 0; i < GameInfo.Instance.timeGift.data.item.Count; i++)

@@ -293,7 +293,7 @@ public class ValkyrjaInfoPage : View
         }
         costs.ConvertToList(ref mConsumeItemModelList, ConsumeItemConvertor, ConsumItemFilter);
         ResourceCostModel goldModel = new ResourceCostModel();
-        goldModel.ResourceId = 10002;
+        goldModel.ResourceId = ResourceItemId.Golds;
         goldModel.Price = mCurRankInfo.gbCost;
         goldModel.HeadMsg = string.Empty;
         mGoldItems.Clear();
@@ -562,7 +562,7 @@ public class ValkyrjaInfoPage : View
             return valid;
         }
         ValkyrjaHelper.AddValkyrjaLevel(mValkyrjaId, 1);
-        GameInfo.UserInfo.SubInfoCount(10002, mGoldItems[0].Price);
+        GameInfo.UserInfo.SubInfoCount(ResourceItemId.Golds, mGoldItems[0].Price);
         Dictionary<string, int> items = new Dictionary<string, int>();
         for (int i = 0; i < mConsumeItemModelList.Count; ++i)
         {

@@ -117,10 +117,10 @@ public class ValkyrjaTreasurePage : View
         model.FreeCount = model.FreeNum - GameInfo.UserInfo.record.freeDraw.GetDataElement(model.Type1.ToString());
         model.FreeTime = ServerTime.Instance.ConvertFromTimestamp(GameInfo.UserInfo.freeDraw.GetDataElement(model.Type1.ToString()) + rewardInfo.cd * 60000);
 
-        model.OneDrawCostItemId = oneDraw.gbCost > 0 ? 10002 : 10001;
+        model.OneDrawCostItemId = oneDraw.gbCost > 0 ? ResourceItemId.Golds : ResourceItemId.Store;
         model.OneDrawCostCount = oneDraw.gbCost > 0 ? oneDraw.gbCost : oneDraw.zbCost;
 
-        model.TenDrawCostItemId = tenDraw.gbCost > 0 ? 10002 : 10001;
+        model.TenDrawCostItemId = tenDraw.gbCost > 0 ? ResourceItemId.Golds : ResourceItemId.Store;
         model.TenDrawCostCount = tenDraw.gbCost > 0 ? tenDraw.gbCost : tenDraw.zbCost;
 
         model.TenDrawHint = tenDraw.hint;
@@ -532,7 +532,7 @@ public class ValkyrjaTreasureUnit : UIPoolListNode
             mFreeCountLabel1.gameObject.SetActive(false);
             mCountdownLabel2.gameObject.SetActive(true);
             mFreeCountLabel2.gameObject.SetActive(false);
-            if ((Data.FreeNum > 0 && Data.FreeCount > 0) || Data.OneDrawCostItemId == 10001)
+            if ((Data.FreeNum > 0 && Data.FreeCount > 0) || Data.OneDrawCostItemId == ResourceItemId.Store)
             {
                 var countDown = DrawCountdownEffect.Begin(mCountdownLabel1, Data.FreeTime, Localization.Get("ValkyrjaTreasureAfterTime"), TimeFormatType.Digital);
                 countDown.onFinished = Refresh;
