@@ -169,44 +169,44 @@ public class ZhanChangPanel : MonoBehaviour {
         if (!m_open)
         {
             m_open_time_label.text = "";
-            string aaa = "";
+            string openTime = "";
             if (ServerTime.Now>et && ServerTime.Now<st2)
             {
                 for (int i = 0; i < m_data.time2.Count; ++i)
                 {
-                    string[] nnn = m_data.time2[i].Split(':');
-                    string v = nnn[0] + ":" + nnn[1];
-                    aaa += v;
+                    string[] timeParts = m_data.time2[i].Split(':');
+                    string v = timeParts[0] + ":" + timeParts[1];
+                    openTime += v;
                     if (i == 0)
                     {
-                        aaa += "-";
+                        openTime += "-";
                     }
                 }
             }else
             {
                 for (int i = 0; i < m_data.time.Count; ++i)
                 {
-                    string[] nnn = m_data.time[i].Split(':');
-                    string v = nnn[0] + ":" + nnn[1];
-                    aaa += v;
+                    string[] timeParts = m_data.time[i].Split(':');
+                    string v = timeParts[0] + ":" + timeParts[1];
+                    openTime += v;
                     if (i == 0)
                     {
-                        aaa += "-";
+                        openTime += "-";
                     }
                 }
             }
             
-            m_open_time_label.text = StaticDataMgr.GetStr("ArgKaiFang", aaa);
+            m_open_time_label.text = StaticDataMgr.GetStr("ArgKaiFang", openTime);
         }
         m_open_time_label.enabled = !m_open;
         if (!m_lv_limit && m_open)
         {
             m_open_fx.SetActive(true);
             m_open_tip.enabled = true;
-            BoxCollider[] bbb = m_button_root.GetComponentsInChildren<BoxCollider>();
-            for (int idx = 0; idx < bbb.Length; ++idx)
+            BoxCollider[] colliders = m_button_root.GetComponentsInChildren<BoxCollider>();
+            for (int idx = 0; idx < colliders.Length; ++idx)
             {
-                bbb[idx].enabled = true;
+                colliders[idx].enabled = true;
             }
             Utility.SetColor(m_button_root.transform, Color.white, true);
             
@@ -215,10 +215,10 @@ public class ZhanChangPanel : MonoBehaviour {
         {
             m_open_fx.SetActive(false);
             m_open_tip.enabled = false;
-            BoxCollider[] bbb = m_button_root.GetComponentsInChildren<BoxCollider>();
-            for (int idx = 0; idx < bbb.Length; ++idx)
+            BoxCollider[] colliders = m_button_root.GetComponentsInChildren<BoxCollider>();
+            for (int idx = 0; idx < colliders.Length; ++idx)
             {
-                bbb[idx].enabled = false;
+                colliders[idx].enabled = false;
             }
             Utility.SetColor(m_button_root.transform, Color.gray, true);
         }
