@@ -152,8 +152,7 @@ public class SkillMaker : MonoBehaviour
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = new Vector3(0, _y, 0);
 
-        SkillEffectUnit su = go.GetComponent<SkillEffectUnit>();
-        return su;
+        return go.GetComponent<SkillEffectUnit>();
     }
 
     public UISprite m_back_sprite = null;
@@ -696,8 +695,7 @@ public class SkillMaker : MonoBehaviour
 
     private string BuildBakInfo()
     {
-        string content = "";
-        return content;
+        return "";
     }
 
     List<R3HeroInfo> m_hero_list = new List<R3HeroInfo>();

@@ -45,8 +45,7 @@ public class StaticDataMgr
 
     public static string GetStr(string _id)
     {
-        string _str = Localization.Get(_id);
-        return _str;
+        return Localization.Get(_id);
     }
 
     public static bool FxConfigExit(string _file)

@@ -235,8 +235,7 @@ public class UserData : UserDataMsg
             JsonDic<JDNLevel> nLevelDic = StaticDatar.GetSingle().m_NLevel_dic;
             if (level < LevelHelper.MaxLv)
             {
-                int nextLvlExp = LevelHelper.GetExpByLv(nLevelDic, level + 1);
-                return nextLvlExp;
+                return LevelHelper.GetExpByLv(nLevelDic, level + 1);
             }
             return LevelHelper.GetExpByLv(nLevelDic, LevelHelper.MaxLv);
         }
@@ -598,8 +597,7 @@ public class UserData : UserDataMsg
                     return TempEquipDataList[uid];
                 }
 
-                EquipData data = new EquipData();
-                return data;
+                return new EquipData();
             }
         }
         return new EquipData();

@@ -200,8 +200,7 @@ public static class ValkyrjaHelper
 
     public static int MaxLevel(int id)
     {
-        int max = StaticDatar.G.m_petBase_dic.ContainsKey(id) ? StaticDatar.G.m_petBase_dic[id].maxLv : 0;
-        return max;
+        return StaticDatar.G.m_petBase_dic.ContainsKey(id) ? StaticDatar.G.m_petBase_dic[id].maxLv : 0;
     }
 
     /// <summary>
