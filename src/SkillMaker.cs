@@ -200,19 +200,19 @@ public class SkillMaker : MonoBehaviour
 
         // A 60-row table of value pairs, all zero except the first value in a few rows; every
         // R3HeroInfo built in Start gets this same table.
-        List<List<int>> xx = new List<List<int>>();
+        List<List<int>> attr = new List<List<int>>();
         for (int i = 0; i < 60; i++)
         {
             List<int> tmp = new List<int>();
             tmp.Add(0);
             tmp.Add(0);
-            xx.Add(tmp);
+            attr.Add(tmp);
         }
 
-        xx[6][0] = 200;
-        xx[7][0] = 200;
-        xx[10][0] = 9500;
-        xx[1][0] = 9999999;
+        attr[6][0] = 200;
+        attr[7][0] = 200;
+        attr[10][0] = 9500;
+        attr[1][0] = 9999999;
 
 
 
@@ -221,7 +221,7 @@ public class SkillMaker : MonoBehaviour
         // [left, right, left, right] and the ids rise from each team's start value.
         for (int i = 0; i < 2; i++)
         {
-            R3HeroInfo hero = new R3HeroInfo("", StaticDatar.GetSingle().m_NClass_dic[3], xx);
+            R3HeroInfo hero = new R3HeroInfo("", StaticDatar.GetSingle().m_NClass_dic[3], attr);
             hero.level = 30;
             hero.name = "Leesan";
             hero.id = Single<FightState>.Instance.LeftPlayerId;
@@ -230,7 +230,7 @@ public class SkillMaker : MonoBehaviour
             Single<FightState>.Instance.LeftPlayerId++;
             right_list.Add(hero);
 
-			R3HeroInfo hero1 = new R3HeroInfo("", StaticDatar.GetSingle().m_NClass_dic[1], xx);
+			R3HeroInfo hero1 = new R3HeroInfo("", StaticDatar.GetSingle().m_NClass_dic[1], attr);
 			hero1.level = 30;
 			hero1.name = "Monster";
 			hero1.id = Single<FightState>.Instance.RightPlayerId;
@@ -306,7 +306,7 @@ public class SkillMaker : MonoBehaviour
 
         foreach (JDNClass job in StaticDatar.GetSingle().m_NClass_list)
         {
-            R3HeroInfo hero = new R3HeroInfo("", job, xx);
+            R3HeroInfo hero = new R3HeroInfo("", job, attr);
             hero.m_type = SpriteType.SELF;
             hero.level = 30;
             hero.name = "Leesan";
