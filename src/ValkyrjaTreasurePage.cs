@@ -703,27 +703,27 @@ public class ValkyrjaTreasureUnit : UIPoolListNode
         GameInfo.SyncUserDataAndGetResult(mDrawCardMsg.cache, false, false, true);
 
         List<object> rewardList = new List<object>();
-        List<string> list = new List<string>();
+        List<string> usedRuneKeys = new List<string>();
         if (mDrawCardMsg.data.reward != null)
         {
             for (int i = 0; i < mDrawCardMsg.data.reward.Count; i++)
             {
-                bool flag = false;
+                bool runeFound = false;
                 if (mDrawCardMsg.cache != null && mDrawCardMsg.cache.rune_add != null)
                 {
                     for (int j = 0; j < mDrawCardMsg.cache.rune_add.Count; j++)
                     {
                         RuneData runeData = mDrawCardMsg.cache.rune_add[j];
-                        if (mDrawCardMsg.data.reward[i].id == runeData.id && !list.Contains(runeData.key))
+                        if (mDrawCardMsg.data.reward[i].id == runeData.id && !usedRuneKeys.Contains(runeData.key))
                         {
                             rewardList.Add(new ItemModel(mDrawCardMsg.data.reward[i].id, runeData.key, -1, mDrawCardMsg.data.reward[i].num));
-                            list.Add(runeData.key);
-                            flag = true;
+                            usedRuneKeys.Add(runeData.key);
+                            runeFound = true;
                             break;
                         }
                     }
                 }
-                if (!flag)
+                if (!runeFound)
                 {
                     rewardList.Add(new ItemModel(mDrawCardMsg.data.reward[i].id, string.Empty, -1, mDrawCardMsg.data.reward[i].num));
                 }
