@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Flux sequencer's player (namespace Flux; the first commit holds its enums and
+ * Stand-in for the Flux sequencer's player (namespace Flux; the program holds its enums and
  * FCommentTrack): a sequence plays its frames with the engine's Time, hands each frame to the
  * tracks under it, and stops at its end or starts over when it loops.
  */
