@@ -145,8 +145,7 @@ namespace GameCore
 
         public GameObject Instantiate(Object prefab, Transform parent)
         {
-            GameObject go = Object.Instantiate(prefab, parent) as GameObject;
-            return go;
+            return Object.Instantiate(prefab, parent) as GameObject;
         }
 
         public GameObject Instantiate(Object prefab, Transform parent, Vector3 localPosition)
