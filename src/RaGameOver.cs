@@ -106,7 +106,7 @@ public class RaGameOver : IAction
             report = Single<FightState>.Instance.FightReport
         };
         vin.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp));
-        NetworkHandler.Instance.Request(112004, vin, (uint _id, object _msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, vin, (uint _id, object _msg) =>
         {
             // 首次通关：这一关高于此前的最高通关
             Single<RiskState>.Instance.isFirstChallenge = Single<RiskState>.Instance.CurrentStageID > Single<RiskState>.Instance.TopPassStageID;
@@ -140,7 +140,7 @@ public class RaGameOver : IAction
     static void CommitArenaRobot(bool _win)
     {
         Single<FightState>.Instance.MyIsWin = _win;
-        NetworkHandler.Instance.Request(311005, ResultArgs(_win), (uint _id, object _msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ARENA_ROBOT, ResultArgs(_win), (uint _id, object _msg) =>
         {
             ArenaMsgReportRoot _root = _msg as ArenaMsgReportRoot;
             GameInfo.SyncUserDataAndGetResult(_root.cache, false, false, true);
@@ -185,7 +185,7 @@ public class RaGameOver : IAction
         _info.paiming = (_up ? _state.targetSort : _state.baseSort) + 1;
         _info.left = LadderLine(Single<FightState>.Instance.LeftHeroList[0], _state.baseSort, _up ? _state.targetSort : _state.baseSort, _win);
         _info.right = LadderLine(Single<FightState>.Instance.RightHeroList[0], _state.targetSort, _up ? _state.baseSort : _state.targetSort, !_win);
-        NetworkHandler.Instance.Request(303003, ResultArgs(_win), (uint _id, object _msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_RESULT, ResultArgs(_win), (uint _id, object _msg) =>
         {
             _info.item_list = GameInfo.SyncUserDataAndGetResult((_msg as NetMsg).cache, false, false, true);
             Single<UIHandler>.Instance.ShowPage(_win ? "ZsdWinPage" : "ZsdLosePage", (UnityEngine.GameObject _go) =>
@@ -209,7 +209,7 @@ public class RaGameOver : IAction
         _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
         NetworkArgument vin = ResultArgs(_win);
         vin.AddParam("id", Single<AdventureEvilData>.Instance.curBossMap.id);
-        NetworkHandler.Instance.Request(316001, vin, (uint _id, object _msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORD_BOSS_RESULT, vin, (uint _id, object _msg) =>
         {
             WorldBossResult _root = _msg as WorldBossResult;
             GameInfo.UserInfo.record.worldBoss.time = _root.data;
@@ -232,7 +232,7 @@ public class RaGameOver : IAction
         _info.time_list = Single<FightState>.Instance.starList;
         _info.lv_record = GameInfo.UserInfo.Level;
         _info.exp_pros_record = GameInfo.UserInfo.ExpProgress;
-        NetworkHandler.Instance.Request(314005, ResultArgs(_win), (uint _id, object _msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_RESULT, ResultArgs(_win), (uint _id, object _msg) =>
         {
             JDResult _root = _msg as JDResult;
             GameInfo.UserInfo.record.jdBuff = _root.data.jdBuff;
