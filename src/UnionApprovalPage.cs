@@ -26,7 +26,7 @@ public class UnionApprovalPage : View
     {
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
-        NetworkHandler.Instance.Request(317031u, arg, ShowList);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYLIST, arg, ShowList);
     }
 
     private void ShowList(uint id, object msg)
@@ -52,7 +52,7 @@ public class UnionApprovalPage : View
     {
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
-        NetworkHandler.Instance.Request(317032u, arg, (uint id, object msg) => RefreshView());
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYCLEAR, arg, (uint id, object msg) => RefreshView());
     }
 
     public void OnClose()

@@ -31,7 +31,7 @@ public class UnionCreatePage : View
         costLabel.text = Single<UnionInfo>.Instance.NewClubSubNum.ToString();
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
-        NetworkHandler.Instance.Request(317000u, arg, ShowList);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_LIST, arg, ShowList);
     }
 
     public void OnSearch()
@@ -39,7 +39,7 @@ public class UnionCreatePage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("name", searchInput.value);
-        NetworkHandler.Instance.Request(317001u, arg, ShowList);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_SEARCH, arg, ShowList);
     }
 
     private void ShowList(uint id, object msg)
@@ -62,7 +62,7 @@ public class UnionCreatePage : View
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("name", n);
         arg.AddParam("icon", 1);
-        NetworkHandler.Instance.Request(317003u, arg, (uint id, object msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_CREATE, arg, (uint id, object msg) =>
         {
             GameInfo.SyncUserDataAndGetResult((msg as UnionCreateMsg).cache);
             Joined((msg as UnionCreateMsg).data);
@@ -74,7 +74,7 @@ public class UnionCreatePage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("id", info._id);
-        NetworkHandler.Instance.Request(317034u, arg, (uint id, object msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYCREATE, arg, (uint id, object msg) =>
         {
             UnionData club = (msg as ApplyCreateMsg).data;
             if (club != null && club.id > 0)

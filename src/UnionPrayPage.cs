@@ -27,7 +27,7 @@ public class UnionPrayPage : View
         countLabel.text = GameInfo.UserInfo.record.GetVal("dayClubPray") + "/" + Single<UnionInfo>.Instance.MaxPrayCount;
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
-        NetworkHandler.Instance.Request(317037u, arg, (uint id, object msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_PRAY_LIST, arg, (uint id, object msg) =>
         {
             StringBuilder log = new StringBuilder();
             foreach (PrayInfo pray in (msg as PrayListMsg).data)
@@ -47,7 +47,7 @@ public class UnionPrayPage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("id", prayId);
-        NetworkHandler.Instance.Request(317036u, arg, (uint id, object msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_AWARD_PRAY, arg, (uint id, object msg) =>
         {
             GameInfo.SyncUserDataAndShow((msg as NetMsg).cache);
             RefreshView();
