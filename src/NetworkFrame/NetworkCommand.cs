@@ -6,7 +6,7 @@ namespace NetworkFrame
 {
     public class NetworkCommand
     {
-        public const uint Lots = 112006;
+        public const uint Lots = (uint)NetworkCmd.NC_MSG_RISK_ROLL;
 
         public uint mId;
         public string mUrl;
@@ -18,6 +18,6 @@ namespace NetworkFrame
 
     public enum NetworkCommandCode
     {
-        EQUIP_RAND_ATTR = 111004,
+        EQUIP_RAND_ATTR = (int)NetworkCmd.NC_MSG_EQUIP_RANDATTR,
     }
 }
