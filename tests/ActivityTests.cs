@@ -48,101 +48,101 @@ public class ActivityTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TheDaysSignInGivesTheFirstDaysDrawOnce()
     {
-        Assert.Equal(0, ((RewardData)Send(310000, "$id", mCookie)).data.CLogin);
-        var sign = (SignMsg)Send(310005, "$id", mCookie, "id", "1");
+        Assert.Equal(0, ((RewardData)Send((uint)NetworkCmd.NC_MSG_REWARD_DATA, "$id", mCookie)).data.CLogin);
+        var sign = (SignMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_CLOGIN, "$id", mCookie, "id", "1");
         Assert.Equal(0, sign.code);
         AwardItem drawn = Assert.Single(sign.data);
         Assert.Contains(drawn.id, new[] { 10002, 1 });
         Assert.NotNull(sign.cache);
-        Assert.Equal("SignInToday", Refused(310005, "id", "1"));
+        Assert.Equal("SignInToday", Refused((uint)NetworkCmd.NC_MSG_REWARD_CLOGIN, "id", "1"));
         DateTime today = DateTime.UtcNow.AddHours(8);
-        Assert.Equal(today.Year * 10000 + today.Month * 100 + today.Day, ((RewardData)Send(310000, "$id", mCookie)).data.CLogin);
+        Assert.Equal(today.Year * 10000 + today.Month * 100 + today.Day, ((RewardData)Send((uint)NetworkCmd.NC_MSG_REWARD_DATA, "$id", mCookie)).data.CLogin);
     }
 
     [Fact]
     public void TheOnlineRewardOfTheHourIsGivenOnceAndNoOtherHoursReward()
     {
         int now = (DateTime.UtcNow.Hour + 8) % 24 / 6 + 1;
-        var got = (NetMsg)Send(310007, "$id", mCookie, "id", now.ToString());
+        var got = (NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_ONLINE, "$id", mCookie, "id", now.ToString());
         Assert.Equal(0, got.code);
         Assert.NotNull(got.cache);
-        Assert.Equal("RewardReceived", Refused(310007, "id", now.ToString()));
-        Assert.Equal("RewardNotTime", Refused(310007, "id", (now % 4 + 1).ToString()));
+        Assert.Equal("RewardReceived", Refused((uint)NetworkCmd.NC_MSG_REWARD_ONLINE, "id", now.ToString()));
+        Assert.Equal("RewardNotTime", Refused((uint)NetworkCmd.NC_MSG_REWARD_ONLINE, "id", (now % 4 + 1).ToString()));
     }
 
     [Fact]
     public void ADynamicMilestoneIsGivenOnceWhenReachedAndRefusedBefore()
     {
-        var rows = (DynamicDataMsg)Send(310008, "$id", mCookie);
+        var rows = (DynamicDataMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_ROWS, "$id", mCookie);
         DynamicInfo login = rows.data.Single(d => d._id == "login7");
         Assert.Equal(3, login.item.Count);
         Assert.Empty(login._val);
-        Assert.Equal(0, ((NetMsg)Send(310009, "$id", mCookie, "id", login._id, "k", "1")).code);
-        Assert.Equal("ActiveReceived", Refused(310009, "id", login._id, "k", "1"));
-        Assert.Equal("ActiveNotReach", Refused(310009, "id", login._id, "k", "2"));
-        Assert.Equal(1, ((DynamicDataMsg)Send(310008, "$id", mCookie)).data.Single(d => d._id == "login7")._val["1"]);
+        Assert.Equal(0, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "$id", mCookie, "id", login._id, "k", "1")).code);
+        Assert.Equal("ActiveReceived", Refused((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "id", login._id, "k", "1"));
+        Assert.Equal("ActiveNotReach", Refused((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "id", login._id, "k", "2"));
+        Assert.Equal(1, ((DynamicDataMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_ROWS, "$id", mCookie)).data.Single(d => d._id == "login7")._val["1"]);
     }
 
     [Fact]
     public void ACarnivalTaskIsGivenOnceWhenDoneAndItsStepFollowsTheClaimedTasks()
     {
-        Assert.Equal("CarnivalNotDone", Refused(336001, "id", "1"));
-        Assert.Equal("CarnivalNotDone", Refused(336000, "id", "102"));
-        Assert.Equal("CarnivalNotDone", Refused(336000, "id", "201"));
-        Assert.Equal(0, ((NetMsg)Send(336000, "$id", mCookie, "id", "101")).code);
-        Assert.Equal("CarnivalReceived", Refused(336000, "id", "101"));
-        Assert.Equal(0, ((NetMsg)Send(336001, "$id", mCookie, "id", "1")).code);
-        Assert.Equal("CarnivalNotDone", Refused(336001, "id", "2"));
+        Assert.Equal("CarnivalNotDone", Refused((uint)NetworkCmd.NC_MSG_CARNIVAL_STEP, "id", "1"));
+        Assert.Equal("CarnivalNotDone", Refused((uint)NetworkCmd.NC_MSG_CARNIVAL_TASK, "id", "102"));
+        Assert.Equal("CarnivalNotDone", Refused((uint)NetworkCmd.NC_MSG_CARNIVAL_TASK, "id", "201"));
+        Assert.Equal(0, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CARNIVAL_TASK, "$id", mCookie, "id", "101")).code);
+        Assert.Equal("CarnivalReceived", Refused((uint)NetworkCmd.NC_MSG_CARNIVAL_TASK, "id", "101"));
+        Assert.Equal(0, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CARNIVAL_STEP, "$id", mCookie, "id", "1")).code);
+        Assert.Equal("CarnivalNotDone", Refused((uint)NetworkCmd.NC_MSG_CARNIVAL_STEP, "id", "2"));
     }
 
     [Fact]
     public void AStoryWishWaitsForItsStage()
     {
-        Assert.Equal("WishNotReach", Refused(112007, "id", "1"));
+        Assert.Equal("WishNotReach", Refused((uint)NetworkCmd.NC_MSG_STORY_WISH, "id", "1"));
     }
 
     [Fact]
     public void AGoldMineDrawPaysAndDigsOnceAndTheNextWaitsForItsVip()
     {
-        var dug = (NetMsg)Send(310009, "$id", mCookie, "id", "goldmine", "k", "1");
+        var dug = (NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "$id", mCookie, "id", "goldmine", "k", "1");
         Assert.Equal(0, dug.code);
         Assert.Equal(150L, Convert.ToInt64(((System.Collections.Generic.Dictionary<string, object>)dug.cache.info_add)["zb"]));
-        Assert.Equal("ActiveReceived", Refused(310009, "id", "goldmine", "k", "1"));
-        Assert.Equal("ActiveNotReach", Refused(310009, "id", "goldmine", "k", "2"));
+        Assert.Equal("ActiveReceived", Refused((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "id", "goldmine", "k", "1"));
+        Assert.Equal("ActiveNotReach", Refused((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "id", "goldmine", "k", "2"));
     }
 
     [Fact]
     public void AnExchangeWithNoLimitIsMadeWhileItsPriceIsPaid()
     {
-        Assert.Equal(0, ((NetMsg)Send(310009, "$id", mCookie, "id", "exchange", "k", "2")).code);
-        Assert.Equal("NotEnoughItem", Refused(310009, "id", "exchange", "k", "2"));
-        Assert.Equal("NotEnoughItem", Refused(310009, "id", "exchange", "k", "1"));
+        Assert.Equal(0, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "$id", mCookie, "id", "exchange", "k", "2")).code);
+        Assert.Equal("NotEnoughItem", Refused((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "id", "exchange", "k", "2"));
+        Assert.Equal("NotEnoughItem", Refused((uint)NetworkCmd.NC_MSG_REWARD_FETCH, "id", "exchange", "k", "1"));
     }
 
     [Fact]
     public void ATrialTierIsGivenOnceItsLoginDaysAreReached()
     {
-        Assert.Equal(0, ((NetMsg)Send(334002, "$id", mCookie, "k", "0")).code);
-        Assert.Equal("ActiveReceived", Refused(334002, "k", "0"));
-        Assert.Equal("ActiveNotReach", Refused(334002, "k", "1"));
+        Assert.Equal(0, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CBTAWARD_KING_SUBMIT, "$id", mCookie, "k", "0")).code);
+        Assert.Equal("ActiveReceived", Refused((uint)NetworkCmd.NC_MSG_CBTAWARD_KING_SUBMIT, "k", "0"));
+        Assert.Equal("ActiveNotReach", Refused((uint)NetworkCmd.NC_MSG_CBTAWARD_KING_SUBMIT, "k", "1"));
     }
 
     [Fact]
     public void ASpinPaysItsDiamondsAndGivesWhereItLands()
     {
-        var spun = (TuranTableMsg)Send(337000, "$id", mCookie, "num", "1");
+        var spun = (TuranTableMsg)Send((uint)NetworkCmd.NC_MSG_SPIN_SUBMIT, "$id", mCookie, "num", "1");
         Assert.Equal(0, spun.code);
         Assert.InRange(Assert.Single(spun.data), 0, 11);
         Assert.NotNull(spun.cache);
-        Assert.Equal("NotEnoughItem", Refused(337000, "num", "10"));
+        Assert.Equal("NotEnoughItem", Refused((uint)NetworkCmd.NC_MSG_SPIN_SUBMIT, "num", "10"));
     }
 
     [Fact]
     public void TheVipDailyGiftIsGivenOnceADay()
     {
-        var got = (NetMsg)Send(313003, "$id", mCookie);
+        var got = (NetMsg)Send((uint)NetworkCmd.NC_MSG_ACTIVE_VIPDAY, "$id", mCookie);
         Assert.Equal(0, got.code);
         Assert.NotNull(got.cache);
-        Assert.Equal("VipAwardReceived", Refused(313003));
+        Assert.Equal("VipAwardReceived", Refused((uint)NetworkCmd.NC_MSG_ACTIVE_VIPDAY));
     }
 }

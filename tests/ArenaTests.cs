@@ -22,7 +22,7 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     public void RankingListsTheRolesByLevelWithThePlayersPlace()
     {
         var uid = NewRole("Ranked");
-        var reply = (ChallengersMsg)Send(200001u, false, "$id", GameInfo.Cookie, "key", "userlv", "start", "0", "end", "19");
+        var reply = (ChallengersMsg)Send((uint)NetworkCmd.NC_MSG_DATA_RANK, false, "$id", GameInfo.Cookie, "key", "userlv", "start", "0", "end", "19");
         Assert.Equal("Veteran", reply.data.rows[0].name);
         Assert.Equal(30, reply.data.rows[0].val);
         for (int i = 0; i < reply.data.rows.Count; i++) Assert.Equal(i, reply.data.rows[i].sort);
@@ -34,10 +34,10 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     public void ArenaStateIsTheRolesOwnAndItsBoardListsTheRoles()
     {
         var uid = NewRole("Arena");
-        var state = (ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie);
+        var state = (ArenaMsgInfoRoot)Send((uint)NetworkCmd.NC_MSG_ARENA_INFO, false, "$id", GameInfo.Cookie);
         Assert.Equal(0, state.data.B11.rank);
         Assert.Equal(0, state.data.reward);
-        var board = (ChallengersMsg)Send(200001u, false, "$id", GameInfo.Cookie, "key", "arena1", "start", "0", "end", "20");
+        var board = (ChallengersMsg)Send((uint)NetworkCmd.NC_MSG_DATA_RANK, false, "$id", GameInfo.Cookie, "key", "arena1", "start", "0", "end", "20");
         Assert.Contains(board.data.rows, r => r.uid == uid && r.val == 0);
     }
 
@@ -45,13 +45,13 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     public void ArenaRobotFightMovesTheScoreAndRankByItsResult()
     {
         var uid = NewRole("Fighter");
-        var lost = (ArenaMsgReportRoot)Send(311005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":0,\"time\":30}");
+        var lost = (ArenaMsgReportRoot)Send((uint)NetworkCmd.NC_MSG_ARENA_ROBOT, false, "$id", GameInfo.Cookie, "logs", "{\"star\":0,\"time\":30}");
         Assert.Equal(0, lost.data.team[0][0].result);
         Assert.True(lost.data.team[1][0].result > lost.data.team[1][0].rate);
-        var won = (ArenaMsgReportRoot)Send(311005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1,\"time\":30}");
+        var won = (ArenaMsgReportRoot)Send((uint)NetworkCmd.NC_MSG_ARENA_ROBOT, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1,\"time\":30}");
         Assert.Equal(uid, won.data.team[0][0].uid);
         Assert.True(won.data.team[0][0].result > won.data.team[0][0].rate);
-        var state = (ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie);
+        var state = (ArenaMsgInfoRoot)Send((uint)NetworkCmd.NC_MSG_ARENA_INFO, false, "$id", GameInfo.Cookie);
         Assert.Equal(won.data.team[0][0].result * 10, state.data.B11.score);
         Assert.Equal(1, state.data.B11.rank);
     }
@@ -62,19 +62,19 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     public void LadderWinTakesThePlaceAboveAndChallengesAreCountedAndRefused()
     {
         var uid = NewRole("Climber");
-        var state = (OfflinePvpStateMsg)Send(303000u, false, "$id", GameInfo.Cookie);
+        var state = (OfflinePvpStateMsg)Send((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_STATE, false, "$id", GameInfo.Cookie);
         var target = state.data.player[state.data.player.Count - 1];
         Assert.True(target.sort < state.data.baseSort);
-        var start = (NetMsg)Send(303002u, false, "$id", GameInfo.Cookie, "userid", target.uid);
+        var start = (NetMsg)Send((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_FIGHT, false, "$id", GameInfo.Cookie, "userid", target.uid);
         Assert.Equal(1, start.cache.record["dayladder"]);
-        Send(303003u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
-        var after = (OfflinePvpStateMsg)Send(303000u, false, "$id", GameInfo.Cookie);
+        Send((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_RESULT, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        var after = (OfflinePvpStateMsg)Send((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_STATE, false, "$id", GameInfo.Cookie);
         Assert.Equal(target.sort, after.data.baseSort);
         Assert.Equal(1, after.data.logs[0].win);
-        var board = (ChallengersMsg)Send(200001u, false, "$id", GameInfo.Cookie, "key", "ladder0", "start", "0", "end", "19");
+        var board = (ChallengersMsg)Send((uint)NetworkCmd.NC_MSG_DATA_RANK, false, "$id", GameInfo.Cookie, "key", "ladder0", "start", "0", "end", "19");
         Assert.Equal(after.data.baseSort, board.data.sort);
         Assert.Equal(uid, board.data.rows[board.data.sort].uid);
-        var refused = (NetMsg)Send(303002u, true, "$id", GameInfo.Cookie, "userid", after.data.player[0].uid);
+        var refused = (NetMsg)Send((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_FIGHT, true, "$id", GameInfo.Cookie, "userid", after.data.player[0].uid);
         Assert.Equal("ChallangeTimesReachTop", refused.msg);
     }
 
@@ -84,12 +84,12 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     public void DuelRoundWonGrantsItsItemsAndOpensTheNextRound()
     {
         NewRole("Gladiator");
-        var ogre = (JDPlayerMsg)Send(314001u, false, "$id", GameInfo.Cookie);
+        var ogre = (JDPlayerMsg)Send((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_PLAYER, false, "$id", GameInfo.Cookie);
         Assert.Equal(new List<int> { 1 }, ogre.data);
-        var buff = (NetMsg)Send(314003u, false, "$id", GameInfo.Cookie, "i", "0");
+        var buff = (NetMsg)Send((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BUFF, false, "$id", GameInfo.Cookie, "i", "0");
         Assert.Equal(10, System.Convert.ToInt32(buff.cache.info_sub["zb"]));
-        Assert.Equal("4052", ((NetMsg)Send(314003u, true, "$id", GameInfo.Cookie, "i", "0")).msg);
-        var won = (JDResult)Send(314005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        Assert.Equal("4052", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BUFF, true, "$id", GameInfo.Cookie, "i", "0")).msg);
+        var won = (JDResult)Send((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_RESULT, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
         Assert.Equal(1, won.data.jdNum);
         Assert.Empty(won.data.jdBuff);
         Assert.Equal(new List<int> { 2 }, won.data.jdOgre);
@@ -103,7 +103,7 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     public void TheDuelsLastBoxOpensAndGrantsItsItemsOnce()
     {
         NewRole("BoxOpener");
-        for (int round = 0; round < 3; round++) Send(314005u, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
+        for (int round = 0; round < 3; round++) Send((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_RESULT, false, "$id", GameInfo.Cookie, "logs", "{\"star\":1}");
         StaticDatar.Release();
         StaticDatar.G.Init(DataStaticTests.ServedData());
         Single<UIHandler>.Instance = new UIHandler();
@@ -115,9 +115,9 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         Single<TimerMgr>.Instance.Update(0f);
         Assert.True(opened);
         Assert.True(box.eff.activeSelf);
-        var granted = (NetMsg)Send(314008u, false, "$id", GameInfo.Cookie);
+        var granted = (NetMsg)Send((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BOX, false, "$id", GameInfo.Cookie);
         Assert.Equal(5000, System.Convert.ToInt32(granted.cache.info_add["gb"]));
-        Assert.Equal("4052", ((NetMsg)Send(314008u, true, "$id", GameInfo.Cookie)).msg);
+        Assert.Equal("4052", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BOX, true, "$id", GameInfo.Cookie)).msg);
         Single<UIHandler>.Instance.ReleaseImmediately();
     }
 
@@ -126,10 +126,10 @@ public class ArenaTests : IClassFixture<ServerStandIn>
     public void ArenaRewardBoxesAreClaimedOnce()
     {
         GameInfo.Cookie = VeteranCookie();
-        var state = (ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie);
+        var state = (ArenaMsgInfoRoot)Send((uint)NetworkCmd.NC_MSG_ARENA_INFO, false, "$id", GameInfo.Cookie);
         Assert.Equal(5, state.data.reward);
-        var claim = (NetMsg)Send(311002u, false, "$id", GameInfo.Cookie);
+        var claim = (NetMsg)Send((uint)NetworkCmd.NC_MSG_ARENA_REWARD, false, "$id", GameInfo.Cookie);
         Assert.Equal(500, System.Convert.ToInt32(claim.cache.info_add["gb"]));
-        Assert.Equal("4052", ((NetMsg)Send(311002u, true, "$id", GameInfo.Cookie)).msg);
+        Assert.Equal("4052", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ARENA_REWARD, true, "$id", GameInfo.Cookie)).msg);
     }
 }

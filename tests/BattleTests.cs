@@ -304,10 +304,10 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     public void ASoloRaidFightsResultReplacesTheRaidReadBeforeIt()
     {
         CheckIn("veteran");
-        Send(317003u, "$id", GameInfo.Cookie, "name", "Fighters", "icon", "1");
-        Send(317036u, "$id", GameInfo.Cookie, "id", "3");
-        Send(317041u, "$id", GameInfo.Cookie, "cid", "1", "reset", "0");
-        Single<UnionInfo>.Instance.union = ((UnionMainMsg)Send(317004u, "$id", GameInfo.Cookie)).data;
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_CREATE, "$id", GameInfo.Cookie, "name", "Fighters", "icon", "1");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_AWARD_PRAY, "$id", GameInfo.Cookie, "id", "3");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_OPEN, "$id", GameInfo.Cookie, "cid", "1", "reset", "0");
+        Single<UnionInfo>.Instance.union = ((UnionMainMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, "$id", GameInfo.Cookie)).data;
         Boot();
         try
         {
@@ -347,7 +347,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             var room = new ElnoDor.Room { roomid = 7, gkid = 2 };
             room.players.Add(new ElnoDor.Player { playerid = GameInfo.UID, name = "Veteran", lv = 30 });
             page.JoinRoom(room, true);
-            var rows = ((RoomMsg)Send(328000u, "$id", GameInfo.Cookie, "page", "0", "size", "20", "type", "9", "gkid", "2")).data.rows;
+            var rows = ((RoomMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_PAGE, "$id", GameInfo.Cookie, "page", "0", "size", "20", "type", "9", "gkid", "2")).data.rows;
             Assert.Equal(("7", 1), (rows.Single().room, rows.Single().num));
             // The battlefield's one place a side wants a second player: the begin button's collider is off.
             Assert.False(page.m_begin_button.GetComponent<UIButton>().isEnabled);
@@ -359,7 +359,7 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         }
         finally
         {
-            Send(328003u, "$id", GameInfo.Cookie);
+            Send((uint)NetworkCmd.NC_MSG_ROOM_DELETE, "$id", GameInfo.Cookie);
             Single<FightState>.Instance.IsRoomMaster = false;
             Single<FightState>.Instance.currentFightType = FightType.IDLE;
             Single<UIHandler>.Instance.HidePage("RoomPage");
@@ -495,8 +495,8 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             Run(() => Single<FightState>.Instance.currentFightType == FightType.IDLE, 10);
         }, ready: () =>
         {
-            Send(323000u, "$id", GameInfo.Cookie, "id", "1");
-            Send(323003u, "$id", GameInfo.Cookie, "ids", "1");
+            Send((uint)NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, "$id", GameInfo.Cookie, "id", "1");
+            Send((uint)NetworkCmd.NC_MSG_VALKYRJA_SET, "$id", GameInfo.Cookie, "ids", "1");
         });
     }
 
@@ -570,10 +570,10 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     public void TheServerRefusesAStageRunPastTheDaysRunsOrAnUnknownStage()
     {
         CheckIn("runner");
-        Assert.NotNull(Send(112003u, "$id", GameInfo.Cookie, "id", "102"));
-        Send(112004u, "$id", GameInfo.Cookie, "id", "102", "logs", "{}");
-        Assert.Equal(902, Refused(112003u, "$id", GameInfo.Cookie, "id", "102").code);
-        Assert.Equal(901, Refused(112004u, "$id", GameInfo.Cookie, "id", "999").code);
+        Assert.NotNull(Send((uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, "$id", GameInfo.Cookie, "id", "102"));
+        Send((uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, "$id", GameInfo.Cookie, "id", "102", "logs", "{}");
+        Assert.Equal(902, Refused((uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, "$id", GameInfo.Cookie, "id", "102").code);
+        Assert.Equal(901, Refused((uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, "$id", GameInfo.Cookie, "id", "999").code);
         StaticDatar.Release();
     }
 

@@ -101,7 +101,7 @@ public class ChatTests : IClassFixture<ServerStandIn>
         Assert.DoesNotContain("just you", List(c.cookie));
     }
 
-    private static FriendSimpleData[] Friends(string cookie) => ((FriendListMsg)Send(300000u, false, "$id", cookie)).data.ToArray();
+    private static FriendSimpleData[] Friends(string cookie) => ((FriendListMsg)Send((uint)NetworkCmd.NC_MSG_GET_FRIEND_LIST, false, "$id", cookie)).data.ToArray();
 
     [Fact]
     public void AFriendRequestAcceptanceAndRemovalReachTheOtherSide()
@@ -111,21 +111,21 @@ public class ChatTests : IClassFixture<ServerStandIn>
         using var wa = Join(a.cookie);
         using var wb = Join(b.cookie);
         Thread.Sleep(300);
-        Assert.Equal(b.uid, ((SearchFriendMsg)Send(300008u, false, "$id", a.cookie, "name", b.name)).data._id);
-        Assert.Null(((SearchFriendMsg)Send(300008u, false, "$id", a.cookie, "name", "no" + b.name)).data);
+        Assert.Equal(b.uid, ((SearchFriendMsg)Send((uint)NetworkCmd.NC_MSG_SEARCH_FRIEND_BY_NAME, false, "$id", a.cookie, "name", b.name)).data._id);
+        Assert.Null(((SearchFriendMsg)Send((uint)NetworkCmd.NC_MSG_SEARCH_FRIEND_BY_NAME, false, "$id", a.cookie, "name", "no" + b.name)).data);
 
-        Send(300002u, false, "$id", a.cookie, "fid", b.uid);
+        Send((uint)NetworkCmd.NC_MSG_APLLY_BY_ID, false, "$id", a.cookie, "fid", b.uid);
         Assert.Contains("\"favor\":0", Receive(wb, "42[\"friend\""));
         var asked = Assert.Single(Friends(b.cookie));
         Assert.Equal((a.uid, 0), (asked.uid, asked.favor));
 
-        Send(300009u, false, "$id", b.cookie, "fid", a.uid, "favor", "1");
+        Send((uint)NetworkCmd.NC_MSG_FRIEND_APPLY_HANDLE, false, "$id", b.cookie, "fid", a.uid, "favor", "1");
         Assert.Contains("\"favor\":1", Receive(wa, "42[\"friend\""));
         Assert.Equal((b.uid, 1), Friends(a.cookie).Select(f => (f.uid, f.favor)).Single());
         Assert.Equal((a.uid, 1), Friends(b.cookie).Select(f => (f.uid, f.favor)).Single());
-        Assert.Equal("ApplyNotExist", ((NetMsg)Send(300009u, true, "$id", b.cookie, "fid", a.uid, "favor", "1")).msg);
+        Assert.Equal("ApplyNotExist", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_FRIEND_APPLY_HANDLE, true, "$id", b.cookie, "fid", a.uid, "favor", "1")).msg);
 
-        Send(300010u, false, "$id", a.cookie, "fid", b.uid);
+        Send((uint)NetworkCmd.NC_MSG_FRIEND_DEL, false, "$id", a.cookie, "fid", b.uid);
         Assert.Contains("\"favor\":2", Receive(wb, "42[\"friend\""));
         Assert.Empty(Friends(a.cookie));
         Assert.Empty(Friends(b.cookie));
@@ -147,11 +147,11 @@ public class ChatTests : IClassFixture<ServerStandIn>
         var a = CheckIn();
         var b = CheckIn();
         var c = CheckIn();
-        Send(300002u, false, "$id", a.cookie, "fid", c.uid);
-        Send(300002u, false, "$id", b.cookie, "fid", c.uid);
+        Send((uint)NetworkCmd.NC_MSG_APLLY_BY_ID, false, "$id", a.cookie, "fid", c.uid);
+        Send((uint)NetworkCmd.NC_MSG_APLLY_BY_ID, false, "$id", b.cookie, "fid", c.uid);
         Assert.Equal(2, Friends(c.cookie).Length);
         // FriendPage's one-key refusal
-        Send(300009u, false, "$id", c.cookie, "fid", string.Empty, "favor", "0");
+        Send((uint)NetworkCmd.NC_MSG_FRIEND_APPLY_HANDLE, false, "$id", c.cookie, "fid", string.Empty, "favor", "0");
         Assert.Empty(Friends(c.cookie));
     }
 
@@ -177,13 +177,13 @@ public class ChatTests : IClassFixture<ServerStandIn>
     public void AMailsAttachmentsAreTakenOnceAndTheMailDeleted()
     {
         var a = CheckIn();
-        var mail = Assert.Single(((MailMsg)Send(110000u, false, "$id", a.cookie)).data.rows);
-        Assert.Equal(1, ((MailInfoMsg)Send(110001u, false, "$id", a.cookie, "id", mail._id)).data.stat);
-        var claimed = (AttachmentClaimMsg)Send(110002u, false, "$id", a.cookie, "id", mail._id);
+        var mail = Assert.Single(((MailMsg)Send((uint)NetworkCmd.NC_MSG_MAIL_LIST, false, "$id", a.cookie)).data.rows);
+        Assert.Equal(1, ((MailInfoMsg)Send((uint)NetworkCmd.NC_MSG_MAIL_INFO, false, "$id", a.cookie, "id", mail._id)).data.stat);
+        var claimed = (AttachmentClaimMsg)Send((uint)NetworkCmd.NC_MSG_GET_ATTACHMENT, false, "$id", a.cookie, "id", mail._id);
         Assert.Equal(20, Convert.ToInt32(claimed.cache.info_add["zb"]));
-        Assert.Equal("MailClaimed", ((NetMsg)Send(110002u, true, "$id", a.cookie, "id", mail._id)).msg);
-        Send(110004u, false, "$id", a.cookie, "id", mail._id);
-        Assert.Empty(((MailMsg)Send(110000u, false, "$id", a.cookie)).data.rows);
+        Assert.Equal("MailClaimed", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_GET_ATTACHMENT, true, "$id", a.cookie, "id", mail._id)).msg);
+        Send((uint)NetworkCmd.NC_MSG_MAIL_DELETE, false, "$id", a.cookie, "id", mail._id);
+        Assert.Empty(((MailMsg)Send((uint)NetworkCmd.NC_MSG_MAIL_LIST, false, "$id", a.cookie)).data.rows);
     }
 
     // The invite page's Facebook view: a row for each inviteRewardFb row, each with its state, and
@@ -210,17 +210,17 @@ public class ChatTests : IClassFixture<ServerStandIn>
     {
         var inviter = CheckIn();
         var friend = CheckIn();
-        Assert.Equal(0, ((IntMsg)Send(335001u, false, "$id", inviter.cookie, "id", "1")).data);
-        Assert.Equal("InviteNotEnough", ((NetMsg)Send(335002u, true, "$id", inviter.cookie, "id", "1")).msg);
-        Assert.Equal("InviteCodeWrong", ((NetMsg)Send(335000u, true, "$id", friend.cookie, "uid", friend.uid)).msg);
-        var signed = (IntMsg)Send(335000u, false, "$id", friend.cookie, "uid", inviter.uid);
+        Assert.Equal(0, ((IntMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SPEED, false, "$id", inviter.cookie, "id", "1")).data);
+        Assert.Equal("InviteNotEnough", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SUBMIT, true, "$id", inviter.cookie, "id", "1")).msg);
+        Assert.Equal("InviteCodeWrong", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SIGN, true, "$id", friend.cookie, "uid", friend.uid)).msg);
+        var signed = (IntMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SIGN, false, "$id", friend.cookie, "uid", inviter.uid);
         Assert.Equal(inviter.uid, signed.cache.info_set["invite"]);
         Assert.Equal(50, Convert.ToInt32(signed.cache.info_add["zb"]));
-        Assert.Equal("InviteSigned", ((NetMsg)Send(335000u, true, "$id", friend.cookie, "uid", inviter.uid)).msg);
+        Assert.Equal("InviteSigned", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SIGN, true, "$id", friend.cookie, "uid", inviter.uid)).msg);
 
-        Assert.Equal(1, ((IntMsg)Send(335001u, false, "$id", inviter.cookie, "id", "1")).data);
-        Assert.Equal(20, Convert.ToInt32(((IntMsg)Send(335002u, false, "$id", inviter.cookie, "id", "1")).cache.info_add["zb"]));
-        Assert.Equal("RewardReceived", ((NetMsg)Send(335002u, true, "$id", inviter.cookie, "id", "1")).msg);
-        Assert.Equal("InviteNotEnough", ((NetMsg)Send(335002u, true, "$id", inviter.cookie, "id", "3")).msg);
+        Assert.Equal(1, ((IntMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SPEED, false, "$id", inviter.cookie, "id", "1")).data);
+        Assert.Equal(20, Convert.ToInt32(((IntMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SUBMIT, false, "$id", inviter.cookie, "id", "1")).cache.info_add["zb"]));
+        Assert.Equal("RewardReceived", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SUBMIT, true, "$id", inviter.cookie, "id", "1")).msg);
+        Assert.Equal("InviteNotEnough", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_INVITE_SUBMIT, true, "$id", inviter.cookie, "id", "3")).msg);
     }
 }

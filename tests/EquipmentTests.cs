@@ -35,30 +35,30 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
     public void LevelUpPaysStonesAndGoldAndRaisesTheLevel()
     {
         var before = CheckIn();
-        var reply = (IntMsg)Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e2", "insured", "0");
+        var reply = (IntMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_LEVELUP, false, "$id", GameInfo.Cookie, "ekey", "e2", "insured", "0");
         Assert.Equal(1, reply.data);
         var role = CheckIn();
         Assert.Equal(1, role.equip["e2"].lv);
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(1, before.item["4"] - role.item["4"]);
-        Assert.Equal(601, ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e9", "insured", "0")).code);
-        Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e3", "equiped", "1", "insured", "0");
+        Assert.Equal(601, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_LEVELUP, true, "$id", GameInfo.Cookie, "ekey", "e9", "insured", "0")).code);
+        Send((uint)NetworkCmd.NC_MSG_EQUIP_LEVELUP, false, "$id", GameInfo.Cookie, "ekey", "e3", "equiped", "1", "insured", "0");
         Assert.Equal(role.EPos[1].lv + 1, CheckIn().EPos[1].lv); // a worn piece too
         NewRole("smith"); // the seed's one stone pays a new sword's first level-up, not its second
-        Assert.Equal(1, ((IntMsg)Send(111001u, false, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).data);
-        Assert.Equal("NotEnoughItem", ((NetMsg)Send(111001u, true, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).msg);
+        Assert.Equal(1, ((IntMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_LEVELUP, false, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).data);
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_LEVELUP, true, "$id", GameInfo.Cookie, "ekey", "e1", "insured", "0")).msg);
     }
 
     [Fact]
     public void WearingMovesAPieceToItsSlotAndTakingItOffBringsItBack()
     {
         CheckIn();
-        Send(111000u, false, "$id", GameInfo.Cookie, "ekey", "e1", "exchange", "0");
+        Send((uint)NetworkCmd.NC_MSG_EQUIP_EQUIP, false, "$id", GameInfo.Cookie, "ekey", "e1", "exchange", "0");
         var role = CheckIn();
         Assert.False(role.equip.ContainsKey("e1"));
         Assert.Equal("e1", role.EPos[0].key);
-        Assert.Equal(601, ((NetMsg)Send(111000u, true, "$id", GameInfo.Cookie, "ekey", "e1", "exchange", "0")).code);
-        Send(111000u, false, "$id", GameInfo.Cookie, "ekey", "0");
+        Assert.Equal(601, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_EQUIP, true, "$id", GameInfo.Cookie, "ekey", "e1", "exchange", "0")).code);
+        Send((uint)NetworkCmd.NC_MSG_EQUIP_EQUIP, false, "$id", GameInfo.Cookie, "ekey", "0");
         role = CheckIn();
         Assert.True(role.equip.ContainsKey("e1"));
         Assert.Null(role.EPos[0]);
@@ -68,93 +68,93 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
     public void EvolvingPaysAndTurnsThePieceIntoItsNextRow()
     {
         var before = CheckIn();
-        var reply = (EquipMsg)Send(111003u, false, "$id", GameInfo.Cookie, "ekey", "e2", "equiped", "0");
+        var reply = (EquipMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_EVOLVE, false, "$id", GameInfo.Cookie, "ekey", "e2", "equiped", "0");
         Assert.Equal(20005, reply.data.id);
         var role = CheckIn();
         Assert.Equal(20005, role.equip["e2"].id);
         Assert.Equal(5, before.item["4"] - role.item["4"]);
         Assert.Equal(5000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
-        Assert.Equal(605, ((NetMsg)Send(111003u, true, "$id", GameInfo.Cookie, "ekey", "e2", "equiped", "0")).code);
+        Assert.Equal(605, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_EVOLVE, true, "$id", GameInfo.Cookie, "ekey", "e2", "equiped", "0")).code);
     }
 
     [Fact]
     public void EnchantingPaysAndFillsThePartsNextSlot()
     {
         var before = CheckIn();
-        var reply = (EnchantMsg)Send(326000u, false, "$id", GameInfo.Cookie, "pos", "2", "zb", "0");
+        var reply = (EnchantMsg)Send((uint)NetworkCmd.NC_MSG_ENCHANT, false, "$id", GameInfo.Cookie, "pos", "2", "zb", "0");
         Assert.InRange(reply.data.rand, 1, 3); // the served enchantLv ranks
         Assert.Equal(new[] { reply.data.rand }, reply.data.enchant[2]);
         var role = CheckIn();
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
-        Assert.Equal(606, ((NetMsg)Send(326000u, true, "$id", GameInfo.Cookie, "pos", "9", "zb", "0")).code);
+        Assert.Equal(606, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ENCHANT, true, "$id", GameInfo.Cookie, "pos", "9", "zb", "0")).code);
     }
 
     [Fact]
     public void EmbeddingAGemTakesItFromTheItemsAndRemovingGivesItBack()
     {
         var before = CheckIn();
-        Send(304000u, false, "$id", GameInfo.Cookie, "id", "3", "pos", "5");
+        Send((uint)NetworkCmd.NC_MSG_GEM_EMBED, false, "$id", GameInfo.Cookie, "id", "3", "pos", "5");
         var role = CheckIn();
         Assert.Equal(3, role.GPos[5]);
         Assert.Equal(1, before.item["3"] - role.item["3"]);
-        Assert.Equal("GemTypeWrong", ((NetMsg)Send(304000u, true, "$id", GameInfo.Cookie, "id", "3", "pos", "6")).msg);
-        Send(304000u, false, "$id", GameInfo.Cookie, "id", "3", "pos", "9");
-        Send(304000u, false, "$id", GameInfo.Cookie, "pos", "9");
-        Send(304002u, false, "$id", GameInfo.Cookie, "equ", "1");
+        Assert.Equal("GemTypeWrong", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_GEM_EMBED, true, "$id", GameInfo.Cookie, "id", "3", "pos", "6")).msg);
+        Send((uint)NetworkCmd.NC_MSG_GEM_EMBED, false, "$id", GameInfo.Cookie, "id", "3", "pos", "9");
+        Send((uint)NetworkCmd.NC_MSG_GEM_EMBED, false, "$id", GameInfo.Cookie, "pos", "9");
+        Send((uint)NetworkCmd.NC_MSG_GEM_UNPLUG_ALL, false, "$id", GameInfo.Cookie, "equ", "1");
         role = CheckIn();
         Assert.Equal(0, role.GPos[5] + role.GPos[9]);
         Assert.Equal(before.item["3"], role.item["3"]);
-        Assert.Equal(609, ((NetMsg)Send(304002u, true, "$id", GameInfo.Cookie, "equ", "1")).code);
+        Assert.Equal(609, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_GEM_UNPLUG_ALL, true, "$id", GameInfo.Cookie, "equ", "1")).code);
     }
 
     [Fact]
     public void InheritingPaysGoldAndHandsTheLevelOnToAPieceOfTheSamePart()
     {
         var before = CheckIn();
-        Send(111005u, false, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1");
+        Send((uint)NetworkCmd.NC_MSG_EQUIP_INHERT, false, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1");
         var role = CheckIn();
         Assert.Equal(4, role.EPos[1].lv);
         Assert.Equal(0, role.equip["e5"].lv);
         Assert.Equal(2000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
-        Assert.Equal("EquipCantInherit", ((NetMsg)Send(111005u, true, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1")).msg);
+        Assert.Equal("EquipCantInherit", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_INHERT, true, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1")).msg);
     }
 
     [Fact]
     public void ARandomAttributeIsPaidDrawnAndPutInPlaceOnlyWhenConfirmed()
     {
         var before = CheckIn();
-        var drawn = ((EquipRandAttrMsg)Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "0")).data;
+        var drawn = ((EquipRandAttrMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_RANDATTR, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "0")).data;
         Assert.Contains(drawn.attrId, new[] { 1, 2, 3 }); // the sword row's randAttr
-        Assert.Equal(drawn.attrId, ((EquipRandAttrMsg)Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "3")).data.attrId);
-        Send(111004u, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1");
+        Assert.Equal(drawn.attrId, ((EquipRandAttrMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_RANDATTR, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "3")).data.attrId);
+        Send((uint)NetworkCmd.NC_MSG_EQUIP_RANDATTR, false, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1");
         var role = CheckIn();
         Assert.Equal(new[] { drawn.attrId }, role.equip["e4"].RandAttr);
         Assert.Equal(100, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"]));
         Assert.Equal(1, before.item["3"] - role.item["3"]);
-        Assert.Equal(612, ((NetMsg)Send(111004u, true, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1")).code);
+        Assert.Equal(612, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_RANDATTR, true, "$id", GameInfo.Cookie, "ekey", "e4", "equiped", "0", "wid", "1")).code);
     }
 
     [Fact]
     public void PoweringUpPaysTheRowsGoldForEachTimeUntilTheRowsEnd()
     {
         var before = CheckIn();
-        Send(111002u, false, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5");
+        Send((uint)NetworkCmd.NC_MSG_EQUIP_POWERUP, false, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5");
         var role = CheckIn();
         Assert.Equal(5, role.equip["e5"].jg);
         Assert.Equal(500, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(role["gb"])); // row 0's 100, five times
-        Assert.Equal(613, ((NetMsg)Send(111002u, true, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5")).code);
+        Assert.Equal(613, ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_POWERUP, true, "$id", GameInfo.Cookie, "ekey", "e5", "equiped", "0", "num", "5")).code);
     }
 
     [Fact]
     public void CombiningGemsTakesTheRowsSubAndGivesOneALevelUp()
     {
         var before = CheckIn();
-        Send(304001u, false, "$id", GameInfo.Cookie, "id", "2401");
+        Send((uint)NetworkCmd.NC_MSG_GEM_MAKE, false, "$id", GameInfo.Cookie, "id", "2401");
         var role = CheckIn();
         Assert.Equal(3, before.item["2401"] - role.item["2401"]);
         Assert.Equal(1, role.item["2402"]);
-        Assert.Equal("GemMaxLevel", ((NetMsg)Send(304001u, true, "$id", GameInfo.Cookie, "id", "2402")).msg);
-        Send(304001u, false, "$id", GameInfo.Cookie, "id", "2401");
-        Assert.Equal("NotEnoughItem", ((NetMsg)Send(304001u, true, "$id", GameInfo.Cookie, "id", "2401")).msg);
+        Assert.Equal("GemMaxLevel", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_GEM_MAKE, true, "$id", GameInfo.Cookie, "id", "2402")).msg);
+        Send((uint)NetworkCmd.NC_MSG_GEM_MAKE, false, "$id", GameInfo.Cookie, "id", "2401");
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_GEM_MAKE, true, "$id", GameInfo.Cookie, "id", "2401")).msg);
     }
 }

@@ -18,7 +18,7 @@ public class GuideTests : IClassFixture<ServerStandIn>
         NetworkInitializer.GameURL = server.Url;
     }
 
-    private const uint StageStart = 112003, StageResult = 112004;
+    private const uint StageStart = (uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, StageResult = (uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH;
 
     [Fact]
     public void AFirstStageWonOpensTheWishAndLevelTwoTheEquipmentsGuideEachPlotSkippedAndEachGuidesEndKept()

@@ -96,7 +96,7 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Assert.Equal(rubies - 4, GameInfo.GetCount(3));
         Assert.Equal(stones + 2, GameInfo.GetCount(4));
         Assert.Equal(gold - 1000, GameInfo.GetCount(10002));
-        Assert.Equal("NotEnoughItem", ((NetMsg)Send(333000, true, "$id", GameInfo.Cookie, "id", "4", "num", "50")).msg);
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ITEMCOMBINE, true, "$id", GameInfo.Cookie, "id", "4", "num", "50")).msg);
         Single<UIHandler>.Instance.ReleaseImmediately();
     }
 
@@ -114,9 +114,9 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
     [Fact]
     public void AnItemIsRefusedWhatTheRoleLacks()
     {
-        Assert.Equal("NotEnoughItem", ((NetMsg)Send(103001, true, "$id", GameInfo.Cookie, "id", "2304", "num", "50")).msg);
-        Assert.Equal("ItemCannotUse", ((NetMsg)Send(103001, true, "$id", GameInfo.Cookie, "id", "2301", "num", "1")).msg);
-        Assert.Equal("ItemCannotSell", ((NetMsg)Send(103000, true, "$id", GameInfo.Cookie, "id", "2304", "num", "1")).msg);
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_USE_ITEM, true, "$id", GameInfo.Cookie, "id", "2304", "num", "50")).msg);
+        Assert.Equal("ItemCannotUse", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_USE_ITEM, true, "$id", GameInfo.Cookie, "id", "2301", "num", "1")).msg);
+        Assert.Equal("ItemCannotSell", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_SELL_ITEM, true, "$id", GameInfo.Cookie, "id", "2304", "num", "1")).msg);
     }
 
     [Fact]
@@ -129,11 +129,11 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         ShopItemModel key = shop.ShopItemList.Find(g => g.ItemId == 2303), chest = shop.ShopItemList.Find(g => g.ItemId == 2304);
         long gold = GameInfo.GetCount(10002), diamonds = GameInfo.GetCount(10001);
 
-        var bought = (IntMsg)Send(102002, false, "$id", GameInfo.Cookie, "id", "3", "pos", key.ShopPos.ToString(), "sign", key.ShopItemId);
+        var bought = (IntMsg)Send((uint)NetworkCmd.NC_MSG_BUY_SHOPITEM, false, "$id", GameInfo.Cookie, "id", "3", "pos", key.ShopPos.ToString(), "sign", key.ShopItemId);
         GameInfo.SyncUserDataAndGetResult(bought.cache);
         Assert.Equal(gold - 1000, GameInfo.GetCount(10002));
-        Assert.Equal("ShopItemRefreshHint", ((NetMsg)Send(102002, true, "$id", GameInfo.Cookie, "id", "3", "pos", key.ShopPos.ToString(), "sign", key.ShopItemId)).msg);
-        Assert.Equal("NotEnoughItem", ((NetMsg)Send(102002, true, "$id", GameInfo.Cookie, "id", "3", "pos", chest.ShopPos.ToString(), "sign", chest.ShopItemId)).msg);
+        Assert.Equal("ShopItemRefreshHint", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_BUY_SHOPITEM, true, "$id", GameInfo.Cookie, "id", "3", "pos", key.ShopPos.ToString(), "sign", key.ShopItemId)).msg);
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_BUY_SHOPITEM, true, "$id", GameInfo.Cookie, "id", "3", "pos", chest.ShopPos.ToString(), "sign", chest.ShopItemId)).msg);
 
         ShopController.Instance.RefreshShopData(3);
         Run(() => shop.RefreshTimes == 1 && GameInfo.GetCount(10001) < diamonds);
@@ -155,8 +155,8 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Assert.Equal(SDKManager.PayResult.Fail, result);
         Assert.Equal(diamonds, GameInfo.GetCount(10001));
         Assert.False(GameInfo.UserInfo.payment.ContainsKey("2"));
-        Assert.Equal("FirstPayNotCharged", ((NetMsg)Send(310001, true, "$id", GameInfo.Cookie)).msg);
-        Assert.Equal("MonthCardNotBuy", ((NetMsg)Send(302004, true, "$id", GameInfo.Cookie, "id", "101")).msg);
+        Assert.Equal("FirstPayNotCharged", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_FPAY, true, "$id", GameInfo.Cookie)).msg);
+        Assert.Equal("MonthCardNotBuy", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_MARKET_RECEIVE_MONTH, true, "$id", GameInfo.Cookie, "id", "101")).msg);
     }
 
     [Fact]
@@ -169,37 +169,37 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Assert.Contains(Single<MarketData>.Instance.giftData.data, g => g._id == "g1" && g.price == 60 && g.LDay == 3);
         long diamonds = GameInfo.GetCount(10001), packs = GameInfo.GetCount(2302);
 
-        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(302002, false, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).cache);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send((uint)NetworkCmd.NC_MSG_MARKET_GIFT, false, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).cache);
         Assert.Equal(diamonds - 120, GameInfo.GetCount(10001));
         Assert.Equal(packs + 4, GameInfo.GetCount(2302));
-        Assert.Equal("ShopBuyLimit", ((NetMsg)Send(302002, true, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).msg);
-        Assert.Equal("VipLimit", ((NetMsg)Send(302002, true, "$id", GameInfo.Cookie, "id", "v5", "num", "1")).msg);
+        Assert.Equal("ShopBuyLimit", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_MARKET_GIFT, true, "$id", GameInfo.Cookie, "id", "g1", "num", "2")).msg);
+        Assert.Equal("VipLimit", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_MARKET_GIFT, true, "$id", GameInfo.Cookie, "id", "v5", "num", "1")).msg);
     }
 
     [Fact]
     public void TheFundIsBoughtOnceAndRepaidByLevel()
     {
         long diamonds = GameInfo.GetCount(10001);
-        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310010, false, "$id", GameInfo.Cookie)).cache);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_FUND, false, "$id", GameInfo.Cookie)).cache);
         Assert.True(Single<DynamicData>.Instance.isBuyFund);
         Assert.Equal(diamonds - 1000, GameInfo.GetCount(10001));
-        Assert.Equal("FundBought", ((NetMsg)Send(310010, true, "$id", GameInfo.Cookie)).msg);
+        Assert.Equal("FundBought", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_FUND, true, "$id", GameInfo.Cookie)).msg);
 
-        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310011, false, "$id", GameInfo.Cookie, "id", "10")).cache);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_RECEIVE_FUND, false, "$id", GameInfo.Cookie, "id", "10")).cache);
         Assert.Equal(diamonds - 800, GameInfo.GetCount(10001));
-        Assert.Equal("RewardReceived", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "10")).msg);
-        Assert.Equal("RewardNotTime", ((NetMsg)Send(310011, true, "$id", GameInfo.Cookie, "id", "40")).msg);
+        Assert.Equal("RewardReceived", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_RECEIVE_FUND, true, "$id", GameInfo.Cookie, "id", "10")).msg);
+        Assert.Equal("RewardNotTime", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_RECEIVE_FUND, true, "$id", GameInfo.Cookie, "id", "40")).msg);
     }
 
     [Fact]
     public void ATreasureDrawIsFreeWhileItsRowAllowsThenPaid()
     {
         long gold = GameInfo.GetCount(10002);
-        var free = (DrawCardMsg)Send(324000, false, "$id", GameInfo.Cookie, "id", "1");
+        var free = (DrawCardMsg)Send((uint)NetworkCmd.NC_MSG_DRAW_CARD, false, "$id", GameInfo.Cookie, "id", "1");
         Assert.True(free.data.free);
         Assert.Single(free.data.reward);
         long diamonds = GameInfo.GetCount(10001);
-        var ten = (DrawCardMsg)Send(324000, false, "$id", GameInfo.Cookie, "id", "7");
+        var ten = (DrawCardMsg)Send((uint)NetworkCmd.NC_MSG_DRAW_CARD, false, "$id", GameInfo.Cookie, "id", "7");
         GameInfo.SyncUserDataAndGetResult(ten.cache);
         Assert.False(ten.data.free);
         Assert.Equal(10, ten.data.reward.Count);
@@ -218,16 +218,16 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
         Run(() => GameInfo.GetCount(10002) > gold);
         Assert.Equal(gold + 1000, GameInfo.GetCount(10002));
         Assert.False(GameInfo.UserInfo.equip.ContainsKey("e1") || GameInfo.UserInfo.equip.ContainsKey("e2"));
-        Assert.Equal("EquipNotExist", ((NetMsg)Send(111006, true, "$id", GameInfo.Cookie, "ekey", "e1")).msg);
+        Assert.Equal("EquipNotExist", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_SELL, true, "$id", GameInfo.Cookie, "ekey", "e1")).msg);
     }
 
     [Fact]
     public void TheDayVipPointsAreClaimedOnce()
     {
         int before = GameInfo.UserInfo.vipExp;
-        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send(310012, false, "$id", GameInfo.Cookie)).cache);
+        GameInfo.SyncUserDataAndGetResult(((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_VIP, false, "$id", GameInfo.Cookie)).cache);
         Assert.Equal(before + 40, GameInfo.UserInfo.vipExp);
-        Assert.Equal("RewardReceived", ((NetMsg)Send(310012, true, "$id", GameInfo.Cookie)).msg);
+        Assert.Equal("RewardReceived", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_REWARD_VIP, true, "$id", GameInfo.Cookie)).msg);
     }
 
     [Fact]

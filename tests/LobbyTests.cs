@@ -47,7 +47,7 @@ public class LobbyTests : IClassFixture<ServerStandIn>
         LobbyConfig config = LobbyConfig.GetSingle() ?? ui.GetUnitInstance("LobbyConfig", units.transform, Vector3.one).GetComponent<LobbyConfig>();
         config.Release();
 
-        var online = (SimpleUserList)Send(101004u, false, "$id", GameInfo.Cookie, "size", "10");
+        var online = (SimpleUserList)Send((uint)NetworkCmd.NC_MSG_ONLINE_LIST, false, "$id", GameInfo.Cookie, "size", "10");
         SimpleUserDataMsg ranger = online.data.Find(u => u.name == "Ranger");
         typeof(LobbyState).GetMethod("GenOnLinePlayer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Single<LobbyState>.Instance, new object[] { ranger });
         HallAI ai = Single<LobbyState>.Instance.m_ai_list[0];

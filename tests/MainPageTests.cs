@@ -25,7 +25,7 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         object reply = null;
         var args = new NetworkArgument();
         args.AddParam("$id", "");
-        NetworkHandler.Instance.Request(101006, args, (id, msg) => reply = msg);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_NEWS, args, (id, msg) => reply = msg);
         var clock = Stopwatch.StartNew();
         while (reply == null && clock.Elapsed.TotalSeconds < 10)
         {
@@ -108,10 +108,10 @@ public class MainPageTests : IClassFixture<ServerStandIn>
         GameInfo.UserInfo.Update(checkin);
         GameInfo.Cookie = cookie;
         int gained = Single<GuideCenter>.Instance.cacheLevelUp;
-        GameInfo.UserInfo.Update(((NetMsg)Send(112004, false, "$id", cookie, "id", "101")).cache);
-        GameInfo.UserInfo.Update(((NetMsg)Send(112004, false, "$id", cookie, "id", "102")).cache);
+        GameInfo.UserInfo.Update(((NetMsg)Send((uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, false, "$id", cookie, "id", "101")).cache);
+        GameInfo.UserInfo.Update(((NetMsg)Send((uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, false, "$id", cookie, "id", "102")).cache);
         Assert.Equal(1, GameInfo.UserInfo.Level);
-        GameInfo.UserInfo.Update(((NetMsg)Send(112004, false, "$id", cookie, "id", "103")).cache);
+        GameInfo.UserInfo.Update(((NetMsg)Send((uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, false, "$id", cookie, "id", "103")).cache);
         Assert.Equal(2, GameInfo.UserInfo.Level);
         Assert.Equal(gained + 1, Single<GuideCenter>.Instance.cacheLevelUp);
     }

@@ -28,38 +28,38 @@ public class RaidTests : IClassFixture<ServerStandIn>
     {
         if (member != null) return member;
         CheckIn("veteran", "vet1234");
-        int club = ((UnionCreateMsg)Send(317003u, false, "$id", GameInfo.Cookie, "name", "Raiders", "icon", "1")).data.id;
-        Assert.Equal("NotEnoughItem", ((NetMsg)Send(317041u, true, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).msg);
-        Send(317036u, false, "$id", GameInfo.Cookie, "id", "3");
-        var raid = ((RaidOpenMsg)Send(317041u, false, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).data;
+        int club = ((UnionCreateMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_CREATE, false, "$id", GameInfo.Cookie, "name", "Raiders", "icon", "1")).data.id;
+        Assert.Equal("NotEnoughItem", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_OPEN, true, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).msg);
+        Send((uint)NetworkCmd.NC_MSG_CLUB_AWARD_PRAY, false, "$id", GameInfo.Cookie, "id", "3");
+        var raid = ((RaidOpenMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_OPEN, false, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).data;
         Assert.Equal((1, 60), (raid.gkid, raid.hp));
-        Assert.Equal(0, ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data.point);
+        Assert.Equal(0, ((UnionMainMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, false, "$id", GameInfo.Cookie, "id", club.ToString())).data.point);
 
         Send((uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER, false, "username", "raider", "password", "secret");
         var token = (ServerToken)Send((uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN, false, "username", "raider", "password", "secret");
         string uid = ((CreateMsg)Send((uint)NetworkCmd.NC_MSG_CREATE, false, "oid", token.data.oid, "token", token.data.token, "name", "raider", "zhiye", "1")).data._id;
         CheckIn("raider", "secret", uid);
-        Send(317034u, false, "$id", GameInfo.Cookie, "id", club.ToString());
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYCREATE, false, "$id", GameInfo.Cookie, "id", club.ToString());
         CheckIn("veteran", "vet1234");
-        Send(317033u, false, "$id", GameInfo.Cookie, "userid", uid, "accept", "1");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYREMOVE, false, "$id", GameInfo.Cookie, "userid", uid, "accept", "1");
         return member = uid;
     }
 
     // A solo fight of the stage as FightCenter.QuitFight reports it, with the damage of one skill.
     static RaidResultData Fight(int gkid, int damage)
     {
-        Send(317042u, false, "$id", GameInfo.Cookie, "gkid", gkid.ToString(), "multi", "0");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_START, false, "$id", GameInfo.Cookie, "gkid", gkid.ToString(), "multi", "0");
         var hurt = new FsDamageInfo { id = 2, damage = damage };
         var report = new FightReport { player_list = { new FrPlayerInfo { skill_list = { new FrSkillInfo { damage_list = { hurt } } } } } };
         var logs = ValneLix.JsonMapper.Instance.ToJson(new RiskCommitInfo { time = 30, report = report });
-        return ((RaidResultMsg)Send(317043u, false, "$id", GameInfo.Cookie, "gkid", gkid.ToString(), "logs", logs)).data;
+        return ((RaidResultMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_RESULT, false, "$id", GameInfo.Cookie, "gkid", gkid.ToString(), "logs", logs)).data;
     }
 
     [Fact]
     public void TheLeaderOpensAChapterForTheUnionsPointsAndAMemberMayNot()
     {
         CheckIn("raider", "secret", Opened());
-        Assert.Equal("NoRight", ((NetMsg)Send(317041u, true, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).msg);
+        Assert.Equal("NoRight", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_OPEN, true, "$id", GameInfo.Cookie, "cid", "1", "reset", "0")).msg);
     }
 
     static List<RaidItem> loot;
@@ -72,7 +72,7 @@ public class RaidTests : IClassFixture<ServerStandIn>
         var first = Fight(1, 25);
         Assert.Equal((1, 35), (first.raid.gkid, first.raid.hp));
         Assert.Empty(first.loot);
-        Assert.Equal("RaidTimesLimit", ((NetMsg)Send(317042u, true, "$id", GameInfo.Cookie, "gkid", "1", "multi", "0")).msg);
+        Assert.Equal("RaidTimesLimit", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_START, true, "$id", GameInfo.Cookie, "gkid", "1", "multi", "0")).msg);
         CheckIn("raider", "secret", member);
         var kill = Fight(1, 500);
         Assert.Equal((2, 60), (kill.raid.gkid, kill.raid.hp));
@@ -86,10 +86,10 @@ public class RaidTests : IClassFixture<ServerStandIn>
         Assert.Equal(3, lot.item);
         // stamped with the server's day, the one on which ClubAuctionPage lists it
         Assert.Equal(Single<ServerTime>.Instance.GetLongDayIndex(Single<ServerTime>.Instance.ConvertFromTimestamp(lot.time)).ToString(), lot.day);
-        var record = ((RaidRecordMsg)Send(317044u, false, "$id", GameInfo.Cookie, "gkid", "1")).data;
+        var record = ((RaidRecordMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_RECORD, false, "$id", GameInfo.Cookie, "gkid", "1")).data;
         Assert.Equal(("Raiders", 35), (record.first.name, record.first.dmg));
         Assert.Equal(35, record.most.dmg);
-        Assert.Equal(2, ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie)).data.raid["1"].gkid);
+        Assert.Equal(2, ((UnionMainMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, false, "$id", GameInfo.Cookie)).data.raid["1"].gkid);
     }
 
     [Fact]
@@ -97,25 +97,25 @@ public class RaidTests : IClassFixture<ServerStandIn>
     {
         string key = Killed().Single()._id;
         CheckIn("raider", "secret", member);
-        Assert.Equal("BidTooLow", ((NetMsg)Send(317046u, true, "$id", GameInfo.Cookie, "key", key, "value", "5")).msg);
-        Send(317046u, false, "$id", GameInfo.Cookie, "key", key, "value", "20");
-        Assert.Equal(15, ((IntMsg)Send(317049u, false, "$id", GameInfo.Cookie)).data);
+        Assert.Equal("BidTooLow", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTRAISE, true, "$id", GameInfo.Cookie, "key", key, "value", "5")).msg);
+        Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTRAISE, false, "$id", GameInfo.Cookie, "key", key, "value", "20");
+        Assert.Equal(15, ((IntMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_DKP_INFO, false, "$id", GameInfo.Cookie)).data);
         CheckIn("veteran", "vet1234");
-        Assert.Equal("BidTooLow", ((NetMsg)Send(317046u, true, "$id", GameInfo.Cookie, "key", key, "value", "20")).msg);
-        Send(317046u, false, "$id", GameInfo.Cookie, "key", key, "value", "25");
-        var lot = ((LootMsg)Send(317045u, false, "$id", GameInfo.Cookie)).data.Single();
+        Assert.Equal("BidTooLow", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTRAISE, true, "$id", GameInfo.Cookie, "key", key, "value", "20")).msg);
+        Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTRAISE, false, "$id", GameInfo.Cookie, "key", key, "value", "25");
+        var lot = ((LootMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTDATA, false, "$id", GameInfo.Cookie)).data.Single();
         Assert.Equal((25, 2, "Veteran", 25), (lot.auction.my, lot.auction.all, lot.dealer.name, lot.dealer.price));
-        Assert.Equal("Veteran", ((LootLogMsg)Send(317047u, false, "$id", GameInfo.Cookie, "page", "1")).data.rows.Single().dealer.name);
+        Assert.Equal("Veteran", ((LootLogMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTLOG, false, "$id", GameInfo.Cookie, "page", "1")).data.rows.Single().dealer.name);
     }
 
     [Fact]
     public void ThePointWarReadsTheRolesStandingAndRanksNoUnionWithoutPoints()
     {
         CheckIn("raider", "secret", Opened());
-        var war = ((ClubArenaDataMsg)Send(317053u, false, "$id", GameInfo.Cookie)).data;
+        var war = ((ClubArenaDataMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_DATA, false, "$id", GameInfo.Cookie)).data;
         Assert.Equal((0, 0, 0), (war.data.point, war.data.streak, war.data.reward));
         Assert.Empty(war.log);
-        Assert.Empty(((ClubArenaSortMsg)Send(317054u, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows);
+        Assert.Empty(((ClubArenaSortMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_SORT, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows);
     }
 
     [Fact]
@@ -126,7 +126,7 @@ public class RaidTests : IClassFixture<ServerStandIn>
         var listed = ((ServerListMsg)Send((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, false, "sid", "1", "oid", token.data.oid)).data;
         string knight = listed.First(r => r.name == "Knight")._id;
         CheckIn("veteran", "vet1234", knight);
-        uint knights = (uint)((UnionCreateMsg)Send(317003u, false, "$id", GameInfo.Cookie, "name", "Knights", "icon", "1")).data.id;
+        uint knights = (uint)((UnionCreateMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_CREATE, false, "$id", GameInfo.Cookie, "name", "Knights", "icon", "1")).data.id;
         uint raiders = (uint)CheckIn("raider", "secret", raider).club.id;
         using NetworkStream a = TeamTests.Connect(), b = TeamTests.Connect();
         foreach (var (s, uid, club, status) in new[] { (a, raider, knights, 0), (a, raider, raiders, 2), (b, knight, knights, 2) })
@@ -136,26 +136,26 @@ public class RaidTests : IClassFixture<ServerStandIn>
         }
         var told = TeamTests.Notice(TeamTests.Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
         var (fa, _, room) = TeamTests.Fight(told, raider, knight);
-        Assert.Equal("OpError", ((NetMsg)Send(317052u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Assert.Equal("OpError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_REPORT, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
         TeamTests.Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|0" });
         TeamTests.Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
         CheckIn("veteran", "vet1234", knight);
-        var report = ((ClubPointMsgReportRoot)Send(317052u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data;
+        var report = ((ClubPointMsgReportRoot)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_REPORT, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data;
         Assert.Equal((1, knight, 0, 1, 0), (report.stat, report.team[1][0].uid, report.team[1][0].rate, report.team[1][0].result, report.team[0][0].result));
-        Assert.Equal("OpError", ((NetMsg)Send(317052u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
-        Assert.Equal(("Knights", 1), ((ClubArenaSortMsg)Send(317054u, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows.Select(r => (r.name, r.val)).Single());
-        Assert.Equal("RewardNotExist", ((NetMsg)Send(317055u, true, "$id", GameInfo.Cookie, "id", "2")).msg);
+        Assert.Equal("OpError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_REPORT, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Assert.Equal(("Knights", 1), ((ClubArenaSortMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_SORT, false, "$id", GameInfo.Cookie, "point", "1", "start", "0", "end", "20")).data.rows.Select(r => (r.name, r.val)).Single());
+        Assert.Equal("RewardNotExist", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_DAY_AWARD, true, "$id", GameInfo.Cookie, "id", "2")).msg);
         // the winner's one point reaches the lowest award row, which the point fight page offers
         MainPageTests.LoadStaticData();
-        Single<UnionInfo>.Instance.clubPointData = ((ClubArenaDataMsg)Send(317053u, false, "$id", GameInfo.Cookie)).data;
+        Single<UnionInfo>.Instance.clubPointData = ((ClubArenaDataMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_DATA, false, "$id", GameInfo.Cookie)).data;
         Assert.True(UnionPointFightPage.CanReceive);
-        foreach (var (id, reward) in new[] { ("1", 317055u), ("1", 317056u) })
+        foreach (var (id, reward) in new[] { ("1", (uint)NetworkCmd.NC_MSG_CLUB_ARENA_DAY_AWARD), ("1", (uint)NetworkCmd.NC_MSG_CLUB_ARENA_AWARD) })
         {
             Send(reward, false, "$id", GameInfo.Cookie, "id", id);
             Assert.Equal("RewardReceived", ((NetMsg)Send(reward, true, "$id", GameInfo.Cookie, "id", id)).msg);
         }
         CheckIn("raider", "secret", raider);
-        Assert.Equal(1, ((ClubPointMsgReportRoot)Send(317052u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data.stat);
+        Assert.Equal(1, ((ClubPointMsgReportRoot)Send((uint)NetworkCmd.NC_MSG_CLUB_ARENA_REPORT, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data.stat);
         CheckIn("veteran", "vet1234", listed.First(r => r.name == "Veteran")._id);
     }
 }

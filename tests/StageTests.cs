@@ -139,15 +139,15 @@ public class StageTests : IClassFixture<ServerStandIn>
     public void ACaveFightCountsARunOfItsEventAndItsResultRewardsOnce()
     {
         string cookie = NewRole("caver");
-        Assert.Empty(((AdvEventRecordMsg)Send(315000u, false, "$id", cookie)).data);
-        var started = (NetMsg)Send(315001u, false, "$id", cookie, "id", "1");
+        Assert.Empty(((AdvEventRecordMsg)Send((uint)NetworkCmd.NC_MSG_ADV_EVENT_DATA, false, "$id", cookie)).data);
+        var started = (NetMsg)Send((uint)NetworkCmd.NC_MSG_ADV_EVENT_START, false, "$id", cookie, "id", "1");
         Assert.Equal(1, started.cache.info_set.record.events["1"]);
         // The VIP 0 row gives one run a day of each cave; stage 2 is the same cave's.
-        Assert.Equal("ChallangeTimesReachTop", ((NetMsg)Send(315001u, true, "$id", cookie, "id", "2")).msg);
+        Assert.Equal("ChallangeTimesReachTop", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ADV_EVENT_START, true, "$id", cookie, "id", "2")).msg);
 
-        var won = (NetMsg)Send(315002u, false, "$id", cookie, "id", "1", "logs", "{\"time\":45}");
+        var won = (NetMsg)Send((uint)NetworkCmd.NC_MSG_ADV_EVENT_RESULT, false, "$id", cookie, "id", "1", "logs", "{\"time\":45}");
         Assert.Equal(1, won.cache.item_add["6"]);
-        Assert.Equal(2, ((AdvEventRecordMsg)Send(315000u, false, "$id", cookie)).data["1"]);
-        Send(315002u, true, "$id", cookie, "id", "1", "logs", "{\"time\":45}");
+        Assert.Equal(2, ((AdvEventRecordMsg)Send((uint)NetworkCmd.NC_MSG_ADV_EVENT_DATA, false, "$id", cookie)).data["1"]);
+        Send((uint)NetworkCmd.NC_MSG_ADV_EVENT_RESULT, true, "$id", cookie, "id", "1", "logs", "{\"time\":45}");
     }
 }

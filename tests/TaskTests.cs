@@ -27,7 +27,7 @@ public class TaskTests : IClassFixture<ServerStandIn>
         return Send((NetworkCmd)id, all);
     }
 
-    private const uint StageStart = 112003, StageResult = 112004, DayTaskSubmit = 312001, AchieveSubmit = 306001;
+    private const uint StageStart = (uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, StageResult = (uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, DayTaskSubmit = (uint)NetworkCmd.NC_MSG_DAY_TASK_SUBMIT, AchieveSubmit = (uint)NetworkCmd.NC_MSG_ACHIEVEMENT_RECEIVE;
 
     [Fact]
     public void AStageWonCompletesTheFirstTaskTheDaysBattleAndAnAchievementEachClaimedOnce()

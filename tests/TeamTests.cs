@@ -34,20 +34,20 @@ public class TeamTests : IClassFixture<ServerStandIn>
         return (string)checkin.data["cookie"];
     }
 
-    static string Check(string cookie, string tuid) => ((CommonMsg)Send(328004u, false, "$id", cookie, "tuid", tuid)).data;
+    static string Check(string cookie, string tuid) => ((CommonMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_CHECK, false, "$id", cookie, "tuid", tuid)).data;
 
     [Fact]
     public void ARoomPostedIsListedCheckedAndTakenDown()
     {
         string veteran = VeteranCookie();
-        Send(328001u, false, "$id", veteran, "room", "7", "type", "1", "gkid", "2", "num", "1");
+        Send((uint)NetworkCmd.NC_MSG_ROOM_ADD, false, "$id", veteran, "room", "7", "type", "1", "gkid", "2", "num", "1");
         string squire = Role("squire");
-        var room = ((RoomMsg)Send(328000u, false, "$id", squire, "page", "0", "size", "20", "type", "1", "gkid", "2")).data.rows.Single();
+        var room = ((RoomMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_PAGE, false, "$id", squire, "page", "0", "size", "20", "type", "1", "gkid", "2")).data.rows.Single();
         Assert.Equal(("7", 1, "Veteran", 30), (room.room, room.num, room.owner.name, room.owner.lv));
-        Assert.Empty(((RoomMsg)Send(328000u, false, "$id", squire, "page", "0", "size", "20", "type", "1", "gkid", "3")).data.rows);
+        Assert.Empty(((RoomMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_PAGE, false, "$id", squire, "page", "0", "size", "20", "type", "1", "gkid", "3")).data.rows);
         Assert.Equal("true", Check(squire, room._id));
-        Send(328003u, false, "$id", veteran);
-        Assert.Empty(((RoomMsg)Send(328000u, false, "$id", squire, "page", "0", "size", "20")).data.rows);
+        Send((uint)NetworkCmd.NC_MSG_ROOM_DELETE, false, "$id", veteran);
+        Assert.Empty(((RoomMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_PAGE, false, "$id", squire, "page", "0", "size", "20")).data.rows);
         Assert.Equal("false", Check(squire, room._id));
     }
 
@@ -55,12 +55,12 @@ public class TeamTests : IClassFixture<ServerStandIn>
     public void ARoomOfNoStageIsRefusedAndAFullOneFailsItsCheck()
     {
         string veteran = VeteranCookie();
-        Assert.Equal("RoomError", ((NetMsg)Send(328001u, true, "$id", veteran, "room", "7", "type", "1", "gkid", "99", "num", "1")).msg);
-        Assert.Equal("RoomError", ((NetMsg)Send(328001u, true, "$id", veteran, "room", "7", "type", "4", "gkid", "1", "num", "1")).msg);
-        Send(328001u, false, "$id", veteran, "room", "8", "type", "1", "gkid", "1", "num", "3");
-        var room = ((RoomMsg)Send(328000u, false, "$id", veteran, "page", "0", "size", "20")).data.rows.Single();
+        Assert.Equal("RoomError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_ADD, true, "$id", veteran, "room", "7", "type", "1", "gkid", "99", "num", "1")).msg);
+        Assert.Equal("RoomError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_ADD, true, "$id", veteran, "room", "7", "type", "4", "gkid", "1", "num", "1")).msg);
+        Send((uint)NetworkCmd.NC_MSG_ROOM_ADD, false, "$id", veteran, "room", "8", "type", "1", "gkid", "1", "num", "3");
+        var room = ((RoomMsg)Send((uint)NetworkCmd.NC_MSG_ROOM_PAGE, false, "$id", veteran, "page", "0", "size", "20")).data.rows.Single();
         Assert.Equal("false", Check(veteran, room._id));
-        Send(328003u, false, "$id", veteran);
+        Send((uint)NetworkCmd.NC_MSG_ROOM_DELETE, false, "$id", veteran);
     }
 
     // The board closed before its list arrives leaves no sync waiting to ask for it again.
@@ -200,7 +200,7 @@ public class TeamTests : IClassFixture<ServerStandIn>
         var (fa, fb, room) = Fight(told, ua, ub);
         Assert.Equal("0,1", string.Join(",", room.players.Select(p => p.team)));
         CheckIn("fieldA", "secret", ua);
-        Assert.Equal("OpError", ((NetMsg)Send(311004u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Assert.Equal("OpError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ZC_REPORT, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
         Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });
         // The other side plays the game over (its scores) on a later frame, before the end comes.
         Until(fb, SocketMsgType.FIGHT_MOTIFIER_RESP, FightMotiType.MSG);
@@ -208,8 +208,8 @@ public class TeamTests : IClassFixture<ServerStandIn>
         Until(fb, SocketMsgType.PROCESS_FIGHT_RESP, 1);
         Assert.True(clock.ElapsedMilliseconds > 500);
         Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
-        Assert.Equal(20, ((ZhanChangReportRoot)Send(311004u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data);
-        Assert.Equal("OpError", ((NetMsg)Send(311004u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Assert.Equal(20, ((ZhanChangReportRoot)Send((uint)NetworkCmd.NC_MSG_ZC_REPORT, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data);
+        Assert.Equal("OpError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ZC_REPORT, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
     }
 
     [Fact]
@@ -227,16 +227,16 @@ public class TeamTests : IClassFixture<ServerStandIn>
         var told = Notice(Until(a, SocketMsgType.ROOM_NOTIFIER_RESP, 2));
         var (fa, _, room) = Fight(told, ua, ub);
         Assert.Equal("0,1", string.Join(",", room.players.Select(p => p.team)));
-        Assert.Equal("OpError", ((NetMsg)Send(311001u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        Assert.Equal("OpError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_AREAN_REPORT, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
         Write(fa, SocketMsgType.SYS_FIGHT_REQ, new EFight.Message_SYS_FIGHT_REQ { msg = (int)DriveMsgType.GAME_OVER + "|1" });
         Until(fa, SocketMsgType.PROCESS_FIGHT_RESP, 1);
-        var report = ((ArenaMsgReportRoot)Send(311001u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data;
+        var report = ((ArenaMsgReportRoot)Send((uint)NetworkCmd.NC_MSG_AREAN_REPORT, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data;
         Assert.Equal((1, ub, 0, 16, ua, 0), (report.stat, report.team[1][0].uid, report.team[1][0].rate, report.team[1][0].result, report.team[0][0].uid, report.team[0][0].result));
-        Assert.Equal("OpError", ((NetMsg)Send(311001u, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
-        var b33 = ((ArenaMsgInfoRoot)Send(311000u, false, "$id", GameInfo.Cookie)).data.B33;
+        Assert.Equal("OpError", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_AREAN_REPORT, true, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).msg);
+        var b33 = ((ArenaMsgInfoRoot)Send((uint)NetworkCmd.NC_MSG_ARENA_INFO, false, "$id", GameInfo.Cookie)).data.B33;
         Assert.Equal((160, 1), (b33.score, b33.rank));
         CheckIn("arenaA", "secret", ua);
-        Assert.Equal(0, ((ArenaMsgReportRoot)Send(311001u, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data.team[0][0].result);
+        Assert.Equal(0, ((ArenaMsgReportRoot)Send((uint)NetworkCmd.NC_MSG_AREAN_REPORT, false, "$id", GameInfo.Cookie, "key", told.fightid, "logs", "{\"star\":1}")).data.team[0][0].result);
     }
 
     [Fact]

@@ -127,11 +127,11 @@ public class TrainTests : IClassFixture<ServerStandIn>
         string cookie = NewWarrior("Elemental");
         for (int lv = 1; lv <= 4; lv++)
         {
-            var raised = (IntMsg)Send((NetworkCmd)107000, "$id", cookie, "id", "1");
+            var raised = (IntMsg)Send(NetworkCmd.NC_MSG_ELEMENT_ADD, "$id", cookie, "id", "1");
             Assert.Equal(1, raised.data);
             Assert.Equal(1000 * lv, (int)raised.cache.info_sub["gb"]);
         }
-        var refused = Send((NetworkCmd)107000, "$id", cookie, "id", "1");
+        var refused = Send(NetworkCmd.NC_MSG_ELEMENT_ADD, "$id", cookie, "id", "1");
         Assert.Equal("NotEnoughItem", refused.msg);
     }
 }

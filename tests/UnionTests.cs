@@ -47,22 +47,22 @@ public class UnionTests : IClassFixture<ServerStandIn>
         ui.ReleaseImmediately();
 
         string squire = NewRole("squire");
-        Assert.Equal("LevelLimit", ((NetMsg)Send(317003u, true, "$id", GameInfo.Cookie, "name", "Squires")).msg);
-        var found = ((UnionListMsg)Send(317001u, false, "$id", GameInfo.Cookie, "name", "Knig")).data.Single();
+        Assert.Equal("LevelLimit", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_CREATE, true, "$id", GameInfo.Cookie, "name", "Squires")).msg);
+        var found = ((UnionListMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_SEARCH, false, "$id", GameInfo.Cookie, "name", "Knig")).data.Single();
         Assert.Equal(1, found.member);
-        Send(317034u, false, "$id", GameInfo.Cookie, "id", found._id.ToString());
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYCREATE, false, "$id", GameInfo.Cookie, "id", found._id.ToString());
 
         CheckIn("veteran", "vet1234");
-        var applies = ((UnionMemApplyMsg)Send(317031u, false, "$id", GameInfo.Cookie)).data;
+        var applies = ((UnionMemApplyMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYLIST, false, "$id", GameInfo.Cookie)).data;
         Assert.Equal(squire, applies.Single()._id);
-        Send(317033u, false, "$id", GameInfo.Cookie, "userid", squire, "accept", "1");
-        Assert.Equal(2, ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.rows.Count);
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYREMOVE, false, "$id", GameInfo.Cookie, "userid", squire, "accept", "1");
+        Assert.Equal(2, ((UnionMemberMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_MEMBER, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.rows.Count);
 
         Assert.Equal(club.id, CheckIn("squire", "secret", squire).club.id);
-        Assert.Equal(2, ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.rows.Count);
-        Assert.Equal(2, ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.member);
-        Assert.Equal("InClub", ((NetMsg)Send(317034u, true, "$id", GameInfo.Cookie, "id", found._id.ToString())).msg);
-        Assert.Equal("NoRight", ((NetMsg)Send(317033u, true, "$id", GameInfo.Cookie, "userid", squire, "accept", "1")).msg);
+        Assert.Equal(2, ((UnionMemberMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_MEMBER, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.rows.Count);
+        Assert.Equal(2, ((UnionMainMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, false, "$id", GameInfo.Cookie, "id", club.id.ToString())).data.member);
+        Assert.Equal("InClub", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYCREATE, true, "$id", GameInfo.Cookie, "id", found._id.ToString())).msg);
+        Assert.Equal("NoRight", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYREMOVE, true, "$id", GameInfo.Cookie, "userid", squire, "accept", "1")).msg);
         founded = (club.id, squire);
         return founded.Value;
     }
@@ -72,7 +72,7 @@ public class UnionTests : IClassFixture<ServerStandIn>
     {
         var (club, member) = TwoMembers();
         CheckIn("veteran", "vet1234");
-        Assert.Equal(2, ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data.rows.Count);
+        Assert.Equal(2, ((UnionMemberMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_MEMBER, false, "$id", GameInfo.Cookie, "id", club.ToString())).data.rows.Count);
     }
 
     [Fact]
@@ -80,15 +80,15 @@ public class UnionTests : IClassFixture<ServerStandIn>
     {
         var (club, member) = TwoMembers();
         CheckIn("veteran", "vet1234");
-        Send(317014u, false, "$id", GameInfo.Cookie, "userid", member, "level", "8");
-        Send(317011u, false, "$id", GameInfo.Cookie, "msg", "Raid at eight", "id", club.ToString());
-        var data = ((UnionMainMsg)Send(317004u, false, "$id", GameInfo.Cookie, "id", club.ToString())).data;
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_DUTY, false, "$id", GameInfo.Cookie, "userid", member, "level", "8");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_NEWS, false, "$id", GameInfo.Cookie, "msg", "Raid at eight", "id", club.ToString());
+        var data = ((UnionMainMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, false, "$id", GameInfo.Cookie, "id", club.ToString())).data;
         Assert.Equal("Raid at eight", data.news);
-        var rows = ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie)).data.rows;
+        var rows = ((UnionMemberMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_MEMBER, false, "$id", GameInfo.Cookie)).data.rows;
         Assert.Equal(8, rows.Single(m => m._id == member).club.level);
-        Send(317014u, false, "$id", GameInfo.Cookie, "userid", member, "level", "0");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_DUTY, false, "$id", GameInfo.Cookie, "userid", member, "level", "0");
         CheckIn("squire", "secret", member);
-        Assert.Equal("NoRight", ((NetMsg)Send(317011u, true, "$id", GameInfo.Cookie, "msg", "Mine")).msg);
+        Assert.Equal("NoRight", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_NEWS, true, "$id", GameInfo.Cookie, "msg", "Mine")).msg);
     }
 
     // The member list's last login (as UnionMemberNode shows it) counts in the server's time as
@@ -99,7 +99,7 @@ public class UnionTests : IClassFixture<ServerStandIn>
         TwoMembers();
         CheckIn("veteran", "vet1234");
         ServerTime.Instance.Init(System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-        var rows = ((UnionMemberMsg)Send(317002u, false, "$id", GameInfo.Cookie)).data.rows;
+        var rows = ((UnionMemberMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_MAIN_MEMBER, false, "$id", GameInfo.Cookie)).data.rows;
         Assert.Equal(Localization.Get("MinutesAgo", 1), Utility.LastLoginToString(rows.Single(m => m.name == "Veteran").login));
         Assert.Equal(Localization.Get("HoursAgo", 3), Utility.LastLoginToString(rows[0].login - 3 * 3600));
     }
@@ -109,12 +109,12 @@ public class UnionTests : IClassFixture<ServerStandIn>
     {
         var (_, member) = TwoMembers();
         var before = CheckIn("squire", "secret", member);
-        Send(317036u, false, "$id", GameInfo.Cookie, "id", "1");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_AWARD_PRAY, false, "$id", GameInfo.Cookie, "id", "1");
         var after = CheckIn("squire", "secret", member);
         Assert.Equal(1000, System.Convert.ToInt32(before["gb"]) - System.Convert.ToInt32(after["gb"]));
         Assert.Equal(1, after.item["4"] - (before.item.ContainsKey("4") ? before.item["4"] : 0));
-        Assert.Equal("squire", ((PrayListMsg)Send(317037u, false, "$id", GameInfo.Cookie)).data[0].name);
-        Assert.Equal("PrayTimesLimit", ((NetMsg)Send(317036u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+        Assert.Equal("squire", ((PrayListMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_PRAY_LIST, false, "$id", GameInfo.Cookie)).data[0].name);
+        Assert.Equal("PrayTimesLimit", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_AWARD_PRAY, true, "$id", GameInfo.Cookie, "id", "1")).msg);
     }
 
     [Fact]
@@ -122,17 +122,17 @@ public class UnionTests : IClassFixture<ServerStandIn>
     {
         var (_, member) = TwoMembers();
         CheckIn("squire", "secret", member);
-        Assert.Equal("TaskNotFinish", ((NetMsg)Send(317051u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
-        var tasks = ((ClubTaskMsg)Send(317050u, false, "$id", GameInfo.Cookie, "refresh", "0")).data;
-        Assert.Equal("TaskNotExist", ((NetMsg)Send(317038u, true, "$id", GameInfo.Cookie, "id", "99", "user", "")).msg);
-        Send(317038u, false, "$id", GameInfo.Cookie, "id", tasks.taskList[0].ToString(), "user", "");
-        Send(317039u, false, "$id", GameInfo.Cookie);
+        Assert.Equal("TaskNotFinish", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_REWARD, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+        var tasks = ((ClubTaskMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_DATA, false, "$id", GameInfo.Cookie, "refresh", "0")).data;
+        Assert.Equal("TaskNotExist", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_START, true, "$id", GameInfo.Cookie, "id", "99", "user", "")).msg);
+        Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_START, false, "$id", GameInfo.Cookie, "id", tasks.taskList[0].ToString(), "user", "");
+        Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_RESULT, false, "$id", GameInfo.Cookie);
         var before = CheckIn("squire", "secret", member);
-        Assert.Equal(tasks.clubTask + 1, ((ClubTaskMsg)Send(317050u, false, "$id", GameInfo.Cookie, "refresh", "0")).data.clubTask);
-        Send(317051u, false, "$id", GameInfo.Cookie, "id", "1");
+        Assert.Equal(tasks.clubTask + 1, ((ClubTaskMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_DATA, false, "$id", GameInfo.Cookie, "refresh", "0")).data.clubTask);
+        Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_REWARD, false, "$id", GameInfo.Cookie, "id", "1");
         var after = CheckIn("squire", "secret", member);
         Assert.Equal(2000, System.Convert.ToInt32(after["gb"]) - System.Convert.ToInt32(before["gb"]));
-        Assert.Equal("RewardReceived", ((NetMsg)Send(317051u, true, "$id", GameInfo.Cookie, "id", "1")).msg);
+        Assert.Equal("RewardReceived", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_REWARD, true, "$id", GameInfo.Cookie, "id", "1")).msg);
 
         // the task page then counts toward the next row, and reads the day's list once all of it is won
         UIHandler ui = MainPageTests.LoadStaticData();
@@ -151,8 +151,8 @@ public class UnionTests : IClassFixture<ServerStandIn>
             Assert.Equal("1/3", page.progress_val_label.text);
             foreach (int task in tasks.taskList.Skip(1))
             {
-                Send(317038u, false, "$id", GameInfo.Cookie, "id", task.ToString(), "user", "");
-                Send(317039u, false, "$id", GameInfo.Cookie);
+                Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_START, false, "$id", GameInfo.Cookie, "id", task.ToString(), "user", "");
+                Send((uint)NetworkCmd.NC_MSG_CLUB_TASK_RESULT, false, "$id", GameInfo.Cookie);
             }
             page.GetTaskList(0);
             while (page.progress_val_label.text != "3/3" && clock.Elapsed.TotalSeconds < 20) EngineHost.RunFrame(0.02f);
