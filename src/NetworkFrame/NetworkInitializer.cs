@@ -71,7 +71,7 @@ namespace NetworkFrame
 
             //登录服务器
             NetworkCommand loginCommand = new NetworkCommand();
-            loginCommand.mId = 100000;
+            loginCommand.mId = (uint)NetworkCmd.NC_MSG_LOGIN;
             loginCommand.mUrl = "{0}/user/login";
             loginCommand.mRuntimeClass = "NetworkFrame.AccountMsg";
             loginCommand.isBlock = true;
@@ -79,7 +79,7 @@ namespace NetworkFrame
 
             //创建账户
             NetworkCommand registerCommand = new NetworkCommand();
-            registerCommand.mId = 100001;
+            registerCommand.mId = (uint)NetworkCmd.NC_MSG_REGISTER;
             registerCommand.mUrl = "{0}/test/register";
             registerCommand.mRuntimeClass = "NetworkFrame.RegisterMsg";
             registerCommand.isBlock = true;
@@ -87,7 +87,7 @@ namespace NetworkFrame
 
             //账户签到
             NetworkCommand chexkinCommand = new NetworkCommand();
-            chexkinCommand.mId = 100002;
+            chexkinCommand.mId = (uint)NetworkCmd.NC_MSG_CHECKIN;
             chexkinCommand.mUrl = "{0}/user/login";
             chexkinCommand.mRuntimeClass = "NetworkFrame.CheckinMsg";
             chexkinCommand.isBlock = true;
@@ -95,14 +95,14 @@ namespace NetworkFrame
 
             //创建角色
             NetworkCommand createRoleCommand = new NetworkCommand();
-            createRoleCommand.mId = 100003;
+            createRoleCommand.mId = (uint)NetworkCmd.NC_MSG_CREATE;
             createRoleCommand.mUrl = "{0}/user/register";
             createRoleCommand.mRuntimeClass = "NetworkFrame.CreateMsg";
             createRoleCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(createRoleCommand.mId, createRoleCommand);
 
             NetworkCommand recordCommand = new NetworkCommand();
-            recordCommand.mId = 100005;
+            recordCommand.mId = (uint)NetworkCmd.NC_MSG_USER_ORDER;
             recordCommand.mUrl = "{0}/user/order";
             recordCommand.mRuntimeClass = "NetworkFrame.UserOrderMsg";
             recordCommand.isBlock = true;
@@ -110,7 +110,7 @@ namespace NetworkFrame
 
             //设置
             NetworkCommand configCommand = new NetworkCommand();
-            configCommand.mId = 100006;
+            configCommand.mId = (uint)NetworkCmd.NC_MSG_USER_SET;
             configCommand.mUrl = "{0}/user/setting";
             configCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             configCommand.isBlock = true;
@@ -118,7 +118,7 @@ namespace NetworkFrame
 
             //调试
             NetworkCommand testCommand = new NetworkCommand();
-            testCommand.mId = 100007;
+            testCommand.mId = (uint)NetworkCmd.NC_MSG_USER_TEST;
             testCommand.mUrl = "{0}/user/test";
             testCommand.mRuntimeClass = "NetworkFrame.CheckinMsg";
             testCommand.isBlock = true;
@@ -126,7 +126,7 @@ namespace NetworkFrame
 
             //服务器认证
             NetworkCommand tokenCommand = new NetworkCommand();
-            tokenCommand.mId = 100008;
+            tokenCommand.mId = (uint)NetworkCmd.NC_MSG_PLATFROM_LOGIN;
             tokenCommand.mUrl = "Platform/{0}/token";
             tokenCommand.mRuntimeClass = "NetworkFrame.ServerToken";
             tokenCommand.isBlock = true;
@@ -135,7 +135,7 @@ namespace NetworkFrame
 
             //平台注册服务器
             NetworkCommand pregisterCommand = new NetworkCommand();
-            pregisterCommand.mId = 100009;
+            pregisterCommand.mId = (uint)NetworkCmd.NC_MSG_PLATFROM_REGISTER;
             pregisterCommand.mUrl = "Platform/{0}/register";
             pregisterCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             pregisterCommand.isBlock = false;
@@ -145,7 +145,7 @@ namespace NetworkFrame
 
             //忘记密码找回
             NetworkCommand resetpassCommand = new NetworkCommand();
-            resetpassCommand.mId = 100010;
+            resetpassCommand.mId = (uint)NetworkCmd.NC_MSG_PLATFROM_CHANGE_PASSWORD;
             resetpassCommand.mUrl = "Platform/{0}/resetPass";
             resetpassCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             resetpassCommand.isBlock = false;
@@ -154,7 +154,7 @@ namespace NetworkFrame
 
             //客户端日志
             NetworkCommand logCommand = new NetworkCommand();
-            logCommand.mId = 100011;
+            logCommand.mId = (uint)NetworkCmd.NC_MSG_SYNC_LOG;
             logCommand.mUrl = "{0}/logs/client";
             logCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             logCommand.isBlock = false;
@@ -163,7 +163,7 @@ namespace NetworkFrame
 
             //ping
             NetworkCommand pingCommand = new NetworkCommand();
-            pingCommand.mId = 100012;
+            pingCommand.mId = (uint)NetworkCmd.NC_MSG_PING;
             pingCommand.mUrl = "{0}/game/ping";
             pingCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             pingCommand.isBlock = false;
@@ -172,7 +172,7 @@ namespace NetworkFrame
 
             //服务器
             NetworkCommand serverCommand = new NetworkCommand();
-            serverCommand.mId = 101000;
+            serverCommand.mId = (uint)NetworkCmd.NC_MSG_SERVER_LIST;
             serverCommand.mUrl = "Platform/{0}/server";
             serverCommand.mRuntimeClass = "NetworkFrame.ServerMsg";
             serverCommand.isBlock = true;
@@ -180,7 +180,7 @@ namespace NetworkFrame
             NetworkHandler.Instance.RegisterCommand(serverCommand.mId, serverCommand);
 
             NetworkCommand lastServerCommand = new NetworkCommand();
-            lastServerCommand.mId = 101001;
+            lastServerCommand.mId = (uint)NetworkCmd.NC_MSG_LAST_SERVER;
             lastServerCommand.mUrl = "Platform/{0}/ulogs";
             lastServerCommand.mRuntimeClass = "NetworkFrame.LastServerMsg";
             lastServerCommand.isBlock = true;
@@ -189,7 +189,7 @@ namespace NetworkFrame
 
             //服务器角色列表
             NetworkCommand serverListCommand = new NetworkCommand();
-            serverListCommand.mId = 101002;
+            serverListCommand.mId = (uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST;
             serverListCommand.mUrl = "{0}/user/role";
             serverListCommand.mRuntimeClass = "NetworkFrame.ServerListMsg";
             serverListCommand.isBlock = false;
@@ -198,7 +198,7 @@ namespace NetworkFrame
 
             //引导
             NetworkCommand guideCommand = new NetworkCommand();
-            guideCommand.mId = 101005;
+            guideCommand.mId = (uint)NetworkCmd.NC_MSG_GUIDE;
             guideCommand.mUrl = "{0}/user/guide";
             guideCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             guideCommand.isBlock = true;
@@ -206,7 +206,7 @@ namespace NetworkFrame
 
             //公告
             NetworkCommand announceCommand = new NetworkCommand();
-            announceCommand.mId = 101006;
+            announceCommand.mId = (uint)NetworkCmd.NC_MSG_NEWS;
             announceCommand.mUrl = "Platform/{0}/news";
             announceCommand.mRuntimeClass = "NetworkFrame.AnnounceData";
             announceCommand.isBlock = true;
@@ -215,21 +215,21 @@ namespace NetworkFrame
 
             //删除角色
             NetworkCommand destroyCommand = new NetworkCommand();
-            destroyCommand.mId = 101003;
+            destroyCommand.mId = (uint)NetworkCmd.NC_MSG_SERVER_ROLE_DEL;
             destroyCommand.mUrl = "{0}/user/destroy";
             destroyCommand.mRuntimeClass = "NetworkFrame.StringMsg";
             destroyCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(destroyCommand.mId, destroyCommand);
 
             NetworkCommand gameOnlineCommand = new NetworkCommand();
-            gameOnlineCommand.mId = 101004;
+            gameOnlineCommand.mId = (uint)NetworkCmd.NC_MSG_ONLINE_LIST;
             gameOnlineCommand.mUrl = "{0}/game/online";
             gameOnlineCommand.mRuntimeClass = "NetworkFrame.SimpleUserList";
             gameOnlineCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(gameOnlineCommand.mId, gameOnlineCommand);
 
             NetworkCommand mCtrlCommand = new NetworkCommand();
-            mCtrlCommand.mId = 101007;
+            mCtrlCommand.mId = (uint)NetworkCmd.NC_MSG_SWITCH;
             mCtrlCommand.mUrl = "Platform/{0}/MCtrl";
             mCtrlCommand.mRuntimeClass = "NetworkFrame.SwitchMsgData";
             mCtrlCommand.isBlock = true;
@@ -237,7 +237,7 @@ namespace NetworkFrame
             NetworkHandler.Instance.RegisterCommand(mCtrlCommand.mId, mCtrlCommand);
             //购买
             NetworkCommand shopCommand = new NetworkCommand();
-            shopCommand.mId = 102000;
+            shopCommand.mId = (uint)NetworkCmd.NC_MSG_BUY_GIFTPACK;
             shopCommand.mUrl = "{0}/shop/buy";
             shopCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             shopCommand.isBlock = true;
@@ -245,7 +245,7 @@ namespace NetworkFrame
 
             //市场列表
             NetworkCommand marketList = new NetworkCommand();
-            marketList.mId = 102001;
+            marketList.mId = (uint)NetworkCmd.NC_MSG_SHOPLIST;
             marketList.mUrl = "{0}/market/list";
             marketList.mRuntimeClass = "NetworkFrame.TwoDimIntMsg";
             marketList.isBlock = true;
@@ -253,7 +253,7 @@ namespace NetworkFrame
 
             //市场购买
             NetworkCommand marketBuy = new NetworkCommand();
-            marketBuy.mId = 102002;
+            marketBuy.mId = (uint)NetworkCmd.NC_MSG_BUY_SHOPITEM;
             marketBuy.mUrl = "{0}/market/buy";
             marketBuy.mRuntimeClass = "NetworkFrame.IntMsg";
             marketBuy.isBlock = true;
@@ -261,7 +261,7 @@ namespace NetworkFrame
 
             //市场刷新
             NetworkCommand marketRef = new NetworkCommand();
-            marketRef.mId = 102003;
+            marketRef.mId = (uint)NetworkCmd.NC_MSG_SHOP_REFRESH;
             marketRef.mUrl = "{0}/market/ref";
             marketRef.mRuntimeClass = "NetworkFrame.TwoDimIntMsg";
             marketRef.isBlock = true;
@@ -269,7 +269,7 @@ namespace NetworkFrame
 
             //兑换码
             NetworkCommand marketExchange = new NetworkCommand();
-            marketExchange.mId = 102004;
+            marketExchange.mId = (uint)NetworkCmd.NC_MSG_BUY_STATICSHOPITEM;
             marketExchange.mUrl = "{0}/market/exchange";
             marketExchange.mRuntimeClass = "NetworkFrame.StringMsg";
             marketExchange.isBlock = true;
@@ -277,7 +277,7 @@ namespace NetworkFrame
 
             //商店竞技场
             NetworkCommand marketArena = new NetworkCommand();
-            marketArena.mId = 102005;
+            marketArena.mId = (uint)NetworkCmd.NC_MSG_BUY_ARENASHOP;
             marketArena.mUrl = "{0}/market/arena";
             marketArena.mRuntimeClass = "NetworkFrame.StringMsg";
             marketArena.isBlock = true;
@@ -285,14 +285,14 @@ namespace NetworkFrame
 
             //出售
             NetworkCommand itemSell = new NetworkCommand();
-            itemSell.mId = 103000;
+            itemSell.mId = (uint)NetworkCmd.NC_MSG_SELL_ITEM;
             itemSell.mUrl = "{0}/item/sell";
             itemSell.mRuntimeClass = "NetworkFrame.NetMsg";
             itemSell.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(itemSell.mId, itemSell);
 
             NetworkCommand itemUse = new NetworkCommand();
-            itemUse.mId = 103001;
+            itemUse.mId = (uint)NetworkCmd.NC_MSG_USE_ITEM;
             itemUse.mUrl = "{0}/item/use";
             itemUse.mRuntimeClass = "NetworkFrame.NetMsg";
             itemUse.isBlock = true;
@@ -300,7 +300,7 @@ namespace NetworkFrame
 
             //天赋
             NetworkCommand talentSelect = new NetworkCommand();
-            talentSelect.mId = 104000;
+            talentSelect.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_TALENT;
             talentSelect.mUrl = "{0}/talent/select";
             talentSelect.mRuntimeClass = "NetworkFrame.TalentMsg";
             talentSelect.isBlock = true;
@@ -308,14 +308,14 @@ namespace NetworkFrame
 
             //重置筛子
             NetworkCommand talentReset = new NetworkCommand();
-            talentReset.mId = 104001;
+            talentReset.mId = (uint)NetworkCmd.NC_MSG_RESET_TALENT;
             talentReset.mUrl = "{0}/talent/reset";
             talentReset.mRuntimeClass = "NetworkFrame.NetMsg";
             talentReset.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(talentReset.mId, talentReset);
 
             NetworkCommand talentStart = new NetworkCommand();
-            talentStart.mId = 104002;
+            talentStart.mId = (uint)NetworkCmd.NC_MSG_TALENT_CHALLENGE;
             talentStart.mUrl = "{0}/talent/start";
             talentStart.mRuntimeClass = "NetworkFrame.NetMsg";
             talentStart.isBlock = true;
@@ -323,7 +323,7 @@ namespace NetworkFrame
 
             //结果处理
             NetworkCommand talentResult = new NetworkCommand();
-            talentResult.mId = 104003;
+            talentResult.mId = (uint)NetworkCmd.NC_MSG_TALENT_RESULT;
             talentResult.mUrl = "{0}/talent/result";
             talentResult.mRuntimeClass = "NetworkFrame.IntListMsg";
             talentResult.isBlock = true;
@@ -331,7 +331,7 @@ namespace NetworkFrame
 
             //野心抖动信息获取
             NetworkCommand ambitZhufu = new NetworkCommand();
-            ambitZhufu.mId = 105000;
+            ambitZhufu.mId = (uint)NetworkCmd.NC_MSG_AMBIT_BLESSING;
             ambitZhufu.mUrl = "{0}/ambit/zhufu";
             ambitZhufu.mRuntimeClass = "NetworkFrame.AmbitMsg";
             ambitZhufu.isBlock = true;
@@ -339,7 +339,7 @@ namespace NetworkFrame
 
             //野心抖动开始
             NetworkCommand ambitStart = new NetworkCommand();
-            ambitStart.mId = 105001;
+            ambitStart.mId = (uint)NetworkCmd.NC_MSG_AMBIT_START;
             ambitStart.mUrl = "{0}/ambit/start";
             ambitStart.mRuntimeClass = "NetworkFrame.NetMsg";
             ambitStart.isBlock = true;
@@ -347,7 +347,7 @@ namespace NetworkFrame
 
             //野心抖动提交
             NetworkCommand ambitResult = new NetworkCommand();
-            ambitResult.mId = 105002;
+            ambitResult.mId = (uint)NetworkCmd.NC_MSG_AMBIT_RESULT;
             ambitResult.mUrl = "{0}/ambit/result";
             ambitResult.mRuntimeClass = "NetworkFrame.AmbitMsg";
             ambitResult.isBlock = true;
@@ -355,7 +355,7 @@ namespace NetworkFrame
 
             //称号装备
             NetworkCommand titleSelect = new NetworkCommand();
-            titleSelect.mId = 106000;
+            titleSelect.mId = (uint)NetworkCmd.NC_MSG_TITLE_ACTIVE;
             titleSelect.mUrl = "{0}/title/select";
             titleSelect.mRuntimeClass = "NetworkFrame.IntListMsg";
             titleSelect.isBlock = true;
@@ -363,7 +363,7 @@ namespace NetworkFrame
 
             //元素升级
             NetworkCommand elementLevel = new NetworkCommand();
-            elementLevel.mId = 107000;
+            elementLevel.mId = (uint)NetworkCmd.NC_MSG_ELEMENT_ADD;
             elementLevel.mUrl = "{0}/element/level";
             elementLevel.mRuntimeClass = "NetworkFrame.IntMsg";
             elementLevel.isBlock = true;
@@ -371,7 +371,7 @@ namespace NetworkFrame
 
             //技能装配
             NetworkCommand skillSelect = new NetworkCommand();
-            skillSelect.mId = 108000;
+            skillSelect.mId = (uint)NetworkCmd.NC_MSG_SKILL_ACTIVE;
             skillSelect.mUrl = "{0}/skill/select";
             skillSelect.mRuntimeClass = "NetworkFrame.IntListMsg";
             skillSelect.isBlock = true;
@@ -379,7 +379,7 @@ namespace NetworkFrame
 
             //技能升级
             NetworkCommand skillLevel = new NetworkCommand();
-            skillLevel.mId = 108001;
+            skillLevel.mId = (uint)NetworkCmd.NC_MSG_SKILL_LEVELUP;
             skillLevel.mUrl = "{0}/skill/level";
             skillLevel.mRuntimeClass = "NetworkFrame.LongMsg";
             skillLevel.isBlock = true;
@@ -387,7 +387,7 @@ namespace NetworkFrame
 
             //技能重置
             NetworkCommand skillReset = new NetworkCommand();
-            skillReset.mId = 108004;
+            skillReset.mId = (uint)NetworkCmd.NC_MSG_SKILL_RESET;
             skillReset.mUrl = "{0}/skill/reset";
             skillReset.mRuntimeClass = "NetworkFrame.NetMsg";
             skillReset.isBlock = true;
@@ -395,7 +395,7 @@ namespace NetworkFrame
 
             //符文合成
             NetworkCommand fuwenMake = new NetworkCommand();
-            fuwenMake.mId = 108002;
+            fuwenMake.mId = (uint)NetworkCmd.NC_MSG_SKILL_RUNE;
             fuwenMake.mUrl = "{0}/skill/fuwen";
             fuwenMake.mRuntimeClass = "NetworkFrame.StringMsg";
             fuwenMake.isBlock = true;
@@ -403,7 +403,7 @@ namespace NetworkFrame
 
             //技能数据
             NetworkCommand skillData = new NetworkCommand();
-            skillData.mId = 108003;
+            skillData.mId = (uint)NetworkCmd.NC_MSG_SKILL_DATA;
             skillData.mUrl = "{0}/skill/data";
             skillData.mRuntimeClass = "NetworkFrame.CheckinMsg";
             skillData.isBlock = true;
@@ -411,7 +411,7 @@ namespace NetworkFrame
 
             //属性升级
             NetworkCommand attrLevel = new NetworkCommand();
-            attrLevel.mId = 109000;
+            attrLevel.mId = (uint)NetworkCmd.NC_MSG_GET_ATTRIBUTES;
             attrLevel.mUrl = "{0}/data/attr";
             attrLevel.mRuntimeClass = "NetworkFrame.TwoDimIntMsg";
             attrLevel.isBlock = true;
@@ -419,7 +419,7 @@ namespace NetworkFrame
 
             //新属性
             NetworkCommand newAttrLevel = new NetworkCommand();
-            newAttrLevel.mId = 109001;
+            newAttrLevel.mId = (uint)NetworkCmd.NC_MSG_GET_USER_DATA;
             newAttrLevel.mUrl = "{0}/data/base";
             newAttrLevel.mRuntimeClass = "NetworkFrame.BasePlayerInfo";
             newAttrLevel.isBlock = true;
@@ -427,7 +427,7 @@ namespace NetworkFrame
 
             //历练轮转数据上报
             NetworkCommand recordSaveCommand = new NetworkCommand();
-            recordSaveCommand.mId = 109002;
+            recordSaveCommand.mId = (uint)NetworkCmd.NC_MSG_USER_RECORDS;
             recordSaveCommand.mUrl = "{0}/user/record";
             recordSaveCommand.mRuntimeClass = "NetworkFrame.UserRecordMsg";
             recordSaveCommand.isBlock = true;
@@ -439,7 +439,7 @@ namespace NetworkFrame
 
             //邮件列表
             NetworkCommand mailRowsCommand = new NetworkCommand();
-            mailRowsCommand.mId = 110000;
+            mailRowsCommand.mId = (uint)NetworkCmd.NC_MSG_MAIL_LIST;
             mailRowsCommand.mUrl = "{0}/mail/rows";
             mailRowsCommand.mRuntimeClass = "NetworkFrame.MailMsg";
             mailRowsCommand.isBlock = true;
@@ -447,7 +447,7 @@ namespace NetworkFrame
 
             //邮件
             NetworkCommand mailInfoCommand = new NetworkCommand();
-            mailInfoCommand.mId = 110001;
+            mailInfoCommand.mId = (uint)NetworkCmd.NC_MSG_MAIL_INFO;
             mailInfoCommand.mUrl = "{0}/mail/info";
             mailInfoCommand.mRuntimeClass = "NetworkFrame.MailInfoMsg";
             mailInfoCommand.isBlock = true;
@@ -455,7 +455,7 @@ namespace NetworkFrame
 
             //邮件
             NetworkCommand mailAttrCommand = new NetworkCommand();
-            mailAttrCommand.mId = 110002;
+            mailAttrCommand.mId = (uint)NetworkCmd.NC_MSG_GET_ATTACHMENT;
             mailAttrCommand.mUrl = "{0}/mail/attr";
             mailAttrCommand.mRuntimeClass = "NetworkFrame.AttachmentClaimMsg";
             mailAttrCommand.isBlock = true;
@@ -463,14 +463,14 @@ namespace NetworkFrame
 
             //快速领取
             NetworkCommand mailFastCommand = new NetworkCommand();
-            mailFastCommand.mId = 110003;
+            mailFastCommand.mId = (uint)NetworkCmd.NC_MSG_MAIL_GET_ALL;
             mailFastCommand.mUrl = "{0}/mail/fast";
             mailFastCommand.mRuntimeClass = "NetworkFrame.StringListMsg";
             mailFastCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(mailFastCommand.mId, mailFastCommand);
 
             NetworkCommand mailClearCommand = new NetworkCommand();
-            mailClearCommand.mId = 110004;
+            mailClearCommand.mId = (uint)NetworkCmd.NC_MSG_MAIL_DELETE;
             mailClearCommand.mUrl = "{0}/mail/clear";
             mailClearCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             mailClearCommand.isBlock = true;
@@ -478,7 +478,7 @@ namespace NetworkFrame
 
             //获取副本数据
             NetworkCommand stageInfoCommand = new NetworkCommand();
-            stageInfoCommand.mId = 112000;
+            stageInfoCommand.mId = (uint)NetworkCmd.NC_MSG_RISK_STAGE_INFO;
             stageInfoCommand.mUrl = "{0}/stage/info";
             stageInfoCommand.mRuntimeClass = "NetworkFrame.RiskMsgGetInfo";
             stageInfoCommand.isBlock = true;
@@ -486,7 +486,7 @@ namespace NetworkFrame
 
             //提交通关结果
             NetworkCommand stageResultCommand = new NetworkCommand();
-            stageResultCommand.mId = 112004;
+            stageResultCommand.mId = (uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH;
             stageResultCommand.mUrl = "{0}/stage/result";
             stageResultCommand.mRuntimeClass = "NetworkFrame.RiskMsgFinish";
             stageResultCommand.isBlock = true;
@@ -494,7 +494,7 @@ namespace NetworkFrame
 
             //获取通关奖励
             NetworkCommand stageAwardCommand = new NetworkCommand();
-            stageAwardCommand.mId = 112001;
+            stageAwardCommand.mId = (uint)NetworkCmd.NC_MSG_RISK_STAGE_AWARD;
             stageAwardCommand.mUrl = "{0}/stage/award";
             stageAwardCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             stageAwardCommand.isBlock = true;
@@ -502,7 +502,7 @@ namespace NetworkFrame
 
             //提交快速扫荡
             NetworkCommand stageFastCommand = new NetworkCommand();
-            stageFastCommand.mId = 112002;
+            stageFastCommand.mId = (uint)NetworkCmd.NC_MSG_RISK_STAGE_FAST;
             stageFastCommand.mUrl = "{0}/stage/fast";
             stageFastCommand.mRuntimeClass = "NetworkFrame.RiskMsgStageFast";
             stageFastCommand.isBlock = true;
@@ -510,7 +510,7 @@ namespace NetworkFrame
 
             //提交开始挑战
             NetworkCommand stageStartCommand = new NetworkCommand();
-            stageStartCommand.mId = 112003;
+            stageStartCommand.mId = (uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE;
             stageStartCommand.mUrl = "{0}/stage/start";
             stageStartCommand.mRuntimeClass = "NetworkFrame.RiskMsgChanllenge";
             stageStartCommand.isBlock = true;
@@ -518,7 +518,7 @@ namespace NetworkFrame
 
             //副本重置
             NetworkCommand stageReset = new NetworkCommand();
-            stageReset.mId = 112005;
+            stageReset.mId = (uint)NetworkCmd.NC_MSG_RISK_STAGE_RESET;
             stageReset.mUrl = "{0}/stage/reset";
             stageReset.mRuntimeClass = "NetworkFrame.NetMsg";
             stageReset.isBlock = true;
@@ -526,7 +526,7 @@ namespace NetworkFrame
 
             //宝箱抽签
             NetworkCommand stageLots = new NetworkCommand();
-            stageLots.mId = 112006;
+            stageLots.mId = (uint)NetworkCmd.NC_MSG_RISK_ROLL;
             stageLots.mUrl = "{0}/stage/lots";
             stageLots.mRuntimeClass = "NetworkFrame.News";
             stageLots.isBlock = true;
@@ -534,7 +534,7 @@ namespace NetworkFrame
 
             //祷告接口
             NetworkCommand wish = new NetworkCommand();
-            wish.mId = 112007;
+            wish.mId = (uint)NetworkCmd.NC_MSG_STORY_WISH;
             wish.mUrl = "{0}/story/wish";
             wish.mRuntimeClass = "NetworkFrame.NetMsg";
             wish.isBlock = true;
@@ -542,7 +542,7 @@ namespace NetworkFrame
 
             //请求属性
             NetworkCommand attrQueryCommand = new NetworkCommand();
-            attrQueryCommand.mId = 200000;
+            attrQueryCommand.mId = (uint)NetworkCmd.NC_MSG_DATA_ATTR;
             attrQueryCommand.mUrl = "{0}/data/attr";
             attrQueryCommand.mRuntimeClass = "NetworkFrame.AttrQueryMsg";
             attrQueryCommand.isBlock = true;
@@ -550,7 +550,7 @@ namespace NetworkFrame
 
             //玩家排行榜
             NetworkCommand challengersCommand = new NetworkCommand();
-            challengersCommand.mId = 200001;
+            challengersCommand.mId = (uint)NetworkCmd.NC_MSG_DATA_RANK;
             challengersCommand.mUrl = "{0}/data/sort";
             challengersCommand.mRuntimeClass = "NetworkFrame.ChallengersMsg";
             challengersCommand.isBlock = true;
@@ -558,14 +558,14 @@ namespace NetworkFrame
 
             //公会排行榜
             NetworkCommand challengClubCommand = new NetworkCommand();
-            challengClubCommand.mId = 200002;
+            challengClubCommand.mId = (uint)NetworkCmd.NC_MSG_DATA_UNION_RANK;
             challengClubCommand.mUrl = "{0}/data/clubapSort";
             challengClubCommand.mRuntimeClass = "NetworkFrame.ChallengersMsg";
             challengClubCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(challengClubCommand.mId, challengClubCommand);
 
             NetworkCommand friendRowsCommand = new NetworkCommand();
-            friendRowsCommand.mId = 300000;
+            friendRowsCommand.mId = (uint)NetworkCmd.NC_MSG_GET_FRIEND_LIST;
             friendRowsCommand.mUrl = "{0}/friend/rows";
             friendRowsCommand.mRuntimeClass = "NetworkFrame.FriendListMsg";
             friendRowsCommand.isBlock = true;
@@ -573,7 +573,7 @@ namespace NetworkFrame
 
             //好友推荐
             NetworkCommand friendCommand = new NetworkCommand();
-            friendCommand.mId = 300007;
+            friendCommand.mId = (uint)NetworkCmd.NC_MSG_GET_RECOMMEND_LIST;
             friendCommand.mUrl = "{0}/friend/recommend";
             friendCommand.mRuntimeClass = "NetworkFrame.RecommendListMsg";
             friendCommand.isBlock = true;
@@ -581,7 +581,7 @@ namespace NetworkFrame
 
             // 查找好友
             NetworkCommand searchFriendCommand = new NetworkCommand();
-            searchFriendCommand.mId = 300008;
+            searchFriendCommand.mId = (uint)NetworkCmd.NC_MSG_SEARCH_FRIEND_BY_NAME;
             searchFriendCommand.mUrl = "{0}/user/search";
             searchFriendCommand.mRuntimeClass = "NetworkFrame.SearchFriendMsg";
             searchFriendCommand.isBlock = true;
@@ -589,7 +589,7 @@ namespace NetworkFrame
 
             //增加 请求加入好友
             NetworkCommand applyCommand = new NetworkCommand();
-            applyCommand.mId = 300002;
+            applyCommand.mId = (uint)NetworkCmd.NC_MSG_APLLY_BY_ID;
             applyCommand.mUrl = "{0}/friend/applyByUid";
             applyCommand.mRuntimeClass = "NetworkFrame.FriendSumbitApplyRep";
             applyCommand.isBlock = true;
@@ -597,7 +597,7 @@ namespace NetworkFrame
 
             //回复申请信息
             NetworkCommand applyHandleCommand = new NetworkCommand();
-            applyHandleCommand.mId = 300009;
+            applyHandleCommand.mId = (uint)NetworkCmd.NC_MSG_FRIEND_APPLY_HANDLE;
             applyHandleCommand.mUrl = "{0}/friend/applyHandle";
             applyHandleCommand.mRuntimeClass = "NetworkFrame.FriendSumbitApplyRep";
             applyHandleCommand.isBlock = true;
@@ -606,7 +606,7 @@ namespace NetworkFrame
 
             //删除好友
             NetworkCommand delFriendCommand = new NetworkCommand();
-            delFriendCommand.mId = 300010;
+            delFriendCommand.mId = (uint)NetworkCmd.NC_MSG_FRIEND_DEL;
             delFriendCommand.mUrl = "{0}/friend/del";
             delFriendCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             delFriendCommand.isBlock = true;
@@ -614,7 +614,7 @@ namespace NetworkFrame
 
             //获取用户信息
             NetworkCommand friendDataCommand = new NetworkCommand();
-            friendDataCommand.mId = 300011;
+            friendDataCommand.mId = (uint)NetworkCmd.NC_MSG_USER_DATA;
             friendDataCommand.mUrl = "{0}/game/userData";
             friendDataCommand.mRuntimeClass = "NetworkFrame.FriendListData";
             friendDataCommand.isBlock = true;
@@ -623,7 +623,7 @@ namespace NetworkFrame
             // 团队副本消息
             //邀请
             NetworkCommand raidInviteCommand = new NetworkCommand();
-            raidInviteCommand.mId = 301001;
+            raidInviteCommand.mId = (uint)NetworkCmd.NC_MSG_UNDER_INVIT_FRIEND;
             raidInviteCommand.mUrl = "{0}/raid/invite";
             raidInviteCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             raidInviteCommand.isBlock = true;
@@ -631,7 +631,7 @@ namespace NetworkFrame
 
             //提交结果
             NetworkCommand raidUpsetCommand = new NetworkCommand();
-            raidUpsetCommand.mId = 301003;
+            raidUpsetCommand.mId = (uint)NetworkCmd.NC_MSG_UNDER_COMMIT_RESULT;
             raidUpsetCommand.mUrl = "{0}/raid/upset";
             raidUpsetCommand.mRuntimeClass = "NetworkFrame.UnderCommitResultRep";
             raidUpsetCommand.isBlock = true;
@@ -640,7 +640,7 @@ namespace NetworkFrame
 
             //地下城数据
             NetworkCommand raidDataCommand = new NetworkCommand();
-            raidDataCommand.mId = 301002;
+            raidDataCommand.mId = (uint)NetworkCmd.NC_MSG_UNDER_INFO;
             raidDataCommand.mUrl = "{0}/raid/data";
             raidDataCommand.mRuntimeClass = "NetworkFrame.MsgUnderRootInfo";
             raidDataCommand.isBlock = true;
@@ -648,7 +648,7 @@ namespace NetworkFrame
 
             //地下城轮转
             NetworkCommand raidSpeedCommand = new NetworkCommand();
-            raidSpeedCommand.mId = 301004;
+            raidSpeedCommand.mId = (uint)NetworkCmd.NC_MSG_UNDER_SPEED_AWARD;
             raidSpeedCommand.mUrl = "{0}/raid/speed";
             raidSpeedCommand.mRuntimeClass = "NetworkFrame.MsgUnderSpeedAward";
             raidSpeedCommand.isBlock = true;
@@ -656,7 +656,7 @@ namespace NetworkFrame
 
             //外挂日志上报
             NetworkCommand cheatLogsCommand = new NetworkCommand();
-            cheatLogsCommand.mId = 301006;
+            cheatLogsCommand.mId = (uint)NetworkCmd.NC_MSG_LOG_CHEAT;
             cheatLogsCommand.mUrl = "{0}/logs/cheat";
             cheatLogsCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             cheatLogsCommand.isBlock = true;
@@ -664,7 +664,7 @@ namespace NetworkFrame
 
             //商店
             NetworkCommand shopDataCommand = new NetworkCommand();
-            shopDataCommand.mId = 302005;
+            shopDataCommand.mId = (uint)NetworkCmd.NC_MSG_SHOP_DATA;
             shopDataCommand.mUrl = "{0}/shop/data";
             shopDataCommand.mRuntimeClass = "NetworkFrame.MarketRecord";
             shopDataCommand.isBlock = true;
@@ -672,7 +672,7 @@ namespace NetworkFrame
 
 
             NetworkCommand shopListCommand = new NetworkCommand();
-            shopListCommand.mId = 302006;
+            shopListCommand.mId = (uint)NetworkCmd.NC_MSG_SHOP_LIST;
             shopListCommand.mUrl = "{0}/shop/list";
             shopListCommand.mRuntimeClass = "NetworkFrame.GiftData";
             shopListCommand.isBlock = true;
@@ -680,14 +680,14 @@ namespace NetworkFrame
 
             //兑换码兑换
             NetworkCommand rewardCode = new NetworkCommand();
-            rewardCode.mId = 302007;
+            rewardCode.mId = (uint)NetworkCmd.NC_MSG_REWARD_CODE;
             rewardCode.mUrl = "{0}/reward/code";
             rewardCode.mRuntimeClass = "NetworkFrame.NetMsg";
             rewardCode.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(rewardCode.mId, rewardCode);
 
             NetworkCommand shopPayCommand = new NetworkCommand();
-            shopPayCommand.mId = 302001;
+            shopPayCommand.mId = (uint)NetworkCmd.NC_MSG_MARKET_CHARGE;
             shopPayCommand.mUrl = "Platform/{0}/payment";
             shopPayCommand.mRuntimeClass = "NetworkFrame.MarketMsg";
             shopPayCommand.isBlock = true;
@@ -695,21 +695,21 @@ namespace NetworkFrame
             NetworkHandler.Instance.RegisterCommand(shopPayCommand.mId, shopPayCommand);
 
             NetworkCommand shopyuekaCommand = new NetworkCommand();
-            shopyuekaCommand.mId = 302009;
+            shopyuekaCommand.mId = (uint)NetworkCmd.NC_MSG_PAYMENT_ORDER_DATA;
             shopyuekaCommand.mUrl = "{0}/payment/order/data";
             shopyuekaCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             shopyuekaCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(shopyuekaCommand.mId, shopyuekaCommand);
 
             NetworkCommand shopsubmitCommand = new NetworkCommand();
-            shopsubmitCommand.mId = 302004;
+            shopsubmitCommand.mId = (uint)NetworkCmd.NC_MSG_MARKET_RECEIVE_MONTH;
             shopsubmitCommand.mUrl = "{0}/shop/yueka";
             shopsubmitCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             shopsubmitCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(shopsubmitCommand.mId, shopsubmitCommand);
 
             NetworkCommand shopdoneCommand = new NetworkCommand();
-            shopdoneCommand.mId = 302003;
+            shopdoneCommand.mId = (uint)NetworkCmd.NC_MSG_MARKET_MONTH;
             shopdoneCommand.mUrl = "Platform/{0}/payment";
             shopdoneCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             shopdoneCommand.isBlock = true;
@@ -718,7 +718,7 @@ namespace NetworkFrame
 
             //vip商店
             NetworkCommand shopVipCommand = new NetworkCommand();
-            shopVipCommand.mId = 302002;
+            shopVipCommand.mId = (uint)NetworkCmd.NC_MSG_MARKET_GIFT;
             shopVipCommand.mUrl = "{0}/shop/buy";
             shopVipCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             shopVipCommand.isBlock = true;
@@ -726,7 +726,7 @@ namespace NetworkFrame
 
             //货币变更
             NetworkCommand moneyCommand = new NetworkCommand();
-            moneyCommand.mId = 302008;
+            moneyCommand.mId = (uint)NetworkCmd.NC_MSG_MOBAGE_PAYMENT;
             moneyCommand.mUrl = "{0}/payment/mobageCN/buy";
             moneyCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             moneyCommand.isBlock = true;
@@ -735,28 +735,28 @@ namespace NetworkFrame
 
             //武器接口
             NetworkCommand equipCommand = new NetworkCommand();
-            equipCommand.mId = 111000;
+            equipCommand.mId = (uint)NetworkCmd.NC_MSG_EQUIP_EQUIP;
             equipCommand.mUrl = "{0}/equip/equip";
             equipCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             equipCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(equipCommand.mId, equipCommand);
 
             NetworkCommand levelCommand = new NetworkCommand();
-            levelCommand.mId = 111001;
+            levelCommand.mId = (uint)NetworkCmd.NC_MSG_EQUIP_LEVELUP;
             levelCommand.mUrl = "{0}/equip/levelup";
             levelCommand.mRuntimeClass = "NetworkFrame.IntMsg";
             levelCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(levelCommand.mId, levelCommand);
 
             NetworkCommand powerupCommand = new NetworkCommand();
-            powerupCommand.mId = 111002;
+            powerupCommand.mId = (uint)NetworkCmd.NC_MSG_EQUIP_POWERUP;
             powerupCommand.mUrl = "{0}/equip/powerup";
             powerupCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             powerupCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(powerupCommand.mId, powerupCommand);
 
             NetworkCommand evolveCommand = new NetworkCommand();
-            evolveCommand.mId = 111003;
+            evolveCommand.mId = (uint)NetworkCmd.NC_MSG_EQUIP_EVOLVE;
             evolveCommand.mUrl = "{0}/equip/evolve";
             evolveCommand.mRuntimeClass = "NetworkFrame.EquipMsg";
             evolveCommand.isBlock = true;
@@ -764,21 +764,21 @@ namespace NetworkFrame
 
 
             NetworkCommand randAttrCommand = new NetworkCommand();
-            randAttrCommand.mId = 111004;
+            randAttrCommand.mId = (uint)NetworkCmd.NC_MSG_EQUIP_RANDATTR;
             randAttrCommand.mUrl = "{0}/equip/randAttr";
             randAttrCommand.mRuntimeClass = "NetworkFrame.EquipRandAttrMsg";
             randAttrCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(randAttrCommand.mId, randAttrCommand);
 
             NetworkCommand inhertCommand = new NetworkCommand();
-            inhertCommand.mId = 111005;
+            inhertCommand.mId = (uint)NetworkCmd.NC_MSG_EQUIP_INHERT;
             inhertCommand.mUrl = "{0}/equip/inhert";
             inhertCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             inhertCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(inhertCommand.mId, inhertCommand);
 
             NetworkCommand equipsellCommand = new NetworkCommand();
-            equipsellCommand.mId = 111006;
+            equipsellCommand.mId = (uint)NetworkCmd.NC_MSG_EQUIP_SELL;
             equipsellCommand.mUrl = "{0}/equip/sell";
             equipsellCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             equipsellCommand.isBlock = true;
@@ -787,35 +787,35 @@ namespace NetworkFrame
 
             //梯子
             NetworkCommand ladderDataCommand = new NetworkCommand();
-            ladderDataCommand.mId = 303000;
+            ladderDataCommand.mId = (uint)NetworkCmd.NC_MSG_OFFLINE_PVP_STATE;
             ladderDataCommand.mUrl = "{0}/ladder/data";
             ladderDataCommand.mRuntimeClass = "NetworkFrame.OfflinePvpStateMsg";
             ladderDataCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ladderDataCommand.mId, ladderDataCommand);
 
             NetworkCommand ladderPlayerCommand = new NetworkCommand();
-            ladderPlayerCommand.mId = 303001;
+            ladderPlayerCommand.mId = (uint)NetworkCmd.NC_MSG_OFFLINE_PVP_PLAYERS;
             ladderPlayerCommand.mUrl = "{0}/ladder/player";
             ladderPlayerCommand.mRuntimeClass = "NetworkFrame.ChallengersMsg";
             ladderPlayerCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ladderPlayerCommand.mId, ladderPlayerCommand);
 
             NetworkCommand ladderStartCommand = new NetworkCommand();
-            ladderStartCommand.mId = 303002;
+            ladderStartCommand.mId = (uint)NetworkCmd.NC_MSG_OFFLINE_PVP_FIGHT;
             ladderStartCommand.mUrl = "{0}/ladder/start";
             ladderStartCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             ladderStartCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ladderStartCommand.mId, ladderStartCommand);
 
             NetworkCommand ladderResultCommand = new NetworkCommand();
-            ladderResultCommand.mId = 303003;
+            ladderResultCommand.mId = (uint)NetworkCmd.NC_MSG_OFFLINE_PVP_RESULT;
             ladderResultCommand.mUrl = "{0}/ladder/result";
             ladderResultCommand.mRuntimeClass = "NetworkFrame.OfflinePvpResultMsg";
             ladderResultCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ladderResultCommand.mId, ladderResultCommand);
 
             NetworkCommand ladderClearcdCommand = new NetworkCommand();
-            ladderClearcdCommand.mId = 303004;
+            ladderClearcdCommand.mId = (uint)NetworkCmd.NC_MSG_OFFLINE_PVP_CLEAR_CD;
             ladderClearcdCommand.mUrl = "{0}/ladder/clearcd";
             ladderClearcdCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             ladderClearcdCommand.isBlock = true;
@@ -824,21 +824,21 @@ namespace NetworkFrame
 
             //宝石接口
             NetworkCommand gemEmbedCommand = new NetworkCommand();
-            gemEmbedCommand.mId = 304000;
+            gemEmbedCommand.mId = (uint)NetworkCmd.NC_MSG_GEM_EMBED;
             gemEmbedCommand.mUrl = "{0}/gem/embed";
             gemEmbedCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             gemEmbedCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(gemEmbedCommand.mId, gemEmbedCommand);
 
             NetworkCommand gemMakeCommand = new NetworkCommand();
-            gemMakeCommand.mId = 304001;
+            gemMakeCommand.mId = (uint)NetworkCmd.NC_MSG_GEM_MAKE;
             gemMakeCommand.mUrl = "{0}/gem/make";
             gemMakeCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             gemMakeCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(gemMakeCommand.mId, gemMakeCommand);
 
             NetworkCommand gemRemoveCommand = new NetworkCommand();
-            gemRemoveCommand.mId = 304002;
+            gemRemoveCommand.mId = (uint)NetworkCmd.NC_MSG_GEM_UNPLUG_ALL;
             gemRemoveCommand.mUrl = "{0}/gem/remove";
             gemRemoveCommand.mRuntimeClass = "NetworkFrame.NetMsg";
             gemRemoveCommand.isBlock = true;
@@ -846,14 +846,14 @@ namespace NetworkFrame
 
 
             NetworkCommand medalLvupCommad = new NetworkCommand();
-            medalLvupCommad.mId = 305000;
+            medalLvupCommad.mId = (uint)NetworkCmd.NC_MSG_MEDAL_LEVELUP;
             medalLvupCommad.mUrl = "{0}/medal/lvup";
             medalLvupCommad.mRuntimeClass = "NetworkFrame.TaskData";
             medalLvupCommad.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(medalLvupCommad.mId, medalLvupCommad);
 
             NetworkCommand medalAwardCommad = new NetworkCommand();
-            medalAwardCommad.mId = 305001;
+            medalAwardCommad.mId = (uint)NetworkCmd.NC_MSG_MEDAL_GET_REWARD;
             medalAwardCommad.mUrl = "{0}/medal/award";
             medalAwardCommad.mRuntimeClass = "NetworkFrame.TaskData";
             medalAwardCommad.isBlock = true;
@@ -861,14 +861,14 @@ namespace NetworkFrame
 
 
             NetworkCommand achieveDataCommad = new NetworkCommand();
-            achieveDataCommad.mId = 306000;
+            achieveDataCommad.mId = (uint)NetworkCmd.NC_MSG_ACHIEVEMENT_INFO;
             achieveDataCommad.mUrl = "{0}/user/achieve";
             achieveDataCommad.mRuntimeClass = "NetworkFrame.AchieveData";
             achieveDataCommad.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(achieveDataCommad.mId, achieveDataCommad);
 
             NetworkCommand achievesumCommad = new NetworkCommand();
-            achievesumCommad.mId = 306001;
+            achievesumCommad.mId = (uint)NetworkCmd.NC_MSG_ACHIEVEMENT_RECEIVE;
             achievesumCommad.mUrl = "{0}/achieve/submit";
             achievesumCommad.mRuntimeClass = "NetworkFrame.NetMsg";
             achievesumCommad.isBlock = true;
@@ -876,28 +876,28 @@ namespace NetworkFrame
 
 
             NetworkCommand topPointCommad = new NetworkCommand();
-            topPointCommad.mId = 307000;
+            topPointCommad.mId = (uint)NetworkCmd.NC_MSG_TOPLEVEL_POINT;
             topPointCommad.mUrl = "{0}/toplv/point";
             topPointCommad.mRuntimeClass = "NetworkFrame.IntMsg";
             topPointCommad.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(topPointCommad.mId, topPointCommad);
 
             NetworkCommand topResetCommad = new NetworkCommand();
-            topResetCommad.mId = 307001;
+            topResetCommad.mId = (uint)NetworkCmd.NC_MSG_TOPLEVEL_RESET;
             topResetCommad.mUrl = "{0}/toplv/reset";
             topResetCommad.mRuntimeClass = "NetworkFrame.StringMsg";
             topResetCommad.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(topResetCommad.mId, topResetCommad);
 
             NetworkCommand taskListCommad = new NetworkCommand();
-            taskListCommad.mId = 308000;
+            taskListCommad.mId = (uint)NetworkCmd.NC_MSG_TASK_INFO;
             taskListCommad.mUrl = "{0}/task/list";
             taskListCommad.mRuntimeClass = "NetworkFrame.TaskData";
             taskListCommad.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(taskListCommad.mId, taskListCommad);
 
             NetworkCommand taskSumCommad = new NetworkCommand();
-            taskSumCommad.mId = 308001;
+            taskSumCommad.mId = (uint)NetworkCmd.NC_MSG_TASK_RECEIVE;
             taskSumCommad.mUrl = "{0}/task/submit";
             taskSumCommad.mRuntimeClass = "NetworkFrame.TaskData";
             taskSumCommad.isBlock = true;
@@ -905,7 +905,7 @@ namespace NetworkFrame
 
             //聊天消息
             NetworkCommand chatListCommand = new NetworkCommand();
-            chatListCommand.mId = 309000;
+            chatListCommand.mId = (uint)NetworkCmd.NC_MSG_CHAT_LIST;
             chatListCommand.mUrl = "{0}/chat/list";
             chatListCommand.mRuntimeClass = "NetworkFrame.ChatMsg";
             chatListCommand.isBlock = false;
@@ -914,14 +914,14 @@ namespace NetworkFrame
 
             //聊天发送
             NetworkCommand chatSayCommand = new NetworkCommand();
-            chatSayCommand.mId = 309001;
+            chatSayCommand.mId = (uint)NetworkCmd.NC_MSG_CHAT_SUBMIT;
             chatSayCommand.mUrl = "{0}/chat/say";
             chatSayCommand.mRuntimeClass = "NetworkFrame.ChatSendMsg";
             chatSayCommand.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(chatSayCommand.mId, chatSayCommand);
 
             NetworkCommand ChatRecListCommand = new NetworkCommand();
-            ChatRecListCommand.mId = 309002;
+            ChatRecListCommand.mId = (uint)NetworkCmd.NC_MSG_CHAT_MEDIA;
             ChatRecListCommand.mUrl = "{0}/chat/media";
             ChatRecListCommand.mRuntimeClass = "NetworkFrame.MediaMsg";
             ChatRecListCommand.isBlock = true;
@@ -930,35 +930,35 @@ namespace NetworkFrame
 
             //等级礼包
             NetworkCommand rewardData = new NetworkCommand();
-            rewardData.mId = 310000;
+            rewardData.mId = (uint)NetworkCmd.NC_MSG_REWARD_DATA;
             rewardData.mUrl = "{0}/reward/data";
             rewardData.mRuntimeClass = "NetworkFrame.RewardData";
             rewardData.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(rewardData.mId, rewardData);
 
             NetworkCommand rewardFPay = new NetworkCommand();
-            rewardFPay.mId = 310001;
+            rewardFPay.mId = (uint)NetworkCmd.NC_MSG_REWARD_FPAY;
             rewardFPay.mUrl = "{0}/reward/FPay";
             rewardFPay.mRuntimeClass = "NetworkFrame.NetMsg";
             rewardFPay.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(rewardFPay.mId, rewardFPay);
 
             NetworkCommand rewardTPay = new NetworkCommand();
-            rewardTPay.mId = 310002;
+            rewardTPay.mId = (uint)NetworkCmd.NC_MSG_REWARD_TPAY;
             rewardTPay.mUrl = "{0}/reward/TPay";
             rewardTPay.mRuntimeClass = "NetworkFrame.NetMsg";
             rewardTPay.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(rewardTPay.mId, rewardTPay);
 
             NetworkCommand rewardDPay = new NetworkCommand();
-            rewardDPay.mId = 310003;
+            rewardDPay.mId = (uint)NetworkCmd.NC_MSG_REWARD_DPAY;
             rewardDPay.mUrl = "{0}/reward/DPay";
             rewardDPay.mRuntimeClass = "NetworkFrame.NetMsg";
             rewardDPay.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(rewardDPay.mId, rewardDPay);
 
             NetworkCommand rewardTLogin = new NetworkCommand();
-            rewardTLogin.mId = 310004;
+            rewardTLogin.mId = (uint)NetworkCmd.NC_MSG_REWARD_TLOGIN;
             rewardTLogin.mUrl = "{0}/reward/TLogin";
             rewardTLogin.mRuntimeClass = "NetworkFrame.NetMsg";
             rewardTLogin.isBlock = true;
@@ -966,14 +966,14 @@ namespace NetworkFrame
 
 
             NetworkCommand rewardCLogin = new NetworkCommand();
-            rewardCLogin.mId = 310005;
+            rewardCLogin.mId = (uint)NetworkCmd.NC_MSG_REWARD_CLOGIN;
             rewardCLogin.mUrl = "{0}/reward/CLogin";
             rewardCLogin.mRuntimeClass = "NetworkFrame.SignMsg";
             rewardCLogin.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(rewardCLogin.mId, rewardCLogin);
 
             NetworkCommand rewardLevel = new NetworkCommand();
-            rewardLevel.mId = 310006;
+            rewardLevel.mId = (uint)NetworkCmd.NC_MSG_REWARD_LEVEL;
             rewardLevel.mUrl = "{0}/reward/level";
             rewardLevel.mRuntimeClass = "NetworkFrame.NetMsg";
             rewardLevel.isBlock = true;
@@ -981,7 +981,7 @@ namespace NetworkFrame
 
             //在线礼包领取
             NetworkCommand rewardOlinelvl = new NetworkCommand();
-            rewardOlinelvl.mId = 310007;
+            rewardOlinelvl.mId = (uint)NetworkCmd.NC_MSG_REWARD_ONLINE;
             rewardOlinelvl.mUrl = "{0}/reward/online";
             rewardOlinelvl.mRuntimeClass = "NetworkFrame.NetMsg";
             rewardOlinelvl.isBlock = true;
@@ -990,35 +990,35 @@ namespace NetworkFrame
 
             //动态活动
             NetworkCommand activeIndente = new NetworkCommand();
-            activeIndente.mId = 310008;
+            activeIndente.mId = (uint)NetworkCmd.NC_MSG_REWARD_ROWS;
             activeIndente.mUrl = "{0}/active/rows";
             activeIndente.mRuntimeClass = "NetworkFrame.DynamicDataMsg";
             activeIndente.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(activeIndente.mId, activeIndente);
             //动态活动
             NetworkCommand activeFetch = new NetworkCommand();
-            activeFetch.mId = 310009;
+            activeFetch.mId = (uint)NetworkCmd.NC_MSG_REWARD_FETCH;
             activeFetch.mUrl = "{0}/active/fetch";
             activeFetch.mRuntimeClass = "NetworkFrame.NetMsg";
             activeFetch.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(activeFetch.mId, activeFetch);
 
             NetworkCommand fundBuy = new NetworkCommand();
-            fundBuy.mId = 310010;
+            fundBuy.mId = (uint)NetworkCmd.NC_MSG_REWARD_FUND;
             fundBuy.mUrl = "{0}/fund/buy";
             fundBuy.mRuntimeClass = "NetworkFrame.NetMsg";
             fundBuy.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(fundBuy.mId, fundBuy);
 
             NetworkCommand flundRepay = new NetworkCommand();
-            flundRepay.mId = 310011;
+            flundRepay.mId = (uint)NetworkCmd.NC_MSG_REWARD_RECEIVE_FUND;
             flundRepay.mUrl = "{0}/fund/repay";
             flundRepay.mRuntimeClass = "NetworkFrame.NetMsg";
             flundRepay.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(flundRepay.mId, flundRepay);
 
             NetworkCommand vipExpChange = new NetworkCommand();
-            vipExpChange.mId = 310012;
+            vipExpChange.mId = (uint)NetworkCmd.NC_MSG_REWARD_VIP;
             vipExpChange.mUrl = "{0}/reward/vipExp";
             vipExpChange.mRuntimeClass = "NetworkFrame.NetMsg";
             vipExpChange.isBlock = true;
@@ -1026,7 +1026,7 @@ namespace NetworkFrame
 
             //竞技信息
             NetworkCommand arenaData = new NetworkCommand();
-            arenaData.mId = 311000;
+            arenaData.mId = (uint)NetworkCmd.NC_MSG_ARENA_INFO;
             arenaData.mUrl = "{0}/arena/data";
             arenaData.mRuntimeClass = "NetworkFrame.ArenaMsgInfoRoot";
             arenaData.isBlock = true;
@@ -1034,7 +1034,7 @@ namespace NetworkFrame
 
             //战斗结果上报
             NetworkCommand arenaReport = new NetworkCommand();
-            arenaReport.mId = 311001;
+            arenaReport.mId = (uint)NetworkCmd.NC_MSG_AREAN_REPORT;
             arenaReport.mUrl = "{0}/arena/report";
             arenaReport.mRuntimeClass = "NetworkFrame.ArenaMsgReportRoot";
             arenaReport.isBlock = true;
@@ -1042,14 +1042,14 @@ namespace NetworkFrame
 
             //挑战结果上报
             NetworkCommand arenaRobot = new NetworkCommand();
-            arenaRobot.mId = 311005;
+            arenaRobot.mId = (uint)NetworkCmd.NC_MSG_ARENA_ROBOT;
             arenaRobot.mUrl = "{0}/arena/robot";
             arenaRobot.mRuntimeClass = "NetworkFrame.ArenaMsgReportRoot";
             arenaRobot.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(arenaRobot.mId, arenaRobot);
 
             NetworkCommand arenaCoundReward = new NetworkCommand();
-            arenaCoundReward.mId = 311002;
+            arenaCoundReward.mId = (uint)NetworkCmd.NC_MSG_ARENA_REWARD;
             arenaCoundReward.mUrl = "{0}/arena/reward";
             arenaCoundReward.mRuntimeClass = "NetworkFrame.NetMsg";
             arenaCoundReward.isBlock = true;
@@ -1058,7 +1058,7 @@ namespace NetworkFrame
 
             //战场信息
             NetworkCommand zhanchangData = new NetworkCommand();
-            zhanchangData.mId = 311003;
+            zhanchangData.mId = (uint)NetworkCmd.NC_MSG_ZC_INFO;
             zhanchangData.mUrl = "{0}/battleField/data";
             zhanchangData.mRuntimeClass = "NetworkFrame.ArenaMsgInfoRoot";
             zhanchangData.isBlock = true;
@@ -1066,7 +1066,7 @@ namespace NetworkFrame
 
             //竞技数据
             NetworkCommand zhanchangResult = new NetworkCommand();
-            zhanchangResult.mId = 311004;
+            zhanchangResult.mId = (uint)NetworkCmd.NC_MSG_ZC_REPORT;
             zhanchangResult.mUrl = "{0}/battleField/battleResult";
             zhanchangResult.mRuntimeClass = "NetworkFrame.ZhanChangReportRoot";
             zhanchangResult.isBlock = true;
@@ -1075,14 +1075,14 @@ namespace NetworkFrame
 
             //竞技场虚拟信息
             NetworkCommand arenaDataPart = new NetworkCommand();
-            arenaDataPart.mId = 311006;
+            arenaDataPart.mId = (uint)NetworkCmd.NC_MSG_ARENA_INFO_NONBLOCK;
             arenaDataPart.mUrl = "{0}/arena/data";
             arenaDataPart.mRuntimeClass = "NetworkFrame.ArenaMsgInfoRoot";
             arenaDataPart.isBlock = false;
             NetworkHandler.Instance.RegisterCommand(arenaDataPart.mId, arenaDataPart);
 
             NetworkCommand dayTaskData = new NetworkCommand();
-            dayTaskData.mId = 312000;
+            dayTaskData.mId = (uint)NetworkCmd.NC_MSG_DAY_TASK_DATA;
             dayTaskData.mUrl = "{0}/daytask/day";
             dayTaskData.mRuntimeClass = "NetworkFrame.DayTaskData";
             dayTaskData.isBlock = true;
@@ -1090,7 +1090,7 @@ namespace NetworkFrame
 
             //提交每日任务
             NetworkCommand daytSumbimtCtl = new NetworkCommand();
-            daytSumbimtCtl.mId = 312001;
+            daytSumbimtCtl.mId = (uint)NetworkCmd.NC_MSG_DAY_TASK_SUBMIT;
             daytSumbimtCtl.mUrl = "{0}/daytask/submit";
             daytSumbimtCtl.mRuntimeClass = "NetworkFrame.NetMsg";
             daytSumbimtCtl.isBlock = true;
@@ -1098,35 +1098,35 @@ namespace NetworkFrame
 
             //周历任务列表
             NetworkCommand daytWeekDataCtl = new NetworkCommand();
-            daytWeekDataCtl.mId = 312002;
+            daytWeekDataCtl.mId = (uint)NetworkCmd.NC_MSG_WEEK_TASK_DATA;
             daytWeekDataCtl.mUrl = "{0}/daytask/week";
             daytWeekDataCtl.mRuntimeClass = "NetworkFrame.DayTaskData";
             daytWeekDataCtl.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(daytWeekDataCtl.mId, daytWeekDataCtl);
 
             NetworkCommand ActiveRowsCtl = new NetworkCommand();
-            ActiveRowsCtl.mId = 313000;
+            ActiveRowsCtl.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_ROWS;
             ActiveRowsCtl.mUrl = "{0}/active/rows";
             ActiveRowsCtl.mRuntimeClass = "NetworkFrame.NetMsg";
             ActiveRowsCtl.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ActiveRowsCtl.mId, ActiveRowsCtl);
 
             NetworkCommand ActiveDataCtl = new NetworkCommand();
-            ActiveDataCtl.mId = 313001;
+            ActiveDataCtl.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_DATA;
             ActiveDataCtl.mUrl = "{0}/active/data";
             ActiveDataCtl.mRuntimeClass = "NetworkFrame.NetMsg";
             ActiveDataCtl.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ActiveDataCtl.mId, ActiveDataCtl);
 
             NetworkCommand ActiveFetchCtl = new NetworkCommand();
-            ActiveFetchCtl.mId = 313002;
+            ActiveFetchCtl.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_FETCH;
             ActiveFetchCtl.mUrl = "{0}/active/fetch";
             ActiveFetchCtl.mRuntimeClass = "NetworkFrame.NetMsg";
             ActiveFetchCtl.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ActiveFetchCtl.mId, ActiveFetchCtl);
 
             NetworkCommand ActivepayDaySub = new NetworkCommand();
-            ActivepayDaySub.mId = 313004;
+            ActivepayDaySub.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_PAYDAY;
             ActivepayDaySub.mUrl = "{0}/active/payDayAward/submit";
             ActivepayDaySub.mRuntimeClass = "NetworkFrame.NetMsg";
             ActivepayDaySub.isBlock = true;
@@ -1134,21 +1134,21 @@ namespace NetworkFrame
 
             //领取vip奖励
             NetworkCommand ActiveVipDaySub = new NetworkCommand();
-            ActiveVipDaySub.mId = 313003;
+            ActiveVipDaySub.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_VIPDAY;
             ActiveVipDaySub.mUrl = "{0}/active/vipDayAward/submit";
             ActiveVipDaySub.mRuntimeClass = "NetworkFrame.NetMsg";
             ActiveVipDaySub.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(ActiveVipDaySub.mId, ActiveVipDaySub);
 
             NetworkCommand activePayDaySubmit = new NetworkCommand();
-            activePayDaySubmit.mId = 313005;
+            activePayDaySubmit.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_PAYDAY_ROLL;
             activePayDaySubmit.mUrl = "{0}/active/payDayAward/roll";
             activePayDaySubmit.mRuntimeClass = "NetworkFrame.PayDayAwardMsg";
             activePayDaySubmit.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(activePayDaySubmit.mId, activePayDaySubmit);
 
             NetworkCommand ActiveMine = new NetworkCommand();
-            ActiveMine.mId = 313006;
+            ActiveMine.mId = (uint)NetworkCmd.NC_MSG_ACTIVE_GOLD_MINES;
             ActiveMine.mUrl = "{0}/active/goldmine";
             ActiveMine.mRuntimeClass = "NetworkFrame.IntMsg";
             ActiveMine.isBlock = true;
@@ -1157,35 +1157,35 @@ namespace NetworkFrame
 
             //通用邀请
             NetworkCommand acinviteSignIn = new NetworkCommand();
-            acinviteSignIn.mId = 335000;
+            acinviteSignIn.mId = (uint)NetworkCmd.NC_MSG_INVITE_SIGN;
             acinviteSignIn.mUrl = "{0}/active/invite/sign";
             acinviteSignIn.mRuntimeClass = "NetworkFrame.IntMsg";
             acinviteSignIn.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(acinviteSignIn.mId, acinviteSignIn);
 
             NetworkCommand acinviteSpeed = new NetworkCommand();
-            acinviteSpeed.mId = 335001;
+            acinviteSpeed.mId = (uint)NetworkCmd.NC_MSG_INVITE_SPEED;
             acinviteSpeed.mUrl = "{0}/active/invite/speed";
             acinviteSpeed.mRuntimeClass = "NetworkFrame.IntMsg";
             acinviteSpeed.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(acinviteSpeed.mId, acinviteSpeed);
 
             NetworkCommand acinviteSub = new NetworkCommand();
-            acinviteSub.mId = 335002;
+            acinviteSub.mId = (uint)NetworkCmd.NC_MSG_INVITE_SUBMIT;
             acinviteSub.mUrl = "{0}/active/invite/submit";
             acinviteSub.mRuntimeClass = "NetworkFrame.IntMsg";
             acinviteSub.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(acinviteSub.mId, acinviteSub);
 
             NetworkCommand invitenum = new NetworkCommand();
-            invitenum.mId = 335003;
+            invitenum.mId = (uint)NetworkCmd.NC_MSG_INVITE_NUM;
             invitenum.mUrl = "{0}/wellera/invitenum";
             invitenum.mRuntimeClass = "NetworkFrame.FBInviteData";
             invitenum.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(invitenum.mId, invitenum);
 
             NetworkCommand invitenumReward = new NetworkCommand();
-            invitenumReward.mId = 335004;
+            invitenumReward.mId = (uint)NetworkCmd.NC_MSG_INVITE_REWARD;
             invitenumReward.mUrl = "{0}/wellera/inviteReward";
             invitenumReward.mRuntimeClass = "NetworkFrame.NetMsg";
             invitenumReward.isBlock = true;
@@ -1193,63 +1193,63 @@ namespace NetworkFrame
             //觉斗士
 
             NetworkCommand juedouReset = new NetworkCommand();
-            juedouReset.mId = 314000;
+            juedouReset.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_RESET;
             juedouReset.mUrl = "{0}/juedou/reset";
             juedouReset.mRuntimeClass = "NetworkFrame.NetMsg";
             juedouReset.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouReset.mId, juedouReset);
 
             NetworkCommand juedouPlayer = new NetworkCommand();
-            juedouPlayer.mId = 314001;
+            juedouPlayer.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_PLAYER;
             juedouPlayer.mUrl = "{0}/juedou/player";
             juedouPlayer.mRuntimeClass = "NetworkFrame.JDPlayerMsg";
             juedouPlayer.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouPlayer.mId, juedouPlayer);
 
             NetworkCommand juedouSelect = new NetworkCommand();
-            juedouSelect.mId = 314002;
+            juedouSelect.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_SELECT;
             juedouSelect.mUrl = "{0}/juedou/select";
             juedouSelect.mRuntimeClass = "NetworkFrame.JDSelectMsg";
             juedouSelect.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouSelect.mId, juedouSelect);
 
             NetworkCommand juedouBuff = new NetworkCommand();
-            juedouBuff.mId = 314003;
+            juedouBuff.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BUFF;
             juedouBuff.mUrl = "{0}/juedou/buff";
             juedouBuff.mRuntimeClass = "NetworkFrame.NetMsg";
             juedouBuff.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouBuff.mId, juedouBuff);
 
             NetworkCommand juedouStart = new NetworkCommand();
-            juedouStart.mId = 314004;
+            juedouStart.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_START;
             juedouStart.mUrl = "{0}/juedou/start";
             juedouStart.mRuntimeClass = "NetworkFrame.JDMsg";
             juedouStart.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouStart.mId, juedouStart);
 
             NetworkCommand juedouResult = new NetworkCommand();
-            juedouResult.mId = 314005;
+            juedouResult.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_RESULT;
             juedouResult.mUrl = "{0}/juedou/result";
             juedouResult.mRuntimeClass = "NetworkFrame.JDResult";
             juedouResult.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouResult.mId, juedouResult);
 
             NetworkCommand juedouAward = new NetworkCommand();
-            juedouAward.mId = 314006;
+            juedouAward.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_AWARD;
             juedouAward.mUrl = "{0}/juedou/award";
             juedouAward.mRuntimeClass = "NetworkFrame.NetMsg";
             juedouAward.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouAward.mId, juedouAward);
 
             NetworkCommand juedouFast = new NetworkCommand();
-            juedouFast.mId = 314007;
+            juedouFast.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_FAST;
             juedouFast.mUrl = "{0}/juedou/fast";
             juedouFast.mRuntimeClass = "NetworkFrame.NetMsg";
             juedouFast.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(juedouFast.mId, juedouFast);
 
             NetworkCommand juedouRefreshBox = new NetworkCommand();
-            juedouRefreshBox.mId = 314008;
+            juedouRefreshBox.mId = (uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BOX;
             juedouRefreshBox.mUrl = "{0}/juedou/rbox";
             juedouRefreshBox.mRuntimeClass = "NetworkFrame.NetMsg";
             juedouRefreshBox.isBlock = true;
@@ -1257,14 +1257,14 @@ namespace NetworkFrame
 
             //广告接口
             NetworkCommand adEventData = new NetworkCommand();
-            adEventData.mId = 315000;
+            adEventData.mId = (uint)NetworkCmd.NC_MSG_ADV_EVENT_DATA;
             adEventData.mUrl = "{0}/event/data";
             adEventData.mRuntimeClass = "NetworkFrame.AdvEventRecordMsg";
             adEventData.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(adEventData.mId, adEventData);
 
             NetworkCommand adEventStart = new NetworkCommand();
-            adEventStart.mId = 315001;
+            adEventStart.mId = (uint)NetworkCmd.NC_MSG_ADV_EVENT_START;
             adEventStart.mUrl = "{0}/event/start";
             adEventStart.mRuntimeClass = "NetworkFrame.NetMsg";
             adEventStart.isBlock = true;
@@ -1272,7 +1272,7 @@ namespace NetworkFrame
 
 
             NetworkCommand adEventResult = new NetworkCommand();
-            adEventResult.mId = 315002;
+            adEventResult.mId = (uint)NetworkCmd.NC_MSG_ADV_EVENT_RESULT;
             adEventResult.mUrl = "{0}/event/result";
             adEventResult.mRuntimeClass = "NetworkFrame.RiskMsgFinish";
             adEventResult.isBlock = true;
@@ -1280,35 +1280,35 @@ namespace NetworkFrame
 
             //世界BOSS
             NetworkCommand worldBossBegin = new NetworkCommand();
-            worldBossBegin.mId = 316000;
+            worldBossBegin.mId = (uint)NetworkCmd.NC_MSG_WORD_BOSS_START;
             worldBossBegin.mUrl = "{0}/worldBoss/start";
             worldBossBegin.mRuntimeClass = "NetworkFrame.WorldBossBegin";
             worldBossBegin.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(worldBossBegin.mId, worldBossBegin);
 
             NetworkCommand worldBossResult = new NetworkCommand();
-            worldBossResult.mId = 316001;
+            worldBossResult.mId = (uint)NetworkCmd.NC_MSG_WORD_BOSS_RESULT;
             worldBossResult.mUrl = "{0}/worldBoss/result";
             worldBossResult.mRuntimeClass = "NetworkFrame.WorldBossResult";
             worldBossResult.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(worldBossResult.mId, worldBossResult);
 
             NetworkCommand worldBossData = new NetworkCommand();
-            worldBossData.mId = 316002;
+            worldBossData.mId = (uint)NetworkCmd.NC_MSG_WORD_BOSS_DATA;
             worldBossData.mUrl = "{0}/worldBoss/data";
             worldBossData.mRuntimeClass = "NetworkFrame.WorldBossData";
             worldBossData.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(worldBossData.mId, worldBossData);
 
             NetworkCommand worldBossBuff = new NetworkCommand();
-            worldBossBuff.mId = 316003;
+            worldBossBuff.mId = (uint)NetworkCmd.NC_MSG_WORD_BOSS_BUFF;
             worldBossBuff.mUrl = "{0}/worldBoss/buff";
             worldBossBuff.mRuntimeClass = "NetworkFrame.NetMsg";
             worldBossBuff.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(worldBossBuff.mId, worldBossBuff);
 
             NetworkCommand worldBossReborn = new NetworkCommand();
-            worldBossReborn.mId = 316004;
+            worldBossReborn.mId = (uint)NetworkCmd.NC_MSG_WORD_BOSS_REBORN;
             worldBossReborn.mUrl = "{0}/worldBoss/reborn";
             worldBossReborn.mRuntimeClass = "NetworkFrame.NetMsg";
             worldBossReborn.isBlock = true;
@@ -1386,14 +1386,14 @@ namespace NetworkFrame
 
             //公会竞技场
             NetworkCommand clubArenaReport = new NetworkCommand();
-            clubArenaReport.mId = 317052;
+            clubArenaReport.mId = (uint)NetworkCmd.NC_MSG_CLUB_ARENA_REPORT;
             clubArenaReport.mUrl = "{0}/club/Arena/report";
             clubArenaReport.mRuntimeClass = "NetworkFrame.ClubPointMsgReportRoot";
             clubArenaReport.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(clubArenaReport.mId, clubArenaReport);
 
             NetworkCommand clubArenaData = new NetworkCommand();
-            clubArenaData.mId = 317053;
+            clubArenaData.mId = (uint)NetworkCmd.NC_MSG_CLUB_ARENA_DATA;
             clubArenaData.mUrl = "{0}/club/Arena/data";
             clubArenaData.mRuntimeClass = "NetworkFrame.ClubArenaDataMsg";
             clubArenaData.isBlock = true;
@@ -1401,14 +1401,14 @@ namespace NetworkFrame
 
 
             NetworkCommand clubArenaSort = new NetworkCommand();
-            clubArenaSort.mId = 317054;
+            clubArenaSort.mId = (uint)NetworkCmd.NC_MSG_CLUB_ARENA_SORT;
             clubArenaSort.mUrl = "{0}/club/Arena/sort";
             clubArenaSort.mRuntimeClass = "NetworkFrame.ClubArenaSortMsg";
             clubArenaSort.isBlock = true;
             NetworkHandler.Instance.RegisterCommand(clubArenaSort.mId, clubArenaSort);
 
             NetworkCommand clubArenaDaily = new NetworkCommand();
-            clubArenaDaily.mId = 317055;
+            clubArenaDaily.mId = (uint)NetworkCmd.NC_MSG_CLUB_ARENA_DAY_AWARD;
             clubArenaDaily.mUrl = "{0}/club/Arena/daily";
             clubArenaDaily.mRuntimeClass = "NetworkFrame.NetMsg";
             clubArenaDaily.isBlock = true;
@@ -1416,7 +1416,7 @@ namespace NetworkFrame
 
 
             NetworkCommand clubArenaReward = new NetworkCommand();
-            clubArenaReward.mId = 317056;
+            clubArenaReward.mId = (uint)NetworkCmd.NC_MSG_CLUB_ARENA_AWARD;
             clubArenaReward.mUrl = "{0}/club/Arena/reward";
             clubArenaReward.mRuntimeClass = "NetworkFrame.NetMsg";
             clubArenaReward.isBlock = true;
@@ -1527,7 +1527,7 @@ namespace NetworkFrame
             RegisterCommand(NetworkCmd.NC_MSG_LIMIT_GIFT, "{0}/active/limitGif/data", "NetworkFrame.TimeGiftMsg");
 
             NetworkCommand PlatformPayment = new NetworkCommand();
-            PlatformPayment.mId = 339000;
+            PlatformPayment.mId = (uint)NetworkCmd.NC_MSG_PAYMENT;
             PlatformPayment.mUrl = "Platform/{0}/payment";
             PlatformPayment.mRuntimeClass = "NetworkFrame.NetMsg";
             PlatformPayment.isBlock = true;
