@@ -57,7 +57,7 @@ public class AchieveSubView : MonoBehaviour
         args.AddParam("$id", GameInfo.Cookie);
         args.AddParam("id", id.ToString());
 
-        NetworkFrame.NetworkHandler.Instance.Request(306001, args, (uint msgId, object msg) =>
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_ACHIEVEMENT_RECEIVE, args, (uint msgId, object msg) =>
         {
             var retMsg = msg as NetworkFrame.NetMsg;
             GameInfo.SyncUserDataAndShow(retMsg.cache, true, string.Empty);

@@ -124,7 +124,7 @@ public class ActivityPage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("id", id.ToString());
-        NetworkHandler.Instance.Request(312001, arg, delegate(uint msgId, object msg)
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DAY_TASK_SUBMIT, arg, delegate(uint msgId, object msg)
         {
             // The reply's cache is synced before the task is marked received, so the redraw sees
             // both the new user data and the claimed state.

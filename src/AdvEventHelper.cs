@@ -150,7 +150,7 @@ public static class AdvEventHelper
         {
             NetworkArgument args = new NetworkArgument();
             args.AddParam("$id", GameInfo.Cookie);
-            NetworkHandler.Instance.Request(315000u, args, RecordResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADV_EVENT_DATA, args, RecordResponse);
         }
         return mLastState;
     }

@@ -231,7 +231,7 @@ public class AdventureEvilPage : View
             na.AddParam("$id", (string)GameInfo.Cookie);
             na.AddParam("id", Single<AdventureEvilData>.Instance.curBossMap.id);
             na.AddParam("reborn", reborn.ToString());
-            NetworkHandler.Instance.Request(316000, na, wordBossStartDel, wordBossErrDel);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORD_BOSS_START, na, wordBossStartDel, wordBossErrDel);
         });
     }
 
@@ -318,7 +318,7 @@ public class AdventureEvilPage : View
             na.AddParam("$id", (string)GameInfo.Cookie);
             // One buff tier per request.
             na.AddParam("num", "1");
-            NetworkHandler.Instance.Request(316003, na, wordBossEncourageDel);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORD_BOSS_BUFF, na, wordBossEncourageDel);
         });
     }
 
@@ -598,7 +598,7 @@ public class AdventureEvilPage : View
         msgHead.AddParam("id", Single<AdventureEvilData>.Instance.curBossMap.id);
 
         // The reply arrives in BossDataDel, which fills in HP, buff and ranking.
-        NetworkHandler.Instance.Request(316002, msgHead, BossDataDel);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORD_BOSS_DATA, msgHead, BossDataDel);
     }
 
     long Seconds

@@ -47,7 +47,7 @@ public class AdventureKinDetailPage : View
 		Blocker.Instance.Block = true;
 		NetworkArgument parameters = new NetworkArgument();
 		parameters.AddParam("$id",(string)GameInfo.Cookie);
-		NetworkHandler.Instance.Request(314008,parameters,delegate(uint msgId, object msg) {
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BOX,parameters,delegate(uint msgId, object msg) {
 			NetMsg retMsg = msg as NetMsg;
 			boxunit.Open(delegate() {
 				GameInfo.SyncUserDataAndShow(retMsg.cache,true);
@@ -256,7 +256,7 @@ public class AdventureKinDetailPage : View
 		NetworkArgument parameters = new NetworkArgument();
 		parameters.AddParam("$id",(string)GameInfo.Cookie);
 		
-		NetworkHandler.Instance.Request(314001,parameters,delegate(uint msgId, object msg) 
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_PLAYER,parameters,delegate(uint msgId, object msg) 
 		{
 			JDPlayerMsg retMsg = msg as JDPlayerMsg;
 			GameInfo.UserInfo.record.jdOgre = retMsg.data;
@@ -431,7 +431,7 @@ public class AdventureKinDetailPage : View
 			parameters.AddParam("$id",(string)GameInfo.Cookie);
 			// The fight starts without waiting for the server's reply, and Fighting updates the
 			// record whenever that reply arrives.
-			NetworkHandler.Instance.Request(314004,parameters,Fighting);
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_START,parameters,Fighting);
 			FightCenter.GetSingle().Play(FightType.JUEDOU);
 		});
 	}
@@ -462,7 +462,7 @@ public class AdventureKinDetailPage : View
 				NetworkArgument parameters = new NetworkArgument();
 				parameters.AddParam("$id",(string)GameInfo.Cookie);
 				parameters.AddParam("i",i);
-				NetworkHandler.Instance.Request(314003,parameters,delegate(uint msgId, object msg) {
+				NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_BUFF,parameters,delegate(uint msgId, object msg) {
 					NetMsg retMsg = msg as NetMsg;
 					GameInfo.SyncUserDataAndGetResult(retMsg.cache,false);
 					GameInfo.UserInfo.record.jdBuff.Add(i);

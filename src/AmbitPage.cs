@@ -610,7 +610,7 @@ public class AmbitPage : View
         NetworkFrame.NetworkArgument tArgument = new NetworkFrame.NetworkArgument();
         tArgument.AddParam("$id", GameInfo.Cookie);
         tArgument.AddParam("num", mConsumeCount.ToString());
-        NetworkFrame.NetworkHandler.Instance.Request(105000u, tArgument, OnBlessing);
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_AMBIT_BLESSING, tArgument, OnBlessing);
     }
 
     void RequestFight()
@@ -618,7 +618,7 @@ public class AmbitPage : View
         StageId = AmbitHelper.StageId(AmbitHelper.AmbitLevel);
         NetworkFrame.NetworkArgument tArgument = new NetworkFrame.NetworkArgument();
         tArgument.AddParam("$id", GameInfo.Cookie);
-        NetworkFrame.NetworkHandler.Instance.Request(105001u, tArgument, FightResponse);
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_AMBIT_START, tArgument, FightResponse);
     }
 
     /// <summary>

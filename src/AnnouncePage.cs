@@ -53,7 +53,7 @@ public class AnnouncePage : View
         NetworkArgument param = new NetworkArgument();
         param.AddParam("$id", GameInfo.Cookie);
 
-        NetworkHandler.Instance.Request(101006, param, OnMsgNews);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_NEWS, param, OnMsgNews);
     }
 
     private void OnMsgNews(uint id, object msg)

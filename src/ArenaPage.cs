@@ -256,7 +256,7 @@ public class ArenaPage : View
 		data.AddParam("start","0");
 		data.AddParam("end","20");
 
-		NetworkFrame.NetworkHandler.Instance.Request(200001,data,OnRankListResponse);
+		NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_RANK,data,OnRankListResponse);
 
 
 		bool bEnable = true;
@@ -439,7 +439,7 @@ public class ArenaPage : View
 		{
 			NetworkFrame.NetworkArgument data = new NetworkFrame.NetworkArgument();
 			data.AddParam("$id",(string)GameInfo.Cookie);
-			NetworkFrame.NetworkHandler.Instance.Request(311002,data,OnAwardResponse);
+			NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ARENA_REWARD,data,OnAwardResponse);
 		}
 		else
 		{

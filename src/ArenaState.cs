@@ -107,14 +107,14 @@ public class ArenaState : Single<ArenaState> {
 		m_del = _del;
 		var _arg = new NetworkArgument();
 		_arg.AddParam("$id", (string)GameInfo.Cookie);
-		NetworkHandler.Instance.Request(311000u, _arg, OnInfo);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ARENA_INFO, _arg, OnInfo);
 	}
 	
 	public void Async(ArenaSyncDel _del) {
 		m_async_del = _del;
 		var _arg = new NetworkArgument();
 		_arg.AddParam("$id", (string)GameInfo.Cookie);
-		NetworkHandler.Instance.Request(311006u, _arg, OnInfo);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ARENA_INFO_NONBLOCK, _arg, OnInfo);
 	}
 	
 	private void OnInfo(uint id, object msg) {

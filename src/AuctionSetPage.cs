@@ -131,7 +131,7 @@ public class AuctionSetPage : View
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("key", raidItem._id);
         arg.AddParam("value", curPrice - raidItem.auction.my);
-        NetworkHandler.Instance.Request(317046u, arg, OnAuctionResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTRAISE, arg, OnAuctionResponse);
     }
 
     void OnAuctionResponse(uint id, object msg)

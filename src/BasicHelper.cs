@@ -970,7 +970,7 @@ public static class BasicHelper {
         // to AttrQueryMsg and reads the first record.
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("uid", id);
-        NetworkHandler.Instance.Request(200000u, arg, AttrResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_ATTR, arg, AttrResponse);
     }
     /// <summary>
     /// 取得角色信息回应

@@ -83,7 +83,7 @@ public class BindCodePage : View {
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("key", code);
 
-		NetworkHandler.Instance.Request(302007u, arg, ReceiveTaskSuc);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_CODE, arg, ReceiveTaskSuc);
     }
 
 	void ReceiveTaskSuc(uint msgId, object msg)

@@ -32,7 +32,7 @@ public class BootyRecordPage : View
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", (string)GameInfo.Cookie);
             arg.AddParam("page", Single<UnionInfo>.Instance.reidsLogPage + 1);
-            NetworkHandler.Instance.Request(317047u, arg, OnResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTLOG, arg, OnResponse);
         }
         else
             Refresh();

@@ -50,7 +50,7 @@ public class CarnivalPage : View
         NetworkArgument args = new NetworkArgument();
         args.AddParam("$id", (string)GameInfo.Cookie);
         args.AddParam("id", id);
-        NetworkHandler.Instance.Request(336000u,
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CARNIVAL_TASK,
         args, (msgId, msg) =>
         {
             NetMsg netMsg = msg as NetMsg;
@@ -295,7 +295,7 @@ public class CarnivalPage : View
         NetworkArgument args = new NetworkArgument();
         args.AddParam("$id", (string)GameInfo.Cookie);
         args.AddParam("id", awardStep);
-        NetworkHandler.Instance.Request(336001u,
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CARNIVAL_STEP,
         args, (msgId, msg) =>
         {
             NetMsg netMsg = msg as NetMsg;

@@ -200,7 +200,7 @@ public class CharacterInfoPage : View
 
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("uid",uid);
-            NetworkHandler.Instance.Request(200000u, arg, AttrResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_ATTR, arg, AttrResponse);
         }
         else
         {

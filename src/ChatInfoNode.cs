@@ -67,7 +67,7 @@ public class ChatInfoNode : Node
 				// Before playing, the reply is cached under the message id, so later taps on the
 				// same message skip the request. Its msg field is overwritten with the chat text,
 				// which PlayClipData reads as the duration.
-				NetworkFrame.NetworkHandler.Instance.Request(309002,param,(msgId,msg)=>
+				NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_CHAT_MEDIA,param,(msgId,msg)=>
 				{
 					NetworkFrame.MediaMsg media = msg as NetworkFrame.MediaMsg;
 					media.msg = mChatInfo.msg;

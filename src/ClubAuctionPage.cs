@@ -110,7 +110,7 @@ public class ClubAuctionPage : View
         {
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", (string)GameInfo.Cookie);
-            NetworkHandler.Instance.Request(317045u, arg, OnResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_LOOTDATA, arg, OnResponse);
         });
     }
 

@@ -253,7 +253,7 @@ public class ClubCopyDetailPage : View
             NetworkArgument param = new NetworkArgument();
             param.AddParam("$id", GameInfo.Cookie);
             param.AddParam("id", GameInfo.UserInfo.club.id);
-            NetworkHandler.Instance.Request(317004, param, (uint msgId, object msg) => {
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, param, (uint msgId, object msg) => {
                 UnionInfo.Instance.union = (msg as UnionMainMsg).data;
                 Refresh();
             });
@@ -442,7 +442,7 @@ public class ClubCopyDetailPage : View
             param.AddParam("$id", GameInfo.Cookie);
             param.AddParam("gkid", UnionInfo.Instance.fubenState.gkid); ;
             param.AddParam("multi", 0);
-            NetworkHandler.Instance.Request(317042, param, OnStart);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_START, param, OnStart);
         });
     }
     /// <summary>
@@ -524,7 +524,7 @@ public class ClubCopyDetailPage : View
         param.AddParam("$id", GameInfo.Cookie);
         param.AddParam("gkid", UnionInfo.Instance.fubenState.gkid); ;
         param.AddParam("multi", 1);
-        NetworkHandler.Instance.Request(317042, param, OnMulStart);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_START, param, OnMulStart);
     }
 
     /// <summary>

@@ -64,7 +64,7 @@ public class ClubCopyTeamPage : View
         NetworkArgument param = new NetworkArgument();
         param.AddParam("$id", GameInfo.Cookie);
         param.AddParam("id", GameInfo.UserInfo.club.id);
-        NetworkHandler.Instance.Request(317004, param, (uint msgId, object msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, param, (uint msgId, object msg) =>
         {
             UnionInfo.Instance.union = (msg as UnionMainMsg).data;
             Refresh();

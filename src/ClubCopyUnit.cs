@@ -279,7 +279,7 @@ public class ClubCopyUnit : Node {
 
     private void Request(NetworkArgument args)
     {
-        NetworkHandler.Instance.Request(317041u, args, delegate (uint id, object msg)
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_OPEN, args, delegate (uint id, object msg)
         {
             RaidOpenMsg raidOpenMsg = msg as RaidOpenMsg;
             if (Single<UnionInfo>.Instance.union.raid == null)

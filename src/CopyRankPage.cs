@@ -46,7 +46,7 @@ public class CopyRankPage : View
         NetworkArgument args = new NetworkArgument();
         args.AddParam("$id", GameInfo.Cookie);
         args.AddParam("gkid", arg);
-        NetworkHandler.Instance.Request(317044u, args, OnRecordResult);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_RECORD, args, OnRecordResult);
     }
 
     private void OnRecordResult(uint id, object msg)

@@ -126,7 +126,7 @@ public class DyAwardReturnUnit : View
 
             // Request 334001 carries the session cookie and the current event id. The reply's
             // cache is synced and shown before the panel is rebuilt.
-            NetworkFrame.NetworkHandler.Instance.Request(334001, _arg, (msgId, msg) =>
+            NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_CBTAWARD_SUBMIT, _arg, (msgId, msg) =>
             {
                 NetworkFrame.NetMsg message = msg as NetworkFrame.NetMsg;
                 GameInfo.SyncUserDataAndShow(message.cache, true);

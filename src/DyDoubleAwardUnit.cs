@@ -23,7 +23,7 @@ public class DyDoubleAwardUnit : View
     {
         NetworkFrame.NetworkArgument _arg = new NetworkFrame.NetworkArgument();
         _arg.AddParam("$id", GameInfo.Cookie);
-        NetworkFrame.NetworkHandler.Instance.Request(334001, _arg, (msgId, msg) =>
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_CBTAWARD_SUBMIT, _arg, (msgId, msg) =>
         {
             NetworkFrame.NetMsg message = msg as NetworkFrame.NetMsg;
             if (GameInfo.SyncUserDataAndShow(message.cache, true).Count == 0)

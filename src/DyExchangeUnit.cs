@@ -65,7 +65,7 @@ public class DyExchangeUnit : View
         arg.AddParam("id", Single<DynamicData>.Instance.current_id);
         arg.AddParam("k", key);
 
-        NetworkFrame.NetworkHandler.Instance.Request(310009, arg, (_msgId, msg) =>
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_FETCH, arg, (_msgId, msg) =>
         {
             NetMsg message = msg as NetMsg;
             GameInfo.SyncUserDataAndShow(message.cache, true);

@@ -121,7 +121,7 @@ public class DyFundNode : Node
         NetworkFrame.NetworkArgument arg = new NetworkFrame.NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("id", id);
-        NetworkFrame.NetworkHandler.Instance.Request(310011, arg, (_msgId, msg) =>
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_REWARD_RECEIVE_FUND, arg, (_msgId, msg) =>
         {
             NetworkFrame.NetMsg message = msg as NetworkFrame.NetMsg;
             GameInfo.SyncUserDataAndShow(message.cache, true);

@@ -77,7 +77,7 @@ public class DyFundUnit : View
                         // The request carries only the session cookie. The server decides which
                         // fund is bought.
                         args.AddParam("$id", GameCore.GameInfo.Cookie);
-                        NetworkHandler.Instance.Request(310010, args, (uint msgId, object msg) =>
+                        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_FUND, args, (uint msgId, object msg) =>
                             {
                                 NetMsg recvMsg = msg as NetMsg;
                                 GameInfo.SyncUserDataAndShow(recvMsg.cache);

@@ -60,7 +60,7 @@ public class DyGoldMineUnit : View
                     args.AddParam("$id", GameInfo.Cookie);
                     args.AddParam("id", Single<DynamicData>.Instance.current_id);
                     args.AddParam("k", curDynItem.id);
-                    NetworkHandler.Instance.Request(310009, args, (uint msgId, object msg) =>
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_FETCH, args, (uint msgId, object msg) =>
                         {
                             NetMsg recvMsg = msg as NetMsg;
                             GameInfo.SyncUserDataAndGetResult(recvMsg.cache, false, false, true);

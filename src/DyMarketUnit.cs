@@ -81,7 +81,7 @@ public class DyMarketUnit : View
         args.AddParam("id", Single<DynamicData>.Instance.current_id);
         args.AddParam("k", id);
         args.AddParam("num", num);
-        NetworkHandler.Instance.Request(310009, args, (uint msgId, object msg) => 
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_FETCH, args, (uint msgId, object msg) => 
             {
                 NetMsg recvMsg = msg as NetMsg;
                 GameInfo.SyncUserDataAndShow(recvMsg.cache);

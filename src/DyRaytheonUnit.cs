@@ -26,7 +26,7 @@ public class DyRaytheonUnit : View{
 		NetworkArgument arg = new NetworkArgument();
 		arg.AddParam("$id", GameInfo.Cookie);
 		arg.AddParam("k", id);
-		NetworkHandler.Instance.Request(334002, arg, (msgId, msg) =>{
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CBTAWARD_KING_SUBMIT, arg, (msgId, msg) =>{
 			NetMsg nmsg = msg as NetMsg;
 			GameInfo.SyncUserDataAndShow(nmsg.cache);
 			// DyRaytheonNode.SetInfo reads this flag as the claimed state, so it must be set

@@ -101,7 +101,7 @@ public class DyTurntableUnit : View{
 			NetworkArgument arg = new NetworkArgument();
 			arg.AddParam("$id", GameInfo.Cookie);
 			arg.AddParam("num", StaticDatar.GetSingle().m_SpinWinCost_list[index].id);
-			NetworkHandler.Instance.Request(337000, arg, (msgId, msg) =>{
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SPIN_SUBMIT, arg, (msgId, msg) =>{
 				netMsg = msg as NetworkFrame.TuranTableMsg;
 				GameInfo.SyncUserDataAndGetResult(netMsg.cache, false,false, true);
 				targets = netMsg.data;

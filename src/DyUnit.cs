@@ -76,7 +76,7 @@ public class DyUnit : View{
 		arg.AddParam("$id", GameInfo.Cookie);
 		arg.AddParam("id", Single<DynamicData>.Instance.current_id);
 		arg.AddParam("k", key);
-		NetworkHandler.Instance.Request(310009, arg, (msgId, msg) =>{
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_FETCH, arg, (msgId, msg) =>{
 			NetMsg nmsg = msg as NetMsg;
 			GameInfo.SyncUserDataAndShow(nmsg.cache);
 			DynamicInfo info= Single<DynamicData>.Instance.DynamicTabs.GetElement(Single<DynamicData>.Instance.current_id);

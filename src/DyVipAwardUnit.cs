@@ -84,7 +84,7 @@ public class DyVipAwardUnit : View
 		{
 			NetworkArgument arg = new NetworkArgument();
 			arg.AddParam("$id", GameInfo.Cookie);
-			NetworkHandler.Instance.Request(313003, arg, (msgId, msg) =>{
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ACTIVE_VIPDAY, arg, (msgId, msg) =>{
 				
 				NetMsg nmsg = msg as NetMsg;
 				GameInfo.SyncUserDataAndShow(nmsg.cache);

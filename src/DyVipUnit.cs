@@ -92,7 +92,7 @@ public class DyVipUnit : GameCore.View {
 	public void OnReceieve(){
 		NetworkFrame.NetworkArgument networkArgument = new NetworkFrame.NetworkArgument ();
 		networkArgument.AddParam ("$id", GameCore.GameInfo.Cookie );
-		NetworkFrame.NetworkHandler.Instance.Request (310012u, networkArgument, delegate(uint msgId ,object msg) {
+		NetworkFrame.NetworkHandler.Instance.Request ((uint)NetworkFrame.NetworkCmd.NC_MSG_REWARD_VIP, networkArgument, delegate(uint msgId ,object msg) {
 			NetworkFrame.NetMsg data = msg as NetworkFrame.NetMsg;
 			GameCore.GameInfo.SyncUserDataAndShow(data.cache);
 			GameCore.GameInfo.UserInfo.record.dayVipExp = 1;

@@ -29,7 +29,7 @@ public class DyWishUnit : GameCore.View {
 
 		NetworkFrame.NetworkArgument networkArgument = new NetworkFrame.NetworkArgument ();
 		networkArgument.AddParam ("$id", GameCore.GameInfo.Cookie );
-		NetworkFrame.NetworkHandler.Instance.Request (313005u, networkArgument, delegate(uint msgId ,object msg) {
+		NetworkFrame.NetworkHandler.Instance.Request ((uint)NetworkFrame.NetworkCmd.NC_MSG_ACTIVE_PAYDAY_ROLL, networkArgument, delegate(uint msgId ,object msg) {
 			NetworkFrame.PayDayAwardMsg data = msg as NetworkFrame.PayDayAwardMsg;
 			viewHelper.Data.Clear();
 			foreach (NetworkFrame.ItemInfo item in data.data) {
@@ -56,7 +56,7 @@ public class DyWishUnit : GameCore.View {
 		}
 		NetworkFrame.NetworkArgument networkArgument = new NetworkFrame.NetworkArgument ();
 		networkArgument.AddParam ("$id", GameCore.GameInfo.Cookie );
-		NetworkFrame.NetworkHandler.Instance.Request (313004u, networkArgument, delegate(uint msgId ,object msg) {
+		NetworkFrame.NetworkHandler.Instance.Request ((uint)NetworkFrame.NetworkCmd.NC_MSG_ACTIVE_PAYDAY, networkArgument, delegate(uint msgId ,object msg) {
 			NetworkFrame.NetMsg data = msg as NetworkFrame.NetMsg;
 			GameCore.GameInfo.SyncUserDataAndShow(data.cache);
 			GameCore.GameInfo.UserInfo.record.payDayAward = 1;

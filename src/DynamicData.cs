@@ -333,7 +333,7 @@ public class DynamicData : Single<DynamicData> {
 		}
 		NetworkFrame.NetworkArgument arg = new NetworkFrame.NetworkArgument();
 		arg.AddParam("$id",GameCore.GameInfo.Cookie);
-		NetworkFrame.NetworkHandler.Instance.Request(310008,arg,delegate(uint id, object msg) {
+		NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_REWARD_ROWS,arg,delegate(uint id, object msg) {
 
 			Single<DynamicData>.Instance.mDynamicInfo = (msg as NetworkFrame.DynamicDataMsg).data;
 

@@ -396,7 +396,7 @@ public class ElementPage : View
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", GameInfo.Cookie);
             arg.AddParam("id", element.eid.ToString());
-            NetworkHandler.Instance.Request(107000, arg, OnSyncData);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ELEMENT_ADD, arg, OnSyncData);
         }
     }
 

@@ -400,7 +400,7 @@ public class EnchantPage : View
         argument.AddParam("$id", GameInfo.Cookie);
         argument.AddParam("pos", mArmorPartPos.ToString());
         argument.AddParam("zb", mIsDiamond ? "1" : "0");
-        NetworkHandler.Instance.Request(326000, argument, OnResult);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ENCHANT, argument, OnResult);
     }
 
     private void OnResult(uint id, object msg)

@@ -488,7 +488,7 @@ public class EquipEvolvePage: View
             arg.AddParam("cekey", cekey);
         }
 
-        NetworkHandler.Instance.Request(111003, arg, OnEvolveResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_EQUIP_EVOLVE, arg, OnEvolveResponse);
     }
 
     private void OnEvolveResponse(uint id, object msg)

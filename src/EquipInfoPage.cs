@@ -610,14 +610,14 @@ public class EquipInfoPage:View
             arg.AddParam("$id",(string)(GameInfo.Cookie));
             arg.AddParam("ekey",mEquipDetailData.key);//穿上装备的key
             arg.AddParam("exchange",inhert ? "1":"0");//判断是否需要装备继承
-            NetworkHandler.Instance.Request(111000, arg, OnEquipResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_EQUIP_EQUIP, arg, OnEquipResponse);
         }
         else if (UserInfo.IsEquiped(mEquipDetailData.key))
         {//请求卸下
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id",(string)(GameInfo.Cookie));
             arg.AddParam("ekey",mEquipInfo.armorL.ToString());//卸下装备的部位
-            NetworkHandler.Instance.Request(111000, arg, OnEquipResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_EQUIP_EQUIP, arg, OnEquipResponse);
         }
     }
 

@@ -273,7 +273,7 @@ public class EquipInhertPage : View
         na.AddParam("tekey", mTargetEquipData.key);
         na.AddParam("tequiped", GameInfo.UserInfo.IsEquiped(mTargetEquipData.key) ? "1" : "0");
 
-        NetworkHandler.Instance.Request(111005, na, OnInhertResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_EQUIP_INHERT, na, OnInhertResponse);
     }
 
     private void OnInhertResponse(uint id, object msg)

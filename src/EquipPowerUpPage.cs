@@ -179,7 +179,7 @@ public class EquipPowerUpPage : View
             networkArgument.AddParam("ekey", mEquipData.key);
             networkArgument.AddParam("equiped", GameInfo.UserInfo.IsEquiped(this.mEquipData.key) ? "1" : "0");
             networkArgument.AddParam("num", mAddNum.ToString());
-            NetworkHandler.Instance.Request(111002u, networkArgument, OnPowerUpResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_EQUIP_POWERUP, networkArgument, OnPowerUpResponse);
         }
     }
     private void OnPowerUpResponse(uint id, object msg)

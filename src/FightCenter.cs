@@ -1020,20 +1020,20 @@ public class FightCenter : MonoBehaviour {
 				switch(Single<FightState>.Instance.currentFightType) {
 					case FightType.CLUB_TASK:
 					vin.AddParam("id", Single<UnionInfo>.Instance.taskID);
-					NetworkFrame.NetworkHandler.Instance.Request(317039, vin, MsgRespone);
+					NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_TASK_RESULT, vin, MsgRespone);
 					break;
 					case FightType.STORY:
 					vin.AddParam("id", Single<RiskState>.Instance.CurrentStageID.ToString());
-					NetworkFrame.NetworkHandler.Instance.Request(112004, vin, MsgRespone);
+					NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_FINISH, vin, MsgRespone);
 	                break;
 	                case FightType.TREASURE_CAVE:
 					vin.AddParam("id", Single<TreasureCaveState>.Instance.stage_id.ToString());
-					NetworkFrame.NetworkHandler.Instance.Request(315002, vin, MsgRespone);
+					NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADV_EVENT_RESULT, vin, MsgRespone);
 					break;
 					case FightType.WORLD_TREE:
 					vin.AddParam("id", WorldTreeHelper.CurFightStageId);
 					vin.AddParam("level", WorldTreeHelper.CurDifficulty.ToString());
-					NetworkFrame.NetworkHandler.Instance.Request(322001, vin, MsgRespone);
+					NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORLD_TREE_RESULT, vin, MsgRespone);
 					break;
 					case FightType.AMBIT:
 					case FightType.FIRSTBATTLE:
@@ -1050,7 +1050,7 @@ public class FightCenter : MonoBehaviour {
 					report = Single<FightState>.Instance.FightReport
 				};
 				vin30.AddParam("logs", ValneLix.JsonMapper.Instance.ToJson(pp30));
-				NetworkFrame.NetworkHandler.Instance.Request(303003, vin30, MsgRespone);
+				NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_OFFLINE_PVP_RESULT, vin30, MsgRespone);
 				break;
 			case FightType.JUEDOU:
 				var vin1 = new NetworkFrame.NetworkArgument();
@@ -1060,7 +1060,7 @@ public class FightCenter : MonoBehaviour {
 					report = Single<FightState>.Instance.FightReport
 				};
 				vin1.AddParam("logs",ValneLix.JsonMapper.Instance.ToJson(pp1));
-				NetworkFrame.NetworkHandler.Instance.Request(314005,vin1,MsgRespone);
+				NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADVENTURE_JD_RESULT,vin1,MsgRespone);
 				break;
 			case FightType.WORLDBOSS:
 				var vin2 = new NetworkFrame.NetworkArgument();
@@ -1071,7 +1071,7 @@ public class FightCenter : MonoBehaviour {
 					report = Single<FightState>.Instance.FightReport
 				};
 				vin2.AddParam("logs",ValneLix.JsonMapper.Instance.ToJson(pp2_1));
-				NetworkFrame.NetworkHandler.Instance.Request(316001,vin2,MsgRespone);
+				NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORD_BOSS_RESULT,vin2,MsgRespone);
 				break;
 			case FightType.CLUB_FUBEN:
 				// Local club runs report to the server. Socket runs only count the day's raids
@@ -1086,7 +1086,7 @@ public class FightCenter : MonoBehaviour {
 						report = Single<FightState>.Instance.FightReport
 					};
 					vin3.AddParam("logs",ValneLix.JsonMapper.Instance.ToJson(pp3));
-					NetworkFrame.NetworkHandler.Instance.Request(317043,vin3,MsgRespone);
+					NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_RESULT,vin3,MsgRespone);
 				} else {
 					if (GameInfo.UserInfo.record.dayClubRaid.ContainsKey(Single<UnionInfo>.Instance.fubenState.Stage.story.ToString())) 
 						GameInfo.UserInfo.record.dayClubRaid[Single<UnionInfo>.Instance.fubenState.Stage.story.ToString()] += 1;

@@ -167,7 +167,7 @@ public class FirstPayPage : GameCore.View
         {
             NetworkFrame.NetworkArgument arg = new NetworkFrame.NetworkArgument();
             arg.AddParam("$id", (string)GameInfo.Cookie);
-            NetworkFrame.NetworkHandler.Instance.Request(310001u,
+            NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_REWARD_FPAY,
                 arg, FirstPayRewardResponse);
             return true;
         }

@@ -65,7 +65,7 @@ public class FriendData : Single<FriendData>
         NetworkArgument argument = new NetworkArgument();
         argument.AddParam("$id", (string)GameInfo.Cookie);
         argument.AddParam("uid", rep);
-        NetworkHandler.Instance.Request(300011u, argument, (msgId, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_USER_DATA, argument, (msgId, msg) =>
             {
                 FriendListData data = msg as FriendListData;
                 if (data.data != null)
@@ -114,7 +114,7 @@ public class FriendData : Single<FriendData>
         NetworkArgument argument = new NetworkArgument();
         argument.AddParam("$id", (string)GameInfo.Cookie);
         argument.AddParam("uid", rep);
-        NetworkHandler.Instance.Request(300011u, argument , (msgId , msg )=>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_USER_DATA, argument , (msgId , msg )=>
             {
                 FriendListData data = msg as FriendListData;
                 if (data.data != null)
@@ -184,7 +184,7 @@ public class FriendData : Single<FriendData>
         NetworkArgument argument = new NetworkArgument();
         argument.AddParam("$id", (string)GameInfo.Cookie);
         argument.AddParam("uid", rep);
-        NetworkHandler.Instance.Request(300011u, argument, (msgId, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_USER_DATA, argument, (msgId, msg) =>
         {
             FriendListData data = msg as FriendListData;
             if (data.data != null)

@@ -78,7 +78,7 @@ public class FriendPage : View
         NetworkArgument argument = new NetworkArgument();
         argument.AddParam("$id", (string)GameInfo.Cookie);
         argument.AddParam("num", "50");
-        NetworkHandler.Instance.Request(300007u , argument , OnCommendListResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GET_RECOMMEND_LIST , argument , OnCommendListResponse);
     }
 
     private void RefreshFriendList()
@@ -268,7 +268,7 @@ public class FriendPage : View
                     argument.AddParam("$id", (string)GameInfo.Cookie);
                     argument.AddParam("fid",string.Empty);
                     argument.AddParam("favor", "0");
-                    NetworkHandler.Instance.Request(300009u, argument, OnRefusedAll);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_FRIEND_APPLY_HANDLE, argument, OnRefusedAll);
                 }
             }, string.Empty);
     }
@@ -286,7 +286,7 @@ public class FriendPage : View
         NetworkArgument argument = new NetworkArgument();
         argument.AddParam("$id", (string)GameInfo.Cookie);
         argument.AddParam("name", m_inputer.value);
-        NetworkHandler.Instance.Request(300008u, argument, OnSearchResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SEARCH_FRIEND_BY_NAME, argument, OnSearchResponse);
     }
     public void SubB(string uid)
     {
@@ -299,7 +299,7 @@ public class FriendPage : View
                     argument.AddParam("$id", (string)GameInfo.Cookie);
                     argument.AddParam("fid", uid);
                     argument.AddParam("favor", "0");
-                    NetworkHandler.Instance.Request(300009u, argument, OnRefuseApply);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_FRIEND_APPLY_HANDLE, argument, OnRefuseApply);
                 }
                 break;
         }
@@ -326,7 +326,7 @@ public class FriendPage : View
                     argument.AddParam("$id", (string)GameInfo.Cookie);
                     argument.AddParam("fid", uid);
                     argument.AddParam("favor", "1");
-                    NetworkHandler.Instance.Request(300009u, argument, OnSubmbitApply);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_FRIEND_APPLY_HANDLE, argument, OnSubmbitApply);
                 }
                 break;
             case STATE.ADD_FRIEND:
@@ -345,7 +345,7 @@ public class FriendPage : View
                     NetworkArgument argument = new NetworkArgument();
                     argument.AddParam("$id", (string)GameInfo.Cookie);
                     argument.AddParam("fid", uid);
-                    NetworkHandler.Instance.Request(300002u, argument, OnAddRep);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_APLLY_BY_ID, argument, OnAddRep);
                 }
                 break;
             case STATE.MY_FRIEND:

@@ -347,7 +347,7 @@ public class GameRooter : Single<GameRooter>, IProcess
 			    args.AddParam("version", Config.VersionCode);
             }
 			args.AddParam("platform", Config.CurPlatform.ToString());
-			NetworkHandler.Instance.Request(101000u, args, proxy);
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SERVER_LIST, args, proxy);
 		});
 
         while (!got)
@@ -448,7 +448,7 @@ public class GameRooter : Single<GameRooter>, IProcess
         args.AddParam("sid", Single<SelectServerState>.Instance.CurSID.ToString());
         args.AddParam("oid", GameInfo.OID);
 
-        NetworkHandler.Instance.Request(101002u, args, OnGotRoleList);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SERVER_ROLE_LIST, args, OnGotRoleList);
     }
 
     void ParseStaticData()

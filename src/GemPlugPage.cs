@@ -514,7 +514,7 @@ public class GemPlugPage : View {
 		arg.AddParam("$id", GameInfo.Cookie);
 		arg.AddParam("id", this.mPlugGemId.ToString());
 		arg.AddParam("pos", this.mSelectGemPos.ToString());
-		NetworkHandler.Instance.Request(304000u, arg, this.OnPlugGemResponse);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GEM_EMBED, arg, this.OnPlugGemResponse);
 	}
 
 	private void OnPlugGemResponse(uint id, object msg) {
@@ -544,7 +544,7 @@ public class GemPlugPage : View {
 		var arg = new NetworkArgument();
 		arg.AddParam("$id", GameInfo.Cookie);
 		arg.AddParam("pos", mSelectGemPos.ToString());
-		NetworkHandler.Instance.Request(304000u, arg, this.OnUnplugGemResponse);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GEM_EMBED, arg, this.OnUnplugGemResponse);
 	}
 
 	private void OnUnplugGemResponse(uint id, object msg)
@@ -576,7 +576,7 @@ public class GemPlugPage : View {
 		var arg = new NetworkArgument();
 		arg.AddParam("$id", GameInfo.Cookie);
 		arg.AddParam("equ", this.mArmorPartPos.ToString());
-		NetworkHandler.Instance.Request(304002u, arg, this.OnUnplugAllGemResponse);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GEM_UNPLUG_ALL, arg, this.OnUnplugAllGemResponse);
 	}
 
 	private void OnUnplugAllGemResponse(uint id, object msg) {

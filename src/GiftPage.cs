@@ -55,7 +55,7 @@ public class GiftPage : GameCore.View
 		networkArgument.AddParam("$id", GameCore.GameInfo.Cookie);
 		networkArgument.AddParam("id", id);
 		networkArgument.AddParam("num", count);
-		NetworkHandler.Instance.Request(302002u, networkArgument, delegate(uint msgId, object msg)
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_MARKET_GIFT, networkArgument, delegate(uint msgId, object msg)
 		{
 			NetMsg netMsg = msg as NetMsg;
 			GameCore.GameInfo.SyncUserDataAndShow(netMsg.cache, true, string.Empty);

@@ -680,7 +680,7 @@ public class GuideCenter : Single<GuideCenter>
         NetworkArgument netArg = new NetworkArgument();
         netArg.AddParam("$id", GameInfo.Cookie);
         netArg.AddParam("guide", GetGuideInfo(syncStep));
-        NetworkHandler.Instance.Request(101005, netArg, (msgId, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GUIDE, netArg, (msgId, msg) =>
         {
             if (God.GetSingle() != null && FightCenter.GetSingle() != null && Single<FightState>.Instance.InFight)
             {
@@ -710,7 +710,7 @@ public class GuideCenter : Single<GuideCenter>
         NetworkArgument netArg = new NetworkArgument();
         netArg.AddParam("$id", GameInfo.Cookie);
         netArg.AddParam("guide", GetGuideInfo(syncStep));
-        NetworkHandler.Instance.Request(101005, netArg, (msgId, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_GUIDE, netArg, (msgId, msg) =>
         {
         });
     }

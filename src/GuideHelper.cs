@@ -88,7 +88,7 @@ public class GuideHelper : Single<GuideHelper> {
             NetworkArgument argument = new NetworkArgument();
             argument.AddParam("$id", (string)GameInfo.Cookie);
             argument.AddParam("id", Single<RiskState>.Instance.GetCurStoryId().ToString());
-            NetworkHandler.Instance.Request(112000u, argument, OnInfo);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_INFO, argument, OnInfo);
         }
         else
         {
@@ -125,7 +125,7 @@ public class GuideHelper : Single<GuideHelper> {
             NetworkArgument argument = new NetworkArgument();
             argument.AddParam("$id", (string)GameInfo.Cookie);
             argument.AddParam("id", Single<RiskState>.Instance.CurrentStageID);
-            NetworkHandler.Instance.Request(112003u, argument, OnChanllenge);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_RISK_STAGE_CHALLENGE, argument, OnChanllenge);
         });
 
     }

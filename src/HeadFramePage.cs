@@ -80,7 +80,7 @@ public class HeadFramePage : View
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", GameInfo.Cookie);
             arg.AddParam("id", unit.Data.Id.ToString());
-            NetworkHandler.Instance.Request(330000u, arg, OnResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_HEAD_FRAME, arg, OnResponse);
         }
         else
         {

@@ -453,7 +453,7 @@ public class HonorPage : View
                 {
                     NetworkArgument arg = new NetworkArgument();
                     arg.AddParam("$id", (string)GameInfo.Cookie);
-                    NetworkHandler.Instance.Request(332001u, arg, OnAttrResetResponse);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_HONOR_RESET, arg, OnAttrResetResponse);
                 }
             });
         }
@@ -593,7 +593,7 @@ public class HonorRequestProcess : WaitProcess
         netArg.AddParam("$id", (string)GameInfo.Cookie);
         netArg.AddParam("data", arg);
 
-        NetworkHandler.Instance.Request(332000u, netArg, OnAddAttrResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_HONOR_POINT, netArg, OnAddAttrResponse);
 
         mRequestPool.Clear();
     }

@@ -232,7 +232,7 @@ public class InvitePage : View {
 		arg["$id"] = GameInfo.Cookie;
 		arg["uid"] = value;
 		IntMsg response = null;
-		yield return CoroutineHelper.Request(335000u, arg, delegate(uint _msgid, object _msg) {
+		yield return CoroutineHelper.Request((uint)NetworkCmd.NC_MSG_INVITE_SIGN, arg, delegate(uint _msgid, object _msg) {
 			response = _msg as IntMsg;
 		});
 

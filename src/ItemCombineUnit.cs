@@ -233,7 +233,7 @@ public class ItemCombineUnit : UIPoolListNode, IUnit
 		arg.AddParam("$id", GameInfo.Cookie);
 		arg.AddParam("id", Data.m_id.ToString());
 		arg.AddParam("num", mCombineCount.ToString());
-		NetworkFrame.NetworkHandler.Instance.Request(333000u, arg, OnCombineResponse);
+		NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_ITEMCOMBINE, arg, OnCombineResponse);
 
         mCombineEffect.SetActive(false);
 	}

@@ -296,7 +296,7 @@ public class ShopController
         NetworkArgument argu = new NetworkArgument();
         argu.AddParam("$id", (string)GameInfo.Cookie);
         argu.AddParam("id", shopId.ToString());
-        NetworkHandler.Instance.Request(102001, argu, (id, netMsg) => { mRequestedShopId = shopId; OnShopDataResponse(id, netMsg); });
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SHOPLIST, argu, (id, netMsg) => { mRequestedShopId = shopId; OnShopDataResponse(id, netMsg); });
     }
 
 
@@ -324,7 +324,7 @@ public class ShopController
             }
         };
         
-        NetworkHandler.Instance.Request(102001, argu, cb);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SHOPLIST, argu, cb);
     }
 
     /// <summary>
@@ -344,7 +344,7 @@ public class ShopController
             mRequestedShopId = shopId;
         };
         cb += Instance.OnShopDataResponse;
-        NetworkHandler.Instance.Request(102003, argu, cb);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SHOP_REFRESH, argu, cb);
     }
 
     /// <summary>

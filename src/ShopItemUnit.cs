@@ -133,7 +133,7 @@ public class ShopItemUnit : UIPoolListNode
                     args.AddParam("id", Data.ShopId.ToString());
                     args.AddParam("pos", Data.ShopPos.ToString());
                     args.AddParam("sign", Data.ShopItemId);
-                    NetworkFrame.NetworkHandler.Instance.Request(102002, args, ShopBuyResponse, OnShopItemInvalid);
+                    NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_BUY_SHOPITEM, args, ShopBuyResponse, OnShopItemInvalid);
                 }
                 break;
             // Static and arena shops buy by TransactionId with a quantity, and no failure callback
@@ -144,7 +144,7 @@ public class ShopItemUnit : UIPoolListNode
                     args.AddParam("$id", (string)GameInfo.Cookie);
                     args.AddParam("eid", Data.TransactionId.ToString());
                     args.AddParam("num", count);
-                    NetworkFrame.NetworkHandler.Instance.Request(102004, args, StaticShopBuyResponse);
+                    NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_BUY_STATICSHOPITEM, args, StaticShopBuyResponse);
                 }
                 break;
             case "arenaShop":
@@ -153,7 +153,7 @@ public class ShopItemUnit : UIPoolListNode
                     args.AddParam("$id", (string)GameInfo.Cookie);
                     args.AddParam("id", Data.TransactionId.ToString());
                     args.AddParam("num", count);
-                    NetworkFrame.NetworkHandler.Instance.Request(102005, args, ArenaShopBuyResponse);
+                    NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_BUY_ARENASHOP, args, ArenaShopBuyResponse);
                 }
                 break;
         }

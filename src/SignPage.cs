@@ -51,7 +51,7 @@ public class SignPage : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("id", id + "");
-        NetworkHandler.Instance.Request(310007, arg, delegate (uint msgId, object msg)
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_ONLINE, arg, delegate (uint msgId, object msg)
         {
             NetMsg info = msg as NetMsg;
             GameInfo.SyncUserDataAndShow(info.cache);
@@ -280,7 +280,7 @@ public class SignPage : View
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", (string)GameInfo.Cookie);
             arg.AddParam("id", GameInfo.UserInfo.CLOGIN + "");
-            NetworkHandler.Instance.Request(310005, arg, delegate(uint msgId, object msg)
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_REWARD_CLOGIN, arg, delegate(uint msgId, object msg)
             {
                 SignMsg signMsg = msg as SignMsg;
                 GameInfo.SyncUserDataAndGetResult(signMsg.cache,false,false);

@@ -343,7 +343,7 @@ public class SkillPage : GameCore.View
                         var networkArg = new NetworkArgument();
                         networkArg.AddParam("$id", (string)GameInfo.Cookie);
 
-                        NetworkHandler.Instance.Request(108004, networkArg, OnResetResponse);
+                        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SKILL_RESET, networkArg, OnResetResponse);
                         
                     }
                 });

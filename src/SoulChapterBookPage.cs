@@ -550,7 +550,7 @@ public class SoulChapterBookPage : View
         args.AddParam("$id", (string)GameInfo.Cookie);
         args.AddParam("id", monsterInfo.id.ToString());
         args.AddParam("num", useCount.ToString());
-        NetworkHandler.Instance.Request(321000, args, OnSyncSoul);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_SOUL_COLLECTION, args, OnSyncSoul);
         mLastFightValue = GameInfo.UserInfo.FightValue;
     }
 

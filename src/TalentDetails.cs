@@ -64,7 +64,7 @@ public class TalentDetails : MonoBehaviour
             param.AddParam("$id", GameCore.GameInfo.Cookie);
             param.AddParam("id", mTalentId.ToString());
             param.AddParam("pos", mTalentPos.ToString());
-            NetworkFrame.NetworkHandler.Instance.Request(104000u, param, OnSyncTalent);
+            NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_ACTIVE_TALENT, param, OnSyncTalent);
         }
     }
 

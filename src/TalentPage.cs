@@ -241,7 +241,7 @@ public class TalentPage : View {
                 NetworkArgument arg = new NetworkArgument();
                 arg.AddParam("$id", (string)GameInfo.Cookie);
                 arg.AddParam("pos", activePos.ToString());
-                NetworkHandler.Instance.Request(104002u, arg, this.FightResponse);
+                NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_TALENT_CHALLENGE, arg, this.FightResponse);
             });
         }
     }

@@ -23,7 +23,7 @@ public class TaskHelper : Single<TaskHelper>
         TaskListCallback += callback;
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
-        NetworkHandler.Instance.Request(308000u, arg, GetTaskInfoSuc);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_TASK_INFO, arg, GetTaskInfoSuc);
     }
 
     static void GetTaskInfoSuc(uint msgId, object msg)
@@ -51,7 +51,7 @@ public class TaskHelper : Single<TaskHelper>
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("id", id.ToString());
-        NetworkHandler.Instance.Request(308001u, arg, TaskSubmitSuc);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_TASK_RECEIVE, arg, TaskSubmitSuc);
     }
 
     static void TaskSubmitSuc(uint msgId, object msg)

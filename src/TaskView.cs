@@ -26,7 +26,7 @@ public class TaskView : View
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("id", key);
-        NetworkHandler.Instance.Request(308001u, arg, (msgId, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_TASK_RECEIVE, arg, (msgId, msg) =>
         {
             TaskData ad = msg as TaskData;
             GameInfo.UserInfo.task = ad.data;

@@ -28,7 +28,7 @@ public class TeamBoardMgr : Single<TeamBoardMgr>
         {
             arg.AddParam("club", GameInfo.UserInfo.club.id);
         }
-        NetworkHandler.Instance.Request(328001u, arg, (id, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ROOM_ADD, arg, (id, msg) =>
         {
         });
     }
@@ -37,7 +37,7 @@ public class TeamBoardMgr : Single<TeamBoardMgr>
     {
         var arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
-        NetworkHandler.Instance.Request(328003u, arg, (id, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ROOM_DELETE, arg, (id, msg) =>
         {
         });
     }

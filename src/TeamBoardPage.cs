@@ -171,7 +171,7 @@ public class TeamBoardPage : View
         }
         TimerMgr.Instance.GlobalWait(0.2f, () =>
         {
-            NetworkHandler.Instance.Request(328000u, arg, (id, msg) =>
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ROOM_PAGE, arg, (id, msg) =>
             {            
                 RoomMsg message = msg as RoomMsg;
                 roomList = message.data.rows;

@@ -21,7 +21,7 @@ public class TeamNode : Node
         var arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("tuid", room._id);
-        NetworkHandler.Instance.Request(328004u, arg, (id, msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ROOM_CHECK, arg, (id, msg) =>
         {
             CommonMsg message = msg as CommonMsg;
             if (message.data == "false")

@@ -39,7 +39,7 @@ public class TimeGiftPage : View
     {
         var arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameInfo.Cookie);
-        NetworkHandler.Instance.Request(338000, arg, OnActiveLog);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_LIMIT_GIFT, arg, OnActiveLog);
         TimerMgr.Instance.GlobalLoop("TimeGiftRefreshTime", 1, RefreshTime);
         Utility.SetBtnState(oldPriceBtn, false);
     }

@@ -113,7 +113,7 @@ public class TitleAttributeRegion : MonoBehaviour
         args.AddParam("$id", (string)GameInfo.Cookie);
         args.AddParam("id", mTitleId.ToString());
         args.AddParam("pos", "1");
-        NetworkHandler.Instance.Request(106000u, args, OnResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_TITLE_ACTIVE, args, OnResponse);
     }
 
     void OnResponse(uint id, object msg)

@@ -70,7 +70,7 @@ public class TitlePresentationRegion : MonoBehaviour
         param.AddParam("$id", (string)GameInfo.Cookie);
         param.AddParam("id", mTitleId.ToString());
         param.AddParam("pos", "0");
-        NetworkHandler.Instance.Request(106000u, param, OnResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_TITLE_ACTIVE, param, OnResponse);
     }
 
     void OnResponse(uint id, object msg)

@@ -135,7 +135,7 @@ public class TreasureCaveStageView : UIPoolListNode
             var argument = new NetworkArgument();
             argument.AddParam("$id", GameInfo.Cookie.ToString());
             argument.AddParam("id", Data.StageID.ToString());
-            NetworkHandler.Instance.Request(315001, argument, FightResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADV_EVENT_START, argument, FightResponse);
         });
     }
 
@@ -160,7 +160,7 @@ public class TreasureCaveStageView : UIPoolListNode
             argument.AddParam("$id", GameInfo.Cookie.ToString());
             argument.AddParam("id", Data.StageID.ToString());
             argument.AddParam("logs", 1);
-            NetworkHandler.Instance.Request(315002, argument, OnTreasureCaveOver);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_ADV_EVENT_RESULT, argument, OnTreasureCaveOver);
         }
         GameInfo.SyncUserDataAndGetResult(networkMsg.cache);
     }

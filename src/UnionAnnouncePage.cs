@@ -36,7 +36,7 @@ public class UnionAnnouncePage : View
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("msg", n);
         arg.AddParam("id", GameInfo.UserInfo.club.id);
-        NetworkHandler.Instance.Request(317011u, arg, ChangeSuccess);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_NEWS, arg, ChangeSuccess);
     }
 
 

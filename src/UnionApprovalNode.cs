@@ -34,7 +34,7 @@ public class UnionApprovalNode : Node
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("userid", id);
         arg.AddParam("accept", "1");
-        NetworkHandler.Instance.Request(317033u, arg, ApplyResultSuc, ApplyResultFail);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYREMOVE, arg, ApplyResultSuc, ApplyResultFail);
         
     }
 
@@ -45,7 +45,7 @@ public class UnionApprovalNode : Node
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("userid", id);
         arg.AddParam("accept", "0");
-        NetworkHandler.Instance.Request(317033u, arg, RefuseResultSuc);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYREMOVE, arg, RefuseResultSuc);
 
     }
 

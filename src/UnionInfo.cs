@@ -75,7 +75,7 @@ public class UnionInfo : Single<UnionInfo>
         var arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameCore.GameInfo.Cookie);
         arg.AddParam("id", GameCore.GameInfo.UserInfo.club.id);
-        NetworkHandler.Instance.Request(317049u, arg, delegate(uint msgId, object msg)
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_RAID_DKP_INFO, arg, delegate(uint msgId, object msg)
         {
             GameCore.GameInfo.UserInfo.DKP = (msg as IntMsg).data;
             if (cb != null) cb();
@@ -199,7 +199,7 @@ public class UnionInfo : Single<UnionInfo>
         var arg = new NetworkArgument();
         arg.AddParam("$id", (string)GameCore.GameInfo.Cookie);
         arg.AddParam("id", GameCore.GameInfo.UserInfo.club.id);
-        NetworkHandler.Instance.Request(317004u, arg, delegate(uint msgId, object msg)
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, arg, delegate(uint msgId, object msg)
         {
             Single<UnionInfo>.Instance.union = (msg as UnionMainMsg).data;
             cb();

@@ -40,7 +40,7 @@ public class UnionMailPage : GameCore.View
         arg.AddParam("$id", (string)GameInfo.Cookie);
         arg.AddParam("title", mailTitle);
         arg.AddParam("content", mailContent);
-        NetworkHandler.Instance.Request(317035u, arg, MailSuc);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_MAIL, arg, MailSuc);
     }
 
     private void MailSuc(uint id, object msg)

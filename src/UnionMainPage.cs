@@ -143,7 +143,7 @@ public class UnionMainPage : View
         {
             NetworkArgument arg = new NetworkArgument();
             arg.AddParam("$id", GameInfo.Cookie);
-            NetworkHandler.Instance.Request(317031, arg, GetApplyList);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_APPLYLIST, arg, GetApplyList);
         }
         else
         {
@@ -170,7 +170,7 @@ public class UnionMainPage : View
         NetworkArgument arg1 = new NetworkArgument();
         arg1.AddParam("$id", GameInfo.Cookie);
         arg1.AddParam("id", GameInfo.UserInfo.club.id);
-        NetworkHandler.Instance.Request(317004, arg1, (uint msgId, object msg) =>
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_DATA, arg1, (uint msgId, object msg) =>
         {
             UnionMainMsg unionMainMsg = msg as UnionMainMsg;
             Single<UnionInfo>.Instance.union = unionMainMsg.data;

@@ -130,7 +130,7 @@ public class UnionMemberInfoPage : View
 			arg.AddParam("$id", GameInfo.Cookie);
 			arg.AddParam("userid", unionMember._id);
 			arg.AddParam("level", 8);
-			NetworkHandler.Instance.Request(317014, arg, (uint msgId, object msg) =>
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_DUTY, arg, (uint msgId, object msg) =>
 			{
 				unionMember.club.level = 8;
 				RefreshView();
@@ -141,7 +141,7 @@ public class UnionMemberInfoPage : View
 			arg.AddParam("$id", GameInfo.Cookie);
 			arg.AddParam("userid", unionMember._id);
 			arg.AddParam("level", 0);
-			NetworkHandler.Instance.Request(317014, arg, (uint msgId, object msg) =>
+			NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_DUTY, arg, (uint msgId, object msg) =>
 			{
 				unionMember.club.level = 0;
 				RefreshView();
@@ -160,7 +160,7 @@ public class UnionMemberInfoPage : View
                     NetworkArgument arg = new NetworkArgument();
                     arg.AddParam("$id", GameInfo.Cookie);
                     arg.AddParam("userid", unionMember._id);
-                    NetworkHandler.Instance.Request(317013, arg, (uint msgId, object msg) =>
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_RESIGN, arg, (uint msgId, object msg) =>
                     {
                         unionMember.club.level = 9;
                         GameInfo.UserInfo.club.level = 0;
@@ -184,7 +184,7 @@ public class UnionMemberInfoPage : View
                     NetworkArgument arg = new NetworkArgument();
                     arg.AddParam("$id", GameInfo.Cookie);
                     arg.AddParam("userid", unionMember._id);
-                    NetworkHandler.Instance.Request(317012, arg, ExpelSuc);
+                    NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_EXPEL, arg, ExpelSuc);
                 }
             });
     }

@@ -28,7 +28,7 @@ public class UnionMemberNode : Node
 			{
 				NetworkArgument arg = new NetworkArgument();
 				arg.AddParam("$id", GameInfo.Cookie);
-				NetworkHandler.Instance.Request(317010, arg, QuitSuc);
+				NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MANAGE_QUIT, arg, QuitSuc);
 			}
 		});
 	}

@@ -49,7 +49,7 @@ public class UnionMemberPage : View {
 		arg.AddParam ("id",GameInfo.UserInfo.club.id);
 		arg.AddParam ("page",1);
 		arg.AddParam ("size",Single<UnionInfo>.Instance.MaxMemberCount);
-		NetworkHandler.Instance.Request(317002, arg, get_member_list);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_MAIN_MEMBER, arg, get_member_list);
 	}
 	//成员
 	void get_member_list (uint id, object msg) {

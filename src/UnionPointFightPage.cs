@@ -53,7 +53,7 @@ public class UnionPointFightPage : View {
 	void SyncData(){
 		NetworkArgument arg = new NetworkArgument();
 		arg.AddParam("$id", (string)GameInfo.Cookie);
-		NetworkHandler.Instance.Request(317053, arg, OnResponse);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_ARENA_DATA, arg, OnResponse);
 	}
 
 	void OnResponse(uint id, object msg){
@@ -137,7 +137,7 @@ public class UnionPointFightPage : View {
 		NetworkArgument arg = new NetworkArgument();
 		arg.AddParam("$id", (string)GameInfo.Cookie);
 		arg.AddParam ("id",id);
-		NetworkHandler.Instance.Request(317056, arg, OnSuc);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_ARENA_AWARD, arg, OnSuc);
 	}
 	
 	void OnSuc(uint id, object msg){

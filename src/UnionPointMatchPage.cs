@@ -97,7 +97,7 @@ public class UnionPointMatchPage : View {
 		arg.AddParam ("point",Single<UnionInfo>.Instance.PointGKID);
 		arg.AddParam ("start",0);
 		arg.AddParam ("end",20);
-		NetworkHandler.Instance.Request(317054, arg, OnResponse);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_ARENA_SORT, arg, OnResponse);
 
 
 		string date = StaticDatar.GetSingle().m_clubBase1_dic.GetElement("clubWarRewardTime").val;
@@ -107,7 +107,7 @@ public class UnionPointMatchPage : View {
 	void SyncData(){
 		NetworkArgument arg = new NetworkArgument();
 		arg.AddParam("$id", (string)GameInfo.Cookie);
-		NetworkHandler.Instance.Request(317053, arg, OnDataResponse);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_ARENA_DATA, arg, OnDataResponse);
 	}
 	
 	void OnDataResponse(uint id, object msg){
@@ -128,7 +128,7 @@ public class UnionPointMatchPage : View {
 		NetworkArgument arg = new NetworkArgument();
 		arg.AddParam("$id", (string)GameInfo.Cookie);
 		arg.AddParam ("id",Single<UnionInfo>.Instance.PointGKID);
-		NetworkHandler.Instance.Request(317055, arg, OnSuc);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_CLUB_ARENA_DAY_AWARD, arg, OnSuc);
 	}
 
 	void OnSuc(uint id, object msg){

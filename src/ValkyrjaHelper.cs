@@ -303,7 +303,7 @@ public static class ValkyrjaHelper
         NetworkFrame.NetworkArgument arg = new NetworkFrame.NetworkArgument();
         arg.AddParam("$id", GameCore.GameInfo.Cookie);
         arg.AddParam("id", UnlockId.ToString());
-        NetworkFrame.NetworkHandler.Instance.Request(323000, arg,
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_VALKYRJA_UNLOCK, arg,
             new NetworkFrame.NetworkCallback(OnUnlock), new NetworkFrame.NetworkErrorCallback(OnError));
     }
 

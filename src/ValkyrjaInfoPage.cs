@@ -512,7 +512,7 @@ public class ValkyrjaInfoPage : View
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("id", mValkyrjaId.ToString());
         arg.AddParam("num", "1");
-        NetworkHandler.Instance.Request(323002u, arg, OnRankUpResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_VALKYRJA_RANKUP, arg, OnRankUpResponse);
         mLastModalId = mValkyrjaRankInfo.model;
     }
     private void OnRankUp(GameObject go)
@@ -582,7 +582,7 @@ public class ValkyrjaInfoPage : View
         arg.AddParam("$id", GameInfo.Cookie);
         arg.AddParam("id", mValkyrjaId.ToString());
         arg.AddParam("num", parameters.ToString());
-        NetworkHandler.Instance.Request(323001u, arg, OnLevelUpResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_VALKYRJA_LEVELUP, arg, OnLevelUpResponse);
     }
     private void OnLevelUpResponse(uint id, object msg)
     {

@@ -97,7 +97,7 @@ public class ValkyrjaLineupPage :View
 			NetworkFrame.NetworkArgument a=new NetworkFrame.NetworkArgument();
 			a.AddParam("$id",GameInfo.Cookie);
 			a.AddParam("ids",str);
-			NetworkFrame.NetworkHandler.Instance.Request(323003,a,OnLineupResponse);
+			NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_VALKYRJA_SET,a,OnLineupResponse);
 		}
 		
 		

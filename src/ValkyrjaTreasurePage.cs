@@ -600,7 +600,7 @@ public class ValkyrjaTreasureUnit : UIPoolListNode
             NetworkFrame.NetworkArgument argument = new NetworkFrame.NetworkArgument();
             argument.AddParam("$id", GameInfo.Cookie);
             argument.AddParam("id", Data.TransactionId1.ToString());
-            NetworkFrame.NetworkHandler.Instance.Request(324000u, argument, OnOneDrawResponse);
+            NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_DRAW_CARD, argument, OnOneDrawResponse);
             EventManager.Instance.SendEvent("DrawCard");
         }
     }
@@ -613,7 +613,7 @@ public class ValkyrjaTreasureUnit : UIPoolListNode
             NetworkFrame.NetworkArgument argument = new NetworkFrame.NetworkArgument();
             argument.AddParam("$id", GameInfo.Cookie);
             argument.AddParam("id", Data.TransactionId2.ToString());
-            NetworkFrame.NetworkHandler.Instance.Request(324000u, argument, OnTenDrawResponse);
+            NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_DRAW_CARD, argument, OnTenDrawResponse);
             EventManager.Instance.SendEvent("DrawCard");
         }
     }

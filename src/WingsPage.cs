@@ -436,7 +436,7 @@ public class WingsPage : View
 		args.AddParam ("$id", (string)GameInfo.Cookie);
 		args.AddParam ("id", GameInfo.UserInfo.Wing.lv);
 
-		NetworkHandler.Instance.Request (331001u, args, (msgId, msg) => {
+		NetworkHandler.Instance.Request ((uint)NetworkCmd.WINS_LEVELUP, args, (msgId, msg) => {
 			IntMsg im = msg as IntMsg;
 
 			sProgress = GameInfo.UserInfo.Wing.exp - now_lv.exp;
@@ -542,7 +542,7 @@ public class WingsPage : View
 			args.AddParam ("$id", (string)GameInfo.Cookie);
 			args.AddParam ("id", "0");
 			
-			NetworkHandler.Instance.Request (331000u, args, (msgId, msg) => {
+			NetworkHandler.Instance.Request ((uint)NetworkCmd.WINGS_SELECT, args, (msgId, msg) => {
 				NetMsg nm = msg as NetMsg;
 				GameInfo.SyncUserDataAndGetResult (nm.cache, false, false, true);
 				viewHelper.SelectIndex = -1;
@@ -552,7 +552,7 @@ public class WingsPage : View
 			NetworkArgument args = new NetworkArgument ();
 			args.AddParam ("$id", (string)GameInfo.Cookie);
 			args.AddParam ("id", id);
-			NetworkHandler.Instance.Request (331000u, args, (msgId, msg) => {
+			NetworkHandler.Instance.Request ((uint)NetworkCmd.WINGS_SELECT, args, (msgId, msg) => {
 				NetMsg nm = msg as NetMsg;
 				GameInfo.SyncUserDataAndGetResult (nm.cache, false, false, true);
 				int wingId = (viewHelper.Data [viewHelper.SelectIndex] as JDwingList).id;

@@ -136,7 +136,7 @@ public class WishGiftPage : View
               NetworkArgument networkArgument = new NetworkArgument();
             networkArgument.AddParam("$id",(string)GameInfo.Cookie);
             networkArgument.AddParam("id",id);
-            NetworkHandler.Instance.Request(112007, networkArgument, (msgId, msg) =>
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_STORY_WISH, networkArgument, (msgId, msg) =>
             {
                 var netmsg = msg as NetMsg;
                 GameInfo.SyncUserDataAndShow(netmsg.cache);

@@ -144,7 +144,7 @@ public class WorldTreeRewardPage : View
     {
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("$id", GameInfo.Cookie);
-        NetworkHandler.Instance.Request(322003u, arg, OnGot);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORLD_TREE_DAILY, arg, OnGot);
     }
 
     void OnGot(uint id, object msg)

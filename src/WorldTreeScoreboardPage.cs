@@ -102,7 +102,7 @@ public class WorldTreeScoreboardPage : View
         arg.AddParam("key", "wtree" + tabId);
         arg.AddParam("start", "0");
         arg.AddParam("end", (mPageSize - 1).ToString());
-        NetworkHandler.Instance.Request(200001u, arg, OnRankListResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_RANK, arg, OnRankListResponse);
     }
 
     void OnRankListResponse(uint id, object msg)

@@ -277,7 +277,7 @@ public class WorldTreeStageDetails : MonoBehaviour
             arg.AddParam("$id", GameInfo.Cookie);
             arg.AddParam("id", mStageId.ToString());
             arg.AddParam("level", WorldTreeHelper.CurDifficulty.ToString());
-            NetworkHandler.Instance.Request(322000u, arg, ChallengeResponse);
+            NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORLD_TREE_START, arg, ChallengeResponse);
         });
     }
 
@@ -303,7 +303,7 @@ public class WorldTreeStageDetails : MonoBehaviour
         arg.AddParam("id", mStageId.ToString());
         arg.AddParam("level", WorldTreeHelper.CurDifficulty.ToString());
         arg.AddParam("zhiye", ((int)GameInfo.UserInfo.Occupation).ToString());
-        NetworkHandler.Instance.Request(322002u, arg, GuidelineResponse);
+        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_WORLD_TREE_FIRSTKILL, arg, GuidelineResponse);
     }
 
     void GuidelineResponse(uint id, object msg)

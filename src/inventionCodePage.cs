@@ -62,7 +62,7 @@ public class InventionCodePage : GameCore.View {
         var param = new NetworkFrame.NetworkArgument();
         param.AddParam("$id", GameCore.GameInfo.Cookie);
         param.AddParam("key", key);
-        NetworkFrame.NetworkHandler.Instance.Request(302007u, param, ReceiveTaskSuc);
+        NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_REWARD_CODE, param, ReceiveTaskSuc);
     }
     void ReceiveTaskSuc(uint msgId, object msg){
         var tmpMsg = msg as NetworkFrame.NetMsg;

@@ -221,7 +221,7 @@ public class GameInfo : Single<GameInfo>
 	        NetworkArgument arg = new NetworkArgument();
 	        arg.AddParam("$id", (string)Cookie);
             arg.AddParam("uid", (string)UID);
-	        NetworkHandler.Instance.Request(200000, arg, (uint msgId, object msg) =>
+	        NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_DATA_ATTR, arg, (uint msgId, object msg) =>
                 {
                     AttrQueryMsg atmsg = msg as AttrQueryMsg;
                     UserDataMsg attmsg = atmsg.data[0];
@@ -333,7 +333,7 @@ public class GameInfo : Single<GameInfo>
         Debug.Log("Try Clear Record >>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
 		NetworkArgument arg = new NetworkArgument();
 		arg.AddParam("$id", (string)Cookie);
-		NetworkHandler.Instance.Request(109003 , arg, OnClearRecordResponse);
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_USER_EXPIRE , arg, OnClearRecordResponse);
 	}
 
 	private void OnClearRecordResponse(uint id , object msg)
@@ -403,7 +403,7 @@ public class GameInfo : Single<GameInfo>
 		arg.AddParam("$id", (string)Cookie);
         arg.AddParam("fid", _id);
 
-		NetworkHandler.Instance.Request(300002, arg, (uint msgId, object msg) =>
+		NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_APLLY_BY_ID, arg, (uint msgId, object msg) =>
         {
             Single<UIHandler>.Instance.ShowPopView(4317);
             Single<FriendData>.Instance.HasApplyList.Add(_id);
@@ -424,7 +424,7 @@ public class GameInfo : Single<GameInfo>
 				arg.AddParam("$id", (string)Cookie);
 				arg.AddParam("fid", _id);
 
-				NetworkHandler.Instance.Request(300010, arg, (uint msgId, object msg) =>
+				NetworkHandler.Instance.Request((uint)NetworkCmd.NC_MSG_FRIEND_DEL, arg, (uint msgId, object msg) =>
 					{
 						Single<UIHandler>.Instance.ShowPopView(4439);
 						Single<FriendData>.Instance.RemoveFrined(_id);

@@ -72,7 +72,7 @@ namespace GameCore
                 if (!string.IsNullOrEmpty((string)GameInfo.Cookie)) {
                     NetworkFrame.NetworkArgument args = new NetworkFrame.NetworkArgument();
                     args.AddParam("branch", (string)GameInfo.Cookie);
-                    NetworkFrame.NetworkHandler.Instance.Request(100012, args, SyncTimeSuc);
+                    NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_PING, args, SyncTimeSuc);
                 }
             }
             if (!paused) {
@@ -371,7 +371,7 @@ namespace GameCore
 				NetworkFrame.NetworkArgument cheatArg = new NetworkFrame.NetworkArgument();
 				cheatArg.AddParam("$id",(string)GameInfo.Cookie);
 				cheatArg.AddParam("tag","1");
-				NetworkFrame.NetworkHandler.Instance.Request(301006,cheatArg,CheatDel);
+				NetworkFrame.NetworkHandler.Instance.Request((uint)NetworkFrame.NetworkCmd.NC_MSG_LOG_CHEAT,cheatArg,CheatDel);
 			}
 			if (SyncDef.ClientCheatOut) {
 				// These two message sources skip the logout dialog, but the server report above
