@@ -386,7 +386,7 @@ public class CoreSkill
         else if (m_skill_data.t_a[2] == 1)
         {
             //自己
-            if (_target.GetTeam() == m_owner.GetTeam())
+            if (_target.GetTeam() != m_owner.GetTeam())
             {
                 return true;    
             }
@@ -394,7 +394,7 @@ public class CoreSkill
         else if (m_skill_data.t_a[2] == 2)
         {
             //敌人
-            if (_target.GetTeam() != m_owner.GetTeam())
+            if (_target.GetTeam() == m_owner.GetTeam())
             {
                 return true;
             }

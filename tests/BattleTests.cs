@@ -1,7 +1,8 @@
 // The battle: a story stage challenged from its page against the server stand-in, fought on the
 // engine stand-in's frames with the program's own auto-fight until its win page (by a hero of each
 // class), the result sent to the server; then the rules it rests on: the hero off auto does not
-// strike, quitting reports the result, damage and death end the fight, the develop settings' run map
+// strike, quitting reports the result, damage and death end the fight, a hit fires the talents that
+// name the struck side, the develop settings' run map
 // fights on auto and their AI switches leave monsters or teammates idle, and the server refuses runs
 // past the day's. A new account's opening battle won on auto tells its story, then opens the role
 // creation. A team room's page opened after a last room seats and posts its room, its begin
@@ -471,6 +472,31 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
             int over = actions.FindAll(a => a is RaGameOver).Count;
             core.HpChange(monster.GetID(), -10, 0, AttackState.NORMAL, hero.GetID(), actions, Vector3.zero, true, false);
             Assert.Equal(over, actions.FindAll(a => a is RaGameOver).Count);
+        });
+    }
+
+    // A hit raises the hit event of the caster's talents, and one fires only where its filter
+    // names the struck side.
+    [Fact]
+    public void AHitFiresTheTalentThatNamesTheStruckSide()
+    {
+        InStage("striker", () =>
+        {
+            CoreEngine core = God.GetSingle().GetEngine().Core;
+            CoreSprite hero = Fighter(true), monster = Fighter(false);
+            var actions = new List<IAction>();
+            // A talent that a hit on another fires, for each side its filter names: 1 its own, 2 the enemy.
+            foreach (int side in new[] { 1, 2 })
+            {
+                var talent = new JDNSkillSub { cd = 3000, s_e_c = new List<SkillEffectInfo>(), t_a = new List<int> { (int)CoreSkillEvent.SKILL_HIT_TO_OTHER, 0, side } };
+                StaticDatar.G.m_NSkill_dic["9000" + side] = new JDNSkill { id = 90000 + side, Coll = new List<JDNSkillSub> { talent } };
+                hero.AddTalentSkill(90000 + side);
+            }
+            core.TakeEffect(core, 10002, 10001, hero.GetID(), hero, monster, actions);
+            Run(() => monster.GetHp() < monster.GetMaxHp(), 5);
+            Assert.True(monster.GetHp() < monster.GetMaxHp());
+            Assert.Equal(0, hero.GetSkill(90001).GetCD());
+            Assert.True(hero.GetSkill(90002).GetCD() > 0);
         });
     }
 
