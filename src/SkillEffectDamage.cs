@@ -640,11 +640,6 @@ public class SkillEffectDamage : SkillEffect
             if (ext_hurt > 0)
             {
                 AttackState est = AttackState.NORMAL;
-                if (m_self.GetDun() > 0)
-                {
-                    ext_hurt = m_self.CostDun((int)ext_hurt, _list);
-                    est = AttackState.XI_SHOU;
-                }
                 // Life steal raises the caster's HP; the target is passed as the source.
                 _core_engine.HpChange(m_self.GetID(), (int)ext_hurt, m_self.GetHp() + (int)ext_hurt, est, _target.GetID(), _list, new Vector3(m_effect_data.power.x, m_effect_data.power.y, m_effect_data.power.z), true, false);
             }

@@ -2,7 +2,7 @@
 // engine stand-in's frames with the program's own auto-fight until its win page (by a hero of each
 // class), the result sent to the server; then the rules it rests on: the hero off auto does not
 // strike, quitting reports the result, damage and death end the fight, a hit fires the talents that
-// name the struck side, the develop settings' run map
+// name the struck side and its life steal heals past the caster's shield, the develop settings' run map
 // fights on auto and their AI switches leave monsters or teammates idle, and the server refuses runs
 // past the day's. A new account's opening battle won on auto tells its story, then opens the role
 // creation. A team room's page opened after a last room seats and posts its room, its begin
@@ -476,9 +476,9 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
     }
 
     // A hit raises the hit event of the caster's talents, and one fires only where its filter
-    // names the struck side.
+    // names the struck side; the hit's life steal heals the caster and leaves its own shield whole.
     [Fact]
-    public void AHitFiresTheTalentThatNamesTheStruckSide()
+    public void AHitFiresTheTalentThatNamesTheStruckSideAndItsLifeStealLeavesTheCastersShield()
     {
         InStage("striker", () =>
         {
@@ -492,11 +492,18 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
                 StaticDatar.G.m_NSkill_dic["9000" + side] = new JDNSkill { id = 90000 + side, Coll = new List<JDNSkillSub> { talent } };
                 hero.AddTalentSkill(90000 + side);
             }
+            // Every hit steals its whole damage, into a hero near death behind a large shield.
+            hero.UpdateAtt((int)AttType.SUCK_RATING, 10000);
+            hero.UpdateAtt((int)AttType.SUCK_EFFECT, 10000);
+            hero.UpdateHp(1);
+            hero.PushDun(core, 10002, 1, null, hero, 1000000, 60f, actions);
             core.TakeEffect(core, 10002, 10001, hero.GetID(), hero, monster, actions);
             Run(() => monster.GetHp() < monster.GetMaxHp(), 5);
             Assert.True(monster.GetHp() < monster.GetMaxHp());
             Assert.Equal(0, hero.GetSkill(90001).GetCD());
             Assert.True(hero.GetSkill(90002).GetCD() > 0);
+            Assert.True(hero.GetHp() > 1);
+            Assert.Equal(1000000, hero.GetDun());
         });
     }
 
