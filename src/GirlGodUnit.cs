@@ -500,8 +500,6 @@ public class GirlGodUnit : MonoBehaviour {
                 return;
             }
         }
-        m_cd = m_cd_max;
-
         ClientSprite target = m_self.GetTarget();
 
 
@@ -518,6 +516,7 @@ public class GirlGodUnit : MonoBehaviour {
         }
         else
             m_driver.SendMsg(m);
+        m_cd = m_cd_max;
 
         // 父技能存储
         if (m_raw_data.p > 0)
