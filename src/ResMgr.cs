@@ -64,8 +64,8 @@ public class ResMgr
             {
                 m_root = new GameObject();
                 m_root.name = "ResBank";
-                Object.DontDestroyOnLoad(m_root);
             }
+            Object.DontDestroyOnLoad(m_root);
         }
     }
     static ResMgr m_single = null;

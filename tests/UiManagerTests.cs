@@ -1,5 +1,5 @@
-// The managers the interface rests on: named events, timers, chained processes, and the binding of a
-// view's marked fields to its objects.
+// The managers the interface rests on: named events, timers, chained processes, the resource bank
+// kept across scene changes, and the binding of a view's marked fields to its objects.
 using System.Collections.Generic;
 using GameCore;
 using UnityEngine;
@@ -75,6 +75,25 @@ public class UiManagerTests
         processes.Update();
         Assert.Equal(new object[] { "first", "second" }, got);
         Single<ProcessManager>.Release();
+    }
+
+    [Fact]
+    public void AResourceBankFoundInTheSceneOutlivesASceneChange()
+    {
+        var single = typeof(ResMgr).GetField("m_single", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        object kept = single.GetValue(null);
+        GameObject keptBank = GameObject.Find("ResBank");
+        if (keptBank != null) keptBank.name = "KeptBank";
+        single.SetValue(null, null);
+        var bank = new GameObject("ResBank");
+
+        ResMgr.GetSingle();
+        Application.LoadLevel("Next");
+        Assert.True(bank != null);
+
+        Object.Destroy(bank);
+        if (keptBank != null) keptBank.name = "ResBank";
+        single.SetValue(null, kept);
     }
 
     class Bound
