@@ -16,7 +16,7 @@ public class TalentNodeModel : SelectableModel
         Style = TalentNodeStyle.Border;
         ID = pos;
         TalentId = talentId;
-        Icon = TalentHelper.Table.ContainsKey(talentId) ? TalentHelper.Table.GetElement(talentId).icon.ToString() : string.Empty;
+        Icon = TalentHelper.Table.ContainsKey(talentId) ? TalentHelper.Table.GetElement(talentId).icon.ToString() : "-";
         IsLocked = TalentHelper.IsTalentLocked(GameCore.GameInfo.UserInfo, pos);
         UnlockedLv = TalentHelper.UnlockedLv(GameCore.GameInfo.UserInfo.Occupation, pos);
         Name = TalentHelper.Table.ContainsKey(talentId) ? TalentHelper.Table.GetElement(talentId).name : string.Empty;

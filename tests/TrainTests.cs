@@ -93,6 +93,28 @@ public class TrainTests : IClassFixture<ServerStandIn>
         Assert.Equal("TalentActiveHint", Send(NetworkCmd.NC_MSG_TALENT_CHALLENGE, "$id", cookie, "pos", "3").msg);
     }
 
+    // A slot of an open group whose talent has no row stands empty on the talent page: its icon hides
+    // and its notification shows.
+    [Fact]
+    public void AnEmptyTalentSlotShowsItsNotification()
+    {
+        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
+        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        StaticDatar.G.m_NTalent_dic.Remove("1103");
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(checkin);
+        UIHandler ui = new UIHandler();
+        Single<UIHandler>.Instance = ui;
+        Transform group = ui.ShowPage<TalentPage>().transform.Find("TalentList/TalentColNode0");
+        Assert.True(group.Find("TalentNode3/Notification").gameObject.activeSelf);
+        Assert.False(group.Find("TalentNode3/IconTexture").gameObject.activeSelf);
+        Assert.False(group.Find("TalentNode1/Notification").gameObject.activeSelf);
+        ui.ReleaseImmediately();
+        StaticDatar.Release();
+    }
+
     [Fact]
     public void RuneGoesIntoASlotOfItsTypeAndRanksUpForGold()
     {
