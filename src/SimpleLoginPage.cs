@@ -17,6 +17,7 @@ public class SimpleLoginPage : View {
     }
 
     void OnEnable() {
+        Blocker.Instance.Block = true;
         GameObject _obj = GameObject.Find("Artist");
         if (_obj != null && _obj.activeSelf) {
             InitDirectly();
@@ -26,7 +27,6 @@ public class SimpleLoginPage : View {
             Single<SceneMgr>.Instance.LoadAsync("DRJM", Init, needBlackCover: false);
         }
 
-        Blocker.Instance.Block = true;
         MainCamera.GetSingle().OpenBlur(1, 3, 4);
     }
 
