@@ -157,13 +157,13 @@ public class GuideEditor : MonoBehaviour {
         }
         GUI.BeginGroup(new Rect(groupx, groupy, groundWidth, groundHeight));
         GUI.Box(new Rect(0, 0, groundWidth, groundHeight), "");
-        GUI.Label(new Rect(groupx - 40, 2, 100, 20), "按钮路径:");
-        GUI.Label(new Rect(groupx - 40, 24, 100, 20), "触发函数:");
-        GUI.Label(new Rect(groupx - 40, 46, 100, 20), "当前页面:");
-        GUI.Label(new Rect(groupx - 40, 68, 100, 20), "引导步骤:");
-        GUI.TextField(new Rect(groupx + 40, 2, 500, 20), GoPath);
-        GUI.TextField(new Rect(groupx + 40, 24, 500, 20), method);
-        GUI.TextField(new Rect(groupx + 40, 46, 500, 20), page);
+        GUI.Label(new Rect(0, 2, 100, 20), "按钮路径:");
+        GUI.Label(new Rect(0, 24, 100, 20), "触发函数:");
+        GUI.Label(new Rect(0, 46, 100, 20), "当前页面:");
+        GUI.Label(new Rect(0, 68, 100, 20), "引导步骤:");
+        GUI.TextField(new Rect(80, 2, 500, 20), GoPath);
+        GUI.TextField(new Rect(80, 24, 500, 20), method);
+        GUI.TextField(new Rect(80, 46, 500, 20), page);
 
         int passedGkid = 0;
         if (GameInfo.UserInfo.step != null && GameInfo.UserInfo.step.Count > 0)
@@ -171,7 +171,7 @@ public class GuideEditor : MonoBehaviour {
             passedGkid = GameInfo.UserInfo.step[0];
         }
         int currentGkid = RiskState.Instance.CurrentStageID;
-        GUI.TextField(new Rect(groupx + 40, 68, 500, 20), "  step:" + GuideCenter.Instance.curStep + "   passedGkid:" + passedGkid + "  currentGkid:" + currentGkid + "  force end:" + GuideCenter.Instance.FORCE_END_STEP + "  all end:" + GuideCenter.Instance.END_STEP);
+        GUI.TextField(new Rect(80, 68, 500, 20), "  step:" + GuideCenter.Instance.curStep + "   passedGkid:" + passedGkid + "  currentGkid:" + currentGkid + "  force end:" + GuideCenter.Instance.FORCE_END_STEP + "  all end:" + GuideCenter.Instance.END_STEP);
         GUI.EndGroup();
     }
 }
