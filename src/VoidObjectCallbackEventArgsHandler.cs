@@ -1,6 +1,6 @@
 /*
  * Serves Process.OnFinished, as LuaEngine registers it: the single object reaches the script
- * function through args while inArgs stays empty, and exceptions are logged rather than thrown.
+ * function through inArgs, and exceptions are logged rather than thrown.
  */
 using LuaInterface;
 
@@ -13,7 +13,7 @@ internal class VoidObjectCallbackEventArgsHandler : LuaDelegate
 
     void CallFunction(object obj)
     {
-        var inArgs = new object[] { };
+        var inArgs = new object[] { obj };
         var args = new object[] { obj };
         var outArgs = new int[] { };
         try

@@ -1,4 +1,5 @@
-// The game's Lua state (LuaEngine over the Lua runtime) with every wrap registered, and LuaConsole.
+// The game's Lua state (LuaEngine over the Lua runtime) with every wrap registered, its finished-process
+// handler, and LuaConsole.
 using LuaInterface;
 using UnityEngine;
 using Xunit;
@@ -33,6 +34,18 @@ public class LuaTests
         Assert.Equal(false, Lua["ok"]);
         Assert.Equal("unknown member name keepWaiting", Lua["msg"]);
         Assert.Null(Lua.CallFunction("NoSuchModule.main"));
+    }
+
+    [Fact]
+    public void AFinishedProcessHandsItsObjectToTheScriptFunction()
+    {
+        Lua.DoString("function onFinished(data) finished = data end");
+        var handler = (LuaDelegate)System.Activator.CreateInstance(System.Type.GetType("VoidObjectCallbackEventArgsHandler, Program"));
+        handler.function = (LuaFunction)Lua["onFinished"];
+        handler.GetType().GetMethod("CallFunction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(object) }, null)
+            .Invoke(handler, new object[] { "stage 1" });
+
+        Assert.Equal("stage 1", Lua["finished"]);
     }
 
     [Fact]
