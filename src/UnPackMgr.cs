@@ -298,7 +298,7 @@ public class UnPackMgr : Single<UnPackMgr>, IProcess
             {
                 Loaded();
                 Debug.LogError("DownLoadUpktarpath:" + tarpath);
-                loadedUPKList += Path.GetFileNameWithoutExtension(tarpath);
+                loadedUPKList += Path.GetFileNameWithoutExtension(tarpath) + ",";
                 Debug.LogError("DownLoadUpk:" + loadedUPKList);
                 dirty = true;
             }
@@ -339,7 +339,7 @@ public class UnPackMgr : Single<UnPackMgr>, IProcess
         {
             if (suc)
             {
-                loadedUPKList += Path.GetFileNameWithoutExtension(upk_name);
+                loadedUPKList += Path.GetFileNameWithoutExtension(upk_name) + ",";
                 dirty = true;
                 Loaded();
             }
@@ -419,7 +419,7 @@ public class UnPackMgr : Single<UnPackMgr>, IProcess
 
     public bool isLoadedUPK(string upk_name)
     {
-        return loadedUPKList.Contains(Path.GetFileNameWithoutExtension(upk_name));
+        return Array.IndexOf(loadedUPKList.Split(','), Path.GetFileNameWithoutExtension(upk_name)) >= 0;
     }
 
     int NeedLoadUPKCount
