@@ -2,7 +2,8 @@
  * Raises and removes an animated air wall built from a pooled DoorFx instance. AreaCheck takes the
  * instance once, parents it one unit above the object, and caches its wall child and its start and
  * clear effect children. FadeIn adds an AirWall trigger box and plays the rise. FadeOut disables
- * the box, plays the clear animation and sound, and hands the instance straight back to the pool.
+ * the box, plays the clear animation and sound, and starts a five-second countdown, after which
+ * Update hands the instance back to the pool.
  * With isStatic set, the wall rises in Awake and is removed in OnDestroy; during the awake guide
  * the wall child is hidden instead of animated.
  */
@@ -99,6 +100,7 @@ public class MmWall : MonoBehaviour
     //激活空气墙
 	public void FadeIn()
     {
+		m_out_tick = -1f;
         transform.position = new Vector3(transform.position.x, 0, transform.position.z);
 
 		AreaCheck();
@@ -174,14 +176,22 @@ public class MmWall : MonoBehaviour
         }
 
         SoundMgr.GetSingle().play_se("UI_airwall_delete");
-        // The instance returns to the pool right away, so the next FadeIn or FadeOut pops a new
-        // one through AreaCheck.
-        if (m_area != null)
-        {
-            Single<ResourceLoad.PrefabHandler>.Instance.Push(m_area);
-            m_area = null;
-        }
     }
+
+	void Update ()
+	{
+		// Once the clear effect has had its time, the instance returns to the pool, so the next
+		// FadeIn or FadeOut pops a new one through AreaCheck.
+		if(m_out_tick > 0f)
+		{
+			m_out_tick -= Time.deltaTime;
+			if(m_out_tick <= 0f && null != m_area)
+			{
+				Single<ResourceLoad.PrefabHandler>.Instance.Push(m_area);
+				m_area = null;
+			}
+		}
+	}
 
 	public void OnDrawGizmos()
 	{
