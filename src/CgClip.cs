@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using GameCore;
 using ResourceLoad;
 
-public delegate void CgClipFinish();
-
 
 public class CgClip : MonoBehaviour {
 	
