@@ -743,9 +743,9 @@ public class AdventureEvilPage : View
 
         int i = 0;
 
-        bd.data.top.Sort(Comp);
         if (bd.data.top != null && bd.data.top.Count > 0)
         {
+            bd.data.top.Sort(Comp);
             foreach (WorldBossRank r in bd.data.top)
             {
                 // Rows are created only when the pool is short.

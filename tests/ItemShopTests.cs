@@ -112,6 +112,20 @@ public class ItemShopTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void TheWorldBossPageShowsNoRankingForAReplyWithoutOne()
+    {
+        // the page as loaded, its boss scene aside, and the boss data reply as it arrives
+        Single<AdventureEvilData>.Instance.curBossMap = StaticDatar.G.m_bossMap_dic.GetElement(Single<AdvEventMgr>.Instance.GetNearWordBossEvent().id);
+        AdventureEvilPage page = null;
+        Single<UIHandler>.Instance.PreLoadPage("AdventureEvilPage", go => page = go.GetComponent<AdventureEvilPage>(), true);
+        var reply = new WorldBossData { data = new WorldBossInfo() };
+        typeof(AdventureEvilPage).GetMethod("BossDataDel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, new object[] { 0u, reply });
+        Assert.True(page.recordTip.activeSelf);
+        Assert.False(page.selfUnit.Go.activeSelf);
+        Single<UIHandler>.Instance.ReleaseImmediately();
+    }
+
+    [Fact]
     public void AnItemIsRefusedWhatTheRoleLacks()
     {
         Assert.Equal("NotEnoughItem", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_USE_ITEM, true, "$id", GameInfo.Cookie, "id", "2304", "num", "50")).msg);
