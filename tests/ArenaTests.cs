@@ -132,4 +132,28 @@ public class ArenaTests : IClassFixture<ServerStandIn>
         Assert.Equal(500, System.Convert.ToInt32(claim.cache.info_add["gb"]));
         Assert.Equal("4052", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_ARENA_REWARD, true, "$id", GameInfo.Cookie)).msg);
     }
+
+    // A 3v3 result's team shows the rows of each result it is given, not those of the first.
+    [Fact]
+    public void AThreeVsThreeResultsTeamShowsTheRowsOfEachResult()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        JjcTeam team = new GameObject("team").AddComponent<JjcTeam>();
+        team.unit = new GameObject("unit");
+        team.m_win_label = new GameObject("win").AddComponent<UILabel>();
+        team.m_lose_label = new GameObject("lose").AddComponent<UILabel>();
+        JjcLine line = team.unit.AddComponent<JjcLine>();
+        line.m_name_label = new GameObject("name").AddComponent<UILabel>();
+        line.m_server_label = new GameObject("server").AddComponent<UILabel>();
+        line.m_level_label = new GameObject("level").AddComponent<UILabel>();
+        line.m_head_sprite = new GameObject("head").AddComponent<UISprite>();
+        line.m_frame_sprite = new GameObject("frame").AddComponent<UISprite>();
+        team.SetInfo(new List<ArenaOverLineInfo> { new ArenaOverLineInfo { name = "First", level = 10, zhiye = 1, head_frame = 0 } }, true);
+        team.SetInfo(new List<ArenaOverLineInfo> { new ArenaOverLineInfo { name = "Second", level = 20, zhiye = 2, head_frame = 1 } }, false);
+        Assert.Equal("Second", line.m_name_label.text);
+        Assert.Equal("20", line.m_level_label.text);
+        Assert.Equal("zhiye02", line.m_head_sprite.spriteName);
+        Assert.Equal("head_frame_1", line.m_frame_sprite.spriteName);
+    }
 }
