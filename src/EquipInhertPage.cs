@@ -235,7 +235,7 @@ public class EquipInhertPage : View
         bool lowLevelCondition = (operateCondition & InhertLimitType.LowerLevel) == 0;
         bool lowerPowerCondition = (operateCondition & InhertLimitType.LowerPower) == 0;
 
-        mInhertBtnModel.IsEnabled = (lowLevelCondition || lowerPowerCondition);
+        mInhertBtnModel.IsEnabled = (lowLevelCondition && lowerPowerCondition);
         mInhertBtnModel.IsEnabled = mInhertBtnModel.IsEnabled && GameInfo.CheckCount(inhertCost.i, inhertCost.a);
         mInhertBtn.Initialize(this.mInhertBtnModel);
     }

@@ -119,6 +119,23 @@ public class EquipmentTests : IClassFixture<ServerStandIn>
         Assert.Equal("EquipCantInherit", ((NetMsg)Send((uint)NetworkCmd.NC_MSG_EQUIP_INHERT, true, "$id", GameInfo.Cookie, "sekey", "e5", "sequiped", "0", "tekey", "e3", "tequiped", "1")).msg);
     }
 
+    // The inherit page's button is off while the source is no higher than the target.
+    [Fact]
+    public void TheInheritButtonIsOffForASourceNoHigherThanItsTarget()
+    {
+        StaticDatar.Release();
+        StaticDatar.G.Init(DataStaticTests.ServedData());
+        GameInfo.UserInfo = new UserData();
+        GameInfo.UserInfo.Update(new CheckinMsg { data = CheckIn() });
+        Single<UIHandler>.Instance = new UIHandler();
+        Single<UIHandler>.Instance.ShowPage("EquipInhertPage&e4&e1");
+        UIButton button = Single<UIHandler>.Instance.GetPage("EquipInhertPage").transform.Find("InhertButton").GetComponent<UIButton>();
+        Assert.True(button.isEnabled);
+        Single<UIHandler>.Instance.ShowPage("EquipInhertPage&e1&e4");
+        Assert.False(button.isEnabled);
+        Single<UIHandler>.Instance.ReleaseImmediately();
+    }
+
     [Fact]
     public void ARandomAttributeIsPaidDrawnAndPutInPlaceOnlyWhenConfirmed()
     {
