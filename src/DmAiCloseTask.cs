@@ -10,14 +10,14 @@ public class DmAiCloseTask : IDriveMsg
     public ObscuredInt CloseTaskId;
     public DmAiCloseTask(int spriteId,int taskId)
     {
-        m_type = DriveMsgType.AI_OPEN_TASK;
+        m_type = DriveMsgType.AI_CLOSE_TASK;
         SpriteId = spriteId;
         CloseTaskId = taskId;
     }
 
     public DmAiCloseTask(string msg)
     {
-        m_type = DriveMsgType.AI_OPEN_TASK;
+        m_type = DriveMsgType.AI_CLOSE_TASK;
         string[] _txt_list = msg.Split('|');
 
         SpriteId = int.Parse(_txt_list[1]);
