@@ -64,9 +64,9 @@ public class AiTaskLimitCondition : ParameterizedConditional{
         var monsterId = AiMember.Value.Owner.GetRawInfo().IsMonster() ? AiMember.Value.Owner.GetRawInfo().sid : -1;
         if (monsterId != 8000 && monsterId != 13096 && monsterId != 15096 && monsterId != 13049 && monsterId != 15049)
         {
-            // CheckCollision runs before the flag is read, so its move orders are issued even when
-            // checkCollision is false.
-            if (CheckCollision() && AiMember.Value.checkCollision)
+            // The flag is read first, so with checkCollision false no squad slot or move order is
+            // taken.
+            if (AiMember.Value.checkCollision && CheckCollision())
             {
                 return TaskStatus.Failure;
             }
