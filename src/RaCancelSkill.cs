@@ -20,6 +20,7 @@ public class RaCancelSkill : IAction
         {
             SoundMgr.GetSingle().StopSeQuick();
         }
+        m_finish = true;
     }
 
     private ObscuredInt m_id;
