@@ -36,10 +36,10 @@ public class SuicideAction : ParameterizedAction
 	{
 		if (sprite.GetHp() > 0)
 		{
-			God.GetSingle().GetEngine().Core.SpriteDead(sprite, sprite, alist);
 			alist.Add(new RaKillSelf(sprite.GetID(), -sprite.GetHp()));
 			
 			sprite.UpdateHp(0);
+			God.GetSingle().GetEngine().Core.SpriteDead(sprite, sprite, alist);
 		}
 	}
 }
