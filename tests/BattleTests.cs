@@ -507,6 +507,47 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         });
     }
 
+    // A monster's AI in the fight: with collision checks off (as a scripted walk leaves them) its
+    // task takes no squad slot near its enemy, a cancelled skill's action finishes, and a suicide
+    // queues its fall before the fight's end that the fall brings.
+    [Fact]
+    public void AMonstersAiTakesNoSquadSlotWithCollisionOffAndItsSuicideFallsBeforeTheEnd()
+    {
+        InStage("scripted", () =>
+        {
+            CoreSprite hero = Fighter(true), monster = Fighter(false);
+            CoreAiBaseMember member = God.GetSingle().GetEngine().Core.GetAiBrain().GetAiMember(monster.GetID());
+            var limit = new AiTaskLimitCondition { AiMember = new SharedCoreAiBaseMember { Value = member } };
+            monster.SetEnemy(hero);
+            member.CloseTarget = null;
+            member.checkCollision = false;
+            limit.OnUpdate();
+            Assert.Null(member.CloseTarget);
+            member.checkCollision = true;
+            limit.OnUpdate();
+            Assert.Same(hero, member.CloseTarget);
+
+            var cancel = new RaCancelSkill(hero.GetID(), 10002);
+            cancel.BoundInfo(God.GetSingle().GetEngine().Clienter);
+            cancel.DoLogic();
+            Assert.True(cancel.IsFinish());
+
+            var actions = new List<IAction>();
+            SuicideAction.Suicide(monster, actions);
+            Assert.Equal(0, monster.GetHp());
+            Assert.IsType<RaKillSelf>(actions[0]);
+            Assert.Contains(actions, a => a is RaGameOver);
+        });
+    }
+
+    // An AI's close-task message goes out typed as a close, so its receiver closes the task.
+    [Fact]
+    public void AnAiCloseTaskMessageGoesOutTypedAsAClose()
+    {
+        string msg = new DmAiCloseTask(7, 3).GetMsg();
+        Assert.Equal(DriveMsgType.AI_CLOSE_TASK, (DriveMsgType)int.Parse(msg.Split('|')[0]));
+    }
+
     [Fact]
     public void ACompanionInTheLineupFightsBesideTheHeroOnce()
     {
