@@ -8,7 +8,7 @@ public class DmAiResetStatus : IDriveMsg
     public ObscuredInt StateId;
     public DmAiResetStatus(string msg)
     {
-        m_type = DriveMsgType.AI_CHANGE_STATE;
+        m_type = DriveMsgType.AI_RESET_STATUS;
         string[] _txt_list = msg.Split('|');
         
         SpriteId = int.Parse(_txt_list[1]);
@@ -17,7 +17,7 @@ public class DmAiResetStatus : IDriveMsg
 
     public DmAiResetStatus(int spriteId, int stateId)
     {
-        m_type = DriveMsgType.AI_CHANGE_STATE;
+        m_type = DriveMsgType.AI_RESET_STATUS;
         SpriteId = spriteId;
         StateId = stateId;
     }

@@ -49,4 +49,5 @@ public enum DriveMsgType
     NEW_TEST_MSG,
     KILL_TIP,
     FIND_DOG,
+    AI_RESET_STATUS,          //AI状态重置
 }

@@ -1755,6 +1755,10 @@ public class OnlineMgr : MonoBehaviour
           DmAiCloseTask _an_msg = new DmAiCloseTask(_msg);
           m_input_driver.SendMsgReady(_an_msg);
           break;
+        case DriveMsgType.AI_RESET_STATUS:
+          DmAiResetStatus _rs_msg = new DmAiResetStatus(_msg);
+          m_input_driver.SendMsgReady(_rs_msg);
+          break;
         case DriveMsgType.SPEAK:
           DmSpeak _sk_msg = new DmSpeak(_msg);
           m_input_driver.SendMsgReady(_sk_msg);

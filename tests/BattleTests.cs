@@ -540,12 +540,15 @@ public class BattleTests : IClassFixture<ServerStandIn>, IClassFixture<BootScene
         });
     }
 
-    // An AI's close-task message goes out typed as a close, so its receiver closes the task.
+    // An AI's close-task and reset-status messages go out typed as what they do, so their
+    // receiver closes the task or resets the sprite rather than opening or only changing state.
     [Fact]
-    public void AnAiCloseTaskMessageGoesOutTypedAsAClose()
+    public void AnAiCloseTaskOrResetStatusMessageGoesOutTypedAsWhatItDoes()
     {
         string msg = new DmAiCloseTask(7, 3).GetMsg();
         Assert.Equal(DriveMsgType.AI_CLOSE_TASK, (DriveMsgType)int.Parse(msg.Split('|')[0]));
+        msg = new DmAiResetStatus(7, 3).GetMsg();
+        Assert.Equal(DriveMsgType.AI_RESET_STATUS, (DriveMsgType)int.Parse(msg.Split('|')[0]));
     }
 
     [Fact]
