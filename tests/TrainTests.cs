@@ -98,13 +98,11 @@ public class TrainTests : IClassFixture<ServerStandIn>
     [Fact]
     public void AnEmptyTalentSlotShowsItsNotification()
     {
-        var token = (ServerToken)Send(NetworkCmd.NC_MSG_PLATFROM_LOGIN, "username", "veteran", "password", "vet1234");
-        var checkin = (CheckinMsg)Send(NetworkCmd.NC_MSG_CHECKIN, "uid", token.data.login.uid, "oid", token.data.oid, "token", token.data.token);
         StaticDatar.Release();
         StaticDatar.G.Init(DataStaticTests.ServedData());
         StaticDatar.G.m_NTalent_dic.Remove("1103");
         GameInfo.UserInfo = new UserData();
-        GameInfo.UserInfo.Update(checkin);
+        GameInfo.UserInfo.Update(new CheckinMsg { data = CheckIn("veteran", "vet1234") });
         UIHandler ui = new UIHandler();
         Single<UIHandler>.Instance = ui;
         Transform group = ui.ShowPage<TalentPage>().transform.Find("TalentList/TalentColNode0");
